@@ -1,0 +1,50 @@
+using System.Xml;
+using System.Xml.XPath;
+
+namespace SyveTia.Publish.Core.Format
+{
+    /// <summary>
+    /// A name/value pair. A missing attribute reads as an empty string, which matches no recognised
+    /// capability.
+    /// </summary>
+    public class Capability : ICapability
+    {
+        private string mName;
+        private string mValue;
+
+        internal Capability()
+        {
+            this.mName = string.Empty;
+            this.mValue = string.Empty;
+        }
+
+        public string Name
+        {
+            get { return this.mName; }
+        }
+
+        public string Value
+        {
+            get { return this.mValue; }
+        }
+
+        #region Serialization
+        /// <summary>
+        /// Attributes are read without a namespace, as written by Serialize.
+        /// </summary>
+        internal void Deserialize(XPathNavigator navigator)
+        {
+            this.mName = navigator.GetAttribute(FormatElements.NameAttribute, string.Empty);
+            this.mValue = navigator.GetAttribute(FormatElements.ValueAttribute, string.Empty);
+        }
+
+        internal void Serialize(XmlWriter xmlWriter)
+        {
+            xmlWriter.WriteStartElement(FormatElements.Capability, FormatElements.Namespace);
+            xmlWriter.WriteAttributeString(FormatElements.NameAttribute, string.Empty, this.mName);
+            xmlWriter.WriteAttributeString(FormatElements.ValueAttribute, string.Empty, this.mValue);
+            xmlWriter.WriteEndElement();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+using SyveTia.Common.Serialization;
+
+namespace SyveTia.Publish.Core.Format
+{
+	/// <summary>
+	/// A pipeline that must run first.
+	/// </summary>
+	public interface IDepends
+	{
+		string Pipeline { get;}
+	}
+}

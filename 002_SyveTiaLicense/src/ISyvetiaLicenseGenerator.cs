@@ -1,0 +1,17 @@
+#pragma warning disable CS1591
+
+namespace SyveTia.License
+{
+    using SyveTia.Common.TDMData.Forms;
+    using SyveTia.Common.Logging;
+    using SyveTia.Common.Util.Network;
+
+    /// <summary>
+    /// Exposes the product code of the generated licenses.
+    /// </summary>
+    public interface ISyveTiaLicenseGenerator
+    {
+        int ProductCode { get; }
+
+    }
+}

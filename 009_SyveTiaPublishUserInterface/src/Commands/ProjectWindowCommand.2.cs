@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+using SyveTia.Publish.UserInterface.Dialogs;
+using SyveTia.Common.CommandManager;
+
+namespace SyveTia.Publish.UserInterface.Commands
+{
+}

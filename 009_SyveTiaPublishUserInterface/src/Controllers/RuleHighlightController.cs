@@ -1,0 +1,5 @@
+using SyveTia.Publish.Core.Project;
+
+namespace SyveTia.Publish.UserInterface.Controllers
+{
+}

@@ -1,0 +1,16 @@
+using SyveTia.Publish.Core;
+using SyveTia.Publish.Core.FormatTraitInfo;
+using SyveTia.Publish.UserInterface.Local;
+using Infragistics.Win.UltraWinToolbars;
+
+namespace SyveTia.Publish.UserInterface.Controllers
+{
+	/// <summary>
+	/// Says whether a rule applies globally or only to a target.
+	/// </summary>
+	internal enum RuleScope
+	{
+		Global,
+		Target
+	}
+}

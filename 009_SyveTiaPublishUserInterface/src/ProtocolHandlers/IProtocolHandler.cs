@@ -1,0 +1,3 @@
+namespace SyveTia.Publish.UserInterface.ProtocolHandlers
+{
+}
