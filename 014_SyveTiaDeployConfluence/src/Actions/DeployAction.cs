@@ -455,6 +455,7 @@ namespace SyveTia.Deploy.Confluence.Actions
 								}
 								catch (Exception storeException)
 								{
+									page = null;
 									Logger.Error(String.Format("Trapped an exception while storing page: {0}", name));
 									for (Exception exception = storeException; exception != null; exception = exception.InnerException)
 										Logger.Error(exception.Message);

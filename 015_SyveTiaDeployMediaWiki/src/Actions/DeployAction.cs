@@ -15,7 +15,7 @@ namespace SyveTia.Deploy.MediaWiki.Actions {
 	/// </summary>
 	public class DeployAction : IAction {
 		private static readonly string Files_Namespace = "urn:SyveTia-Engine-Files-Schema";
-		private static readonly string Deploy_Namespace = "urn:SyveTia-Wiki-MoinMoin-Deployment-Schema";
+		private static readonly string Deploy_Namespace = "urn:SyveTia-Wiki-MediaWiki-Deployment-Schema";
 		private static XPathExpression smPagesExpression;
 		private static XPathExpression smAttachmentsExpression;
 
@@ -285,6 +285,7 @@ namespace SyveTia.Deploy.MediaWiki.Actions {
 							for (Exception ex = exIn;ex != null;ex = ex.InnerException) {
 								Console.Error.WriteLine(ex.Message);
 							}
+							ret = false;
 						}
 					}
 				}

@@ -58,6 +58,7 @@ namespace SyveTia.Deploy.MediaWiki.UI
       this.mUseNameAndPasswordCheckbox.Checked = this.mConfigurationUpdate.Original.UseNameAndPassword;
       this.mUserNameTextBox.Text = this.mConfigurationUpdate.Original.UserName;
       this.mUserPasswordTextBox.Text = this.mConfigurationUpdate.Original.UserPassword;
+      this.mUserDomainTextBox.Text = this.mConfigurationUpdate.Original.UserDomain;
 
       // attach control validations
       this.mWikiLocationTextBox.Validating += new ComponentModel.CancelEventHandler(WikiLocationTextBox_Validating);

@@ -329,8 +329,9 @@ namespace SyveTia.Deploy.MoinMoin.Actions
               catch (XmlRpcFaultException ex)
               {
                 // Fault code 1 is treated as an unchanged page: it counts as success and its
-                // attachments are still uploaded.
-                if (ex.FaultCode == 1)
+                // attachments are still uploaded. The server refuses a write with the same code
+                // ("You are not allowed to edit this page"), and that is a failure.
+                if (ex.FaultCode == 1 && ex.FaultString.IndexOf("not allowed", StringComparison.OrdinalIgnoreCase) < 0)
                 {
                   // Issue with the change having no real change.
                   result2 = true;

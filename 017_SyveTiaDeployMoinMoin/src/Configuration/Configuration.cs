@@ -351,7 +351,7 @@ namespace SyveTia.Deploy.MoinMoin.Configuration
         parentPageUri = location;
       }
       Uri full = new Uri(parentPageUri, pageName);
-      return full.PathAndQuery.Substring(1);
+      return Uri.UnescapeDataString(full.PathAndQuery.Substring(1));
     }
 
     private string mWikiLocation;
