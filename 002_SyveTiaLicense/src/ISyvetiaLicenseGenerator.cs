@@ -2,9 +2,7 @@
 
 namespace SyveTia.License
 {
-    using SyveTia.Common.TDMData.Forms;
     using SyveTia.Common.Logging;
-    using SyveTia.Common.Util.Network;
 
     /// <summary>
     /// Exposes the product code of the generated licenses.

@@ -4,7 +4,6 @@ namespace SyveTia.License
 {
     using System;
     using SyveTia.Common.Logging;
-    using SyveTia.Common.Util.Network;
 
     /// <summary>
     /// Application-side view of licensing: its identity, key collections and license state.

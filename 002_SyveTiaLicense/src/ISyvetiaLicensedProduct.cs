@@ -6,7 +6,6 @@ namespace SyveTia.License
     using SyveTia.Common.Windows;
     using SyveTia.Common.Util;
     using SyveTia.License.Resources;
-    using SyveTia.Common.Util.Network;
     using SyveTia.Common.Logging;
     using LicenseClient = SyveTia.License.Client.Client;
     using LicenseProtocol = SyveTia.License.Client.Protocol;

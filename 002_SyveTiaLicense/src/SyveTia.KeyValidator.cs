@@ -179,7 +179,10 @@ namespace SyveTia.License
         /// in <see cref="LastAnchorSource"/>.
         /// </summary>
         /// <remarks>
-        /// Fallback chain, in order:
+        /// On Linux, which has neither WMI nor a machine registry, the only tier is
+        /// the systemd machine ID (/etc/machine-id).
+        ///
+        /// Fallback chain elsewhere, in order:
         ///
         /// 1. SMBIOS UUID (Win32_ComputerSystemProduct.UUID).
         /// 2. Motherboard baseboard serial (Win32_BaseBoard.SerialNumber).
@@ -193,7 +196,20 @@ namespace SyveTia.License
         /// </remarks>
         public static string GetAnchor()
         {
-            ReadResult result = ReadWmiProperty("Win32_ComputerSystemProduct", "UUID");
+            ReadResult result;
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                result = ReadFileValue("/etc/machine-id");
+                if (result.Status == ReadStatus.Found)
+                {
+                    LastAnchorSource = "machine-id";
+                    return result.Value;
+                }
+                LastAnchorSource = "unavailable (/etc/machine-id missing or unreadable)";
+                return null;
+            }
+
+            result = ReadWmiProperty("Win32_ComputerSystemProduct", "UUID");
             if (result.Status == ReadStatus.Found)
             {
                 LastAnchorSource = "SMBIOS UUID";
@@ -334,6 +350,27 @@ namespace SyveTia.License
             catch
             {
                 // Registry access faulted - machine NOT anchored (terminal classification).
+                return ReadResult.Errored;
+            }
+        }
+
+        /// <summary>
+        /// Reads a one-line file, returning its trimmed text when usable. A missing file
+        /// is Absent; any read fault is Errored.
+        /// </summary>
+        private static ReadResult ReadFileValue(string path)
+        {
+            try
+            {
+                if (!System.IO.File.Exists(path))
+                    return ReadResult.Absent;
+                string value = System.IO.File.ReadAllText(path).Trim();
+                if (!IsJunk(value))
+                    return ReadResult.Found(value);
+                return ReadResult.Absent;
+            }
+            catch
+            {
                 return ReadResult.Errored;
             }
         }

@@ -19,7 +19,7 @@ namespace SyveTia.License
 		/// Creates a collection of licenses encrypted in a file.
 		/// </summary>
 		/// <param name="licenseFilePath">The path of the file storing the license keys.</param>
-		/// <param name="cryptKey">An 8 character encryption key.</param>
+		/// <param name="cryptKey">The password the keys are encrypted with.</param>
 		/// <returns>An instance of <see cref="ISyveTiaLicenseCollection"/>.</returns>
 		public static ISyveTiaLicenseCollection CreateEncrypted(string licenseFilePath, string cryptKey)
 		{

@@ -1618,6 +1618,12 @@ namespace SyveTia.Common
 				throw new IOException(SyveTia.Common.Resources.Messages.ReadOnlyFileOrFolder);
 			}
 
+			// There is no Win32 handle to open off Windows; the read-only check above is all.
+			if (!Platform.IsWindows)
+			{
+				return;
+			}
+
 			// Do a quick check of whether we have appropriate filesystem permissions
 			using (SafeFileHandle fileHandle = Kernel32.CreateFileW(
 				SyveTia.Common.LongPathIO.AddPrefixIfNeeded(entry.FullName.TrimEnd(Path.DirectorySeparatorChar,

@@ -24,7 +24,8 @@ namespace SyveTia.Common
 			const string LONG_PATH_PREFIX = @"\\?\";
 			// Already-prefixed paths are returned untouched so calling this twice never doubles
 			// the prefix.
-			if (path.Length < 248 || path.StartsWith(LONG_PATH_PREFIX))
+			// The prefix is a Windows form; where '/' is the separator paths are used as given.
+			if (path.Length < 248 || path.StartsWith(LONG_PATH_PREFIX) || Path.DirectorySeparatorChar == '/')
 			{
 				return path;
 			}

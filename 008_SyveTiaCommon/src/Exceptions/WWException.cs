@@ -34,6 +34,10 @@ namespace SyveTia.Common.Exceptions {
 			: base( message ) {
 		}
 
+		public WWException ( Exception innerException, string message )
+			: base( message, innerException ) {
+		}
+
 
 		#endregion
 

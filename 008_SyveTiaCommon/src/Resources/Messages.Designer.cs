@@ -533,6 +533,18 @@ namespace SyveTia.Common.Resources
 
 
 		/// <summary>
+		/// Invalid HTML color: ({0})
+		/// </summary>
+		public static string InvalidHTMLColor
+		{
+			get
+			{
+			  return ResourceManager.GetString("InvalidHTMLColor", _resourceCulture);
+			}
+		}
+
+
+		/// <summary>
 		/// Invalid URI format: ({0})
 		/// </summary>
 		public static string InvalidUriFormat
@@ -1192,6 +1204,14 @@ namespace SyveTia.Common.Resources
 		}
   				
 		/// <summary>
+		/// Invalid HTML color: ({0})
+		/// </summary>
+		public static string InvalidHTMLColorFormat(object arg0)
+		{
+		  return string.Format(_resourceCulture, InvalidHTMLColor, arg0);
+		}
+  				
+		/// <summary>
 		/// Invalid URI format: ({0})
 		/// </summary>
 		public static string InvalidUriFormatFormat(object arg0)
@@ -1464,6 +1484,7 @@ namespace SyveTia.Common.Resources
       public const string HelperNotFound = "HelperNotFound";
       public const string ImageFileNotFound = "ImageFileNotFound";
       public const string InitializingFileInfo = "InitializingFileInfo";
+      public const string InvalidHTMLColor = "InvalidHTMLColor";
       public const string InvalidUriFormat = "InvalidUriFormat";
       public const string LogAbort = "LogAbort";
       public const string LogError = "LogError";

@@ -9,7 +9,6 @@ using System.Management;
 using SyveTia.Common.Xml.Resolver;
 using SyveTia.Common.Xsl.Extension;
 
-using WWFileUtil = SyveTia.Common.Xsl.Extension.FileUtil;
 
 
 namespace SyveTia.Common.Util {

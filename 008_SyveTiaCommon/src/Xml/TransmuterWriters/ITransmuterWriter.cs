@@ -1,9 +1,7 @@
 using System.Xml;
 using System.Xml.XPath;
-using SyveTia.Common.Xml.Converter.Transmuter;
 using SyveTia.Common.Xml;
 using SyveTia.Common.Xml.Resolver;
-using SyveTia.Common.Xml.Common;
 
 namespace SyveTia.Common.Xml.TransmuterWriters {
     /// <summary>

@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using System.Xml.XPath;
-using SyveTia.Common.Localization;
 using SyveTia.Common.Logging;
 using SyveTia.Common.Resources;
 using SyveTia.Common.Util;
@@ -28,7 +27,7 @@ namespace SyveTia.Common.Xsl.Extension
         /// MakeEmptyElement all run one at a time across the whole process, not just per instance.
         /// </summary>
         private static readonly object smSyncRoot = new object();
-        private static readonly bool smDebug = AppConfig.Get<bool>("DebugExslDocument", false);
+        private static readonly bool smDebug = AppConfig.Get("DebugExslDocument", false);
         private static readonly System.IO.StringReader smEmptyStringReader = new System.IO.StringReader("<?xml version=\"1.0\" encoding=\"utf-8\" ?><Empty />");
         /// <summary>
         /// Parsed once at type load and reused as the fallback result. Each caller gets a Clone of
@@ -293,7 +292,7 @@ namespace SyveTia.Common.Xsl.Extension
                         //document was unable to be created
 
                         //Issue 699: True since this is not a protected file.
-                        FileUtil.DeleteFile(outputPath, true);
+                        FileUtil.DeleteFile(outputPath, true, false);
                     throw;
                 }
             }

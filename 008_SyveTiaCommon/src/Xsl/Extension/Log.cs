@@ -14,6 +14,20 @@ namespace SyveTia.Common.Xsl.Extension
         public static readonly string NameSpace = "urn:SyveTia-XSLT-Extension-Log";
 
         /// <summary>
+        /// Inside this namespace "Log" names this class, so the other extension classes reach the
+        /// application log (SyveTia.Common.Logging.Log) through these two forwarders.
+        /// </summary>
+        public static AudienceClass User
+        {
+            get { return SyveTia.Common.Logging.Log.User; }
+        }
+
+        public static AudienceClass Debug
+        {
+            get { return SyveTia.Common.Logging.Log.Debug; }
+        }
+
+        /// <summary>
         /// The buffer is per thread, so transforms running on different threads never share or
         /// corrupt each other's text.
         /// </summary>

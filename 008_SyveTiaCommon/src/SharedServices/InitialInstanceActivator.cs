@@ -1,0 +1,115 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using SyveTia.Common.Windows;
+
+namespace SyveTia.Common.SharedServices
+{
+	/// <summary>
+	/// Called in the first instance, on its UI thread, with the arguments another instance was
+	/// started with.
+	/// </summary>
+	public delegate object OtherInstanceCallback(string[] args);
+
+	/// <summary>
+	/// Keeps one instance of a program per user. The first instance holds a lock file and listens
+	/// on a loopback port that it writes beside the lock; a later instance hands its arguments to
+	/// that port and is told to exit.
+	/// </summary>
+	public static class InitialInstanceActivator
+	{
+		private static FileLockClass smInstanceLock;
+		private static TcpListener smListener;
+
+		/// <summary>
+		/// Returns true when another instance is running and has been given args; false when this
+		/// is the first instance, which from now on receives the arguments of later ones.
+		/// </summary>
+		public static bool Activate(ApplicationContext context, OtherInstanceCallback callback, string[] args)
+		{
+			string name = string.Format("{0}-{1}", System.IO.Path.GetFileNameWithoutExtension(Application.ExecutablePath), Environment.UserName);
+			string directory = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "SyveTia.locks");
+			string lockPath = System.IO.Path.Combine(directory, name + ".instance.lock");
+			string portPath = System.IO.Path.Combine(directory, name + ".instance.port");
+
+			try
+			{
+				smInstanceLock = new FileLockClass(lockPath, TimeSpan.Zero);
+			}
+			catch (TimeoutException)
+			{
+				return SendToFirstInstance(portPath, args);
+			}
+
+			smListener = new TcpListener(IPAddress.Loopback, 0);
+			smListener.Start();
+			System.IO.File.WriteAllText(portPath, ((IPEndPoint)smListener.LocalEndpoint).Port.ToString());
+
+			Thread listenThread = new Thread(delegate() { Listen(context, callback); });
+			listenThread.IsBackground = true;
+			listenThread.Start();
+			return false;
+		}
+
+		private static bool SendToFirstInstance(string portPath, string[] args)
+		{
+			try
+			{
+				int port = int.Parse(System.IO.File.ReadAllText(portPath).Trim());
+				using (TcpClient client = new TcpClient())
+				{
+					client.Connect(IPAddress.Loopback, port);
+					using (StreamWriter writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)))
+					{
+						foreach (string arg in args)
+						{
+							writer.WriteLine(Convert.ToBase64String(Encoding.UTF8.GetBytes(arg)));
+						}
+					}
+				}
+				return true;
+			}
+			catch (Exception)
+			{
+				// The first instance cannot be reached; this one starts on its own.
+				return false;
+			}
+		}
+
+		private static void Listen(ApplicationContext context, OtherInstanceCallback callback)
+		{
+			while (true)
+			{
+				string[] args;
+				try
+				{
+					using (TcpClient client = smListener.AcceptTcpClient())
+					using (StreamReader reader = new StreamReader(client.GetStream(), Encoding.UTF8))
+					{
+						System.Collections.Generic.List<string> received = new System.Collections.Generic.List<string>();
+						string line;
+						while ((line = reader.ReadLine()) != null)
+						{
+							received.Add(Encoding.UTF8.GetString(Convert.FromBase64String(line)));
+						}
+						args = received.ToArray();
+					}
+				}
+				catch (Exception)
+				{
+					continue;
+				}
+
+				Form mainForm = context.MainForm;
+				if (mainForm != null && mainForm.IsHandleCreated)
+				{
+					mainForm.BeginInvoke(callback, new object[] { args });
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace SyveTia.Common.WinUI
+{
+	/// <summary>
+	/// The splitter the wizard pages place between their panes.
+	/// </summary>
+	public class Splitter : System.Windows.Forms.Splitter
+	{
+	}
+}
