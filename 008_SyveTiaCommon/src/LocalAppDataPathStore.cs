@@ -96,6 +96,12 @@ namespace SyveTia.Common
 			// such as "abc" read as int, gives the default instead of throwing.
 			try
 			{
+				// Types that are not IConvertible, such as the Rectangle SetRectangle stores, are
+				// read back through their type converter.
+				if (typeof(IConvertible).IsAssignableFrom(typeof(T)) == false)
+				{
+					return (T)System.ComponentModel.TypeDescriptor.GetConverter(typeof(T)).ConvertFromInvariantString(value);
+				}
 				return (T)Convert.ChangeType(value, typeof(T));
 			}
 			catch (Exception)
@@ -233,8 +239,11 @@ namespace SyveTia.Common
 					{
 						keyName.Append(pair.Key);
 
-						// Remove path
-						keyName.Replace(Path, "");
+						// Remove path (the root store's Path is empty and has nothing to remove)
+						if (Path.Length > 0)
+						{
+							keyName.Replace(Path, "");
+						}
 
 						// Add key if there are no sub-paths in it
 						if (pair.Key.IndexOf('/', Path.Length) < 0)

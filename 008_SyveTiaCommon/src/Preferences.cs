@@ -55,9 +55,13 @@ namespace SyveTia.Common
 			return GetUserNode(path);
 		}
 
+		/// <summary>
+		/// Stores the rectangle in its converter's invariant form ("x, y, width, height"), which
+		/// GetProperty reads back as a Rectangle.
+		/// </summary>
 		public void SetRectangle(string name, Rectangle rectangle)
 		{
-			SetProperty(name, rectangle);
+			SetProperty(name, System.ComponentModel.TypeDescriptor.GetConverter(typeof(Rectangle)).ConvertToInvariantString(rectangle));
 		}
 	}
 }

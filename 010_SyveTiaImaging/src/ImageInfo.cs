@@ -9,7 +9,6 @@ namespace SyveTia.Imaging
 	using SyveTia.Common;
 	using SyveTia.Common.Exceptions;
 	using SyveTia.Common.Util;
-	using SyveTia.Common.Validation;
 	using SyveTia.Common.Xml;
 	using SyveTia.Common.Xml.Resolver;
 
@@ -190,10 +189,10 @@ namespace SyveTia.Imaging
 			if (TryParse.ParseDouble(numericPrefix, out numericValue))
 			{
 				UnitInfo dimensionUnitInfo = Units.GetUnitInfo(unitSuffix);
-				Unit dimensionUnit = (dimensionUnitInfo != null) ? dimensionUnitInfo.Unit : Unit.Pixel;
+				string dimensionUnit = (dimensionUnitInfo != null) ? dimensionUnitInfo.Unit : Unit.PIXEL;
 				// Rounded up so fractional sizes never lose a pixel, e.g. "10.2px" gives 11. A
 				// missing or unknown unit is treated as pixels; unparseable text gives 0.
-				dimension = (int)Math.Ceiling(Units.Convert(numericValue, dimensionUnit, Unit.Pixel));
+				dimension = (int)Math.Ceiling(Units.Convert(numericValue, dimensionUnit, Unit.PIXEL));
 			}
 			return dimension;
 		}

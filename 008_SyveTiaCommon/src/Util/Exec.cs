@@ -55,6 +55,13 @@ namespace SyveTia.Common.Util {
 		private static int GetParentProcessId(Process process) {
 			int parentProcessId = 0;
 			try {
+				// Without WMI (Linux) the parent is the fourth field of /proc/<pid>/stat, read after
+				// the ')' that closes the command name, which may hold spaces.
+				string statPath = String.Format("/proc/{0}/stat", process.Id);
+				if (System.IO.File.Exists(statPath)) {
+					string stat = System.IO.File.ReadAllText(statPath);
+					return Convert.ToInt32(stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1]);
+				}
 				using (ManagementObject instance = new ManagementObject(String.Format("win32_process.handle='{0}'", process.Id))) {
 					instance.Get();
 					parentProcessId = Convert.ToInt32(instance["ParentProcessId"]);

@@ -22,6 +22,37 @@ namespace SyveTia.Common.Util
 	}
 
 	/// <summary>
+	/// A unit Units knows, under the name Unit gives it.
+	/// </summary>
+	public class UnitInfo
+	{
+		private readonly string mUnit;
+		private readonly double mPoints;
+
+		internal UnitInfo(string unit, double points)
+		{
+			mUnit = unit;
+			mPoints = points;
+		}
+
+		/// <summary>
+		/// The unit's name, one of the Unit constants.
+		/// </summary>
+		public string Unit
+		{
+			get { return mUnit; }
+		}
+
+		/// <summary>
+		/// How many points one of this unit is.
+		/// </summary>
+		public double Points
+		{
+			get { return mPoints; }
+		}
+	}
+
+	/// <summary>
 	/// Lengths written as a number followed by units ("12pt", "-0.5in").
 	/// </summary>
 	public static class Units
@@ -75,6 +106,25 @@ namespace SyveTia.Common.Util
 		public static double Convert(double sourceValue, string sourceUnits, string targetUnits)
 		{
 			return sourceValue * PointsPer(sourceUnits) / PointsPer(targetUnits);
+		}
+
+		/// <summary>
+		/// The unit a suffix names ("pt", "IN"), or null for an empty or unknown suffix.
+		/// </summary>
+		public static UnitInfo GetUnitInfo(string suffix)
+		{
+			if (suffix == null)
+			{
+				return null;
+			}
+			foreach (KeyValuePair<string, double> entry in smPoints)
+			{
+				if (string.Equals(entry.Key, suffix.Trim(), StringComparison.OrdinalIgnoreCase))
+				{
+					return new UnitInfo(entry.Key, entry.Value);
+				}
+			}
+			return null;
 		}
 
 		private static double PointsPer(string units)

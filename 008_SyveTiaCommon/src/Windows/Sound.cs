@@ -7,13 +7,23 @@ namespace SyveTia.Common.Windows
 	/// </summary>
 	public static class Sound
 	{
+		/// <summary>
+		/// The Win32 MessageBeep kinds; callers use several names for the same sound.
+		/// </summary>
 		public enum MessageBeepType
 		{
-			Default,
-			Asterisk,
-			Exclamation,
-			Hand,
-			Question
+			Default = 0x0,
+			SimpleBeep = -1,
+			Beep = SimpleBeep,
+			Hand = 0x10,
+			Error = Hand,
+			IconError = Hand,
+			IconHand = Hand,
+			MB_ICONERROR = Hand,
+			Question = 0x20,
+			Exclamation = 0x30,
+			Warning = Exclamation,
+			Asterisk = 0x40
 		}
 
 		public static void MessageBeep(MessageBeepType type)

@@ -127,7 +127,7 @@ namespace SyveTia.Imaging.Pdf
                             PdfBorderDictionary border = new PdfBorderDictionary(0, PdfBorderDictionary.STYLE_DASHED);
                             PdfAnnotation annotation = PdfAnnotation.CreateLink(pdfStamper.Writer,
                                 pdfRectangle.Rectangle,
-                                PdfAnnotation.HIGHLIGHT_NONE,
+                                PdfAnnotation.HighlightNone,
                                 pdfAction);
                             annotation.BorderStyle = border;
 

@@ -25,7 +25,7 @@ namespace SyveTia.Imaging.Pdf
 
             if (null != pagesContainer)
             {
-                if (pagesContainer.Get(PdfName.KIDS) is PdfArray kidList) // Pdf Branch
+                if (pagesContainer.Get(PdfName.Kids) is PdfArray kidList) // Pdf Branch
                 {
                     foreach (PdfObject kidObj in kidList.ArrayList)
                     {
@@ -33,13 +33,13 @@ namespace SyveTia.Imaging.Pdf
                         {
                             if(kid.Get(PdfName.TYPE) is PdfName objType)
                             {
-                                if(objType.Equals(PdfName.PAGES)) // Intermediate Node: Recurse to flatten the structure
+                                if(objType.Equals(PdfName.Pages)) // Intermediate Node: Recurse to flatten the structure
                                 {
                                     // The recursion returns the next free number, so numbering
                                     // carries on through the siblings that follow.
                                     pageNumber = RecordPageIDsToPageNumbers(kid, pageNumber, pageIDsToPageNumbers);
                                 }
-                                else if(objType.Equals(PdfName.PAGE))
+                                else if(objType.Equals(PdfName.Page))
                                 {
                                     // The key is the indirect reference text of the kid, which is
                                     // the same form later matched against destination page
@@ -81,7 +81,7 @@ namespace SyveTia.Imaging.Pdf
             // Ordinal comparison is used because keys are reference strings compared by exact
             // text.
             Dictionary<string, int> pageIDsToPageNumbers = new Dictionary<string, int>(reader.NumberOfPages, StringComparer.Ordinal);
-            PdfDictionary pagesObj = reader.Catalog.GetDirectObject(PdfName.PAGES) as PdfDictionary;
+            PdfDictionary pagesObj = reader.Catalog.GetDirectObject(PdfName.Pages) as PdfDictionary;
             // Numbering starts at 1 to match the page numbers iTextSharp uses.
             RecordPageIDsToPageNumbers(pagesObj, 1, pageIDsToPageNumbers);
             return pageIDsToPageNumbers;
@@ -138,10 +138,10 @@ namespace SyveTia.Imaging.Pdf
                 // page count.
                 PdfDictionary page = reader.GetPageN(i + 1); // PDF pages are 1-indexed, C# lists are 0-indexed
 
-                if (page.Get(PdfName.ANNOTS) != null)
+                if (page.Get(PdfName.Annots) != null)
                 {
                     // The key "Annots" exists so we have annotations.
-                    PdfArray annotations = PdfReader.GetPdfObject(page.Get(PdfName.ANNOTS)) as PdfArray;
+                    PdfArray annotations = PdfReader.GetPdfObject(page.Get(PdfName.Annots)) as PdfArray;
 
                     for (int j = 0; j < annotations.ArrayList.Count; j++)
                     {
@@ -150,10 +150,10 @@ namespace SyveTia.Imaging.Pdf
                         if (PdfReader.GetPdfObjectRelease((PdfObject)annotations.ArrayList[j]) is PdfDictionary annotation)
                         {
                             int pageNumber = i + 1; // Our target pages are 1-indexed
-                            PdfName subtype = annotation.GetAsName(PdfName.SUBTYPE);
+                            PdfName subtype = annotation.GetAsName(PdfName.Subtype);
                             // Only Link annotations are rewritten; every other subtype is copied
                             // as it is.
-                            if (subtype != null && subtype == PdfName.LINK) // SL2021
+                            if (subtype != null && subtype == PdfName.Link) // SL2021
                             {
                                 // These will eventually be indirect PdfReferences pointing to a dictionary.
                                 // We only care about the latter when editing. (Optimally references will be converted probably.)
@@ -189,11 +189,11 @@ namespace SyveTia.Imaging.Pdf
         /// <returns>all paged destinations associated with a particular reader</returns>
         private ArrayList[] FindPagedDestinations(PdfReader reader)
         {
-            Hashtable namedDestinations = reader.GetNamedDestination();
+            var namedDestinations = reader.GetNamedDestination();
             // Slots stay null for pages with no named destinations.
             ArrayList[] pagedDestinations = new ArrayList[reader.NumberOfPages];
 
-            foreach (DictionaryEntry entryPair in namedDestinations)
+            foreach (KeyValuePair<object, PdfObject> entryPair in namedDestinations)
             {
                 // Get the PageID for the destination after fetching it from the pair.
                 string pageID = (entryPair.Value as PdfArray).ArrayList[0].ToString();
@@ -230,7 +230,7 @@ namespace SyveTia.Imaging.Pdf
         /// <returns>a new border for a link annotation</returns>
         public static PdfRectangle GetRectangleFromAnnotation(PdfDictionary annotation)
         {
-            PdfArray foundAnnotations = annotation.GetAsArray(PdfName.RECT);
+            PdfArray foundAnnotations = annotation.GetAsArray(PdfName.Rect);
 
             // Each corner is parsed from its text form into a float; a missing Rect array throws
             // here.
@@ -275,7 +275,7 @@ namespace SyveTia.Imaging.Pdf
                         {
                             // The UF entry is tried first and the F entry second, as file
                             // specifications carry both.
-                            unicodeFile = (file as PdfDictionary).GetAsString(PdfName.UF);
+                            unicodeFile = (file as PdfDictionary).GetAsString(PdfName.Uf);
                             asciiFile = (file as PdfDictionary).GetAsString(PdfName.F);
                         }
                         else
@@ -345,7 +345,7 @@ namespace SyveTia.Imaging.Pdf
                     }
                 }
                 // A URI entry in the action is also added to the same list, after any remote link.
-                PdfString uriPath = action.GetDirectObject(PdfName.URI) as PdfString;
+                PdfString uriPath = action.GetDirectObject(PdfName.Uri) as PdfString;
                 if (uriPath != null)
                 {
                     PdfAction uri = new PdfAction(uriPath.ToString());
@@ -418,7 +418,7 @@ namespace SyveTia.Imaging.Pdf
         private ArrayList GetNewLocalLink(PdfDictionary annotation, int pageNumber)
         {
             ArrayList newLocalLink = new ArrayList();
-            PdfObject dest = annotation.GetDirectObject(PdfName.DEST);
+            PdfObject dest = annotation.GetDirectObject(PdfName.Dest);
 
             if (dest.Type == PdfObject.STRING)
             {
@@ -449,7 +449,7 @@ namespace SyveTia.Imaging.Pdf
             {
                 newLink = GetNewRemoteLink(annotation);
             }
-            else if (annotation.Contains(PdfName.DEST)) // SL2021 (This was actually changed to use pageNumber because annotations should not know what page they're on.)
+            else if (annotation.Contains(PdfName.Dest)) // SL2021 (This was actually changed to use pageNumber because annotations should not know what page they're on.)
             {
                 newLink = GetNewLocalLink(annotation, pageNumber);
             }

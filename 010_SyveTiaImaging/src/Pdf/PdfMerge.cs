@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.util;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using SyveTia.Common;
@@ -168,8 +169,8 @@ namespace SyveTia.Imaging.Pdf
 						try
 						{
 							PdfLayer linksLayer = new PdfLayer("Links", lyrWriter);
-							Color c = new Color(255, 255, 255);
-							iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(Images.NamedDestination, c);
+							// The marker image is a transparent PNG, so it needs no transparent colour.
+							iTextSharp.text.Image img = iTextSharp.text.Image.GetInstance(Images.NamedDestination);
 							img.Layer = linksLayer;
 
 							// Running total of pages from earlier files, so that local page
@@ -318,7 +319,7 @@ namespace SyveTia.Imaging.Pdf
 																// Border width 0 keeps the link annotation
 																// invisible.
 																PdfBorderDictionary border = new PdfBorderDictionary(0, 1);
-																PdfAnnotation annotation = PdfAnnotation.CreateLink(lyrWriter, linkRec.Rectangle, PdfName.TRANSPARENCY, linkAction);
+																PdfAnnotation annotation = PdfAnnotation.CreateLink(lyrWriter, linkRec.Rectangle, PdfName.Transparency, linkAction);
 																annotation.BorderStyle = border;
 																lyrWriter.AddAnnotation(annotation);
 															}
@@ -389,7 +390,7 @@ namespace SyveTia.Imaging.Pdf
 		/// Nests bookmarksToAppend under the last bookmark at each level, going down toclevel - 1
 		/// levels. An empty list or a level of 1 or less appends at this level.
 		/// </summary>
-		private void AppendBookmarks(System.Collections.ArrayList topLevelBookmarks, int toclevel, System.Collections.ArrayList bookmarksToAppend)
+		private void AppendBookmarks(List<INullValueDictionary<string, object>> topLevelBookmarks, int toclevel, IList<INullValueDictionary<string, object>> bookmarksToAppend)
 		{
 
 			if (topLevelBookmarks.Count == 0)
@@ -406,11 +407,11 @@ namespace SyveTia.Imaging.Pdf
 
 			// Snatch the last bookmark at the specified level
 			//  to transfer our bookmarks children
-			System.Collections.Hashtable bookmark = (System.Collections.Hashtable)topLevelBookmarks[topLevelBookmarks.Count - 1];
+			INullValueDictionary<string, object> bookmark = topLevelBookmarks[topLevelBookmarks.Count - 1];
 
-			if (bookmark.ContainsKey("Kids") && bookmark["Kids"] is System.Collections.ArrayList)
+			if (bookmark.ContainsKey("Kids") && bookmark["Kids"] is List<INullValueDictionary<string, object>>)
 			{
-				System.Collections.ArrayList children = (System.Collections.ArrayList)bookmark["Kids"];
+				List<INullValueDictionary<string, object>> children = (List<INullValueDictionary<string, object>>)bookmark["Kids"];
 
 				AppendBookmarks(children, toclevel - 1, bookmarksToAppend);
 				return;
@@ -440,7 +441,7 @@ namespace SyveTia.Imaging.Pdf
 					{
 						PdfStamper stamper = new PdfStamper(layerReader, fs);
 
-						System.Collections.ArrayList totalBookmarks = new System.Collections.ArrayList();
+						List<INullValueDictionary<string, object>> totalBookmarks = new List<INullValueDictionary<string, object>>();
 
 						int total_pages = 0;
 						int page = 1;
@@ -450,7 +451,7 @@ namespace SyveTia.Imaging.Pdf
 						{
 							PdfReader reader = mInputPDFReaders[pdfInfo.Path];
 							reader.ConsolidateNamedDestinations();
-							System.Collections.ArrayList bookmarks = iTextSharp.text.pdf.SimpleBookmark.GetBookmark(reader);
+							IList<INullValueDictionary<string, object>> bookmarks = iTextSharp.text.pdf.SimpleBookmark.GetBookmark(reader);
 							if (bookmarks != null)
 							{
 								if (total_pages != 0)

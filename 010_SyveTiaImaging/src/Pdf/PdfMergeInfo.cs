@@ -38,7 +38,7 @@ namespace SyveTia.Imaging.Pdf
             mReferencePaths = referencePaths;
             // Text that is not a number, or a number of zero or less, gives level 1. For example
             // "3" gives 3, while "0", "" and "x" each give 1.
-            if (TryParse.ParseInt32(tocLevelAsString, ref mTOCLevel))
+            if (TryParse.ParseInt32(tocLevelAsString, out mTOCLevel))
             {
                 if (mTOCLevel <= 0)
                 {

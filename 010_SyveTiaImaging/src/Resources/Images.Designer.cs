@@ -49,10 +49,10 @@ namespace SyveTia.Imaging.Resources {
             }
         }
 
-        internal static System.Drawing.Bitmap NamedDestination {
+        internal static byte[] NamedDestination {
             get {
                 object obj = ResourceManager.GetObject("NamedDestination", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ((byte[])(obj));
             }
         }
     }
