@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using SyveTia.Common.WinUI.Controls;
-using SyveTia.Common.InfragisticsNA.UltraWinEditors;
-using SyveTia.Common.WinUI.Binding;
 using System.Drawing;
 using System.Resources;
 using System.Windows.Forms;

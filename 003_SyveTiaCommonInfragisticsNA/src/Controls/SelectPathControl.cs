@@ -19,6 +19,11 @@ namespace SyveTia.Common.InfragisticsNA.UltraWinTree
         OnNode = 0x0001,
         AboveNode = 0x0002,
         BelowNode = 0x0004,
-        All = OnNode | AboveNode | BelowNode
+        All = OnNode | AboveNode | BelowNode,
+        On = OnNode,
+        Above = AboveNode,
+        Before = AboveNode,
+        Below = BelowNode,
+        After = BelowNode
     }
 }

@@ -25,8 +25,6 @@ namespace SyveTia.Common.InfragisticsNA.Controls
 		private const string RemovableHardDiskAppearanceKey = "SystemRemovableDisk";
 
 		#region Event Handling
-		public delegate void SelectedPathChangedEventHandler(object sender, SelectedPathChangedEventArgs e);
-
 		// Raised when the selectpath changes
 		private event SelectedPathChangedEventHandler mSelectedPathChanged;
 		#endregion Event Handling
