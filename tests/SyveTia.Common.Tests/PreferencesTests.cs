@@ -1,0 +1,39 @@
+using System.Drawing;
+using System.IO;
+using Xunit;
+
+namespace SyveTia.Common.Tests
+{
+	public class PreferencesTests
+	{
+		[Fact]
+		public void ValuesAndNodesSurviveAFlushAndReload()
+		{
+			string directory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			string file = Path.Combine(directory, "Preferences.xml");
+			try
+			{
+				Preferences store = new LocalAppDataPathStore(file);
+				store.SetProperty("Language", "de");
+				Preferences project = store.GetUserNode("ProjectPrefs").GetSubnode("p1");
+				project.SetProperty("ActiveTarget", 3);
+				store.SetRectangle("MainWindow", new Rectangle(10, 20, 640, 480));
+				store.Flush();
+
+				Preferences reloaded = new LocalAppDataPathStore(file);
+				Assert.Equal("de", reloaded.GetProperty("Language", "en"));
+				Preferences reloadedProject = reloaded.GetUserNode("ProjectPrefs/").GetSubnode("p1");
+				Assert.Equal("ProjectPrefs/p1/", reloadedProject.Path);
+				Assert.Equal(3, reloadedProject.GetProperty("ActiveTarget", 0));
+				Assert.Equal(new Rectangle(10, 20, 640, 480), reloaded.GetProperty("MainWindow", Rectangle.Empty));
+				Assert.Equal(new[] { "Language", "MainWindow" }, reloaded.Keys.ToArray());
+				Assert.Equal(7, reloaded.GetProperty("Missing", 7));
+			}
+			finally
+			{
+				if (Directory.Exists(directory))
+					Directory.Delete(directory, true);
+			}
+		}
+	}
+}
