@@ -28,7 +28,13 @@ namespace SyveTia.Tools
 			/// <summary>The document defines a book group</summary>
 			BookGroup,
 			/// <summary>The document is a folder and not an actual document</summary>
-			BookFolder
+			BookFolder,
+			/// <summary>Names the scan tasks use for the values above</summary>
+			NORMAL_DOCUMENT = Normal,
+			TableOfContents = TOC,
+			INDEX = Index,
+			FRONT_MATTER = FrontMatter,
+			BOOK = Book
 		}
 
 		/// <summary>

@@ -209,7 +209,7 @@ namespace SyveTia.Tools
 					var checksumItems = new List<String>();
 
 					// Version of base product (ePublisher)
-					checksumItems.Add(String.Format("{0}", Assembly.GetEntryAssembly().GetName().Version));
+					checksumItems.Add(String.Format("{0}", Assembly.GetEntryAssembly()?.GetName().Version));
 
 					// Version of this assembly (plugin)
 					checksumItems.Add(String.Format("{0}", Assembly.GetExecutingAssembly().GetName().Version));

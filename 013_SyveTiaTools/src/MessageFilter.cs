@@ -13,6 +13,9 @@ namespace SyveTia.Tools
 		// Start the filter.
 		public static void Register()
 		{
+			// COM message filters exist only on Windows; elsewhere there is no COM server to filter.
+			if (!Win32.IsWindows)
+				return;
 			IOleMessageFilter newFilter = new MessageFilter(); 
 			IOleMessageFilter oldFilter = null; 
 			// The filter applies only to the calling thread, which must be a single-threaded
@@ -23,6 +26,8 @@ namespace SyveTia.Tools
 		// Done with the filter, close it.
 		public static void Revoke()
 		{
+			if (!Win32.IsWindows)
+				return;
 			IOleMessageFilter oldFilter = null; 
 			// Registering null removes the current filter for this thread; call on the same thread
 			// that registered.

@@ -256,8 +256,9 @@ if ((mChecksum == null))
 System.Collections.Generic.List<string> lcConData = new System.Collections.Generic.List<string>();
 
 // The checksum joins the entry and adapter assembly versions, the add-in file's checksum and the
-// ordered configuration with "-". It is cached until Create clears it.
-lcConData.Add( string.Format("{0}" , System.Reflection.Assembly.GetEntryAssembly().GetName().Version) );
+// ordered configuration with "-". It is cached until Create clears it. Without an entry assembly
+// (a host that is not a managed program) its part is empty.
+lcConData.Add( string.Format("{0}" , System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version) );
 
 lcConData.Add( string.Format("{0}" , System.Reflection.Assembly.GetExecutingAssembly().GetName().Version) );
 

@@ -510,8 +510,9 @@ namespace SyveTia.Tools
             mTimeoutSeconds = ParamTimeoutSeconds;
             mOnDialogTimeout = ParamOnDialogTimeout;
 
-            // A process id of zero disables the watch, and Dispose then has no timer to stop.
-            if (mProcessId != 0)
+            // A process id of zero disables the watch, and Dispose then has no timer to stop. Off
+            // Windows there are no Word windows to enumerate, so there is no watch either.
+            if (mProcessId != 0 && Win32.IsWindows)
             {
                 mTimer = new System.Threading.Timer(Check, null, CheckIntervalMilliseconds, CheckIntervalMilliseconds);
             }

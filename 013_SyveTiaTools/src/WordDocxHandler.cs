@@ -13,6 +13,7 @@ using SyveTia.Common.Logging;
 using SyveTia.Common.Resources;
 using SyveTia.Imaging.Xsl.Extension;
 using Log = SyveTia.Common.Logging.Log;
+using Progress = SyveTia.Common.Xsl.Extension.Progress;
 
 namespace SyveTia.Tools
 {

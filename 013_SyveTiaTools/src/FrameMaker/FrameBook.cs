@@ -4,7 +4,6 @@ using System.IO;
 using SyveTia.Common;
 using SyveTia.Common.Logging;
 using SyveTia.Common.Collections;
-using SyveTia.Common.XmlConfiguration;
 
 namespace SyveTia.Tools.FrameMaker
 {

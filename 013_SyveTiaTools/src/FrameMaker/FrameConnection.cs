@@ -1069,7 +1069,7 @@ namespace SyveTia.Tools.FrameMaker
 				// Log.Append on the calling thread after the join.
 				ThreadStart logCaptureJob = delegate
 				{
-					using (Logger logger = new Logger(Thread.CurrentThread.ManagedThreadId.ToString()))
+					using (Logger logger = new Logger(Thread.CurrentThread.ManagedThreadId.ToString(), Audience.User))
 					{
 						using (CaptureThreadLogEvents capture = new CaptureThreadLogEvents(logger))
 						{

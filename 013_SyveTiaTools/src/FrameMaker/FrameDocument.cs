@@ -6,7 +6,6 @@ using System.IO;
 using SyveTia.Common;
 using SyveTia.Common.Logging;
 
-using SyveTia.Tools.FrameMaker.Properties;
 
 namespace SyveTia.Tools.FrameMaker
 {

@@ -243,7 +243,7 @@ namespace SyveTia.Tools.FrameMaker {
         if( sm_WifTransform == null) {
         string filePath = AppConfig.GetProgramRelativeFullPath("FrameAdapterTransform",
                                                                Path.Combine(ToolFactory.AdaptersDirectoryPath,
-                                                                            "Support\\FrameMaker\\ww-mifxml-transform.xsl"));
+                                                                            "Support/FrameMaker/ww-mifxml-transform.xsl"));
         if (LongPathIO.FileExists(filePath)) {
           // load the XSLT
           bool save = AppConfig.Get("DebugXSLTransforms", false);

@@ -7,7 +7,7 @@ namespace SyveTia.Tools.FrameMaker
     /// <summary>Represents a strongly typed collection of
     /// <see cref="SyveTia.Tools.FrameMaker.XRef"/> objects.</summary>
     [Serializable()]
-    public class XRefCollection : IXRefList, ICloneable
+    public class XRefCollection : IXRefList, IList, ICollection, IEnumerable, ICloneable
     {
         // The initial capacity of this list.
         private const int _defaultCapacity = 16;
@@ -394,7 +394,7 @@ namespace SyveTia.Tools.FrameMaker
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return this.GetEnumerator();
+            return (IEnumerator)this.GetEnumerator();
         }
 
         public virtual int IndexOf(XRef value)
@@ -724,7 +724,7 @@ namespace SyveTia.Tools.FrameMaker
         // Private enumerator class gives the collection an
         // enumerator.
         [Serializable()]
-        private sealed class Enumerator : IXRefEnumerator
+        private sealed class Enumerator : IXRefEnumerator, IEnumerator
         {
             private readonly XRefCollection _collection;
             private readonly int _version;

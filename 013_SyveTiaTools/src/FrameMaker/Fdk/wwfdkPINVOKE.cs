@@ -363,6 +363,742 @@ public class wwfdkPINVOKE {
   public static extern void F_ApiPrintPropVals(IntPtr jarg1);
   [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiPrintPropValsToChannel")]
   public static extern void F_ApiPrintPropValsToChannel(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiAddCols")]
+  public static extern int F_ApiAddCols(uint jarg1, uint jarg2, int jarg3, int jarg4, int jarg5);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiAddRows")]
+  public static extern int F_ApiAddRows(uint jarg1, uint jarg2, int jarg3, int jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiAddText")]
+  public static extern IntPtr F_ApiAddText(uint jarg1, IntPtr jarg2, string jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiAlert")]
+  public static extern int F_ApiAlert(string jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiAllocateTextItems")]
+  public static extern IntPtr F_ApiAllocateTextItems(int jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCenterOnText")]
+  public static extern int F_ApiCenterOnText(uint jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiChooseFile")]
+  public static extern int F_ApiChooseFile(IntPtr jarg1, string jarg2, string jarg3, string jarg4, int jarg5, string jarg6);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiClear")]
+  public static extern int F_ApiClear(uint jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiClearAllChangebars")]
+  public static extern int F_ApiClearAllChangebars(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiClose")]
+  public static extern int F_ApiClose(uint jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCompare")]
+  public static extern IntPtr F_ApiCompare(uint jarg1, uint jarg2, int jarg3, string jarg4, string jarg5, string jarg6, int jarg7);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopy")]
+  public static extern int F_ApiCopy(uint jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyAttribute")]
+  public static extern IntPtr F_ApiCopyAttribute(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyAttributeDef")]
+  public static extern IntPtr F_ApiCopyAttributeDef(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyAttributeDefs")]
+  public static extern IntPtr F_ApiCopyAttributeDefs(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyAttributes")]
+  public static extern IntPtr F_ApiCopyAttributes(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyCombinedFonts")]
+  public static extern IntPtr F_ApiCopyCombinedFonts(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyElementCatalogEntries")]
+  public static extern IntPtr F_ApiCopyElementCatalogEntries(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyFonts")]
+  public static extern IntPtr F_ApiCopyFonts(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyInts")]
+  public static extern IntPtr F_ApiCopyInts(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyMetrics")]
+  public static extern IntPtr F_ApiCopyMetrics(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyPoints")]
+  public static extern IntPtr F_ApiCopyPoints(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyPropVal")]
+  public static extern IntPtr F_ApiCopyPropVal(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyPropVals")]
+  public static extern IntPtr F_ApiCopyPropVals(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyString")]
+  public static extern string F_ApiCopyString(string jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyStrings")]
+  public static extern IntPtr F_ApiCopyStrings(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyTab")]
+  public static extern IntPtr F_ApiCopyTab(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyTabs")]
+  public static extern IntPtr F_ApiCopyTabs(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyTextItem")]
+  public static extern IntPtr F_ApiCopyTextItem(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyTextItems")]
+  public static extern IntPtr F_ApiCopyTextItems(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyUBytes")]
+  public static extern IntPtr F_ApiCopyUBytes(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyUInts")]
+  public static extern IntPtr F_ApiCopyUInts(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCopyVal")]
+  public static extern IntPtr F_ApiCopyVal(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCustomDoc")]
+  public static extern uint F_ApiCustomDoc(int jarg1, int jarg2, int jarg3, int jarg4, int jarg5, int jarg6, int jarg7, int jarg8, int jarg9, int jarg10);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCut")]
+  public static extern int F_ApiCut(uint jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiDelete")]
+  public static extern int F_ApiDelete(uint jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiDeleteCols")]
+  public static extern int F_ApiDeleteCols(uint jarg1, uint jarg2, int jarg3, int jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiDeletePropByName")]
+  public static extern void F_ApiDeletePropByName(uint jarg1, uint jarg2, string jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiDeleteRows")]
+  public static extern int F_ApiDeleteRows(uint jarg1, uint jarg2, uint jarg3, int jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiDeleteText")]
+  public static extern int F_ApiDeleteText(uint jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiDeleteUndefinedAttribute")]
+  public static extern int F_ApiDeleteUndefinedAttribute(uint jarg1, string jarg2, int jarg3, uint jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiDemoteElement")]
+  public static extern void F_ApiDemoteElement(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiDialogItemId")]
+  public static extern uint F_ApiDialogItemId(uint jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiElementLocToTextLoc")]
+  public static extern IntPtr F_ApiElementLocToTextLoc(uint jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiEnableUnicode")]
+  public static extern void F_ApiEnableUnicode(int jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiFcodes")]
+  public static extern int F_ApiFcodes(int jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiFileScrollBox")]
+  public static extern int F_ApiFileScrollBox(IntPtr jarg1, string jarg2, string jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiFind")]
+  public static extern IntPtr F_ApiFind(uint jarg1, IntPtr jarg2, IntPtr jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetAttributeDefs")]
+  public static extern IntPtr F_ApiGetAttributeDefs(uint jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetAttributes")]
+  public static extern IntPtr F_ApiGetAttributes(uint jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetElementCatalog")]
+  public static extern IntPtr F_ApiGetElementCatalog(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetElementRange")]
+  public static extern IntPtr F_ApiGetElementRange(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetEncodingForFamily")]
+  public static extern string F_ApiGetEncodingForFamily(int jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetEncodingForFont")]
+  public static extern string F_ApiGetEncodingForFont(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetId")]
+  public static extern uint F_ApiGetId(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetInt")]
+  public static extern int F_ApiGetInt(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetIntByName")]
+  public static extern int F_ApiGetIntByName(uint jarg1, uint jarg2, string jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetInts")]
+  public static extern IntPtr F_ApiGetInts(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetMetric")]
+  public static extern int F_ApiGetMetric(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetMetricByName")]
+  public static extern int F_ApiGetMetricByName(uint jarg1, uint jarg2, string jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetMetrics")]
+  public static extern IntPtr F_ApiGetMetrics(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetNamedObject")]
+  public static extern uint F_ApiGetNamedObject(uint jarg1, int jarg2, string jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetObjectType")]
+  public static extern uint F_ApiGetObjectType(uint jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetPoints")]
+  public static extern IntPtr F_ApiGetPoints(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetPrinterState")]
+  public static extern int F_ApiGetPrinterState(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetPropVal")]
+  public static extern IntPtr F_ApiGetPropVal(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetProps")]
+  public static extern IntPtr F_ApiGetProps(uint jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetString")]
+  public static extern string F_ApiGetString(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetStrings")]
+  public static extern IntPtr F_ApiGetStrings(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetSupportedEncodings")]
+  public static extern IntPtr F_ApiGetSupportedEncodings();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetTabs")]
+  public static extern IntPtr F_ApiGetTabs(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetText")]
+  public static extern IntPtr F_ApiGetText(uint jarg1, uint jarg2, uint jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetText2")]
+  public static extern IntPtr F_ApiGetText2(uint jarg1, uint jarg2, uint jarg3, uint jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetTextForRange")]
+  public static extern IntPtr F_ApiGetTextForRange(uint jarg1, IntPtr jarg2, uint jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetTextForRange2")]
+  public static extern IntPtr F_ApiGetTextForRange2(uint jarg1, IntPtr jarg2, uint jarg3, uint jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetTextLoc")]
+  public static extern IntPtr F_ApiGetTextLoc(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetTextPropVal")]
+  public static extern IntPtr F_ApiGetTextPropVal(uint jarg1, IntPtr jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetTextProps")]
+  public static extern IntPtr F_ApiGetTextProps(uint jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetTextRange")]
+  public static extern IntPtr F_ApiGetTextRange(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetTextVal")]
+  public static extern IntPtr F_ApiGetTextVal(uint jarg1, IntPtr jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetUBytesByName")]
+  public static extern IntPtr F_ApiGetUBytesByName(uint jarg1, uint jarg2, string jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetUniqueObject")]
+  public static extern uint F_ApiGetUniqueObject(uint jarg1, int jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetUpdateBookDefaultParams")]
+  public static extern IntPtr F_ApiGetUpdateBookDefaultParams();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiGetVal")]
+  public static extern IntPtr F_ApiGetVal(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiIsEncodingSupported")]
+  public static extern int F_ApiIsEncodingSupported(string jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiMakeTblSelection")]
+  public static extern int F_ApiMakeTblSelection(uint jarg1, uint jarg2, int jarg3, int jarg4, int jarg5, int jarg6);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiMergeIntoFirst")]
+  public static extern void F_ApiMergeIntoFirst(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiMergeIntoLast")]
+  public static extern void F_ApiMergeIntoLast(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiModalDialog")]
+  public static extern int F_ApiModalDialog(int jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiModelessDialog")]
+  public static extern int F_ApiModelessDialog(int jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiNewAnchoredFormattedObject")]
+  public static extern uint F_ApiNewAnchoredFormattedObject(uint jarg1, int jarg2, string jarg3, IntPtr jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiNewAnchoredObject")]
+  public static extern uint F_ApiNewAnchoredObject(uint jarg1, int jarg2, IntPtr jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiNewBookComponentInHierarchy")]
+  public static extern uint F_ApiNewBookComponentInHierarchy(uint jarg1, string jarg2, IntPtr jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiNewElement")]
+  public static extern uint F_ApiNewElement(uint jarg1, uint jarg2, IntPtr jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiNewElementInHierarchy")]
+  public static extern uint F_ApiNewElementInHierarchy(uint jarg1, uint jarg2, IntPtr jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiNewGraphicObject")]
+  public static extern uint F_ApiNewGraphicObject(uint jarg1, int jarg2, uint jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiNewNamedObject")]
+  public static extern uint F_ApiNewNamedObject(uint jarg1, int jarg2, string jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiNewSeriesObject")]
+  public static extern uint F_ApiNewSeriesObject(uint jarg1, int jarg2, uint jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiNewSubObject")]
+  public static extern uint F_ApiNewSubObject(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiNewTable")]
+  public static extern uint F_ApiNewTable(uint jarg1, string jarg2, int jarg3, int jarg4, int jarg5, int jarg6, IntPtr jarg7);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiObjectValid")]
+  public static extern int F_ApiObjectValid(uint jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiOpenResource")]
+  public static extern uint F_ApiOpenResource(int jarg1, string jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiPaste")]
+  public static extern int F_ApiPaste(uint jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiPopClipboard")]
+  public static extern int F_ApiPopClipboard();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiPromoteElement")]
+  public static extern void F_ApiPromoteElement(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiPromptInt")]
+  public static extern int F_ApiPromptInt(IntPtr jarg1, string jarg2, string jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiPromptMetric")]
+  public static extern int F_ApiPromptMetric(IntPtr jarg1, string jarg2, string jarg3, int jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiPromptPoint")]
+  public static extern IntPtr F_ApiPromptPoint(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiPromptRect")]
+  public static extern IntPtr F_ApiPromptRect(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiPromptString")]
+  public static extern int F_ApiPromptString(IntPtr jarg1, string jarg2, string jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiPushClipboard")]
+  public static extern void F_ApiPushClipboard();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiQuickSelect")]
+  public static extern int F_ApiQuickSelect(uint jarg1, string jarg2, IntPtr jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiRedisplay")]
+  public static extern int F_ApiRedisplay(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiReformat")]
+  public static extern int F_ApiReformat(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiRehyphenate")]
+  public static extern int F_ApiRehyphenate(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiResetEqnSettings")]
+  public static extern int F_ApiResetEqnSettings(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiResetReferenceFrames")]
+  public static extern int F_ApiResetReferenceFrames(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiRestartPgfNumbering")]
+  public static extern int F_ApiRestartPgfNumbering(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiScrollBox")]
+  public static extern int F_ApiScrollBox(IntPtr jarg1, string jarg2, IntPtr jarg3, int jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiScrollToText")]
+  public static extern int F_ApiScrollToText(uint jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetAttributeDefs")]
+  public static extern void F_ApiSetAttributeDefs(uint jarg1, uint jarg2, IntPtr jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetAttributes")]
+  public static extern void F_ApiSetAttributes(uint jarg1, uint jarg2, IntPtr jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetDdeInstance")]
+  public static extern int F_ApiSetDdeInstance(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetElementRange")]
+  public static extern void F_ApiSetElementRange(uint jarg1, uint jarg2, int jarg3, IntPtr jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetId")]
+  public static extern void F_ApiSetId(uint jarg1, uint jarg2, int jarg3, uint jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetInt")]
+  public static extern void F_ApiSetInt(uint jarg1, uint jarg2, int jarg3, int jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetIntByName")]
+  public static extern void F_ApiSetIntByName(uint jarg1, uint jarg2, string jarg3, int jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetInts")]
+  public static extern void F_ApiSetInts(uint jarg1, uint jarg2, int jarg3, IntPtr jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetMetric")]
+  public static extern void F_ApiSetMetric(uint jarg1, uint jarg2, int jarg3, int jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetMetricByName")]
+  public static extern void F_ApiSetMetricByName(uint jarg1, uint jarg2, string jarg3, int jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetMetrics")]
+  public static extern void F_ApiSetMetrics(uint jarg1, uint jarg2, int jarg3, IntPtr jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetPoints")]
+  public static extern void F_ApiSetPoints(uint jarg1, uint jarg2, int jarg3, IntPtr jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetPrinterState")]
+  public static extern int F_ApiSetPrinterState(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetPropVal")]
+  public static extern void F_ApiSetPropVal(uint jarg1, uint jarg2, IntPtr jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetProps")]
+  public static extern void F_ApiSetProps(uint jarg1, uint jarg2, IntPtr jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetString")]
+  public static extern void F_ApiSetString(uint jarg1, uint jarg2, int jarg3, string jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetStrings")]
+  public static extern void F_ApiSetStrings(uint jarg1, uint jarg2, int jarg3, IntPtr jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetTabs")]
+  public static extern void F_ApiSetTabs(uint jarg1, uint jarg2, int jarg3, IntPtr jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetTextLoc")]
+  public static extern void F_ApiSetTextLoc(uint jarg1, uint jarg2, int jarg3, IntPtr jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetTextPropVal")]
+  public static extern void F_ApiSetTextPropVal(uint jarg1, IntPtr jarg2, IntPtr jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetTextProps")]
+  public static extern void F_ApiSetTextProps(uint jarg1, IntPtr jarg2, IntPtr jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetTextRange")]
+  public static extern void F_ApiSetTextRange(uint jarg1, uint jarg2, int jarg3, IntPtr jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetTextVal")]
+  public static extern void F_ApiSetTextVal(uint jarg1, IntPtr jarg2, int jarg3, IntPtr jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetUBytesByName")]
+  public static extern void F_ApiSetUBytesByName(uint jarg1, uint jarg2, string jarg3, IntPtr jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSetVal")]
+  public static extern void F_ApiSetVal(uint jarg1, uint jarg2, int jarg3, IntPtr jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSilentPrintDoc")]
+  public static extern int F_ApiSilentPrintDoc(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSimpleGenerate")]
+  public static extern int F_ApiSimpleGenerate(uint jarg1, int jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSimpleImportElementDefs")]
+  public static extern int F_ApiSimpleImportElementDefs(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSimpleImportFormats")]
+  public static extern int F_ApiSimpleImportFormats(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSleep")]
+  public static extern int F_ApiSleep(int jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiSplitElement")]
+  public static extern void F_ApiSplitElement(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiStraddleCells")]
+  public static extern int F_ApiStraddleCells(uint jarg1, uint jarg2, int jarg3, int jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiStringLen")]
+  public static extern int F_ApiStringLen(string jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiTextLocToElementLoc")]
+  public static extern IntPtr F_ApiTextLocToElementLoc(uint jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiUSleep")]
+  public static extern int F_ApiUSleep(int jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiUTF8CallClient")]
+  public static extern int F_ApiUTF8CallClient(string jarg1, byte[] jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiUTF8Open")]
+  public static extern uint F_ApiUTF8Open(byte[] jarg1, IntPtr jarg2, IntPtr jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiUTF8Save")]
+  public static extern uint F_ApiUTF8Save(uint jarg1, byte[] jarg2, IntPtr jarg3, IntPtr jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiUTF8SetString")]
+  public static extern void F_ApiUTF8SetString(uint jarg1, uint jarg2, int jarg3, byte[] jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiUnStraddleCells")]
+  public static extern int F_ApiUnStraddleCells(uint jarg1, uint jarg2, int jarg3, int jarg4);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiUnWrapElement")]
+  public static extern void F_ApiUnWrapElement(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiUpdateBook")]
+  public static extern int F_ApiUpdateBook(uint jarg1, IntPtr jarg2, IntPtr jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiUpdateVariables")]
+  public static extern int F_ApiUpdateVariables(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiUpdateXRefs")]
+  public static extern int F_ApiUpdateXRefs(uint jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiUserCancel")]
+  public static extern int F_ApiUserCancel();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiWrapElement")]
+  public static extern void F_ApiWrapElement(uint jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_FdeInit")]
+  public static extern int F_FdeInit();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_FdeInitFontEncs")]
+  public static extern uint F_FdeInitFontEncs(string jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_GetICUDataDir")]
+  public static extern string F_GetICUDataDir();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_PropValsT_GetProperty")]
+  public static extern int F_PropValsT_GetProperty(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_PropValsT_SetProperty")]
+  public static extern void F_PropValsT_SetProperty(IntPtr jarg1, int jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_PropValsT_SetStringProperty")]
+  public static extern void F_PropValsT_SetStringProperty(IntPtr jarg1, int jarg2, string jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_SetICUDataDir")]
+  public static extern void F_SetICUDataDir(string jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_F_TextItemsT_GetTextItem")]
+  public static extern IntPtr F_TextItemsT_GetTextItem(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_FontT")]
+  public static extern void delete_F_FontT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_FontsT")]
+  public static extern void delete_F_FontsT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_IntsT")]
+  public static extern void delete_F_IntsT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_MetricsT")]
+  public static extern void delete_F_MetricsT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_PointT")]
+  public static extern void delete_F_PointT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_PointsT")]
+  public static extern void delete_F_PointsT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_PropIdentT")]
+  public static extern void delete_F_PropIdentT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_PropValT")]
+  public static extern void delete_F_PropValT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_PropValsT")]
+  public static extern void delete_F_PropValsT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_RectT")]
+  public static extern void delete_F_RectT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_StringsT")]
+  public static extern void delete_F_StringsT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_TabT")]
+  public static extern void delete_F_TabT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_TabsT")]
+  public static extern void delete_F_TabsT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_TextItemT")]
+  public static extern void delete_F_TextItemT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_TextItemT_u")]
+  public static extern void delete_F_TextItemT_u(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_TextItemsT")]
+  public static extern void delete_F_TextItemsT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_TextLocT")]
+  public static extern void delete_F_TextLocT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_TextRangeT")]
+  public static extern void delete_F_TextRangeT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_TypedValT")]
+  public static extern void delete_F_TypedValT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_UBytesT")]
+  public static extern void delete_F_UBytesT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_UIntsT")]
+  public static extern void delete_F_UIntsT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_delete_F_ValT")]
+  public static extern void delete_F_ValT(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_FontT_angle")]
+  public static extern uint get_F_FontT_angle(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_FontT_family")]
+  public static extern uint get_F_FontT_family(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_FontT_variation")]
+  public static extern uint get_F_FontT_variation(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_FontT_weight")]
+  public static extern uint get_F_FontT_weight(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_FontsT_len")]
+  public static extern uint get_F_FontsT_len(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_FontsT_val")]
+  public static extern IntPtr get_F_FontsT_val(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_IntsT_len")]
+  public static extern uint get_F_IntsT_len(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_IntsT_val")]
+  public static extern IntPtr get_F_IntsT_val(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_MetricsT_len")]
+  public static extern uint get_F_MetricsT_len(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_MetricsT_val")]
+  public static extern IntPtr get_F_MetricsT_val(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_PointT_x")]
+  public static extern int get_F_PointT_x(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_PointT_y")]
+  public static extern int get_F_PointT_y(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_PointsT_len")]
+  public static extern uint get_F_PointsT_len(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_PointsT_val")]
+  public static extern IntPtr get_F_PointsT_val(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_PropIdentT_name")]
+  public static extern string get_F_PropIdentT_name(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_PropIdentT_num")]
+  public static extern int get_F_PropIdentT_num(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_PropValT_propIdent")]
+  public static extern IntPtr get_F_PropValT_propIdent(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_PropValT_propVal")]
+  public static extern IntPtr get_F_PropValT_propVal(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_PropValsT_len")]
+  public static extern uint get_F_PropValsT_len(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_PropValsT_val")]
+  public static extern IntPtr get_F_PropValsT_val(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_RectT_h")]
+  public static extern int get_F_RectT_h(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_RectT_w")]
+  public static extern int get_F_RectT_w(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_RectT_x")]
+  public static extern int get_F_RectT_x(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_RectT_y")]
+  public static extern int get_F_RectT_y(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_StringsT_len")]
+  public static extern uint get_F_StringsT_len(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_StringsT_val")]
+  public static extern IntPtr get_F_StringsT_val(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TabT_decimal")]
+  public static extern byte get_F_TabT_decimal(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TabT_leader")]
+  public static extern string get_F_TabT_leader(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TabT_type")]
+  public static extern byte get_F_TabT_type(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TabT_x")]
+  public static extern int get_F_TabT_x(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TabsT_len")]
+  public static extern uint get_F_TabsT_len(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TabsT_val")]
+  public static extern IntPtr get_F_TabsT_val(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TextItemT_dataType")]
+  public static extern int get_F_TextItemT_dataType(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TextItemT_offset")]
+  public static extern int get_F_TextItemT_offset(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TextItemT_u")]
+  public static extern IntPtr get_F_TextItemT_u(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TextItemT_u_idata")]
+  public static extern int get_F_TextItemT_u_idata(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TextItemT_u_sdata")]
+  public static extern string get_F_TextItemT_u_sdata(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TextItemsT_len")]
+  public static extern uint get_F_TextItemsT_len(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TextItemsT_val")]
+  public static extern IntPtr get_F_TextItemsT_val(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TextLocT_objId")]
+  public static extern uint get_F_TextLocT_objId(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TextLocT_offset")]
+  public static extern int get_F_TextLocT_offset(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TextRangeT_beg")]
+  public static extern IntPtr get_F_TextRangeT_beg(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TextRangeT_end")]
+  public static extern IntPtr get_F_TextRangeT_end(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TypedValT_u")]
+  public static extern IntPtr get_F_TypedValT_u(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_TypedValT_valType")]
+  public static extern int get_F_TypedValT_valType(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_UBytesT_len")]
+  public static extern uint get_F_UBytesT_len(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_UBytesT_val")]
+  public static extern string get_F_UBytesT_val(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_UIntsT_len")]
+  public static extern uint get_F_UIntsT_len(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_UIntsT_val")]
+  public static extern IntPtr get_F_UIntsT_val(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_adsval")]
+  public static extern IntPtr get_F_ValT_adsval(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_asval")]
+  public static extern IntPtr get_F_ValT_asval(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_csval")]
+  public static extern IntPtr get_F_ValT_csval(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_erng")]
+  public static extern IntPtr get_F_ValT_erng(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_isval")]
+  public static extern IntPtr get_F_ValT_isval(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_ival")]
+  public static extern int get_F_ValT_ival(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_msval")]
+  public static extern IntPtr get_F_ValT_msval(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_psval")]
+  public static extern IntPtr get_F_ValT_psval(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_ssval")]
+  public static extern IntPtr get_F_ValT_ssval(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_sval")]
+  public static extern string get_F_ValT_sval(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_tlval")]
+  public static extern IntPtr get_F_ValT_tlval(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_trval")]
+  public static extern IntPtr get_F_ValT_trval(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_tsval")]
+  public static extern IntPtr get_F_ValT_tsval(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_ubsval")]
+  public static extern IntPtr get_F_ValT_ubsval(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_get_F_ValT_uisval")]
+  public static extern IntPtr get_F_ValT_uisval(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_FontT")]
+  public static extern IntPtr new_F_FontT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_FontsT")]
+  public static extern IntPtr new_F_FontsT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_IntsT")]
+  public static extern IntPtr new_F_IntsT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_MetricsT")]
+  public static extern IntPtr new_F_MetricsT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_PointT")]
+  public static extern IntPtr new_F_PointT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_PointsT")]
+  public static extern IntPtr new_F_PointsT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_PropIdentT")]
+  public static extern IntPtr new_F_PropIdentT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_PropValT")]
+  public static extern IntPtr new_F_PropValT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_PropValsT")]
+  public static extern IntPtr new_F_PropValsT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_RectT")]
+  public static extern IntPtr new_F_RectT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_StringsT")]
+  public static extern IntPtr new_F_StringsT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_TabT")]
+  public static extern IntPtr new_F_TabT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_TabsT")]
+  public static extern IntPtr new_F_TabsT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_TextItemT")]
+  public static extern IntPtr new_F_TextItemT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_TextItemT_u")]
+  public static extern IntPtr new_F_TextItemT_u();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_TextItemsT")]
+  public static extern IntPtr new_F_TextItemsT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_TextLocT")]
+  public static extern IntPtr new_F_TextLocT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_TextRangeT")]
+  public static extern IntPtr new_F_TextRangeT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_TypedValT")]
+  public static extern IntPtr new_F_TypedValT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_UBytesT")]
+  public static extern IntPtr new_F_UBytesT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_UIntsT")]
+  public static extern IntPtr new_F_UIntsT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_new_F_ValT")]
+  public static extern IntPtr new_F_ValT();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiAddText")]
+  public static extern IntPtr oldF_ApiAddText(uint jarg1, IntPtr jarg2, string jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiAllocatePropVals")]
+  public static extern IntPtr oldF_ApiAllocatePropVals(int jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiChooseFile")]
+  public static extern int oldF_ApiChooseFile(IntPtr jarg1, string jarg2, string jarg3, string jarg4, int jarg5);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiCompare")]
+  public static extern IntPtr oldF_ApiCompare(uint jarg1, uint jarg2, int jarg3, string jarg4, string jarg5, string jarg6, int jarg7);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiCopyPropVals")]
+  public static extern IntPtr oldF_ApiCopyPropVals(IntPtr jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiGetElementCatalog")]
+  public static extern IntPtr oldF_ApiGetElementCatalog(uint jarg1);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiGetInts")]
+  public static extern IntPtr oldF_ApiGetInts(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiGetMetrics")]
+  public static extern IntPtr oldF_ApiGetMetrics(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiGetOpenDefaultParams")]
+  public static extern IntPtr oldF_ApiGetOpenDefaultParams();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiGetPoints")]
+  public static extern IntPtr oldF_ApiGetPoints(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiGetProps")]
+  public static extern IntPtr oldF_ApiGetProps(uint jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiGetSaveDefaultParams")]
+  public static extern IntPtr oldF_ApiGetSaveDefaultParams();
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiGetStrings")]
+  public static extern IntPtr oldF_ApiGetStrings(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiGetTabs")]
+  public static extern IntPtr oldF_ApiGetTabs(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiGetText")]
+  public static extern IntPtr oldF_ApiGetText(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiGetTextLoc")]
+  public static extern IntPtr oldF_ApiGetTextLoc(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiGetTextProps")]
+  public static extern IntPtr oldF_ApiGetTextProps(uint jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiGetTextRange")]
+  public static extern IntPtr oldF_ApiGetTextRange(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiGetUBytesByName")]
+  public static extern IntPtr oldF_ApiGetUBytesByName(uint jarg1, uint jarg2, string jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiPromptMetric")]
+  public static extern int oldF_ApiPromptMetric(IntPtr jarg1, string jarg2, string jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiPromptPoint")]
+  public static extern IntPtr oldF_ApiPromptPoint(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_oldF_ApiPromptRect")]
+  public static extern IntPtr oldF_ApiPromptRect(uint jarg1, uint jarg2, int jarg3);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_FontT_angle")]
+  public static extern void set_F_FontT_angle(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_FontT_family")]
+  public static extern void set_F_FontT_family(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_FontT_variation")]
+  public static extern void set_F_FontT_variation(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_FontT_weight")]
+  public static extern void set_F_FontT_weight(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_FontsT_len")]
+  public static extern void set_F_FontsT_len(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_FontsT_val")]
+  public static extern void set_F_FontsT_val(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_IntsT_len")]
+  public static extern void set_F_IntsT_len(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_IntsT_val")]
+  public static extern void set_F_IntsT_val(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_MetricsT_len")]
+  public static extern void set_F_MetricsT_len(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_MetricsT_val")]
+  public static extern void set_F_MetricsT_val(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_PointT_x")]
+  public static extern void set_F_PointT_x(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_PointT_y")]
+  public static extern void set_F_PointT_y(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_PointsT_len")]
+  public static extern void set_F_PointsT_len(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_PointsT_val")]
+  public static extern void set_F_PointsT_val(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_PropIdentT_name")]
+  public static extern void set_F_PropIdentT_name(IntPtr jarg1, string jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_PropIdentT_num")]
+  public static extern void set_F_PropIdentT_num(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_PropValT_propIdent")]
+  public static extern void set_F_PropValT_propIdent(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_PropValT_propVal")]
+  public static extern void set_F_PropValT_propVal(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_PropValsT_len")]
+  public static extern void set_F_PropValsT_len(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_PropValsT_val")]
+  public static extern void set_F_PropValsT_val(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_RectT_h")]
+  public static extern void set_F_RectT_h(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_RectT_w")]
+  public static extern void set_F_RectT_w(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_RectT_x")]
+  public static extern void set_F_RectT_x(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_RectT_y")]
+  public static extern void set_F_RectT_y(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_StringsT_len")]
+  public static extern void set_F_StringsT_len(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_StringsT_val")]
+  public static extern void set_F_StringsT_val(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TabT_decimal")]
+  public static extern void set_F_TabT_decimal(IntPtr jarg1, byte jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TabT_leader")]
+  public static extern void set_F_TabT_leader(IntPtr jarg1, string jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TabT_type")]
+  public static extern void set_F_TabT_type(IntPtr jarg1, byte jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TabT_x")]
+  public static extern void set_F_TabT_x(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TabsT_len")]
+  public static extern void set_F_TabsT_len(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TabsT_val")]
+  public static extern void set_F_TabsT_val(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TextItemT_dataType")]
+  public static extern void set_F_TextItemT_dataType(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TextItemT_offset")]
+  public static extern void set_F_TextItemT_offset(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TextItemT_u_idata")]
+  public static extern void set_F_TextItemT_u_idata(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TextItemT_u_sdata")]
+  public static extern void set_F_TextItemT_u_sdata(IntPtr jarg1, string jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TextItemsT_len")]
+  public static extern void set_F_TextItemsT_len(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TextItemsT_val")]
+  public static extern void set_F_TextItemsT_val(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TextLocT_objId")]
+  public static extern void set_F_TextLocT_objId(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TextLocT_offset")]
+  public static extern void set_F_TextLocT_offset(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TextRangeT_beg")]
+  public static extern void set_F_TextRangeT_beg(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TextRangeT_end")]
+  public static extern void set_F_TextRangeT_end(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TypedValT_u")]
+  public static extern void set_F_TypedValT_u(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_TypedValT_valType")]
+  public static extern void set_F_TypedValT_valType(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_UBytesT_len")]
+  public static extern void set_F_UBytesT_len(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_UBytesT_val")]
+  public static extern void set_F_UBytesT_val(IntPtr jarg1, string jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_UIntsT_len")]
+  public static extern void set_F_UIntsT_len(IntPtr jarg1, uint jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_UIntsT_val")]
+  public static extern void set_F_UIntsT_val(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_adsval")]
+  public static extern void set_F_ValT_adsval(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_asval")]
+  public static extern void set_F_ValT_asval(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_csval")]
+  public static extern void set_F_ValT_csval(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_erng")]
+  public static extern void set_F_ValT_erng(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_isval")]
+  public static extern void set_F_ValT_isval(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_ival")]
+  public static extern void set_F_ValT_ival(IntPtr jarg1, int jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_msval")]
+  public static extern void set_F_ValT_msval(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_psval")]
+  public static extern void set_F_ValT_psval(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_ssval")]
+  public static extern void set_F_ValT_ssval(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_sval")]
+  public static extern void set_F_ValT_sval(IntPtr jarg1, string jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_tlval")]
+  public static extern void set_F_ValT_tlval(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_trval")]
+  public static extern void set_F_ValT_trval(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_tsval")]
+  public static extern void set_F_ValT_tsval(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_ubsval")]
+  public static extern void set_F_ValT_ubsval(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_set_F_ValT_uisval")]
+  public static extern void set_F_ValT_uisval(IntPtr jarg1, IntPtr jarg2);
+  [DllImport("wwfdkwrap", EntryPoint="CSharp_wwGetIndexedString")]
+  public static extern string wwGetIndexedString(IntPtr jarg1, int jarg2);
 }
 
 }

@@ -1,0 +1,22 @@
+namespace SyveTia.Tools.FrameMaker.Fdk {
+using System;
+
+/// <summary>
+/// Handle for the native FDK struct of the same name, as passed to and returned by the wwfdk calls.
+/// Its fields are not read from managed code; the handle only carries the pointer.
+/// </summary>
+internal class F_AttributeDefsT {
+  private IntPtr swigCPtr;
+  protected bool swigCMemOwn;
+
+  internal F_AttributeDefsT(IntPtr cPtr, bool cMemoryOwn) {
+    swigCMemOwn = cMemoryOwn;
+    swigCPtr = cPtr;
+  }
+
+  internal static IntPtr getCPtr(F_AttributeDefsT obj) {
+    return (obj == null) ? IntPtr.Zero : obj.swigCPtr;
+  }
+}
+
+}
