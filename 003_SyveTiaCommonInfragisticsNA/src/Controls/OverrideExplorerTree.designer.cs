@@ -210,7 +210,9 @@ namespace SyveTia.Common.InfragisticsNA.Controls
                 if( IsRootPathDeclared )
                     CreateNodes( null, mRootPath );
                 else if( mDisplayRootNodes )
-                    Nodes.AddRange(CreateRootNodesViaManagement());
+                    // WMI lists the drives on Windows; elsewhere the one root is the file system's.
+                    Nodes.AddRange(System.IO.Path.DirectorySeparatorChar == '/'
+                        ? new UltraTreeNode[] { new UltraTreeNode("/", "/") } : CreateRootNodesViaManagement());
             }
             catch
             {}

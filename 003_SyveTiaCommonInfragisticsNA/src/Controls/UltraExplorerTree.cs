@@ -242,7 +242,9 @@ namespace SyveTia.Common.InfragisticsNA.Controls
 				}
 				else if (mDisplayRootNodes)
 				{
-					this.Nodes.AddRange(CreateRootNodesViaManagement());
+					// WMI lists the drives on Windows; elsewhere the one root is the file system's.
+					this.Nodes.AddRange(System.IO.Path.DirectorySeparatorChar == '/'
+						? new UltraTreeNode[] { new UltraTreeNode("/", "/") } : CreateRootNodesViaManagement());
 				}
 			}
 			catch(Exception)

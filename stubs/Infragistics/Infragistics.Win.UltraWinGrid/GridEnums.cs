@@ -7,6 +7,7 @@ using Infragistics.Win;
 namespace Infragistics.Win.UltraWinGrid
 {
 	public enum Activation { AllowEdit, ActivateOnly, NoEdit, Disabled }
+	public enum RefreshRow { FireInitializeRow, RefreshDisplay, ReloadData }
 	public enum AllowAddNew { Default, No, Yes, FixedAddRowOnTop, FixedAddRowOnBottom, TemplateOnBottom, TemplateOnTop, TemplateOnTopWithTabRepeat }
 	public enum AllowColMoving { Default, NotAllowed, WithinBand, WithinGroup }
 	public enum AllowColSizing { Default, None, Free, Synchronized }

@@ -315,6 +315,12 @@ namespace Infragistics.Win.UltraWinGrid
 			m_Grid.RefreshAllRows();
 		}
 
+		/// <summary>Reads the rows again from the bound list; FireInitializeRow also raises InitializeRow for each row.</summary>
+		public void Refresh(RefreshRow action)
+		{
+			m_Grid.RefreshAllRows(action == RefreshRow.FireInitializeRow);
+		}
+
 		/// <summary>Rows are shown flat; nothing to expand.</summary>
 		public void ExpandAll(bool recursive)
 		{

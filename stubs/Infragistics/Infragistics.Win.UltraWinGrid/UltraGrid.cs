@@ -192,6 +192,11 @@ namespace Infragistics.Win.UltraWinGrid
 
 		#region Binding
 
+		public void SetDataBinding(object dataSource, string dataMember, bool hideNewColumns, bool hideNewBands)
+		{
+			SetDataBinding(dataSource, dataMember);
+		}
+
 		public void SetDataBinding(object dataSource, string dataMember)
 		{
 			m_DataSource = dataSource;
@@ -467,11 +472,11 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 
 		/// <summary>Reads all rows from the list again.</summary>
-		internal void RefreshAllRows()
+		internal void RefreshAllRows(bool reinitialize = false)
 		{
 			if (m_List == null)
 				return;
-			RebuildRows(false);
+			RebuildRows(reinitialize);
 		}
 
 		#endregion

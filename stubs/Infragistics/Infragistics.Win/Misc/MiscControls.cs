@@ -51,6 +51,13 @@ namespace Infragistics.Win.Misc
 		public UIElementBorderStyle BorderStyleInner { get; set; }
 		public Color BackColorInternal { get; set; }
 
+		/// <summary>The space around the text: Width left and right, Height top and bottom.</summary>
+		public new Size Padding
+		{
+			get { return new Size(base.Padding.Left, base.Padding.Top); }
+			set { base.Padding = new Padding(value.Width, value.Height, value.Width, value.Height); }
+		}
+
 		void ISupportInitialize.BeginInit() { }
 		void ISupportInitialize.EndInit() { base.Image = AppearanceImage.Of(m_Appearance); }
 	}
