@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using SyveTia.Deploy.Tests;
 using Xunit;
 using ConfluenceConfiguration = SyveTia.Deploy.Confluence.Configuration.Configuration;
 

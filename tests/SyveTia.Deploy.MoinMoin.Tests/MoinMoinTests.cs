@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using SyveTia.Deploy.Tests;
 using Xunit;
 using MoinMoinConfiguration = SyveTia.Deploy.MoinMoin.Configuration.Configuration;
 

@@ -7,7 +7,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 
-namespace SyveTia.Deploy.Confluence.Tests
+namespace SyveTia.Deploy.Tests
 {
   /// <summary>Runs the product's programs from bin/ and its stand-in servers.</summary>
   internal static class Harness
