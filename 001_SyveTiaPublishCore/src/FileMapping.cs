@@ -3,7 +3,6 @@ using System.Xml;
 using System.Xml.XPath;
 using SyveTia.Common;
 using SyveTia.Publish.PluginSDK;
-using SyveTia.Publish.Core.DataSource.Xml;
 using SyveTia.Publish.Core.Project.Xml;
 
 namespace SyveTia.Publish.Core

@@ -130,10 +130,10 @@ namespace SyveTia.Publish.Core
         protected void Initialize(bool serverApplication)
         {
             GSRegistry gsRegistry = new GSRegistry();
-            if (gsRegistry.LatestVersion != null)
+            if (gsRegistry.LatestVersion != null && System.Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
-                // Only set when a GS installation is registered; otherwise the default DLL search
-                // path is used.
+                // Only set when a GS installation is registered, and only on Windows, where
+                // kernel32 exists; otherwise the default DLL search path is used.
                 SetDllDirectory(gsRegistry.LatestVersion.GSPath);
             }
             
@@ -164,10 +164,10 @@ namespace SyveTia.Publish.Core
             // so that a fresh registration can follow.
             if (SyveTia.Common.LongPathIO.FileExists(LicensePayloadPath) == false)
             {
-                // The mutex name is built from the payload path, with ':' and '\' replaced by '.',
-                // so it contains no backslashes. Processes sharing a payload file take the same
+                // The mutex name is built from the payload path, with ':', '\' and '/' replaced by
+                // '.', so it contains no path separators. Processes sharing a payload file take the same
                 // handle and never unregister at the same time.
-                string waitHandleName = "licensing-" + this.LicensePayloadPath.Replace(':', '.').Replace('\\', '.');
+                string waitHandleName = "licensing-" + this.LicensePayloadPath.Replace(':', '.').Replace('\\', '.').Replace('/', '.');
                 try
                 {
                     using (WaitHandleClass waitHandle = new WaitHandleClass(waitHandleName, WaitHandleClass.DefaultBoundedWait))
@@ -685,7 +685,7 @@ namespace SyveTia.Publish.Core
         {
             // The name comes from the capabilities path, so every process that shares the
             // capabilities file shares this lock.
-            string name = "application-licensed-" + this.LicenseCapabilitiesPath.Replace(':', '.').Replace('\\', '.');
+            string name = "application-licensed-" + this.LicenseCapabilitiesPath.Replace(':', '.').Replace('\\', '.').Replace('/', '.');
 			// Licensed is reset first, so a timeout or exception leaves the application reported
 			// as unlicensed.
 			this.mLicensed = false;

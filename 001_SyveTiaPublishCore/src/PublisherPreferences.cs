@@ -864,9 +864,9 @@ namespace SyveTia.Publish.Core
 				}
 
 				// A named wait handle keyed on the family root path serialises migration across
-				// processes; colons and backslashes are replaced because they are not allowed in
+				// processes; colons, backslashes and slashes are replaced because they are not allowed in
 				// such names.
-				using ( new WaitHandleClass( "preferences-" + familyPreferencesRootPath.Replace( ':', '.' ).Replace( '\\', '.' ) ) )
+				using ( new WaitHandleClass( "preferences-" + familyPreferencesRootPath.Replace( ':', '.' ).Replace( '\\', '.' ).Replace( '/', '.' ) ) )
 				{
 					this.MigratePreferences( familyPreferencesRootPath, applicationPreferencesRootPath, versionDirectoryName, previousVersionDirectoryNames );
 

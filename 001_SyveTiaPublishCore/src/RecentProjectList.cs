@@ -35,7 +35,7 @@ namespace SyveTia.Publish.Core
         /// </summary>
         private RecentProjectList()
         {
-            Common.Preferences pref = SyveTiaContainerApplication.GetService<PublisherPreferences>().GeneralPrefs;
+            SyveTia.Common.Preferences pref = SyveTiaContainerApplication.GetService<PublisherPreferences>().GeneralPrefs;
 
             mMaxCount = pref.GetProperty(MaxRecentProjectsPrefKey, 
                                      15);
@@ -400,7 +400,7 @@ namespace SyveTia.Publish.Core
                     {
                         mMaxCount = value;
 
-                        Common.Preferences pref = 
+                        SyveTia.Common.Preferences pref = 
                             SyveTiaContainerApplication.GetService<PublisherPreferences>().GeneralPrefs;
 
                         pref.SetProperty(MaxRecentProjectsPrefKey, mMaxCount);

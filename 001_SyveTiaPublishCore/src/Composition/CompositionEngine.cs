@@ -224,7 +224,7 @@ namespace SyveTia.Publish.Core.Composition
                 // failures often wrap the useful cause.
                 for (Exception inner = ex; inner != null; inner = inner.InnerException)
                 {
-                    failureDetail.AppendFormat("{0}\t{1}", Environment.NewLine, inner.Message);
+                    failureDetail.AppendFormat("{0}\t{1}", System.Environment.NewLine, inner.Message);
                 }
                 log.Error(string.Format("Failed to render the #parcels manifest via the composition transform:{0}", failureDetail.ToString()));
                 return false;
@@ -236,7 +236,7 @@ namespace SyveTia.Publish.Core.Composition
             }
             catch (Exception ex)
             {
-                log.Error(string.Format("Failed to splice the composed manifest into {0}:{1}\t{2}", shell.EntryFileName, Environment.NewLine, ex.Message));
+                log.Error(string.Format("Failed to splice the composed manifest into {0}:{1}\t{2}", shell.EntryFileName, System.Environment.NewLine, ex.Message));
                 return false;
             }
             log.Info(string.Format("Composed {0} group(s) into {1}.", placements.Count, shell.EntryFileName));
@@ -250,7 +250,7 @@ namespace SyveTia.Publish.Core.Composition
             }
             catch (Exception ex)
             {
-                log.Error(string.Format("Failed to rebuild aggregates:{0}\t{1}", Environment.NewLine, ex.Message));
+                log.Error(string.Format("Failed to rebuild aggregates:{0}\t{1}", System.Environment.NewLine, ex.Message));
                 return false;
             }
 

@@ -375,6 +375,13 @@ namespace SyveTia.Publish.Core.Deployment
 
         private static string BuildRestBaseUrl(string bucket, string region)
         {
+            // A service URL set in the SDK's configuration (AWS_ENDPOINT_URL_S3 or AWS_ENDPOINT_URL, or
+            // endpoint_url in the shared config file) takes the place of the public endpoint, path-style.
+            string serviceUrl = new Amazon.S3.AmazonS3Config().ServiceURL;
+            if (!String.IsNullOrEmpty(serviceUrl))
+            {
+                return serviceUrl.TrimEnd('/') + "/" + Uri.EscapeUriString(bucket) + "/";
+            }
             string endpoint = String.IsNullOrEmpty(region)
                 ? "s3.amazonaws.com"
                 : String.Format(CultureInfo.InvariantCulture, "s3.{0}.amazonaws.com", region);

@@ -18,24 +18,16 @@ using SyveTia.Common.Logging;
 using SyveTia.Common.Windows;
 using SyveTia.Common.Util;
 using SyveTia.Common;
-using SyveTia.Common.Util.Debug;
 using SyveTia.Common.Resources;
 using SyveTia.Common.Xml.Files;
-using SyveTia.Common.IO.Packaging;
 using SyveTia.Tools;
 using SyveTia.Imaging;
-using SyveTia.Common.Graphics;
-using SyveTia.Common.Files;
-using SyveTia.Common.Xml.Resolver.TransformManager;
 
 using SyveTia.Common.Xsl.Extension;
-using SyveTia.Common.Xsl.Transform;
-using SyveTia.Common.Xml.Settings;
 
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.Core.Project.Documents;
 using SyveTia.Publish.Core.Format;
-using SyveTia.Publish.Core.Engine.Condition;
 using SyveTia.Publish.Core.Engine.Extension;
 
 using SyveTia.Imaging.Xsl.Extension;
@@ -43,14 +35,17 @@ using EngineMessages = SyveTia.Publish.Core.Resources.Messages;
 using EngineStrings = SyveTia.Publish.Core.Resources.Strings;
 using CommonMessages = SyveTia.Common.Resources.Messages;
 using CommonStrings = SyveTia.Common.Resources.Strings;
-using Files = SyveTia.Common.Xml.Files.Files;
 using File = SyveTia.Common.Xml.Files.File;
 using Log = SyveTia.Common.Logging.Log;
+using Exec = SyveTia.Common.Xsl.Extension.Exec;
+using IDepends = SyveTia.Common.Xml.Files.IDepends;
+using Depends = SyveTia.Common.Xml.Files.Depends;
 
 using SyveTia.License;
 
 namespace SyveTia.Publish.Core.Engine
 {
+    using Files = SyveTia.Common.Xml.Files.Files;
    internal class Engine
    {
       #region Constants
@@ -61,7 +56,7 @@ namespace SyveTia.Publish.Core.Engine
       public static readonly string EngineConversionType = "engine:conversion";
       public static readonly string EngineConversionPDFType = "engine:conversionpdf";
       public static readonly string EngineWIFType = "engine:wif";
-      public static readonly Uri EmptyUri = new Uri(Path.Combine(Format.FormatFactory.HelpersDirectoryPath, @"SyveTia\Xml\empty.xml"));
+      public static readonly Uri EmptyUri = new Uri(Path.Combine(Format.FormatFactory.HelpersDirectoryPath, "SyveTia", "Xml", "empty.xml"));
       private static readonly int smEvaluationDocumentLimit = 8; // only generate 8 docs for evaluation
       private static readonly long smMemoryThreshold = SystemUtil.ApplicationEngineMemoryThreshold();
 
@@ -997,7 +992,7 @@ namespace SyveTia.Publish.Core.Engine
          {
          // step 1: delete files
             Hashtable directories;
-            using (progress.CreateStep())
+            using (progress.CreateStep(0))
             {
                directories = new Hashtable();
                foreach (IFile filesInfo in previousGeneratedFiles)
@@ -1041,7 +1036,7 @@ namespace SyveTia.Publish.Core.Engine
             }
 
          // step 2: delete path if it's empty
-            IProgressStep cleanDirStep = progress.CreateStep();
+            IProgressStep cleanDirStep = progress.CreateStep(0);
             try
             {
                string[] directoryPaths = new string[directories.Count];
@@ -1247,7 +1242,7 @@ namespace SyveTia.Publish.Core.Engine
                                  // preflight changed formats - don't want to be calling getffconversionfiletype in parallel
                                  using (progressHideAbort.CreateStep(2))
                                  {
-                                    using (IProgressStep step = progressHideAbort.CreateStep())
+                                    using (IProgressStep step = progressHideAbort.CreateStep(0))
                                     {
                                        step.Status = EngineMessages.PreflightPipelinesAndStages;
                                        Log.User.Info(step.Status);
@@ -1271,7 +1266,7 @@ namespace SyveTia.Publish.Core.Engine
                                     // pipelines' project extension.
                                     documentCollectionChecksum = GetDocumentCollectionChecksum(documentsToGenerate);
 
-                                    using (IProgressStep step = progressHideAbort.CreateStep())
+                                    using (IProgressStep step = progressHideAbort.CreateStep(0))
                                     {
                                        step.Status = EngineMessages.InitializingFileInfo;
                                        Log.User.Info(step.Status);
@@ -1736,7 +1731,7 @@ namespace SyveTia.Publish.Core.Engine
                                  finally // the files to copy loop -- the complex part
                                  {
 
-                                    using (IProgressStep step = progressHideAbort.CreateStep())
+                                    using (IProgressStep step = progressHideAbort.CreateStep(0))
                                     {
                                        step.Status = EngineMessages.GeneratingOutput;
                                        Log.User.Info(step.Status);

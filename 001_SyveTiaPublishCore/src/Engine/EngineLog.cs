@@ -1,5 +1,4 @@
 using SyveTia.Common.Logging;
-using SyveTia.Common.Runtime.CriticalException;
 using SyveTia.Publish.Core.Resources;
 
 namespace SyveTia.Publish.Core.Engine
@@ -10,6 +9,28 @@ namespace SyveTia.Publish.Core.Engine
     /// </summary>
     internal class EngineLog : Logger
     {
+        #region Construction
+        /// <summary>
+        /// Opens engine.log afresh in the target's log directory and follows the progress of the
+        /// generation.
+        /// </summary>
+        public EngineLog(IProgress progress, IEngineTarget engineTarget)
+            : base("Engine", Audience.User)
+        {
+            string logDirectoryPath = engineTarget.ProjectTargetLogDirectoryPath;
+            System.IO.Directory.CreateDirectory(logDirectoryPath);
+            this.mLogStream = new System.IO.StreamWriter(System.IO.Path.Combine(logDirectoryPath, "engine.log"), false, System.Text.Encoding.UTF8);
+
+            this.mProgress = progress;
+            this.mAbortChangedHandler = new AbortChangedHandler(this.OnAbortChanged);
+            this.mPercentageChangedHandler = new PercentageChangedHandler(this.OnPercentageChanged);
+            this.mStatusChangedHandler = new StatusChangedHandler(this.OnStatusChanged);
+            this.mProgress.AbortChanged += this.mAbortChangedHandler;
+            this.mProgress.PercentageChanged += this.mPercentageChangedHandler;
+            this.mProgress.StatusChanged += this.mStatusChangedHandler;
+        }
+        #endregion
+
         #region Implementation
         /// <summary>
         /// The stream is set to null even on the finalizer path, where it is not closed. Any later

@@ -15,8 +15,7 @@ using SyveTia.Publish.Core.Project.Documents;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.Core.Resources;
 using SyveTia.Tools;
-using SyveTia.Tools.Exceptions;
-using SyveTia.Tools.XslTransform;
+using Group = SyveTia.Publish.Core.Project.Documents.Group;
 
 namespace SyveTia.Publish.Core.Engine
 {

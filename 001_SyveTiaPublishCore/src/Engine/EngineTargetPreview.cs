@@ -10,8 +10,6 @@ using SyveTia.Publish.Core.Format;
 using SyveTia.Publish.Core.Project.Documents;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Tools;
-using SyveTia.Tools.Exceptions;
-using SyveTia.Tools.XslTransform;
 
 namespace SyveTia.Publish.Core.Engine
 {

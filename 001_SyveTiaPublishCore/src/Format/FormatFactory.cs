@@ -145,12 +145,12 @@ namespace SyveTia.Publish.Core.Format
 				UriSchemeMapper schemeMapper = new UriSchemeMapper(null);
 				List<Uri> baseUris = new List<Uri>();
 				// register wwhelper
-				baseUris.Add(new Uri(PathWithCaching.Combine(HelpersDirectoryPath, "dummy.component")));
+				baseUris.Add(new Uri(WWCommon.PathWithCaching.Combine(HelpersDirectoryPath, "dummy.component")));
 				schemeMapper.RegisterSchemeBaseUris("wwhelper", baseUris);
 
 				// register wwadapter
 				baseUris = new List<Uri>();
-				baseUris.Add(new Uri(PathWithCaching.Combine(SyveTia.Tools.ToolFactory.AdaptersDirectoryPath, "dummy.component")));
+				baseUris.Add(new Uri(WWCommon.PathWithCaching.Combine(SyveTia.Tools.ToolFactory.AdaptersDirectoryPath, "dummy.component")));
 				schemeMapper.RegisterSchemeBaseUris("wwadapter", baseUris);
 
 				UriAssemblyMapper assemblyMapper = new UriAssemblyMapper(schemeMapper);

@@ -42,7 +42,10 @@ namespace SyveTia.Publish.Core.Format
 	  /// *  A project format can be exported as a User format.
 	  /// *  Project Format can be used to generate one type of publication.
 	  /// </remarks>
-		Project=2
+		Project=2,
+		Standard=Application,
+		Publish=Application,
+		Owner=User
 	}
 
 	/// <summary>

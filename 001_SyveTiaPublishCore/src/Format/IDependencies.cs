@@ -1,5 +1,4 @@
 using System.Collections;
-using SyveTia.Common.Serialization;
 
 namespace SyveTia.Publish.Core.Format
 {

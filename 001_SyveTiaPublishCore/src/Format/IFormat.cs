@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using SyveTia.Common.Logging;
 using SyveTia.Common.Xml.Resolver;
-using SyveTia.Common.Serialization;
 
 namespace SyveTia.Publish.Core.Format
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections;
-using SyveTia.Common.Serialization;
 using SyveTia.Publish.Core.Files;
 
 namespace SyveTia.Publish.Core.Format

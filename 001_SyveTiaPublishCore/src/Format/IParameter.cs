@@ -1,4 +1,3 @@
-using SyveTia.Common.Serialization;
 
 namespace SyveTia.Publish.Core.Format
 {

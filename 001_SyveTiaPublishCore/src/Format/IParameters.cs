@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SyveTia.Common.Serialization;
 
 namespace SyveTia.Publish.Core.Format
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using SyveTia.Common.Serialization;
 
 namespace SyveTia.Publish.Core.Format
 {

@@ -1,5 +1,4 @@
 using System;
-using SyveTia.Common.Serialization;
 
 namespace SyveTia.Publish.Core.Format
 {

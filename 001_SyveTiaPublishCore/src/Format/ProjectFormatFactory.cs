@@ -1,5 +1,4 @@
 using System;
-using SyveTia.Publish.Core.BuildEngine;
 using SyveTia.Publish.Core.Project;
 
 namespace SyveTia.Publish.Core.Format

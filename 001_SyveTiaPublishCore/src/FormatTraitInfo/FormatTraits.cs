@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using SyveTia.Common.Collections;
 
 namespace SyveTia.Publish.Core.FormatTraitInfo
@@ -199,7 +200,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 		bool AllowsInput { get; }
 	}
 
-	public interface IRuleTraitClassCollection
+	public interface IRuleTraitClassCollection : ICollection
 	{
 		int Count { get; }
 		bool IsSynchronized { get; }
@@ -239,14 +240,14 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 		void RemoveAt(int index);
 	}
 
-	public interface IRuleTraitClassEnumerator
+	public interface IRuleTraitClassEnumerator : IEnumerator
 	{
 		FormatTraitClass Current { get; }
 		bool MoveNext();
 		void Reset();
 	}
 	
-	public interface IRuleTraitCollection
+	public interface IRuleTraitCollection : ICollection
 	{
 		int Count { get; }
 		bool IsSynchronized { get; }
@@ -285,7 +286,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 		void RemoveAt(int index);
 	}
 
-	public interface IRuleTraitEnumerator
+	public interface IRuleTraitEnumerator : IEnumerator
 	{
 		RuleTrait Current { get; }
 		bool MoveNext();
@@ -304,7 +305,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 		IFormatTraitInfo FormatTraitInfo { get; }
 	}
 
-	public interface IRuleTraitSetCollection
+	public interface IRuleTraitSetCollection : ICollection
 	{
 		int Count { get; }
 		bool IsSynchronized { get; }
@@ -343,7 +344,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 		void RemoveAt(int index);
 	}
 
-	public interface IRuleTraitSetEnumerator
+	public interface IRuleTraitSetEnumerator : IEnumerator
 	{
 		RuleTraitSet Current { get; }
 		bool MoveNext();
@@ -367,7 +368,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 	/// <summary>
 	/// Current and Entry expose the same pair. Key and Value are shortcuts to its two halves.
 	/// </summary>
-	public interface IStringFormatTraitClassEnumerator
+	public interface IStringFormatTraitClassEnumerator : IDictionaryEnumerator
 	{
 		NameFormatTraitClassPair Current { get; }
 		NameFormatTraitClassPair Entry { get; }
@@ -410,7 +411,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 		void Reset();
 	}
 	
-	public interface IStringRuleTraitClassCollection
+	public interface IStringRuleTraitClassCollection : ICollection
 	{
 		int Count { get; }
 		bool IsSynchronized { get; }
@@ -419,7 +420,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 		IStringFormatTraitClassEnumerator GetEnumerator();
 	}
 	
-	public interface IStringRuleTraitCollection
+	public interface IStringRuleTraitCollection : ICollection
 	{
 		int Count { get; }
 		bool IsSynchronized { get; }
@@ -442,7 +443,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 		void RemoveAt(int index);
 	}
 
-	public interface IStringRuleTraitEnumerator
+	public interface IStringRuleTraitEnumerator : IDictionaryEnumerator
 	{
 		NameRuleTraitPair Current { get; }
 		NameRuleTraitPair Entry { get; }
@@ -452,7 +453,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 		void Reset();
 	}
 	
-	public interface IStringRuleTraitSetCollection
+	public interface IStringRuleTraitSetCollection : ICollection
 	{
 		int Count { get; }
 		bool IsSynchronized { get; }
@@ -475,7 +476,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 		void RemoveAt(int index);
 	}
 
-	public interface IStringRuleTraitSetEnumerator
+	public interface IStringRuleTraitSetEnumerator : IDictionaryEnumerator
 	{
 		CategoryRuleTraitSetPair Current { get; }
 		CategoryRuleTraitSetPair Entry { get; }

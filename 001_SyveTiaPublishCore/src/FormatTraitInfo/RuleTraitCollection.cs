@@ -1,7 +1,6 @@
 using System;
 using System.Xml.XPath;
 using System.Collections;
-using SyveTia.KeyValidator;
 using SyveTia.Common;
 using SyveTia.Common.Collections;
 
@@ -11,7 +10,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 	/// Represents a collection of key/value pairs that are accessible by key.
 	/// </summary>
 	[Serializable()]
-	public class RuleTraitClassCollection : IRuleTraitClassDictionary, IStringRuleTraitClassCollection
+	public class RuleTraitClassCollection : IRuleTraitClassDictionary, IStringRuleTraitClassCollection, IDictionary
 	{
 		/// <summary>
 		/// Represents a read-only collection of the keys
@@ -1082,7 +1081,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 	/// Represents a collection of key/value pairs that are accessible by key.
 	/// </summary>
 	[Serializable()]
-	public class RuleTraitCollection : IRuleTraitDictionary, IStringRuleTraitCollection
+	public class RuleTraitCollection : IRuleTraitDictionary, IStringRuleTraitCollection, IDictionary
 	{
 		/// <summary>
 		/// Represents a read-only collection of the keys

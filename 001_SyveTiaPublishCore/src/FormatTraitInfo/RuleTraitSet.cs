@@ -29,7 +29,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 		/// Gets the IRuleTraitDictionary containing the Properties for this
 		/// RuleTraitSet.
 		/// </summary>
-		public Xml.IRuleTraitDictionary Properties
+		public IRuleTraitDictionary Properties
 		{
 			get
 			{
@@ -41,7 +41,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 		/// Gets the IRuleTraitDictionary containing the Options for this
 		/// RuleTraitSet.
 		/// </summary>
-		public Xml.IRuleTraitDictionary Options
+		public IRuleTraitDictionary Options
 		{
 			get
 			{
@@ -197,7 +197,7 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 	[
 	Serializable
 	]
-	public class RuleTraitSetCollection : Xml.IRuleTraitSetDictionary
+	public class RuleTraitSetCollection : IRuleTraitSetDictionary, IDictionary
 	{
 		private enum Tag
 		{

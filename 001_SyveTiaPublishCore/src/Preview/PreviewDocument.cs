@@ -19,6 +19,7 @@ using SyveTia.Tools;
 
 namespace SyveTia.Publish.Core.Preview
 {
+    using Files = SyveTia.Common.Xml.Files.Files;
 	/// <summary>
 	/// Class <c>PreviewDocument</c> contains all paths and information associated with a document for preview.
 	/// </summary>

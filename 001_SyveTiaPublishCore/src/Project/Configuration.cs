@@ -73,20 +73,20 @@ namespace SyveTia.Publish.Core.Project
                 {
                     if (this is DocumentConfiguration)
                     {
-                        retValue = Project.ConfigurationType.GlobalDocument;
+                        retValue = ConfigurationType.GlobalDocument;
                     }
                     else
                     {
-                        retValue = Project.ConfigurationType.Global;
+                        retValue = ConfigurationType.Global;
                     }
                 }
                 else if (this is DocumentConfiguration)
                 {
-                    retValue = Project.ConfigurationType.TargetDocument;
+                    retValue = ConfigurationType.TargetDocument;
                 }
                 else
                 {
-                    retValue = Project.ConfigurationType.Target;
+                    retValue = ConfigurationType.Target;
                 }
                 return retValue;
             }

@@ -125,7 +125,7 @@ namespace SyveTia.Publish.Core.Project
             LongPathIO.SetFileAttributes(dirPath, currentAttr & ~(fileAttributes));
 
             // Directory links have their own flag cleared but are not entered.
-            if (!recurse || Common.FileUtil.IsDirectoryLink(dirPath))
+            if (!recurse || SyveTia.Common.FileUtil.IsDirectoryLink(dirPath))
                 return;
 
             foreach (string subDirPath in LongPathIO.GetDirectories(dirPath))

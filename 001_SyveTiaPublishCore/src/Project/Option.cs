@@ -1,7 +1,5 @@
 using System;
 using SyveTia.Common;
-using SyveTia.Common.Diagnostics;
-using SyveTia.Common.Diagnostics.CodeTracing;
 using SyveTia.Publish.Core.Project.Xml;
 
 namespace SyveTia.Publish.Core.Project

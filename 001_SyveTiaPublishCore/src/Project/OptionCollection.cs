@@ -1,8 +1,6 @@
 using System;
 using SyveTia.Common;
 using SyveTia.Common.Collections;
-using SyveTia.Common.Diagnostics;
-using SyveTia.Common.Diagnostics.CodeTracing;
 using SyveTia.Publish.Core.Project.Xml;
 
 namespace SyveTia.Publish.Core.Project

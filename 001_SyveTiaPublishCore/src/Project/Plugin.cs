@@ -199,7 +199,7 @@ namespace SyveTia.Publish.Core.Project
 						int split = currEntry.FullName.IndexOf( '/' );
 						// Strips the first path segment, so for example plugin/bin/a.dll is
 						// written to target\bin\a.dll.
-						string target_file = currEntry.FullName.Substring( split + 1 ).Replace( '/', '\\' );
+						string target_file = currEntry.FullName.Substring( split + 1 ).Replace( '/', System.IO.Path.DirectorySeparatorChar );
 						string output_path = System.IO.Path.Combine( param_target_path, target_file );
 						// Entries whose resolved path, for example one using "..", lands outside
 						// the target folder are skipped.
@@ -211,7 +211,7 @@ namespace SyveTia.Publish.Core.Project
 						{
 							// A failure to create the folder is ignored; ExtractToFile then raises
 							// the error itself.
-							LongPathIO.CreateDirectory( output_path.Substring( 0, output_path.LastIndexOf( '\\' ) ) );
+							LongPathIO.CreateDirectory( output_path.Substring( 0, output_path.LastIndexOf( System.IO.Path.DirectorySeparatorChar ) ) );
 						}
 						catch ( Exception )
 						{
@@ -237,11 +237,11 @@ namespace SyveTia.Publish.Core.Project
 		{
 			if ( Valid )
 			{
-				if ( Common.LongPathIO.DirectoryExists( param_target_path ) )
+				if ( SyveTia.Common.LongPathIO.DirectoryExists( param_target_path ) )
 				{
 					// Deletes the whole target folder, including files this plugin did not
 					// install.
-					FileUtil.DeleteDirectory( param_target_path, true );
+					FileUtil.DeleteDirectory( param_target_path, true, false );
 				}
 
 				// The checksum file lies beside the target folder, not inside it, so it needs a

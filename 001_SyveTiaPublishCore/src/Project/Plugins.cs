@@ -275,7 +275,7 @@ namespace SyveTia.Publish.Core.Project
         {
             string retval = String.Empty;
 
-            ExtendedUrlResolver url_resolver = new MappingUrlResolver(param_uri_mapper);
+            ExtendedUrlResolver url_resolver = new MappingUrlResolver(param_uri_mapper, null);
             List<Uri> file_uris = url_resolver.PossibleResolvedUris("wwformat:dummy.component");
             // More than one candidate URI is required; the last one is taken as the format's own
             // base location, e.g. a resolved path of C:\Formats\X\dummy.component gives

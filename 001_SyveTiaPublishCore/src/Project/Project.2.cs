@@ -3,7 +3,6 @@ using SyveTia.Common;
 using SyveTia.Common.Collections;
 using SyveTia.Common.Logging;
 using SyveTia.Imaging;
-using SyveTia.Publish.Common;
 using SyveTia.Publish.Core.FormatTraitInfo;
 using SyveTia.Publish.Core.PluginSDK;
 using SyveTia.Publish.Core.Preview;
@@ -37,7 +36,7 @@ namespace SyveTia.Publish.Core.Project
 		void Remove(string key);
 	}
 
-	public interface IDocumentConfigurationCollection
+	public interface IDocumentConfigurationCollection : System.Collections.ICollection
 	{
 		int Count { get; }
 		bool IsSynchronized { get; }
@@ -60,14 +59,14 @@ namespace SyveTia.Publish.Core.Project
 		void Remove(string key);
 	}
 
-	public interface IDocumentConfigurationEnumerator
+	public interface IDocumentConfigurationEnumerator : System.Collections.IEnumerator
 	{
 		DocumentConfiguration Current { get; }
 		bool MoveNext();
 		void Reset();
 	}
 
-	public interface IFormatConfigurationCollection
+	public interface IFormatConfigurationCollection : System.Collections.ICollection
 	{
 		int Count { get; }
 		bool IsSynchronized { get; }
@@ -94,7 +93,7 @@ namespace SyveTia.Publish.Core.Project
 		void Remove(string key);
 	}
 
-	public interface IFormatConfigurationEnumerator
+	public interface IFormatConfigurationEnumerator : System.Collections.IEnumerator
 	{
 		FormatConfiguration Current { get; }
 		bool MoveNext();
@@ -288,6 +287,10 @@ namespace SyveTia.Publish.Core.Project
 		Page = 4,
 		Paragraph = 5,
 		Table = 6,
+		Header = 7,
+		Custom = 8,
+		Undefined = 9,
+		Unknown = 10,
 	}
 
 	public enum TargetManagerPropertyID

@@ -1372,11 +1372,11 @@ namespace SyveTia.Publish.Core.Project
 						throw;					
 					// With askToConvert false, the user is never asked and the file is always
 					// converted. If no conversion service is registered, the original exception is
-					// rethrown.
+					// rethrown. A file the conversion leaves unchanged is not loaded again.
 					recurse = askToConvert ? svc.AskConvert(path) : true;
 					if (recurse)
-						ProjectConversionHelper.Convert(path, ex.Version);
-					else
+						recurse = ProjectConversionHelper.Convert(path, ex.Version);
+					if (!recurse)
 						throw new ProjectConversionException(Strings.ProjectNotConverted, path, ex.Version);
 				}
 				catch (Exception)

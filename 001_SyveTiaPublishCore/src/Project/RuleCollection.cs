@@ -554,7 +554,7 @@ namespace SyveTia.Publish.Core.Project
             RuleCollection origCollection = rule.SiblingRules;
             if (origCollection != null)
             {
-                ((KeyedObjectCollectionBase<Rule>)origCollection).InternalRemove(rule.Key);
+                origCollection.InternalRemove(rule.Key);
                 reparented = true;
             }
             

@@ -4,14 +4,12 @@ using System.Linq;
 using System.IO;
 
 using SyveTia.Common;
-using SyveTia.Common.Units;
 using SyveTia.Common.Logging;
 using SyveTia.Common.IO.Path;
 using SyveTia.Publish.Core.Resources;
 using SyveTia.Publish.Core.Common;
 using SyveTia.Publish.Core.Format;
 using SyveTia.Publish.Core.Project;
-using SyveTia.Publish.Core.Output;
 
 namespace SyveTia.Publish.Core.Project
 {

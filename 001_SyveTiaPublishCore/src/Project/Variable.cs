@@ -71,18 +71,18 @@ namespace SyveTia.Publish.Core.Project
 
 		internal void Serialize(XmlWriter writer)
 		{
-			writer.WriteStartElement(Project.Xml.ProjectElements.Variable);
-			writer.WriteAttributeString(Project.Xml.ProjectElements.VariableName, mName);
-			writer.WriteAttributeString(Project.Xml.ProjectElements.VariableValue, mValue);
-			writer.WriteAttributeString(Project.Xml.ProjectElements.UseDocumentValue, mUseDocumentValue.ToString());
+			writer.WriteStartElement(Xml.ProjectElements.Variable);
+			writer.WriteAttributeString(Xml.ProjectElements.VariableName, mName);
+			writer.WriteAttributeString(Xml.ProjectElements.VariableValue, mValue);
+			writer.WriteAttributeString(Xml.ProjectElements.UseDocumentValue, mUseDocumentValue.ToString());
 			writer.WriteEndElement();
 		}
 
 		internal static Variable Load(XPathNavigator navigator)
 		{
-			string name = navigator.GetAttribute(Project.Xml.ProjectElements.VariableName, String.Empty);
-			string val = navigator.GetAttribute(Project.Xml.ProjectElements.VariableValue, String.Empty);
-			string xiboo = navigator.GetAttribute(Project.Xml.ProjectElements.UseDocumentValue, String.Empty);
+			string name = navigator.GetAttribute(Xml.ProjectElements.VariableName, String.Empty);
+			string val = navigator.GetAttribute(Xml.ProjectElements.VariableValue, String.Empty);
+			string xiboo = navigator.GetAttribute(Xml.ProjectElements.UseDocumentValue, String.Empty);
 			Variable variable = null;
 			// A blank or whitespace-only name yields null, so callers must skip the entry rather
 			// than add a nameless variable.

@@ -615,7 +615,7 @@ namespace SyveTia.Publish.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unable to modify file &apos;{0}&apos; at stage {1}. The evaluation document limit ({2}) has been exceeded..
+        ///   Looks up a localized string similar to Unable to modify file &apos;{1}&apos;. The evaluation document limit ({0}) has been exceeded..
         /// </summary>
         public static string EvaluationDocumentLimitExceeded {
             get {
@@ -624,7 +624,7 @@ namespace SyveTia.Publish.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Using &apos;{0}&apos; at stage {1} would modify file &apos;{2}&apos; which already exists. This feature is disabled in the evaluation version. Use &apos;/execute&apos; parameter when running with the evaluation version to work around this issue..
+        ///   Looks up a localized string similar to Using &apos;{0}&apos; with arguments &apos;{1}&apos; is disabled in the evaluation version. Use &apos;/execute&apos; parameter when running with the evaluation version to work around this issue..
         /// </summary>
         public static string EvaluationExecuteDisabled {
             get {
@@ -1226,14 +1226,14 @@ namespace SyveTia.Publish.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unable to modify file &apos;{0}&apos; at stage {1}. The evaluation document limit ({2}) has been exceeded..
+        ///   Looks up a localized string similar to Unable to modify file &apos;{1}&apos;. The evaluation document limit ({0}) has been exceeded..
         /// </summary>
         public static string EvaluationDocumentLimitExceededFormat(object arg0, object arg1) {
             return string.Format(_resourceCulture, EvaluationDocumentLimitExceeded, arg0, arg1);
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Using &apos;{0}&apos; at stage {1} would modify file &apos;{2}&apos; which already exists. This feature is disabled in the evaluation version. Use &apos;/execute&apos; parameter when running with the evaluation version to work around this issue..
+        ///   Looks up a localized string similar to Using &apos;{0}&apos; with arguments &apos;{1}&apos; is disabled in the evaluation version. Use &apos;/execute&apos; parameter when running with the evaluation version to work around this issue..
         /// </summary>
         public static string EvaluationExecuteDisabledFormat(object arg0, object arg1) {
             return string.Format(_resourceCulture, EvaluationExecuteDisabled, arg0, arg1);

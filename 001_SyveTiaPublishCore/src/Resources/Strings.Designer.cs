@@ -283,7 +283,7 @@ namespace SyveTia.Publish.Core.Resources
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Copying directory &apos;{0}&apos; to &apos;{1}&apos;....
+        ///   Looks up a localized string similar to Copying directory &apos;{0}&apos;....
         /// </summary>
         public static string CopyingDirectory {
             get {
@@ -292,7 +292,7 @@ namespace SyveTia.Publish.Core.Resources
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Copying file &apos;{0}&apos; to &apos;{1}&apos;....
+        ///   Looks up a localized string similar to Copying file &apos;{0}&apos;....
         /// </summary>
         public static string CopyingFile {
             get {
@@ -653,7 +653,7 @@ namespace SyveTia.Publish.Core.Resources
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Scanning Documents - {0}/{1}.
+        ///   Looks up a localized string similar to Scanning Documents - {0}.
         /// </summary>
         public static string ScanningDocuments {
             get {
@@ -868,14 +868,14 @@ namespace SyveTia.Publish.Core.Resources
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Copying directory &apos;{0}&apos; to &apos;{1}&apos;....
+        ///   Looks up a localized string similar to Copying directory &apos;{0}&apos;....
         /// </summary>
         public static string CopyingDirectoryFormat(object arg0) {
             return string.Format(_resourceCulture, CopyingDirectory, arg0);
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Copying file &apos;{0}&apos; to &apos;{1}&apos;....
+        ///   Looks up a localized string similar to Copying file &apos;{0}&apos;....
         /// </summary>
         public static string CopyingFileFormat(object arg0) {
             return string.Format(_resourceCulture, CopyingFile, arg0);
@@ -953,7 +953,7 @@ namespace SyveTia.Publish.Core.Resources
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Scanning Documents - {0}/{1}.
+        ///   Looks up a localized string similar to Scanning Documents - {0}.
         /// </summary>
         public static string ScanningDocumentsFormat(object arg0) {
             return string.Format(_resourceCulture, ScanningDocuments, arg0);

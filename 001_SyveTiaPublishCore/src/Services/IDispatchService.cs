@@ -1,5 +1,4 @@
 using System;
-using SyveTia.Publish.Common;
 
 namespace SyveTia.Publish.Core.Services
 {

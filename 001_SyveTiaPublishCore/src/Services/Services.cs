@@ -1,14 +1,9 @@
 using System;
 using SyveTia.Common;
 using SyveTia.Common.Collections;
-using SyveTia.Publish.Common;
-using SyveTia.Publish.Core.Caching;
 using SyveTia.Publish.Core.FormatTraitInfo;
-using SyveTia.Publish.Core.InearTransforms;
 using SyveTia.Publish.Core.Preview;
 using SyveTia.Publish.Core.Project.Documents;
-using SyveTia.Publish.Core.Targets;
-using SyveTia.Publish.Core.Validation;
 
 namespace SyveTia.Publish.Core.Services
 {

@@ -96,10 +96,10 @@ namespace SyveTia.Publish.Core.Services
 			{
 				string trashPath;
 
-                // The collection path, with ':' and '\' replaced by '.', keys the shared wait
+                // The collection path, with ':', '\' and '/' replaced by '.', keys the shared wait
                 // handle, so every user of the same collection contends on the same name.
                 string waitHandleID = "workspace-" +
-                    workspaceCollectionDirectoryPath.Replace(':', '.').Replace('\\', '.');
+                    workspaceCollectionDirectoryPath.Replace(':', '.').Replace('\\', '.').Replace('/', '.');
 
                 string lockPath = Path.Combine(workspaceCollectionDirectoryPath, "__lock__");
 				using (new WaitHandleClass(waitHandleID))

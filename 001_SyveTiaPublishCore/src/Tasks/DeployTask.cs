@@ -40,7 +40,7 @@ namespace SyveTia.Publish.Core.Tasks
             bool success;
             // Runs with a new, separate progress, so Clean's alerts never reach a task's progress
             // dialog.
-            using (Common.Logging.IProgress progress = new Common.Logging.Progress())
+            using (SyveTia.Common.Logging.IProgress progress = new SyveTia.Common.Logging.Progress())
             {
                 success = mDeployTarget.Clean(progress, mTarget);
             }
@@ -80,7 +80,7 @@ namespace SyveTia.Publish.Core.Tasks
             {
                 // Exceptions are caught and turned into the result, but success stays false, so
                 // the task is reported as Failure.
-                workEventArgs.Result = Common.Exceptions.WWException.ExceptionChainToString(e);
+                workEventArgs.Result = SyveTia.Common.Exceptions.WWException.ExceptionChainToString(e);
             }
             finally
             {

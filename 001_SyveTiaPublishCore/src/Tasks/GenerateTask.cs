@@ -96,7 +96,7 @@ namespace SyveTia.Publish.Core.Tasks
             catch (Exception e)
             {
                 workEventArgs.Result = Publish.Core.Resources.Strings.ErrorDuringGenerate + Environment.NewLine + Environment.NewLine +
-                    Common.Exceptions.WWException.ExceptionChainToString(e);
+                    SyveTia.Common.Exceptions.WWException.ExceptionChainToString(e);
                 success = false;
             }
             finally

@@ -10,9 +10,6 @@ using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.Core.Resources;
 
 namespace SyveTia.Publish.Core.Tasks {
-    public delegate void ProjectTaskBeforeStartEventHandler(object sender, SyveTia.Publish.Core.Tasks.ProjecTaskRunEventArgs e);
-    public delegate void ProjectTaskRunEventHandler(SyveTia.Publish.Core.Tasks.ProjecTaskRunEventArgs e);
-    public delegate void ProjectTaskCompletedEventHandler(SyveTia.Publish.Core.Tasks.ProjectTaskCompletedEventArgs e);
 
     /// <summary>
     /// Base class for a project task that is run in the background.

@@ -33,10 +33,10 @@ namespace SyveTia.Publish.Core.Tasks
         private static string ConvertDocumentEntryTypeToGroupType(DocumentEntry.DocumentType groupEntryDocumentType){
             string retValue;
             switch (groupEntryDocumentType){
-                case DocumentEntry.DocumentType.BOOK_GROUP:
+                case DocumentEntry.DocumentType.BookGroup:
                     retValue = "book-group";
                     break;
-                case DocumentEntry.DocumentType.BOOK_FOLDER:
+                case DocumentEntry.DocumentType.BookFolder:
                     retValue = "book-folder";
                     break;
                 default:
@@ -85,7 +85,7 @@ namespace SyveTia.Publish.Core.Tasks
                 object component = components[i];
                 if (component is DocumentEntry){
                     DocumentEntry documentEntry = component as DocumentEntry;
-                    if (documentEntry.Type == DocumentEntry.DocumentType.BOOK_FOLDER || documentEntry.Type == DocumentEntry.DocumentType.BOOK_GROUP){
+                    if (documentEntry.Type == DocumentEntry.DocumentType.BookFolder || documentEntry.Type == DocumentEntry.DocumentType.BookGroup){
                         string groupType = ConvertDocumentEntryTypeToGroupType(documentEntry.Type);
                         Group group = new Group(documentEntry.Path, groupType, documentEntry.Included);
                         nodes.Add(group);

@@ -495,7 +495,7 @@ namespace SyveTia.Publish.Core.Tasks
                 SaveSettings settings = new SaveSettings();
                 // A stationery save leaves out the project ID, change ID, origin, groups and
                 // settings. Serialize checks this flag for each of those parts.
-                settings.SaveAsStationery = Project.IsStationeryFile( Project.Path );
+                settings.SaveAsStationery = SyveTia.Publish.Core.Project.Project.IsStationeryFile( Project.Path );
                 settings.Targets.AddRange(mTargetManager.FormatTargets);
                 #endregion
 
@@ -522,7 +522,7 @@ namespace SyveTia.Publish.Core.Tasks
             writer.WriteStartElement(ProjectElements.Project, ProjectElements.Namespace);
 
             // PROJECT ELEMENT
-            writer.WriteAttributeString(ProjectElements.Version, Project.CurrentVersion.ToString(4));
+            writer.WriteAttributeString(ProjectElements.Version, SyveTia.Publish.Core.Project.Project.CurrentVersion.ToString(4));
             if (!settings.SaveAsStationery)
             {
                 writer.WriteAttributeString(ProjectElements.ProjectID, Project.ProjectID);

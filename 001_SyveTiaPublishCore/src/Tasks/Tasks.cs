@@ -50,7 +50,13 @@ namespace SyveTia.Publish.Core.Tasks
 	{
 		Success,
 		Failure,
-		Cancel
+		Cancel,
+		Successful = Success,
+		Complete = Success,
+		Failed = Failure,
+		Error = Failure,
+		Canceled = Cancel,
+		Cancelled = Cancel
 	}
 	#endregion
 }

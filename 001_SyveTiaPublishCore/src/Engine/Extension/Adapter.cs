@@ -36,7 +36,7 @@ namespace SyveTia.Publish.Core.Engine.Extension
 
         private readonly object mSyncRoot = new object();
         private IProgress mProgress;
-        private Project.Project mProject;
+        private SyveTia.Publish.Core.Project.Project mProject;
         private ToolAdapterCache mCache;
         private int mPDFPageNumberOffset;
 
@@ -44,7 +44,7 @@ namespace SyveTia.Publish.Core.Engine.Extension
 
         #region Initialization and Termination
 
-        public Adapter(IProgress progress, Project.Project project, ToolAdapterCache toolAdapterCache)
+        public Adapter(IProgress progress, SyveTia.Publish.Core.Project.Project project, ToolAdapterCache toolAdapterCache)
         {
             mProgress = progress;
             mProject = project;

@@ -3,6 +3,7 @@ using System.Xml.XPath;
 using SyveTia.Common.Logging;
 using SyveTia.Common.Xsl.Extension;
 using SyveTia.Publish.Core.Resources;
+using Log = SyveTia.Common.Logging.Log;
 
 namespace SyveTia.Publish.Core.Engine.Extension
 {

@@ -5,11 +5,10 @@ using System.Text;
 using System.Xml;
 using System.Xml.XPath;
 using SyveTia.Common;
-using SyveTia.Common.Parsers;
 using SyveTia.Publish.Core.Project.Documents;
 using SyveTia.Publish.Core.FormatTraitInfo;
-using SyveTia.Publish.Core.GeneratorData;
 using SyveTia.Publish.Core.Project;
+using Group = SyveTia.Publish.Core.Project.Documents.Group;
 
 
 namespace SyveTia.Publish.Core.Engine.Extension

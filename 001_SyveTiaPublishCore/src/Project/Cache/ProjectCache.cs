@@ -242,7 +242,7 @@ namespace SyveTia.Publish.Core.Project.Cache
 		/////////////////////////////////////////////////////////////
 		private XRefFormatSet GetXRefFormatsSet()
 		{
-			XRefFormatSet sets = new XRefFormatSet(null);
+			XRefFormatSet sets = new XRefFormatSet((Configuration)null);
 			foreach (ProjectCacheDS.XRefFormat row in this.mCacheDS.XRefFormats)
 			{
 				// Each cached format is registered twice, under the adapter type and under the

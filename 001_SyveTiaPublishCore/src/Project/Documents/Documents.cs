@@ -3,7 +3,6 @@ using System.IO;
 using System.Text.RegularExpressions;
 using SyveTia.Common;
 using SyveTia.Common.Logging;
-using SyveTia.Publish.Common;
 using SyveTia.Publish.Core.Reports;
 using SyveTia.Publish.Core.Services;
 using SyveTia.Publish.Core.Tasks;

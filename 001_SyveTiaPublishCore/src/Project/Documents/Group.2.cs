@@ -1,7 +1,6 @@
 using SyveTia.Common;
 using SyveTia.Common.Collections;
 using SyveTia.Common.Logging;
-using SyveTia.Publish.Common;
 
 namespace SyveTia.Publish.Core.Project.Documents
 {

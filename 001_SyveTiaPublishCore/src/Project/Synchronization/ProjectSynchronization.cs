@@ -14,10 +14,10 @@ namespace SyveTia.Publish.Core.Project.Synchronization
     {
         private Project m_Source;
         private Project m_Target;
-        private Common.Logging.Logger m_Logger;
-        private Common.Logging.IProgress m_Progress;
+        private SyveTia.Common.Logging.Logger m_Logger;
+        private SyveTia.Common.Logging.IProgress m_Progress;
 
-        public ProjectSynchronization(Project source, Project target, Common.Logging.IProgress progress)
+        public ProjectSynchronization(Project source, Project target, SyveTia.Common.Logging.IProgress progress)
         {
             m_Source = source;
             m_Target = target;
@@ -27,7 +27,7 @@ namespace SyveTia.Publish.Core.Project.Synchronization
 
         public void Synchronize(ProjectSynchronizationSettings settings)
         {
-            using (Common.Logging.IProgressStep steps = m_Progress.CreateStep(5))
+            using (SyveTia.Common.Logging.IProgressStep steps = m_Progress.CreateStep(5))
             {
                 steps.Status = Strings.SynchronizationProject;
 
@@ -264,9 +264,9 @@ namespace SyveTia.Publish.Core.Project.Synchronization
 
             if (LongPathIO.FileExists(m_Source.ManifestFile))
             {
-                Common.IO.Path.Manifest thatMan = new Common.IO.Path.Manifest();
+                SyveTia.Common.IO.Path.Manifest thatMan = new SyveTia.Common.IO.Path.Manifest();
                 thatMan.LoadAsXml(m_Source.ManifestFile);
-                Common.IO.Path.Manifest thisMan = new Common.IO.Path.Manifest();
+                SyveTia.Common.IO.Path.Manifest thisMan = new SyveTia.Common.IO.Path.Manifest();
                 if (LongPathIO.FileExists(myManifest)) thisMan.LoadAsXml(myManifest);
 
                 using (m_Progress.CreateStep(4))
@@ -344,7 +344,7 @@ namespace SyveTia.Publish.Core.Project.Synchronization
         /// Returns false when the source file is absent or the copy throws; directories are only
         /// created, never compared.
         /// </summary>
-        private bool CopyEntry(Common.IO.Path.ManifestEntry entry)
+        private bool CopyEntry(SyveTia.Common.IO.Path.ManifestEntry entry)
         {
             using (m_Progress.CreateStep(1))
             {
@@ -383,7 +383,7 @@ namespace SyveTia.Publish.Core.Project.Synchronization
         /// <summary>
         /// Nothing found at the path still counts as success.
         /// </summary>
-        private bool DeleteEntry(Common.IO.Path.ManifestEntry entry)
+        private bool DeleteEntry(SyveTia.Common.IO.Path.ManifestEntry entry)
         {
             using (m_Progress.CreateStep(1))
             {
@@ -422,17 +422,17 @@ namespace SyveTia.Publish.Core.Project.Synchronization
             return true;
         }
 
-        private bool UpdateFiles(Common.IO.Path.Manifest sourceManifest, Common.IO.Path.Manifest targetManifest)
+        private bool UpdateFiles(SyveTia.Common.IO.Path.Manifest sourceManifest, SyveTia.Common.IO.Path.Manifest targetManifest)
         {
             // Entries present in both manifests whose contents differ.
-            Common.IO.Path.Manifest modified = sourceManifest.Modified(targetManifest);
+            SyveTia.Common.IO.Path.Manifest modified = sourceManifest.Modified(targetManifest);
             if (modified.Count > 0)
             {
-                using (Common.Logging.IProgressStep suomm = m_Progress.CreateStep(modified.Count))
+                using (SyveTia.Common.Logging.IProgressStep suomm = m_Progress.CreateStep(modified.Count))
                 {
                     suomm.Status = Strings.UpdatingModifiedFiles;
                     m_Logger.User.Info(Strings.UpdatingModifiedFiles);
-                    foreach (Common.IO.Path.ManifestEntry entry in modified)
+                    foreach (SyveTia.Common.IO.Path.ManifestEntry entry in modified)
                     {
                         if (!this.CopyEntry(entry))
                         {
@@ -445,17 +445,17 @@ namespace SyveTia.Publish.Core.Project.Synchronization
             return true;
         }
 
-        private bool CopyMissingFiles(Common.IO.Path.Manifest sourceManifest, Common.IO.Path.Manifest targetManifest)
+        private bool CopyMissingFiles(SyveTia.Common.IO.Path.Manifest sourceManifest, SyveTia.Common.IO.Path.Manifest targetManifest)
         {
             // Entries the source manifest has and the target manifest lacks.
-            Common.IO.Path.Manifest difference = sourceManifest.Difference(targetManifest);
+            SyveTia.Common.IO.Path.Manifest difference = sourceManifest.Difference(targetManifest);
             if (difference.Count > 0)
             {
-                using (Common.Logging.IProgressStep steps = m_Progress.CreateStep(difference.Count))
+                using (SyveTia.Common.Logging.IProgressStep steps = m_Progress.CreateStep(difference.Count))
                 {
                     steps.Status = Strings.CopyingNewFiles;
                     m_Logger.User.Info(Strings.CopyingNewFiles);
-                    foreach (Common.IO.Path.ManifestEntry entry in difference)
+                    foreach (SyveTia.Common.IO.Path.ManifestEntry entry in difference)
                     {
                         if (!this.CopyEntry(entry))
                         {
@@ -468,17 +468,17 @@ namespace SyveTia.Publish.Core.Project.Synchronization
             return true;
         }
 
-        private bool DeleteExtraFiles(Common.IO.Path.Manifest sourceManifest, Common.IO.Path.Manifest targetManifest)
+        private bool DeleteExtraFiles(SyveTia.Common.IO.Path.Manifest sourceManifest, SyveTia.Common.IO.Path.Manifest targetManifest)
         {
             // Reversed order: entries the target has that the template no longer lists.
-            Common.IO.Path.Manifest difference = targetManifest.Difference(sourceManifest);
+            SyveTia.Common.IO.Path.Manifest difference = targetManifest.Difference(sourceManifest);
             if (difference.Count > 0)
             {
-                using (Common.Logging.IProgressStep steps = m_Progress.CreateStep(difference.Count))
+                using (SyveTia.Common.Logging.IProgressStep steps = m_Progress.CreateStep(difference.Count))
                 {
                     steps.Status = Strings.DeletingStaleFiles;
                     m_Logger.User.Info(Strings.DeletingStaleFiles);
-                    foreach (Common.IO.Path.ManifestEntry entry in difference)
+                    foreach (SyveTia.Common.IO.Path.ManifestEntry entry in difference)
                     {
                         if (!this.DeleteEntry(entry))
                         {
@@ -491,7 +491,7 @@ namespace SyveTia.Publish.Core.Project.Synchronization
             return true;
         }
 
-        private string GetEntryPath(Common.IO.Path.ManifestEntry entry, string path)
+        private string GetEntryPath(SyveTia.Common.IO.Path.ManifestEntry entry, string path)
         {
             return System.IO.Path.Combine(path, entry.Path);
         }

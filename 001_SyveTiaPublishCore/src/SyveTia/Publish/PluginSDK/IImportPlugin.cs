@@ -3,7 +3,6 @@ using SyveTia.Common.Logging;
 using SyveTia.Publish.Core;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.Core.Services;
-using SyveTia.Publish.Core.Documentation;
 
 namespace SyveTia.Publish.PluginSDK
 {
