@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Reflection;
 using SyveTia.Common;
-using SyveTia.Common.Dialogs;
 using SyveTia.Common.Util;
 using SyveTia.Publish.Core.Resources;
 using SyveTia.Publish.Core.Services;

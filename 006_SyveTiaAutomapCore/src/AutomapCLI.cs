@@ -8,12 +8,8 @@ using System.Text;
 using SyveTia.Common;
 using SyveTia.Common.Collections;
 using SyveTia.Common.Command;
-using SyveTia.Common.Extensions;
-using SyveTia.Common.Utility;
 using SyveTia.Common.Logging;
-using SyveTia.Common.Controls;
 using SyveTia.Publish.Core.Project.Documents;
-using SyveTia.Publish.Core.Conversion;
 using SyveTia.Publish.Core.Format;
 using SyveTia.Publish.Core;
 using SyveTia.Publish.Core.Deployment;
@@ -25,6 +21,7 @@ using SyveTia.Automap.Core.Resources;
 using SyveTia.Automap.Core.Collections;
 using SyveTia.Automap.Core.Notification;
 using Project = SyveTia.Publish.Core.Project;
+using NodeCollection = SyveTia.Automap.Core.Collections.NodeCollection;
 
 
 namespace SyveTia.Automap.Core
@@ -97,7 +94,7 @@ namespace SyveTia.Automap.Core
 			// is fixed at that point.
 			AutomapPreferences autoPref = SyveTiaContainerApplication.GetService<AutomapPreferences>();
 			sStagingDirOption = new CommandOption("stagingdir", 's', true, "directory", 
-				"Specifies the staging directory to use", autoPref.DefaultStagingDirectory );
+				"Specifies the staging directory to use", true, autoPref.DefaultStagingDirectory );
 			
 			sNoNotify = new CommandOption("nonotify", 'f', false, "false", "Do not notify job result");
 		}
@@ -375,15 +372,15 @@ namespace SyveTia.Automap.Core
 
 			if (string.Equals(value, "groups", StringComparison.OrdinalIgnoreCase))
 			{
-				formatTarget.DeployScope = DeployScope.ChannelFolders;
+				formatTarget.DeployScope = DeployScope.Groups;
 			}
 			else if (string.Equals(value, "shell", StringComparison.OrdinalIgnoreCase))
 			{
-				formatTarget.DeployScope = DeployScope.ChannelFoldersAndAssetsFolder;
+				formatTarget.DeployScope = DeployScope.Shell;
 			}
 			else if (string.Equals(value, "everything", StringComparison.OrdinalIgnoreCase))
 			{
-				formatTarget.DeployScope = DeployScope.AllFiles;
+				formatTarget.DeployScope = DeployScope.Everything;
 			}
 		}
 

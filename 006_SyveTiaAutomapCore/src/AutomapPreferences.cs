@@ -2,9 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using SyveTia.Common;
-using SyveTia.Common.XmlExtensions;
 using SyveTia.Publish.Core;
-using SyveTia.ToolAdapter;
 
 namespace SyveTia.Automap.Core
 {
@@ -116,7 +114,7 @@ namespace SyveTia.Automap.Core
         {
             get
             {
-                return System.IO.Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"SyveTia ePublisher AutoMap\Staging");
+                return System.IO.Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.Personal), "SyveTia ePublisher AutoMap", "Staging");
             }
         }
 
@@ -128,7 +126,7 @@ namespace SyveTia.Automap.Core
         {
             get
             {
-                return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"SyveTia ePublisher AutoMap\Jobs");
+                return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "SyveTia ePublisher AutoMap", "Jobs");
             }
         }
 

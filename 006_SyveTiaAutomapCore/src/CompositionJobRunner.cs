@@ -408,6 +408,9 @@ namespace SyveTia.Automap.Core
                     arguments += " " + Quote(runWideSwitch);
 
                 ProcessStartInfo startInfo = new ProcessStartInfo(exePath, arguments);
+                // Off Windows this program runs under mono.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    startInfo = new ProcessStartInfo("mono", Quote(exePath) + " " + arguments);
                 startInfo.UseShellExecute = false;
                 startInfo.CreateNoWindow = true;
                 // The child's output is captured from standard output and standard error and

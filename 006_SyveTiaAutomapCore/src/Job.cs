@@ -7,7 +7,6 @@ using SyveTia.Automap.Core.Collections;
 using SyveTia.Common.Logging;
 using SyveTia.Common;
 using SyveTia.Publish.Core.Project;
-using SyveTia.Publish.Core.Targets;
 using SyveTia.Publish.Core.Deployment;
 using SyveTia.Common.Util;
 

@@ -12,12 +12,6 @@ using SyveTia.Common.Util;
 
 namespace SyveTia.Automap.Core
 {
-	public enum JobKind
-	{
-		Publishing,
-		Composition
-	}
-
 	/// <summary>
 	/// A snapshot of a job file's header together with the state of its scheduled task. It can be
 	/// loaded without loading the whole job.

@@ -4,6 +4,8 @@ using SyveTia.Automap.Core;
 using SyveTia.Automap.Core.Collections;
 using SyveTia.Common;
 using SyveTia.Publish.Core.Project;
+using ConditionCollection = SyveTia.Automap.Core.Collections.ConditionCollection;
+using VariableCollection = SyveTia.Automap.Core.Collections.VariableCollection;
 
 namespace SyveTia.Automap.Core
 {

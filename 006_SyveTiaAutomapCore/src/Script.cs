@@ -62,6 +62,12 @@ namespace SyveTia.Automap.Core
 				// found a script. create a process to run it.
 				ProcessStartInfo start = new ProcessStartInfo();
 				start.FileName = batchFilePath;
+				// Off Windows the script runs through the shell.
+				if (Environment.OSVersion.Platform == PlatformID.Unix)
+				{
+					start.FileName = "/bin/sh";
+					start.Arguments = string.Format("\"{0}\"", batchFilePath);
+				}
 				// Scripts run from the job's folder when the job has a path, and otherwise from
 				// scriptloc.
 				if (job != null && job.Path != string.Empty)
@@ -99,7 +105,10 @@ namespace SyveTia.Automap.Core
 				// try to create a batch file to run the script from
 				sw = LongPathIO.CreateTextFile(batchFilePath);
 				// "@echo off" stops cmd from echoing every command into the logged output.
-				sw.WriteLine( "@echo off" );
+				if (Environment.OSVersion.Platform != PlatformID.Unix)
+				{
+					sw.WriteLine( "@echo off" );
+				}
 				sw.WriteLine();
 				sw.Write( scriptText.ToString() );
 				success = true;
@@ -288,10 +297,11 @@ namespace SyveTia.Automap.Core
 				// deleted.
 				ReadStreams(process);
 
-				// delete the temp file
-				if (LongPathIO.FileExists(process.StartInfo.FileName))
+				// delete the temp file (off Windows it is the shell's argument)
+				string scriptFile = (Environment.OSVersion.Platform == PlatformID.Unix) ? process.StartInfo.Arguments.Trim('"') : process.StartInfo.FileName;
+				if (LongPathIO.FileExists(scriptFile))
 				{
-					LongPathIO.DeleteFile(process.StartInfo.FileName);
+					LongPathIO.DeleteFile(scriptFile);
 				}
 			}
 			// return the result

@@ -7,7 +7,6 @@ using SyveTia.Common.Exceptions;
 using SyveTia.Common.Logging;
 using SyveTia.Publish.Core;
 using SyveTia.Publish.Core.Format;
-using SyveTia.Publish.Core.Logging;
 namespace SyveTia.Automap.Core
 {
     /// <summary>

@@ -5,6 +5,7 @@ using SyveTia.Automap.Core.Collections;
 using SyveTia.Common;
 using SyveTia.Common.Collections;
 using SyveTia.Publish.Core.Project;
+using MergeNodeList = SyveTia.Automap.Core.Collections.MergeNodeList;
 
 namespace SyveTia.Automap.Core
 {

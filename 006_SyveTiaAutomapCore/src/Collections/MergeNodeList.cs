@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using SyveTia.Common.Collections;
 using System.Xml.XPath;
-using SyveTia.Automap.Core.XmlMap;
 using System.Xml;
 using System.ComponentModel;
 using SyveTia.Common;

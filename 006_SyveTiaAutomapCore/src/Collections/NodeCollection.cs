@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Xml.XPath;
 
 using SyveTia.Common.Collections;
-using SyveTia.Automap.Core.Extensions;
 
 namespace SyveTia.Automap.Core.Collections
 {

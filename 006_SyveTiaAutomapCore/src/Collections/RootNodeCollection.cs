@@ -2,9 +2,6 @@ using System;
 using System.Xml.XPath;
 
 using SyveTia.Common.Collections;
-using SyveTia.Common.Tasks;
-using SyveTia.Automap.Core.Extensions;
-using SyveTia.Publish.Core.Utilities;
 
 namespace SyveTia.Automap.Core.Collections
 {

@@ -128,7 +128,7 @@ namespace SyveTia.Automap.Core.Notification
         /// <returns>true or false indicating success or failure</returns>
         public bool Send()
         {
-            return (mEmailNotify.SendMail() == EmailNotify.EmailNotifyResult.Success);
+            return (mEmailNotify.SendMail() == EmailNotify.EmailNotifyResult.SEND_SUCCESS);
         }
 
         /// <summary>

@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+
+namespace SyveTia.Automap.Tests
+{
+  /// <summary>The program as a user starts it, and the job folders the tests give it.</summary>
+  internal static class Sample
+  {
+    public static string ProductBin
+    {
+      get { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(Sample).Assembly.Location), "../../../bin")); }
+    }
+
+    public static string NewFolder()
+    {
+      string folder = Path.Combine(Path.GetTempPath(), "automap-" + Path.GetRandomFileName());
+      Directory.CreateDirectory(folder);
+      return folder;
+    }
+
+    public sealed class Run
+    {
+      public int ExitCode;
+      public string Output;
+      public string Error;
+      public override string ToString() { return Output + Error; }
+    }
+
+    /// <summary>
+    /// Runs SyveTia.Automap.exe under mono with the user's preferences kept in a folder of the test's
+    /// own (XDG_DATA_HOME), so runs do not share recent lists or mappings.
+    /// </summary>
+    public static Run Automap(string workingDirectory, params string[] args)
+    {
+      StringBuilder arguments = new StringBuilder("\"" + Path.Combine(ProductBin, "SyveTia.Automap.exe") + "\"");
+      foreach (string arg in args)
+        arguments.Append(" \"").Append(arg).Append('"');
+      ProcessStartInfo info = new ProcessStartInfo("mono", arguments.ToString())
+      {
+        UseShellExecute = false,
+        RedirectStandardOutput = true,
+        RedirectStandardError = true,
+        WorkingDirectory = workingDirectory
+      };
+      info.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(workingDirectory, ".data");
+      using (Process process = Process.Start(info))
+      {
+        var error = process.StandardError.ReadToEndAsync();
+        string output = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        return new Run { ExitCode = process.ExitCode, Output = output, Error = error.Result };
+      }
+    }
+
+    /// <summary>A project with one target, Web, of the format named, and the groups named ("group:document:...").</summary>
+    public static string WriteProject(string dir, string name, string formatName, string formatType, params string[] groups)
+    {
+      Directory.CreateDirectory(dir);
+      StringBuilder xml = new StringBuilder();
+      xml.Append("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n");
+      xml.Append("<Project Version=\"1.1.2.0\" ProjectID=\"P" + name + "\" ChangeID=\"C1\" RuntimeVersion=\"2026.1\" FormatVersion=\"{Current}\" xmlns=\"urn:SyveTia-Publish-Project\">\n");
+      xml.Append(" <Formats><Format TargetName=\"Web\" Name=\"" + formatName + "\" Type=\"" + formatType + "\" TargetID=\"T1\"><OutputDirectory>Output/Web</OutputDirectory></Format></Formats>\n");
+      xml.Append(" <Groups>\n");
+      foreach (string entry in groups)
+      {
+        string[] parts = entry.Split(':');
+        xml.Append("  <Group Name=\"" + parts[0] + "\" Type=\"normal\" Included=\"true\" GroupID=\"G" + parts[0] + "\" ChangeID=\"C1\">");
+        for (int i = 1; i < parts.Length; i++)
+          xml.Append("<Document Type=\"normal\" Included=\"true\" DocumentID=\"D" + i + "\" ChangeID=\"\" Path=\"" + parts[i] + "\" />");
+        xml.Append("</Group>\n");
+      }
+      xml.Append(" </Groups>\n");
+      xml.Append(" <FormatConfigurations><FormatConfiguration TargetID=\"T1\" ChangeID=\"C1\"><MergeSettings Title=\"\">");
+      foreach (string entry in groups)
+        xml.Append("<MergeGroup GroupID=\"G" + entry.Split(':')[0] + "\" />");
+      xml.Append("</MergeSettings></FormatConfiguration></FormatConfigurations>\n</Project>\n");
+      string path = Path.Combine(dir, name + ".wep");
+      File.WriteAllText(path, xml.ToString());
+      return path;
+    }
+
+    /// <summary>A .waj job on a project: its groups (each with the documents named), target Web, and any more elements.</summary>
+    public static string WriteJob(string dir, string name, string project, string formatName, string formatType, string more, params string[] groupsAndDocuments)
+    {
+      StringBuilder xml = new StringBuilder();
+      xml.Append("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<Job name=\"" + name + "\" version=\"1.0\">\n");
+      xml.Append(" " + project + "\n <Files>\n");
+      foreach (string entry in groupsAndDocuments)
+      {
+        string[] parts = entry.Split(':');
+        xml.Append("  <Group name=\"" + parts[0] + "\">");
+        for (int i = 1; i < parts.Length; i++)
+          xml.Append("<Document path=\"" + parts[i] + "\" />");
+        xml.Append("</Group>\n");
+      }
+      xml.Append(" </Files>\n <Targets><Target name=\"Web\" format=\"" + formatName + "\" formatType=\"" + formatType + "\" build=\"true\" /></Targets>\n");
+      xml.Append(more ?? string.Empty);
+      xml.Append("</Job>\n");
+      string path = Path.Combine(dir, name + ".waj");
+      File.WriteAllText(path, xml.ToString());
+      return path;
+    }
+
+    /// <summary>A one-paragraph .docx package.</summary>
+    public static string WriteDocx(string dir, string name)
+    {
+      string path = Path.Combine(dir, name);
+      using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
+      {
+        Entry(zip, "[Content_Types].xml", "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/word/document.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml\"/></Types>");
+        Entry(zip, "_rels/.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"word/document.xml\"/></Relationships>");
+        Entry(zip, "word/document.xml", "<w:document xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\"><w:body><w:p><w:r><w:t>Hello</w:t></w:r></w:p><w:sectPr/></w:body></w:document>");
+      }
+      return path;
+    }
+
+    private static void Entry(ZipArchive zip, string name, string xml)
+    {
+      using (StreamWriter writer = new StreamWriter(zip.CreateEntry(name).Open(), new UTF8Encoding(false)))
+        writer.Write("<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>" + xml);
+    }
+
+    /// <summary>
+    /// A project format "Compose Test" in the project's Formats folder: it generates a shell page
+    /// (index.html with its shell descriptor) and, for each group named, a page with its composition
+    /// descriptor and manifest entry, and composes groups into the shell's table of contents.
+    /// </summary>
+    public static void WriteComposeFormat(string projectDir, params string[] groups)
+    {
+      string formatDir = Path.Combine(projectDir, "Formats", ComposeFormat);
+      Directory.CreateDirectory(Path.Combine(formatDir, "Transforms"));
+      Directory.CreateDirectory(Path.Combine(projectDir, "Formats", "Helpers", "python", "SyveTia"));
+      File.WriteAllText(Path.Combine(formatDir, "format.wwfmt"),
+@"<?xml version=""1.0"" encoding=""utf-8""?>
+<Format xmlns=""urn:SyveTia-Engine-Format-Schema"" version=""1.0"">
+  <Capabilities>
+    <Capability name=""generate-empty-project"" value=""true"" />
+    <Capability name=""composition-transform"" value=""wwformat:Transforms/compose.xsl"" />
+    <Capability name=""composition-descriptor"" value=""wwcomposition.xml"" />
+    <Capability name=""composition-shell-descriptor"" value=""wwcomposition-shell.xml"" />
+  </Capabilities>
+  <TaskGroups>
+    <TaskGroup name=""generate""><Task name=""Generate"" pipeline="""" /></TaskGroup>
+    <TaskGroup name=""reports""><Task name=""Pages"" pipeline=""Pages"" /></TaskGroup>
+  </TaskGroups>
+  <Pipelines>
+    <Pipeline name=""Pages""><Stage type=""xsl"" action=""wwformat:Transforms/site.xsl"" /></Pipeline>
+  </Pipelines>
+</Format>");
+      StringBuilder groupCalls = new StringBuilder();
+      foreach (string group in groups)
+        groupCalls.Append("<xsl:call-template name=\"group\"><xsl:with-param name=\"name\" select=\"'" + group + "'\" /></xsl:call-template>");
+      File.WriteAllText(Path.Combine(formatDir, "Transforms", "site.xsl"), SiteXsl.Replace("<!--groups-->", groupCalls.ToString()));
+      File.WriteAllText(Path.Combine(formatDir, "Transforms", "compose.xsl"), ComposeXsl);
+    }
+
+    public const string ComposeFormat = "Compose Test";
+
+    private const string SiteXsl = @"<?xml version=""1.0"" encoding=""UTF-8""?>
+<xsl:stylesheet version=""1.0"" xmlns:xsl=""http://www.w3.org/1999/XSL/Transform""
+  xmlns:wwfiles=""urn:SyveTia-Engine-Files-Schema"" xmlns:wwexsldoc=""urn:SyveTia-XSLT-Extension-Document""
+  xmlns:wwprojext=""urn:SyveTia-XSLT-Extension-Project"" xmlns:wwfilesystem=""urn:SyveTia-XSLT-Extension-FileSystem""
+  xmlns:msxsl=""urn:schemas-microsoft-com:xslt"" exclude-result-prefixes=""wwexsldoc wwprojext wwfilesystem msxsl"">
+ <xsl:param name=""GlobalInput"" /><xsl:param name=""GlobalPipelineName"" /><xsl:param name=""GlobalProject"" /><xsl:param name=""GlobalFiles"" />
+ <xsl:variable name=""Out"" select=""wwprojext:GetTargetOutputDirectoryPath()"" />
+ <xsl:template name=""page"">
+  <xsl:param name=""path"" /><xsl:param name=""content"" />
+  <xsl:variable name=""full"" select=""wwfilesystem:Combine($Out, $path)"" />
+  <xsl:value-of select=""wwexsldoc:Document(msxsl:node-set($content), $full, 'utf-8', 'xml')"" />
+  <wwfiles:File path=""{$full}"" type=""page"" checksum="""" groupID="""" documentID="""" deploy=""true"" />
+ </xsl:template>
+ <xsl:template match=""/"">
+  <wwfiles:Files version=""1.0"">
+   <xsl:call-template name=""page"">
+    <xsl:with-param name=""path"" select=""'index.html'"" />
+    <xsl:with-param name=""content""><html><body><div id=""toc""><ul role=""tree""><li>shell</li></ul></div></body></html></xsl:with-param>
+   </xsl:call-template>
+   <xsl:call-template name=""page"">
+    <xsl:with-param name=""path"" select=""'wwcomposition-shell.xml'"" />
+    <xsl:with-param name=""content""><ShellDescriptor xmlns=""urn:SyveTia-Reverb-Composition-Schema"" formatName=""Compose Test""><EntryFile name=""index.html"" /><SpliceAnchor parcelsContainerID=""toc"" treeRole=""tree"" /><ComposeOutputs><File path=""index.html"" /></ComposeOutputs><InvalidationSurface><File path=""index.html"" /></InvalidationSurface></ShellDescriptor></xsl:with-param>
+   </xsl:call-template>
+   <!--groups-->
+  </wwfiles:Files>
+ </xsl:template>
+ <xsl:template name=""group"">
+  <xsl:param name=""name"" />
+  <xsl:call-template name=""page"">
+   <xsl:with-param name=""path"" select=""concat($name, '/page.html')"" />
+   <xsl:with-param name=""content""><html><body><xsl:value-of select=""$name"" /></body></html></xsl:with-param>
+  </xsl:call-template>
+  <xsl:call-template name=""page"">
+   <xsl:with-param name=""path"" select=""concat($name, '/wwcomposition.xml')"" />
+   <xsl:with-param name=""content""><Descriptor xmlns=""urn:SyveTia-Reverb-Composition-Schema"" groupName=""{$name}"" groupID=""{$name}-id"" groupTitle=""{$name}"" formatName=""Compose Test"" entryHref=""{$name}/page.html"" /></xsl:with-param>
+  </xsl:call-template>
+  <xsl:call-template name=""page"">
+   <xsl:with-param name=""path"" select=""concat($name, '/wwcomposition-manifest.html')"" />
+   <xsl:with-param name=""content""><li data-group-title=""{$name}""><a class=""ww_skin_toc_entry_title"" href=""{$name}/page.html"" title=""{$name}""><xsl:value-of select=""$name"" /></a></li></xsl:with-param>
+  </xsl:call-template>
+ </xsl:template>
+</xsl:stylesheet>";
+
+    private const string ComposeXsl = @"<?xml version=""1.0"" encoding=""UTF-8""?>
+<xsl:stylesheet version=""1.0"" xmlns:xsl=""http://www.w3.org/1999/XSL/Transform""
+  xmlns:wwproject=""urn:SyveTia-Publish-Project"" xmlns:wwcompose=""urn:SyveTia-Reverb-Composition-Render""
+  exclude-result-prefixes=""wwproject wwcompose"">
+ <xsl:output method=""xml"" omit-xml-declaration=""yes"" />
+ <xsl:param name=""ParameterComposeSpec"" /><xsl:param name=""ParameterToggleTooltip"" /><xsl:param name=""ParameterTOCIconPosition"" />
+ <xsl:template match=""/"">
+  <ul><xsl:apply-templates select=""$ParameterComposeSpec/wwcompose:ComposeInput/wwproject:MergeSettings/*"" /></ul>
+ </xsl:template>
+ <xsl:template match=""wwproject:TOC"">
+  <li><xsl:value-of select=""@Name"" /><ul><xsl:apply-templates select=""*"" /></ul></li>
+ </xsl:template>
+ <xsl:template match=""wwproject:MergeGroup"">
+  <wwcomposeleaf manifest=""{@wwcompose:manifest}"" title=""{@Title}""></wwcomposeleaf>
+ </xsl:template>
+</xsl:stylesheet>";
+
+    public static int FreePort()
+    {
+      TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+      probe.Start();
+      int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+      probe.Stop();
+      return port;
+    }
+  }
+}
