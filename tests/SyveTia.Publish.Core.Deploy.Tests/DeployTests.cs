@@ -37,7 +37,7 @@ namespace SyveTia.Publish.Core.Deploy.Tests
 
       Assert.True(Deploy(new FolderDeployTarget(setting), target));
       Assert.True(File.Exists(Path.Combine(destination, "index.html")));
-      Assert.True(File.Exists(Path.Combine(destination, "Guide", "page.html")));
+      Assert.True(File.Exists(Path.Combine(destination, "Guide", "index.html")));
       Assert.False(File.Exists(Path.Combine(destination, "wiki", "deploy.xml")));
 
       using (DeployTask task = new DeployTask(new FolderDeployTarget(setting), target))
@@ -54,7 +54,7 @@ namespace SyveTia.Publish.Core.Deploy.Tests
       setting.Configuration = destination;
 
       Assert.True(Deploy(new FolderDeployTarget(setting, DeployScope.Groups), target));
-      Assert.True(File.Exists(Path.Combine(destination, "Tutorial", "page.html")));
+      Assert.True(File.Exists(Path.Combine(destination, "Tutorial", "index.html")));
       Assert.False(File.Exists(Path.Combine(destination, "index.html")));
 
       Assert.True(Deploy(new FolderDeployTarget(setting, DeployScope.Shell), target));
@@ -80,7 +80,7 @@ namespace SyveTia.Publish.Core.Deploy.Tests
 
       Assert.True(Deploy(new FolderDeployTarget(setting), target));
       Assert.Equal(Path.Combine(destination, "index.html"), DeployPreview.Resolve(setting).Location);
-      Assert.Equal(Path.Combine(destination, "Guide", "page.html"),
+      Assert.Equal(Path.Combine(destination, "Guide", "index.html"),
         DeployPreview.Resolve(setting, DeployScope.Groups, new[] { "Guide" }).Location);
 
       setting.Configuration = Path.Combine(destination, "missing");
@@ -122,14 +122,14 @@ namespace SyveTia.Publish.Core.Deploy.Tests
       FormatTarget target = Harness.NewGeneratedTarget();
       S3DeploySetting setting = Setting("s3://" + Bucket + "/docs/v1/", false);
       Assert.True(Deploy(new S3DeployTarget(setting), target));
-      Assert.Contains("Guide", mServer.Get(Bucket, "docs/v1/Guide/page.html"));
+      Assert.Contains("Guide", mServer.Get(Bucket, "docs/v1/Guide/index.html"));
       Assert.Contains("docs/v1/index.html", mServer.Keys(Bucket));
       Assert.DoesNotContain("docs/v1/wiki/deploy.xml", mServer.Keys(Bucket));
 
       // A file the output no longer has is removed by the next full deploy.
-      File.Delete(Path.Combine(target.OutputPath, "Tutorial", "page.html"));
+      File.Delete(Path.Combine(target.OutputPath, "Tutorial", "index.html"));
       Assert.True(Deploy(new S3DeployTarget(setting), target));
-      Assert.Null(mServer.Get(Bucket, "docs/v1/Tutorial/page.html"));
+      Assert.Null(mServer.Get(Bucket, "docs/v1/Tutorial/index.html"));
 
       Assert.Equal("http://127.0.0.1:" + mServer.Port + "/" + Bucket + "/docs/v1/index.html", DeployPreview.Resolve(setting).Location);
 
@@ -179,10 +179,12 @@ namespace SyveTia.Publish.Core.Deploy.Tests
       ComposeDestination destination = ComposeDestination.Resolve(setting, "bucket", Harness.NewFolder(), "job",
         "wwcomposition-shell.xml", "wwcomposition.xml", CompositionEngine.CompositionManifestFileName, log);
       Assert.NotNull(destination);
-      Assert.True(new CompositionEngine().Run(destination, CompositionMode.Discovery, null, new FormatContext(target), log), log.Text);
+      CompositionEngine engine = new CompositionEngine();
+      Assert.True(engine.Run(destination, CompositionMode.Discovery, null, new FormatContext(target), log), log.Text);
+      Assert.Equal(2, engine.ComposedParcelCount);
       string index = mServer.Get(Bucket, "site/index.html");
-      Assert.Contains("Guide/page.html", index);
-      Assert.Contains("Tutorial/page.html", index);
+      Assert.Contains("Guide/index.html", index);
+      Assert.Contains("Tutorial/index.html", index);
     }
   }
 
@@ -215,8 +217,9 @@ namespace SyveTia.Publish.Core.Deploy.Tests
       string index = File.ReadAllText(Path.Combine(destination, "index.html"));
       Assert.Contains("<li>Manuals<ul>", index);
       Assert.Contains(">Getting started</a>", index);
-      Assert.True(index.IndexOf("Tutorial/page.html") < index.IndexOf("Guide/page.html"));
-      Assert.DoesNotContain("<li>shell</li>", index);
+      Assert.True(index.IndexOf("Tutorial/index.html") < index.IndexOf("Guide/index.html"));
+      // The shell's own entries are replaced, not added to.
+      Assert.Equal(index.IndexOf("Guide/index.html"), index.LastIndexOf("Guide/index.html"));
     }
 
     [Fact]
@@ -264,9 +267,9 @@ namespace SyveTia.Publish.Core.Deploy.Tests
           Assert.False(task.Clean());
         }
 
-        string[] pages = Directory.GetDirectories(Path.Combine(server.DataFolder, "pages"), "*Deployed*");
+        string[] pages = Directory.GetDirectories(Path.Combine(server.DataFolder, "pages"), "*Guide*");
         Assert.Single(pages);
-        Assert.Contains("= Deployed =", File.ReadAllText(Path.Combine(pages[0], "text")));
+        Assert.Contains("= Guide =", File.ReadAllText(Path.Combine(pages[0], "text")));
       }
     }
   }

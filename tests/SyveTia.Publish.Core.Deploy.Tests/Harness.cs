@@ -16,7 +16,7 @@ using SyveTia.Publish.Core.Tasks;
 
 namespace SyveTia.Publish.Core.Deploy.Tests
 {
-  /// <summary>The publisher application the tests run in (one per process), with its own format library.</summary>
+  /// <summary>The publisher application the tests run in (one per process), with the product's format library.</summary>
   internal sealed class TestApplication : PublisherApplication
   {
     private static TestApplication sInstance;
@@ -38,7 +38,6 @@ namespace SyveTia.Publish.Core.Deploy.Tests
           if (sInstance == null)
           {
             Directory.CreateDirectory(sRoot);
-            Harness.WriteFormatLibrary(Path.Combine(sRoot, "Formats"));
             sInstance = new TestApplication();
           }
           return sInstance;
@@ -61,7 +60,7 @@ namespace SyveTia.Publish.Core.Deploy.Tests
     public override string RootInstallationDirectoryPath { get { return sRoot; } }
     public override string ApplicationName { get { return "Deploy tests"; } }
     public override bool AllowDocumentScans { get { return false; } }
-    public override string DefaultApplicationFormatsPath { get { return Path.Combine(sRoot, "Formats"); } }
+    public override string DefaultApplicationFormatsPath { get { return Path.Combine(Harness.RepositoryRoot, "Formats"); } }
     public override Dictionary<string, string> LegacyFormatLibraryDirectoryPaths { get { return new Dictionary<string, string>(); } }
     // Nothing listens there: the licence client's calls are refused.
     public override Uri LicenseServerUri { get { return new Uri("http://127.0.0.1:9/"); } }
@@ -91,9 +90,8 @@ namespace SyveTia.Publish.Core.Deploy.Tests
 
   internal static class Harness
   {
-    public const string FormatName = "Deploy Test";
+    public const string FormatName = "SyveTia Reverb";
     public const string WikiActionID = "moinmoin";
-    public const string WikiInfoType = "wiki";
 
     public static string ProductBin
     {
@@ -113,139 +111,9 @@ namespace SyveTia.Publish.Core.Deploy.Tests
     }
 
     /// <summary>
-    /// A format that generates without documents: a shell (index.html, the compose descriptors) and the pages of
-    /// the groups Guide and Tutorial, each page marked for deployment, plus the wiki deployer's manifest.
+    /// A new project in a new folder with the groups Guide and Tutorial and one target of the shipped format,
+    /// generated without converting a document: the shell, each group's entry page and descriptors, and the wiki manifest.
     /// </summary>
-    public static void WriteFormatLibrary(string formatsDirectory)
-    {
-      string formatDirectory = Path.Combine(formatsDirectory, FormatName);
-      Directory.CreateDirectory(Path.Combine(formatDirectory, "Transforms"));
-      // The engine looks for its python helper (wwhelper:python/...) for every stage.
-      Directory.CreateDirectory(Path.Combine(formatsDirectory, "Helpers", "python"));
-      string deployer = MakeRelativeUri(formatDirectory + "/", Path.Combine(ProductBin, "SyveTia.Deploy.MoinMoin.exe"));
-      File.WriteAllText(Path.Combine(formatDirectory, "format.wwfmt"),
-@"<?xml version=""1.0"" encoding=""utf-8""?>
-<Format xmlns=""urn:SyveTia-Engine-Format-Schema"" version=""1.0"">
-  <Capabilities>
-    <Capability name=""generate-empty-project"" value=""true"" />
-    <Capability name=""deployment-action-id"" value=""" + WikiActionID + @""" />
-    <Capability name=""deployment-action-uri"" value=""wwformat:" + deployer + @""" />
-    <Capability name=""deployment-info-type"" value=""" + WikiInfoType + @""" />
-    <Capability name=""composition-transform"" value=""wwformat:Transforms/compose.xsl"" />
-    <Capability name=""composition-descriptor"" value=""wwcomposition.xml"" />
-    <Capability name=""composition-shell-descriptor"" value=""wwcomposition-shell.xml"" />
-  </Capabilities>
-  <TaskGroups>
-    <TaskGroup name=""generate""><Task name=""Generate"" pipeline="""" /></TaskGroup>
-    <TaskGroup name=""reports""><Task name=""Links"" pipeline=""Pages"" /></TaskGroup>
-  </TaskGroups>
-  <Pipelines>
-    <Pipeline name=""Pages"">
-      <Stage type=""xsl"" action=""wwformat:Transforms/site.xsl"" />
-    </Pipeline>
-  </Pipelines>
-</Format>");
-      File.WriteAllText(Path.Combine(formatDirectory, "Transforms", "site.xsl"), SiteXsl);
-      File.WriteAllText(Path.Combine(formatDirectory, "Transforms", "compose.xsl"), ComposeXsl);
-    }
-
-    private static string MakeRelativeUri(string fromDirectory, string toFile)
-    {
-      return new Uri(fromDirectory).MakeRelativeUri(new Uri(toFile)).ToString();
-    }
-
-    private const string SiteXsl = @"<?xml version=""1.0"" encoding=""UTF-8""?>
-<xsl:stylesheet version=""1.0"" xmlns:xsl=""http://www.w3.org/1999/XSL/Transform""
-  xmlns:wwfiles=""urn:SyveTia-Engine-Files-Schema""
-  xmlns:wwexsldoc=""urn:SyveTia-XSLT-Extension-Document""
-  xmlns:wwprojext=""urn:SyveTia-XSLT-Extension-Project""
-  xmlns:wwfilesystem=""urn:SyveTia-XSLT-Extension-FileSystem""
-  xmlns:msxsl=""urn:schemas-microsoft-com:xslt""
-  exclude-result-prefixes=""wwexsldoc wwprojext wwfilesystem msxsl"">
- <xsl:param name=""GlobalInput"" />
- <xsl:param name=""GlobalPipelineName"" />
- <xsl:param name=""GlobalProject"" />
- <xsl:param name=""GlobalFiles"" />
- <xsl:variable name=""Out"" select=""wwprojext:GetTargetOutputDirectoryPath()"" />
- <xsl:template name=""page"">
-  <xsl:param name=""path"" />
-  <xsl:param name=""content"" />
-  <xsl:param name=""type"" select=""'page'"" />
-  <xsl:param name=""deploy"" select=""'true'"" />
-  <xsl:param name=""method"" select=""'html'"" />
-  <xsl:variable name=""full"" select=""wwfilesystem:Combine($Out, $path)"" />
-  <xsl:value-of select=""wwexsldoc:Document(msxsl:node-set($content), $full, 'utf-8', $method)"" />
-  <wwfiles:File path=""{$full}"" type=""{$type}"" checksum="""" groupID="""" documentID="""" deploy=""{$deploy}"" />
- </xsl:template>
- <xsl:template match=""/"">
-  <wwfiles:Files version=""1.0"">
-   <xsl:call-template name=""page"">
-    <xsl:with-param name=""path"" select=""'index.html'"" />
-    <xsl:with-param name=""content""><html><body><div id=""toc""><ul role=""tree""><li>shell</li></ul></div></body></html></xsl:with-param>
-   </xsl:call-template>
-   <xsl:call-template name=""page"">
-    <xsl:with-param name=""path"" select=""'wwcomposition-shell.xml'"" />
-    <xsl:with-param name=""content""><ShellDescriptor xmlns=""urn:SyveTia-Reverb-Composition-Schema"" formatName=""Deploy Test""><EntryFile name=""index.html"" /><SpliceAnchor parcelsContainerID=""toc"" treeRole=""tree"" /><ComposeOutputs><File path=""index.html"" /></ComposeOutputs><InvalidationSurface><File path=""index.html"" /></InvalidationSurface></ShellDescriptor></xsl:with-param>
-    <xsl:with-param name=""method"" select=""'xml'"" />
-   </xsl:call-template>
-   <xsl:call-template name=""group""><xsl:with-param name=""name"" select=""'Guide'"" /></xsl:call-template>
-   <xsl:call-template name=""group""><xsl:with-param name=""name"" select=""'Tutorial'"" /></xsl:call-template>
-   <xsl:call-template name=""page"">
-    <xsl:with-param name=""path"" select=""'wiki/page.txt'"" />
-    <xsl:with-param name=""content""><text>= Deployed =</text></xsl:with-param>
-    <xsl:with-param name=""deploy"" select=""'false'"" />
-    <xsl:with-param name=""method"" select=""'text'"" />
-   </xsl:call-template>
-   <xsl:call-template name=""page"">
-    <xsl:with-param name=""path"" select=""'wiki/deploy.xml'"" />
-    <xsl:with-param name=""content""><Deploy xmlns=""urn:SyveTia-Wiki-MoinMoin-Deployment-Schema""><Page name=""Deployed"" source=""{wwfilesystem:Combine($Out, 'wiki/page.txt')}"" /></Deploy></xsl:with-param>
-    <xsl:with-param name=""method"" select=""'xml'"" />
-    <xsl:with-param name=""type"" select=""'wiki'"" />
-    <xsl:with-param name=""deploy"" select=""'false'"" />
-   </xsl:call-template>
-  </wwfiles:Files>
- </xsl:template>
- <xsl:template name=""group"">
-  <xsl:param name=""name"" />
-  <xsl:call-template name=""page"">
-   <xsl:with-param name=""path"" select=""concat($name, '/page.html')"" />
-   <xsl:with-param name=""content""><html><body><xsl:value-of select=""$name"" /></body></html></xsl:with-param>
-  </xsl:call-template>
-  <xsl:call-template name=""page"">
-   <xsl:with-param name=""path"" select=""concat($name, '/wwcomposition.xml')"" />
-   <xsl:with-param name=""content""><Descriptor xmlns=""urn:SyveTia-Reverb-Composition-Schema"" groupName=""{$name}"" groupID=""{$name}-id"" groupTitle=""{$name}"" formatName=""Deploy Test"" entryHref=""{$name}/page.html"" /></xsl:with-param>
-   <xsl:with-param name=""method"" select=""'xml'"" />
-  </xsl:call-template>
-  <xsl:call-template name=""page"">
-   <xsl:with-param name=""path"" select=""concat($name, '/wwcomposition-manifest.html')"" />
-   <xsl:with-param name=""content""><li data-group-title=""{$name}""><a class=""ww_skin_toc_entry_title"" href=""{$name}/page.html"" title=""{$name}""><xsl:value-of select=""$name"" /></a></li></xsl:with-param>
-  </xsl:call-template>
- </xsl:template>
-</xsl:stylesheet>";
-
-    // Renders the merge settings as nested lists, each placed group as the leaf placeholder the engine fills
-    // from the group's manifest.
-    private const string ComposeXsl = @"<?xml version=""1.0"" encoding=""UTF-8""?>
-<xsl:stylesheet version=""1.0"" xmlns:xsl=""http://www.w3.org/1999/XSL/Transform""
-  xmlns:wwproject=""urn:SyveTia-Publish-Project""
-  xmlns:wwcompose=""urn:SyveTia-Reverb-Composition-Render""
-  exclude-result-prefixes=""wwproject wwcompose"">
- <xsl:output method=""html"" />
- <xsl:param name=""ParameterComposeSpec"" />
- <xsl:param name=""ParameterToggleTooltip"" />
- <xsl:param name=""ParameterTOCIconPosition"" />
- <xsl:template match=""/"">
-  <ul><xsl:apply-templates select=""$ParameterComposeSpec/wwcompose:ComposeInput/wwproject:MergeSettings/*"" /></ul>
- </xsl:template>
- <xsl:template match=""wwproject:TOC"">
-  <li><xsl:value-of select=""@Name"" /><ul><xsl:apply-templates select=""*"" /></ul></li>
- </xsl:template>
- <xsl:template match=""wwproject:MergeGroup"">
-  <wwcomposeleaf manifest=""{@wwcompose:manifest}"" title=""{@Title}""></wwcomposeleaf>
- </xsl:template>
-</xsl:stylesheet>";
-
-    /// <summary>A new project in a new folder with the groups Guide and Tutorial and one target of the test format, generated.</summary>
     public static FormatTarget NewGeneratedTarget()
     {
       TestApplication.Instance.ToString();
@@ -255,6 +123,11 @@ namespace SyveTia.Publish.Core.Deploy.Tests
       {
         SyveTia.Publish.Core.Project.Documents.Group group = project.GroupManager.NewGroup(project.GroupManager.Nodes, name);
         group.Name = name;
+        // A document that is no longer on disk keeps the group in the generated project; the engine skips it.
+        string document = Path.Combine(folder, name + ".docx");
+        File.WriteAllText(document, name);
+        group.AddFiles(new[] { document });
+        File.Delete(document);
       }
       FormatTarget target = project.TargetManager.AddTarget("Site", new FormatInfo(FormatName, FormatType.Application));
       project.Save();
