@@ -185,7 +185,7 @@ namespace SyveTia.Publish.UserInterface
 
       private void ProjectEvent(object sender, ProjectManagerEventArgs e)
       {
-         if (e.Action == ProjectAction.ProjectOpened || e.Action == ProjectAction.ProjectNew)
+         if (e.Action == ProjectAction.Opened || e.Action == ProjectAction.Created)
          {
             SyveTiaContainerApplication.GetService<IDispatchService>().DispatchSync(m_DisplayProject, new object[] { e.Project });
          }

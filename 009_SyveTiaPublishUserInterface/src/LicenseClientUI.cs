@@ -1,15 +1,14 @@
 using System;
 using System.Windows.Forms;
 using SyveTia.Common;
-using SyveTia.Common.Cis;
 using SyveTia.Common.IO;
 using SyveTia.Common.Windows;
 using SyveTia.License;
 using SyveTia.License.Client;
 using SyveTia.Publish.Core;
 using SyveTia.Publish.UserInterface.Dialogs;
+using SyveTia.Publish.UserInterface.Internal;
 using SyveTia.Common.Logging;
-using SyveTia.License.Security;
 using LongPathIO = SyveTia.Common.LongPathIO;
 using SyveTia.Common.WinUI;
 

@@ -9,7 +9,7 @@ using SyveTia.Publish.UserInterface.Controls;
 using SyveTia.Publish.UserInterface.Dialogs;
 using System.Collections.Generic;
 
-namespace SyveTia.Publish.UserInterface
+namespace SyveTia.Publish.UserInterface.Controls
 {
 	/// <summary>
 	/// UserControl responsible in displaying the category side dock panel with all supported properties for

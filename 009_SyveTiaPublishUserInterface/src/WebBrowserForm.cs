@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using SyveTia.Common;
+using SyveTia.Publish.UserInterface.Dialogs;
 
 namespace SyveTia.Publish.UserInterface
 {

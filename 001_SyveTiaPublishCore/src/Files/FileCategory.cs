@@ -47,6 +47,13 @@ namespace SyveTia.Publish.Core.Files
 		/// <summary>
 		/// Includes all file types.
 		/// </summary>
-		All = 255
+		All = 255,
+		/// <summary>
+		/// Stylesheet, script, fragment and asset files, listed under each group in the user interface.
+		/// </summary>
+		Stylesheet = 256,
+		Script = 512,
+		Fragment = 1024,
+		Assets = 2048
 	}
 }

@@ -92,6 +92,12 @@ namespace SyveTia.Publish.Core.Files
                 case FileCategory.Merge:
                     result = "merge";
                     break;
+                case FileCategory.Stylesheet:
+                case FileCategory.Script:
+                case FileCategory.Fragment:
+                case FileCategory.Assets:
+                    result = entryType.ToString().ToLowerInvariant();
+                    break;
                 case FileCategory.Unknown:
                     result = null;
                     break;

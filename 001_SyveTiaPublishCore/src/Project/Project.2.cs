@@ -199,6 +199,10 @@ namespace SyveTia.Publish.Core.Project
 		GlobalDocument = 1,
 		Target = 2,
 		TargetDocument = 1 + Target,
+		// Names the user interface uses: the global configuration applies to every output type.
+		AllOutputTypes = Global,
+		General = Global,
+		Print = 4,
 	}
 
 	public enum GroupMergeNodePropertyID
@@ -329,7 +333,10 @@ namespace SyveTia.Publish.Core.Project
 		/// <summary>
 		/// Precedence is lower than DoNotEmit, but intended to be a middle priority with combined None result
 		/// </summary>
-		Inherit
+		Inherit,
+		// Sources the user interface's property editors name.
+		Default, Local, Unknown, DocParagraph, Document, NoEmit, NotSet, Parent, Inherited, Undefined,
+		Custom, Value, DefaultValue, NotSpecified, Panel, Override, Project, User
 	}
 
 	public enum VariablePropertyIDs

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using SyveTia.Common;
 using SyveTia.Common.CommandManager;
 using SyveTia.Common.InfragisticsNA.DockManager;
-using SyveTia.Common.InfragisticsNA.Services;
 using SyveTia.Publish.Core;
 using SyveTia.Publish.UserInterface.Controls;
 using SyveTia.Publish.UserInterface.Dialogs;

@@ -1,16 +1,12 @@
 using System.Diagnostics;
 using System.Windows.Forms;
-using Infragistics.Win.Help;
 using SyveTia.Common;
 using SyveTia.Common.CommandManager;
 using SyveTia.Publish.Core;
-using SyveTia.Publish.Core.AddIns;
 using SyveTia.Publish.Core.Project.Documents;
 using SyveTia.Publish.UserInterface.Controls;
 using SyveTia.Publish.UserInterface.Dialogs;
 using SyveTia.Publish.UserInterface.Resources;
-using SyveTia.Infragistics.Help;
-using SyveTia.ToolAdapter;
 
 namespace SyveTia.Publish.UserInterface.Commands
 {

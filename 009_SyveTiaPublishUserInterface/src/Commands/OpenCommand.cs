@@ -16,7 +16,7 @@ namespace SyveTia.Publish.UserInterface.Commands
         private string m_Filter;
         private string m_ProjectExtension;
 
-        public OpenCommand(ProjectWindow projectWindow, string projectExtension, string[] filters)
+        public OpenCommand(ProjectWindow projectWindow, string projectExtension, params string[] filters)
             : base(projectWindow)
         {
             m_ProjectExtension = projectExtension;

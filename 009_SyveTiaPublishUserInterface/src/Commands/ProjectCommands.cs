@@ -7,7 +7,6 @@ using SyveTia.Common.WinUI;
 using SyveTia.Publish.Core;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.Core.Project.Documents;
-using SyveTia.Publish.Core.Scripting;
 using SyveTia.Publish.Core.Tasks;
 using SyveTia.Publish.UserInterface.Dialogs;
 

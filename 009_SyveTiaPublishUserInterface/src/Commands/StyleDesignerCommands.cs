@@ -3,12 +3,10 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinDock;
 using SyveTia.Common.CommandManager;
 using SyveTia.Common.Collections;
-using SyveTia.Common.InfragisticsNA.Services;
 using SyveTia.Publish.UserInterface.Controls;
 using Infragistics.Win.UltraWinTabbedMdi;
 using SyveTia.Publish.UserInterface.Resources;
 using SyveTia.Publish.UserInterface.Dialogs;
-using SyveTia.Common.InfragisticsNA.Docking;
 
 namespace SyveTia.Publish.UserInterface.Commands
 {

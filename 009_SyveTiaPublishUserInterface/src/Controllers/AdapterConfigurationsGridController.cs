@@ -14,6 +14,7 @@ namespace SyveTia.Publish.UserInterface.Controllers
     using SyveTia.Publish.Core.FormatTraitInfo;
     using SyveTia.Publish.Core.Project;
     using SyveTia.Publish.UserInterface.Dialogs;
+    using ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle;
 
     #endregion
 

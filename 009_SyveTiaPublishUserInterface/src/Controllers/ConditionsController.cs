@@ -7,7 +7,6 @@ namespace SyveTia.Publish.UserInterface.Controllers
     using SyveTia.Publish.Core.Project;
     using SyveTia.Publish.Core.Project.Synchronization;
     using SyveTia.Publish.UserInterface.Controls;
-    using SyveTia.Publish.UserInterface.Controls.Conditions;
 
     #endregion
 

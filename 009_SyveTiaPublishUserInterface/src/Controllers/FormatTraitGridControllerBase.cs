@@ -14,6 +14,7 @@ using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.UserInterface.Controls;
 using SyveTia.Publish.UserInterface.Dialogs;
 using SyveTia.Publish.UserInterface.Resources;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace SyveTia.Publish.UserInterface.Controllers {
 	/// <summary>

@@ -74,6 +74,15 @@ namespace SyveTia.Publish.UserInterface.Controllers
             }
         }
 
+        /// <summary>Options are not inherited, so the grid has no source column.</summary>
+        public override string SourceColumnKey
+        {
+            get
+            {
+                return null;
+            }
+        }
+
         /// <summary>Gets or sets the rule.</summary>
         /// <value>The rule.</value>
         public Rule Rule
@@ -136,6 +145,11 @@ namespace SyveTia.Publish.UserInterface.Controllers
         #endregion // Events
 
         #region Methods
+
+        /// <summary>Options have no source column; see <see cref="SourceColumnKey"/>.</summary>
+        public override void InitializeSourceColumn(UltraGridCell sourceCell)
+        {
+        }
 
         /// <summary>Event handler for modified option value to persist.</summary>
         /// <param name="sender">Sender.</param>

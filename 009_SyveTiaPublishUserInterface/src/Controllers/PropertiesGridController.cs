@@ -5,11 +5,6 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 
 using SyveTia.Common;
-using SyveTia.Common.Win32;
-using SyveTia.Common.UI;
-using SyveTia.Common.UI.Utility;
-using SyveTia.Common.UI.Controls;
-using SyveTia.Common.UI.List;
 
 using SyveTia.Publish.UserInterface.Dialogs;
 using SyveTia.Publish.UserInterface.Resources;
@@ -18,6 +13,7 @@ using SyveTia.Publish.Core.FormatTraitInfo;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.UserInterface.Controls;
 using SyveTia.Publish.Core;
+using ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle;
 
 namespace SyveTia.Publish.UserInterface.Controllers
 {

@@ -1,6 +1,5 @@
 using SyveTia.Publish.Core;
 using SyveTia.Publish.Core.FormatTraitInfo;
-using SyveTia.Publish.UserInterface.Local;
 using Infragistics.Win.UltraWinToolbars;
 
 namespace SyveTia.Publish.UserInterface.Controllers

@@ -12,7 +12,6 @@ namespace SyveTia.Publish.UserInterface.Controllers
     using SyveTia.Publish.Core.Project;
     using SyveTia.Publish.Core.Project.Synchronization;
     using SyveTia.Publish.UserInterface.Dialogs;
-    using SyveTia.Publish.UserInterface.Utility;
     using SyveTia.Tools;
 
     #endregion

@@ -15,6 +15,7 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 
 using Strings = SyveTia.Publish.UserInterface.Resources.Strings;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace SyveTia.Publish.UserInterface.Controls
 {

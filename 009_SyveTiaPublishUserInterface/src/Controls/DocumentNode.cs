@@ -45,9 +45,9 @@ namespace SyveTia.Publish.UserInterface.Controls
             // searched for the document itself.
             m_NavigationNode = new FileCategoryNode(doc.Group, FileCategory.Navigation);
             this.Nodes.Add(m_NavigationNode);
-            m_FilesNode = new FileCategoryNode(doc, FileCategory.File);
+            m_FilesNode = new FileCategoryNode(doc, FileCategory.Pages);
             this.Nodes.Add(m_FilesNode);
-            m_ImagesNode = new FileCategoryNode(doc, FileCategory.Image);
+            m_ImagesNode = new FileCategoryNode(doc, FileCategory.Images);
             this.Nodes.Add(m_ImagesNode);
             m_ReportsNode = new FileCategoryNode(doc, FileCategory.Report);
             this.Nodes.Add(m_ReportsNode);

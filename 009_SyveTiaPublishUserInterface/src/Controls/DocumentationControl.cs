@@ -76,10 +76,12 @@ namespace SyveTia.Publish.UserInterface.Controls
                 if (value != null)
                 {
                     // Reset User Agent to default (urlmon.dll) + save original UserAgent
-                    UrlMkSetSessionOption(URLMON_OPTION_USERAGENT_REFRESH, null, 0, 0);
+                    if (Environment.OSVersion.Platform != PlatformID.Unix)
+                        UrlMkSetSessionOption(URLMON_OPTION_USERAGENT_REFRESH, null, 0, 0);
 
                     // Set user agent to MSIE
-                    UrlMkSetSessionOption(URLMON_OPTION_USERAGENT, "MSIE " + mBrowser.Version?.ToString(), 18, 0);
+                    if (Environment.OSVersion.Platform != PlatformID.Unix)
+                        UrlMkSetSessionOption(URLMON_OPTION_USERAGENT, "MSIE " + mBrowser.Version?.ToString(), 18, 0);
                     // Navigation comes after both session calls, so this request is sent with the
                     // user agent just set rather than the one from the previous page.
                     mBrowser.Navigate(value);

@@ -51,7 +51,7 @@ namespace SyveTia.Publish.UserInterface.Controls
             Image image = null;
             switch (category)
             {
-                case FileCategory.Image:
+                case FileCategory.Images:
                     image = Publish.UserInterface.Properties.Resources.ImagesGroupSmall;
                     break;
 
@@ -67,7 +67,7 @@ namespace SyveTia.Publish.UserInterface.Controls
                     image = Publish.UserInterface.Properties.Resources.ReportsPrintableGroupSmall;
                     break;
 
-                case FileCategory.File:
+                case FileCategory.Pages:
                     image = Publish.UserInterface.Properties.Resources.FilesGroupSmall;
                     break;
 
@@ -86,7 +86,7 @@ namespace SyveTia.Publish.UserInterface.Controls
             string label;
             switch (type)
             {
-                case FileCategory.Image:
+                case FileCategory.Images:
                     label = Strings.Images;
                     break;
                 case FileCategory.Report:
@@ -98,10 +98,10 @@ namespace SyveTia.Publish.UserInterface.Controls
                 case FileCategory.Navigation:
                     label = Strings.Navigation;
                     break;
-                case FileCategory.File:
+                case FileCategory.Pages:
                     label = Strings.Files;
                     break;
-                case FileCategory.MergeOutputFile:
+                case FileCategory.Merge:
                     label = Strings.MergeOutput;
                     break;
                 default:

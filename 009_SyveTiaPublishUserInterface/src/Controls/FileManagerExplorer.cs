@@ -4,8 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using SyveTia.Common;
-using SyveTia.Common.DocumentProduction;
-using SyveTia.Publish.UserInterface.BasicForms;
 using SyveTia.Publish.UserInterface.Dialogs;
 
 using Infragistics.Win.UltraWinTree;

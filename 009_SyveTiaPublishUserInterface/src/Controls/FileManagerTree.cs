@@ -16,7 +16,6 @@ using SyveTia.Common.WinUI.Util;
 using SyveTia.Publish.Core;
 using SyveTia.Publish.Core.Project.Documents; 
 using SyveTia.Publish.Core.Tasks;
-using ApplicationException = SyveTia.Common.ApplicationException;
 using File = System.IO.File;
 using NodeEventHandler = SyveTia.Publish.Core.Project.Documents.NodeEventHandler;
 

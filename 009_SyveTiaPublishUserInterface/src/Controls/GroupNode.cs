@@ -1,7 +1,6 @@
 using SyveTia.Publish.Core.Project.Documents;
 using SyveTia.Publish.UserInterface.Resources;
 using SyveTia.Publish.Core.Files;
-using SyveTia.Publish.Core.Imports;
 
 namespace SyveTia.Publish.UserInterface.Controls
 {

@@ -267,7 +267,7 @@ namespace SyveTia.Publish.UserInterface.Controls
           if (node is FileInfoEntryNode)
           {
             FileInfoEntryNode fileNode = node as FileInfoEntryNode;
-            if (fileNode.Category != FileCategory.None)
+            if (fileNode.Category != FileCategory.Unknown)
             {
               if (fileNode.Category == FileCategory.Assets)
               {
@@ -313,7 +313,7 @@ namespace SyveTia.Publish.UserInterface.Controls
         else if (node is FileInfoEntryNode)
         {
           FileInfoEntryNode fNode = node as FileInfoEntryNode;
-          if (fNode.Category != FileCategory.None)
+          if (fNode.Category != FileCategory.Unknown)
           {
             if (fNode.Category == FileCategory.Assets)
             {

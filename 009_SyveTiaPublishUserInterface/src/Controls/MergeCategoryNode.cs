@@ -19,7 +19,7 @@ namespace SyveTia.Publish.UserInterface.Controls
         /// Built with the merge output caption and category; it has no group.
         /// </summary>
         public MergeCategoryNode()
-            : base(Strings.MergeOutput, SyveTia.Publish.Core.Files.FileCategory.MergeOutput)
+            : base(Strings.MergeOutput, SyveTia.Publish.Core.Files.FileCategory.Merge)
         {
         }
 
@@ -50,8 +50,8 @@ namespace SyveTia.Publish.UserInterface.Controls
                 // LeftImages, since the getter can run many times.
                 if (!m_ImageAdded)
                 {
-                    base.LeftImages.Add(Resources.Icons.MergeOutput);
                     m_ImageAdded = true;
+                    base.LeftImages.Add(Resources.Icons.MergeOutput);
                 }
                 return base.LeftImages;
             }

@@ -10,7 +10,6 @@ using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 
 using SyveTia.Common;
-using SyveTia.Common.Configuration;
 using SyveTia.Common.Exceptions;
 using SyveTia.Common.Logging;
 using SyveTia.Publish.Core;

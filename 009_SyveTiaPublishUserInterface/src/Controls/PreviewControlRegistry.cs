@@ -175,7 +175,7 @@ namespace SyveTia.Publish.UserInterface.Controls
             if(control != null && control.Equals(mCurrentDocument))
             {
                 Document doc = control.PreviewDocument.Document;
-                FormatManager targetManager = doc.Project.TargetManager;
+                TargetManager targetManager = doc.Project.TargetManager;
                 FormatTarget target = SyveTiaContainerApplication.GetService<FormatTarget>();
 
                 DocumentConfiguration configuration = null;

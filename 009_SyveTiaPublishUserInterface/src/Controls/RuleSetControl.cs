@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
 using SyveTia.Common;
-using SyveTia.Common.Infragistics;
 using SyveTia.Publish.Core;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.UserInterface.Controllers;

@@ -8,10 +8,7 @@ using Infragistics.Win.UltraWinTabbedMdi;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.Misc;
 using Infragistics.Win;
-using SyveTia.Publish.Core.Diagnostics;
 using SyveTia.Publish.Core.Project;
-using SyveTia.Publish.Core.Traits;
-using ProjectResources = SyveTia.Publish.Core.Properties.Resources;
 using SyveTia.Publish.UserInterface.Dialogs;
 using SyveTia.Publish.UserInterface.Controllers;
 

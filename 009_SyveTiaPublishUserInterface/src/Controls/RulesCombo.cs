@@ -8,6 +8,7 @@ using SyveTia.Common;
 using SyveTia.Publish.Core.Project;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinTree;
+using Rule = SyveTia.Publish.Core.Project.Rule;
 
 namespace SyveTia.Publish.UserInterface.Controls
 {

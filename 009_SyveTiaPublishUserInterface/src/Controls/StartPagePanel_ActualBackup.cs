@@ -17,7 +17,6 @@ using SyveTia.Common.WinUI;
 using SyveTia.Common.WinUI.Util;
 using SyveTia.License;
 using SyveTia.Publish.Core;
-using SyveTia.Publish.Core.Transformers;
 using SyveTia.Publish.UserInterface.Dialogs;
 using SyveTia.Publish.UserInterface.Resources;
 
@@ -488,7 +487,8 @@ namespace SyveTia.Publish.UserInterface.Controls
 		private void LoadFeed()
 		{
             // Update user agent for feed reader
-            UrlMkSetSessionOption(URLMON_OPTION_USERAGENT_REFRESH, null, 0, 0);
+            if (Environment.OSVersion.Platform != PlatformID.Unix)
+                UrlMkSetSessionOption(URLMON_OPTION_USERAGENT_REFRESH, null, 0, 0);
 
             mFeedReader.Text = PublisherApplication.Application.FeedReaderName;
             ISyveTiaLicensedApplication lic = SyveTiaContainerApplication.GetService<ISyveTiaLicensedApplication>();

@@ -18,7 +18,7 @@ namespace SyveTia.Publish.UserInterface.Controls
         #endregion
 
         private IContainer components;
-        private WebBrowser mBrowser;
+        private System.Windows.Forms.WebBrowser mBrowser;
 
         /// <summary>
         /// Handlers are attached straight to the inner browser, so the sender they receive is the
@@ -94,12 +94,14 @@ namespace SyveTia.Publish.UserInterface.Controls
         private void InitializeComponent()
         {
             // Refresh URLMON user agent when we need to change a user agent for a web page.
-            UrlMkSetSessionOption(URLMON_OPTION_USERAGENT_REFRESH, null, 0, 0);
+            if (Environment.OSVersion.Platform != PlatformID.Unix)
+                UrlMkSetSessionOption(URLMON_OPTION_USERAGENT_REFRESH, null, 0, 0);
 
             this.mBrowser = new System.Windows.Forms.WebBrowser();
 
             // Get the internet explorer version and set it to user agent
-            UrlMkSetSessionOption(URLMON_OPTION_USERAGENT, "MSIE " + mBrowser.Version?.ToString(), 18, 0);
+            if (Environment.OSVersion.Platform != PlatformID.Unix)
+                UrlMkSetSessionOption(URLMON_OPTION_USERAGENT, "MSIE " + mBrowser.Version?.ToString(), 18, 0);
             this.SuspendLayout();
             // mBrowser
             this.mBrowser.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)

@@ -12,7 +12,7 @@ namespace SyveTia.Publish.UserInterface.Controls
     public class WebBrowserWithLocationPanel : UserControl
     {
         private System.ComponentModel.IContainer components = null;
-        private WebBrowser mBrowser;
+        private System.Windows.Forms.WebBrowser mBrowser;
         private Panel panel1;
         private TextBox mUriTextBox;
         private Button mUriGoButton;

@@ -4,7 +4,6 @@ using System.Resources;
 using System.Windows.Forms;
 using SyveTia.Common.WinUI;
 using SyveTia.Publish.UserInterface.Controls;
-using SyveTia.Publish.UserInterface.Wizards;
 using SyveTia.Publish.UserInterface.Resources;
 
 namespace SyveTia.Publish.UserInterface.Dialogs

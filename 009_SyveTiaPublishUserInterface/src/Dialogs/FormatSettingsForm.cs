@@ -334,8 +334,8 @@ namespace SyveTia.Publish.UserInterface.Dialogs
 		{
 			switch ( scope )
 			{
-				case DeployScope.ContentOnlyGroups: return 1;
-				case DeployScope.ContentOnlyShell:  return 2;
+				case DeployScope.Groups: return 1;
+				case DeployScope.Shell:  return 2;
 				default:                            return 0; // DeployScope.Everything
 			}
 		}
@@ -348,8 +348,8 @@ namespace SyveTia.Publish.UserInterface.Dialogs
 		{
 			switch ( index )
 			{
-				case 1:  return DeployScope.ContentOnlyGroups;
-				case 2:  return DeployScope.ContentOnlyShell;
+				case 1:  return DeployScope.Groups;
+				case 2:  return DeployScope.Shell;
 				default: return DeployScope.Everything;
 			}
 		}

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using SyveTia.Tools.FrameMaker;
 using SyveTia.Publish.UserInterface.Resources;
 
-using SyveTia.Publish.UserInterface.Wizards;
 
 namespace SyveTia.Publish.UserInterface.Dialogs
 {

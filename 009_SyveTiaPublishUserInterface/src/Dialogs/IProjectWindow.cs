@@ -2,7 +2,6 @@ using System;
 
 using SyveTia.Publish.Core.Project;
 using SyveTia.Common.CommandManager;
-using SyveTia.Publish.UserInterface.Documents;
 
 namespace SyveTia.Publish.UserInterface.Dialogs
 {	

@@ -6,7 +6,6 @@ using SyveTia.Publish.UserInterface.Resources;
 using SyveTia.License;
 using SyveTia.Common.WinUI;
 using SyveTia.Common.InfragisticsNA.UltraWinGrid;
-using SyveTia.Common.Preferences;
 
 namespace SyveTia.Publish.UserInterface.Dialogs
 {

@@ -14,8 +14,6 @@ using SyveTia.Publish.Core.Tasks;
 using SyveTia.Publish.Core.Format;
 using SyveTia.Publish.UserInterface.Controls;
 using SyveTia.Publish.UserInterface.Resources;
-using SyveTia.Publish.UserInterface.Utilities;
-using SyveTia.Publish.UserInterface.Contextual;
 using SyveTia.Publish.UserInterface.Properties;
 using Infragistics.Win;
 using Infragistics.Win.Misc;

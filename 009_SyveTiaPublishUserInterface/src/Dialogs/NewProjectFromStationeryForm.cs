@@ -3,7 +3,6 @@ using System.IO;
 using System.Windows.Forms;
 using SyveTia.Tools;
 using SyveTia.Common;
-using SyveTia.Common.Types;
 using SyveTia.Common.WinUI;
 using SyveTia.Common.Logging;
 using SyveTia.Common.InfragisticsNA.Controls;
@@ -462,7 +461,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
 
             {
                 string error = string.Empty;
-                if (!FileUtil.IsPathValid(mPathControl.Path, ref error))
+                if (!FileUtil.IsPathValid(mPathControl.Path, out error))
                 {
                     mErrorProvider.SetError(mPathControl,
                         error != string.Empty ? error : ErrorsAndAlerts.InvalidProjectDirectory);

@@ -14,12 +14,6 @@ using SyveTia.Publish.UserInterface.Resources;
 namespace SyveTia.Publish.UserInterface.Dialogs
 {
     /// <summary>
-    /// Invoked on the background worker thread with the dialog's Progress, so handlers must not
-    /// touch UI controls directly.
-    /// </summary>
-    public delegate void Callback(Progress progress);
-
-    /// <summary>
     /// Modal dialog that runs the subscribed callbacks on a background worker once shown, then
     /// closes itself by setting DialogResult. An exception thrown by a callback ends up in Error.
     /// </summary>

@@ -46,7 +46,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
             Infragistics.Win.ValueListItem listItem = new Infragistics.Win.ValueListItem();
 
             listItem.DisplayText = versionDirectoryName;
-            listItem.DataValue = Project.Project.FormatVersionValueCurrent;
+            listItem.DataValue = SyveTia.Publish.Core.Project.Project.FormatVersionValueCurrent;
 
             formatVersionCombo.Items.Add(listItem);
 
@@ -95,7 +95,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
 
                     // The current entry's data value does not name a library, so the support check
                     // uses the version directory name instead.
-                    string versionCheck = (version != Project.Project.FormatVersionValueCurrent) ? version : PublisherApplication.Application.VersionDirectoryName;
+                    string versionCheck = (version != SyveTia.Publish.Core.Project.Project.FormatVersionValueCurrent) ? version : PublisherApplication.Application.VersionDirectoryName;
                     if (!PublisherApplication.Application.SupportedFormatLibrary(versionCheck))
                     {
                         listItem.Appearance.ForeColor = Color.Red;
@@ -111,7 +111,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
                 }
                 else
                 {
-                    formatVersionCombo.Value = Project.Project.FormatVersionValueCurrent;
+                    formatVersionCombo.Value = SyveTia.Publish.Core.Project.Project.FormatVersionValueCurrent;
                 }
             }
         }
@@ -428,7 +428,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
         {
             // The current entry is checked through the version directory name, as in the populate
             // method.
-            string versionCheck = (mFormatVersionCombo.Value as string != Project.Project.FormatVersionValueCurrent) ? mFormatVersionCombo.Value as string : PublisherApplication.Application.VersionDirectoryName;
+            string versionCheck = (mFormatVersionCombo.Value as string != SyveTia.Publish.Core.Project.Project.FormatVersionValueCurrent) ? mFormatVersionCombo.Value as string : PublisherApplication.Application.VersionDirectoryName;
             if (PublisherApplication.Application.SupportedFormatLibrary(versionCheck))
             {
                 mFormatVersionCombo.Appearance.ForeColor = Color.Empty;
@@ -445,7 +445,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
         private bool ValidateData()
         {
             bool result = true;
-            string versionCheck = (mFormatVersionCombo.Value as string != Project.Project.FormatVersionValueCurrent) ? mFormatVersionCombo.Value as string : PublisherApplication.Application.VersionDirectoryName;
+            string versionCheck = (mFormatVersionCombo.Value as string != SyveTia.Publish.Core.Project.Project.FormatVersionValueCurrent) ? mFormatVersionCombo.Value as string : PublisherApplication.Application.VersionDirectoryName;
             if (!PublisherApplication.Application.SupportedFormatLibrary(versionCheck))
             {
                 string message = Strings.UseUnsupportedFormatLibraryVersionFormat(versionCheck);

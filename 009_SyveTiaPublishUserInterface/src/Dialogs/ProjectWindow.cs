@@ -17,6 +17,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
    using SyveTia.Publish.Core.Format;
    using SyveTia.Publish.Core.Project;
    using SyveTia.Publish.UserInterface.Controls;
+   using StatusChangedHandler = SyveTia.Publish.UserInterface.Controls.StatusChangedHandler;
    using SyveTia.Publish.UserInterface.Resources;
    using SyveTia.Publish.UserInterface.Services;
    using Infragistics.Win.UltraWinToolbars;

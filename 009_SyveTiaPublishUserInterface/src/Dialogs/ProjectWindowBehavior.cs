@@ -20,7 +20,6 @@ using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.Core.Tasks;
 using SyveTia.Common;
 using SyveTia.Common.CommandManager;
-using SyveTia.Common.Fonts;
 using SyveTia.Common.WinUI;
 
 namespace SyveTia.Publish.UserInterface.Dialogs
@@ -69,7 +68,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
       {
          if (projectWindow != null)
          {
-            Project.Project project = projectWindow.Project;
+            SyveTia.Publish.Core.Project.Project project = projectWindow.Project;
             if (project != null)
             {
                Preferences projectPreferences = SyveTiaContainerApplication.GetService<PublisherPreferences>().GetProjectPrefs(project);
@@ -88,7 +87,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
                   // the active target in it's targets
                   if (target != null)
                   {
-                     projectWindow.ActiveTarget = target;
+                     projectWindow.ActiveTarget = (FormatTarget)target;
                   }
                }
             }
@@ -99,7 +98,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
       {
          if (projectWindow != null)
          {
-            Project.Project project = projectWindow.Project;
+            SyveTia.Publish.Core.Project.Project project = projectWindow.Project;
             if (project != null)
             {
                Preferences projectPreferences = SyveTiaContainerApplication.GetService<PublisherPreferences>().GetProjectPrefs(project);
@@ -145,7 +144,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
          }
       }
 
-      public Project.Project Project
+      public SyveTia.Publish.Core.Project.Project Project
       {
          get
          {
@@ -181,7 +180,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
       /// </summary>
       protected virtual void ProjectChanging(object sender, EventArgs args)
       {
-         Project.Project project = Project;
+         SyveTia.Publish.Core.Project.Project project = Project;
 
          if (project != null)
          {
@@ -202,7 +201,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
       /// </summary>
       protected virtual void ProjectChanged(object sender, EventArgs args)
       {
-         Project.Project project = Project;
+         SyveTia.Publish.Core.Project.Project project = Project;
 
          PopulateTargetsCombo();
          SetWindowTitle(project);
@@ -220,13 +219,13 @@ namespace SyveTia.Publish.UserInterface.Dialogs
             // project from opening.
             try
             {
-               Windows.RecentDocuments.Add(project.Path);
+               SyveTia.Common.Windows.RecentDocuments.Add(project.Path);
             }
             catch { }
          }
       }
 
-      private void SetWindowTitle(Project.Project project)
+      private void SetWindowTitle(SyveTia.Publish.Core.Project.Project project)
       {
          if (project != null)
          {
@@ -363,7 +362,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
             {
                // If no dialog was created, this dereference throws and is swallowed, leaving
                // exception null and status at Success, so no error box is shown.
-               exception = mProgressDialog.Error;
+               exception = (Exception)mProgressDialog.Error;
                status = mProgressDialog.LastStatus;
             }
             catch
@@ -735,7 +734,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
          }
          else if (changeInfo.PropertyID is TargetManagerPropertyID)
          {
-            if ((TargetManagerPropertyID)changeInfo.PropertyID == TargetManagerPropertyID.ListItems)
+            if ((TargetManagerPropertyID)changeInfo.PropertyID == TargetManagerPropertyID.Targets)
             {
                PopulateTargetsCombo();
             }

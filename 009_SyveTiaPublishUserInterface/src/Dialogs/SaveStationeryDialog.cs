@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using SyveTia.Common;
 using SyveTia.Common.Windows;
-using SyveTia.Common.WindowsUI;
 using SyveTia.Common.Logging;
 using SyveTia.Common.WinUI;
 using SyveTia.Publish.Core;

@@ -15,7 +15,6 @@ using SyveTia.Publish.UserInterface.Controls;
 using SyveTia.Publish.UserInterface.Resources;
 using SyveTia.Publish.UserInterface.Commands;
 using SyveTia.Publish.Core;
-using SyveTia.Publish.Core.Commands;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.Core.Tasks;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using SyveTia.Publish.UserInterface.Dialogs;
-using SyveTia.Publish.UserInterface.Documents;
 using SyveTia.Publish.UserInterface.Controls;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.Core.FormatTraitInfo;

@@ -6,16 +6,13 @@ namespace SyveTia.Publish.UserInterface.Panels
 	using System.Windows.Forms;
 
 	using SyveTia.Publish.Core.Project;
-	using SyveTia.Publish.Core.TocIndexProperties;
 	using SyveTia.Publish.Core.FormatTraitInfo;
-	using SyveTia.Publish.Core.Templates;
 	using SyveTia.Publish.UserInterface.Controllers;
 
 	using Infragistics.Win;
 	using Infragistics.Win.UltraWinGrid;
 	using Infragistics.Win.UltraWinListView;
 	using SyveTia.Publish.UserInterface.Dialogs;
-	using SyveTia.Publish.UserInterface.Common;
 	using SyveTia.Publish.UserInterface.Controls;
 
 	/// <summary>

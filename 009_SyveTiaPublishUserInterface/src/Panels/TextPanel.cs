@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Infragistics.Win;
 using SyveTia.Publish.UserInterface.Panels.Controls;
-using SyveTia.Publish.UserInterface.PropertiesAndStyles;
 
 namespace SyveTia.Publish.UserInterface.Panels
 {

@@ -196,6 +196,9 @@ namespace SyveTia.Publish.UserInterface.Services
         private const int FrameEdgeInset = 2;
         private static readonly Color MaskColor = Color.FromArgb(255, 240, 240, 240);
         private static double sScale;
+        // Linux has no user32/gdi32/dwmapi: windows are found and measured through Windows Forms
+        // and the screen is read with Graphics.CopyFromScreen.
+        private static readonly bool sUnix = Environment.OSVersion.Platform == PlatformID.Unix;
 
         private struct NativeRect
         {
@@ -211,6 +214,10 @@ namespace SyveTia.Publish.UserInterface.Services
         {
             get
             {
+                if (sScale == 0 && sUnix)
+                {
+                    sScale = 1;
+                }
                 if (sScale == 0)
                 {
                     IntPtr context = GetDC(IntPtr.Zero);
@@ -245,6 +252,11 @@ namespace SyveTia.Publish.UserInterface.Services
 
         public static Rectangle GetWindowBounds(IntPtr windowHandle)
         {
+            if (sUnix)
+            {
+                Control window = windowHandle == IntPtr.Zero ? null : Control.FromHandle(windowHandle);
+                return window != null ? window.Bounds : Rectangle.Empty;
+            }
             NativeRect rect;
             if (windowHandle == IntPtr.Zero || !GetWindowRect(windowHandle, out rect))
             {
@@ -260,7 +272,7 @@ namespace SyveTia.Publish.UserInterface.Services
         {
             Rectangle outer = GetWindowBounds(windowHandle);
             NativeRect frame;
-            if (windowHandle == IntPtr.Zero ||
+            if (sUnix || windowHandle == IntPtr.Zero ||
                 DwmGetWindowAttribute(windowHandle, DwmwaExtendedFrameBounds, out frame, Marshal.SizeOf(typeof(NativeRect))) != 0)
             {
                 return outer;
@@ -294,12 +306,28 @@ namespace SyveTia.Publish.UserInterface.Services
         public static void ParkCursor()
         {
             Rectangle virtualScreen = SystemInformation.VirtualScreen;
+            if (sUnix)
+            {
+                Cursor.Position = new Point(virtualScreen.Right - 1, virtualScreen.Bottom - 1);
+                return;
+            }
             SetCursorPos(virtualScreen.Right - 1, virtualScreen.Bottom - 1);
         }
 
         public static List<IntPtr> GetVisibleTopLevelWindows()
         {
             List<IntPtr> handles = new List<IntPtr>();
+            if (sUnix)
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form.Visible)
+                    {
+                        handles.Add(form.Handle);
+                    }
+                }
+                return handles;
+            }
             uint ownProcessId = (uint)Process.GetCurrentProcess().Id;
             EnumWindows(
                 delegate (IntPtr windowHandle, IntPtr parameter)
@@ -364,6 +392,11 @@ namespace SyveTia.Publish.UserInterface.Services
 
         private static bool IsLayered(IntPtr windowHandle)
         {
+            if (sUnix)
+            {
+                Form form = Control.FromHandle(windowHandle) as Form;
+                return form != null && form.Opacity < 1;
+            }
             long style = IntPtr.Size == 8
                 ? GetWindowLong64(windowHandle, GwlExStyle).ToInt64()
                 : GetWindowLong32(windowHandle, GwlExStyle);
@@ -380,6 +413,15 @@ namespace SyveTia.Publish.UserInterface.Services
         public static Bitmap CaptureVirtualScreen(out Rectangle virtualBounds)
         {
             virtualBounds = GetVirtualScreenBounds();
+            if (sUnix)
+            {
+                Bitmap screen = new Bitmap(virtualBounds.Width, virtualBounds.Height);
+                using (Graphics graphics = Graphics.FromImage(screen))
+                {
+                    graphics.CopyFromScreen(virtualBounds.Location, Point.Empty, virtualBounds.Size);
+                }
+                return screen;
+            }
 
             IntPtr screenContext = IntPtr.Zero;
             IntPtr memoryContext = IntPtr.Zero;
@@ -491,6 +533,15 @@ namespace SyveTia.Publish.UserInterface.Services
         {
             if (windowHandle == IntPtr.Zero)
             {
+                return;
+            }
+            if (sUnix)
+            {
+                ToolStripDropDown dropDown = Control.FromHandle(windowHandle) as ToolStripDropDown;
+                if (dropDown != null)
+                {
+                    dropDown.Close();
+                }
                 return;
             }
             PostMessage(windowHandle, WmKeyDown, new IntPtr(VkEscape), IntPtr.Zero);

@@ -29,9 +29,9 @@ namespace SyveTia.Publish.UserInterface.Services
 
         private void ProjectManager_Event(object sender, ProjectManagerEventArgs e)
         {
-            if (e.Action == ProjectAction.OpenSucceeded || e.Action == ProjectAction.EditSucceeded)
+            if (e.Action == ProjectAction.Opened || e.Action == ProjectAction.Created)
             {
-                // An EditSucceeded after an OpenSucceeded on the same project adds a second
+                // A Created after an Opened on the same project adds a second
                 // handler, so the prompt can show twice.
                 e.Project.TaskQueue.TaskStarted += new ProjectTaskEventHandler(ProjectTask_Started);
             }
@@ -66,7 +66,7 @@ namespace SyveTia.Publish.UserInterface.Services
             FormatTarget target = task.Target;
             string filePath = string.Empty;
 
-            if (task.Type == GenerateTaskType.GenerateAll)
+            if (task.Type == GenerateTaskType.All)
             {
                 filePath = target.GetEntryPoint();
             }

@@ -5,7 +5,6 @@ using System.Drawing;
 
 namespace SyveTia.Publish.UserInterface.WebBrowser
 {
-    public delegate void ElementClickedEventHandler(object sender, ElementClickedEventArgs e);
 
 	public class WebBrowser : System.Windows.Forms.UserControl
 	{
@@ -142,6 +141,12 @@ namespace SyveTia.Publish.UserInterface.WebBrowser
                 !EqualUris(mWebBrowser.Url, new Uri(path)))
             {
                 mWebBrowser.Navigate(path, false);
+                // Mono's browser control has no HTML engine on Linux, so the page is also shown in
+                // the desktop's browser.
+                if (Environment.OSVersion.Platform == PlatformID.Unix && string.Compare(path, "about:blank", StringComparison.OrdinalIgnoreCase) != 0)
+                {
+                    System.Diagnostics.Process.Start(path);
+                }
             }
             else
             {

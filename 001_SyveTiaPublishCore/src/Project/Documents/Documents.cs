@@ -39,6 +39,7 @@ namespace SyveTia.Publish.Core.Project.Documents
 	{
 		Path = 0,
 		Group = 1,
+		Feature = 2,
 	}
 	#endregion
 }

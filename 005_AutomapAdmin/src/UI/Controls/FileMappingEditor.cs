@@ -11,8 +11,12 @@ using SyveTia.Common.InfragisticsNA.UltraWinGrid;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
-namespace AutomapAdmin.UI.Controls
+using SyveTia.Publish.UserInterface.Dialogs;
+using SyveTia.Publish.UserInterface.Resources;
+
+namespace SyveTia.Publish.UserInterface.Controls
 {
 	/// <summary>
 	/// Summary description for FileMappingEditor.
@@ -198,7 +202,7 @@ namespace AutomapAdmin.UI.Controls
             this.mAddButton.AccessibleDescription = resources.GetString("mAddButton.AccessibleDescription");
             this.mAddButton.AccessibleName = resources.GetString("mAddButton.AccessibleName");
             this.mAddButton.Anchor = ((System.Windows.Forms.AnchorStyles)(resources.GetObject("mAddButton.Anchor")));
-            appearance2.Image = global::AutomapAdmin.Properties.Resources.AddSmall;
+            appearance2.Image = global::SyveTia.Publish.UserInterface.Properties.Resources.AddSmall;
             appearance2.ImageHAlign = Infragistics.Win.HAlign.Center;
             appearance2.ImageVAlign = Infragistics.Win.VAlign.Middle;
             this.mAddButton.Appearance = appearance2;
@@ -397,7 +401,7 @@ namespace AutomapAdmin.UI.Controls
 			{
 				if( col.Key == FileMappingEditor.FileExtensionColumn ) 
 				{
-					col.Header.Caption = ResourceHelper.GetString( ResourceHelper.Strings.FileExtension );
+					col.Header.Caption = Strings.FileExtension;
 					col.Header.Appearance.TextHAlign = Infragistics.Win.HAlign.Left;
 					col.Header.VisiblePosition = 0;
 					// The extension is read-only in the grid; only the tool can be changed in
@@ -406,7 +410,7 @@ namespace AutomapAdmin.UI.Controls
 				}
 				else if( col.Key == FileMappingEditor.AdapterColumn ) 
 				{
-					col.Header.Caption = ResourceHelper.GetString( ResourceHelper.Strings.Adapter );
+					col.Header.Caption = Strings.Adapter;
 					col.Header.VisiblePosition = 1;
 					col.Header.Appearance.TextHAlign = Infragistics.Win.HAlign.Left;
 					col.Style = ColumnStyle.DropDownList;

@@ -18,7 +18,6 @@ using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinGrid;
 
 using SyveTia.Common.InfragisticsNA.UltraWinTree;
-using SyveTia.KeyValidator;
 using SyveTia.Publish.Core;
 
 using SyveTia.Publish.UserInterface.Panels;

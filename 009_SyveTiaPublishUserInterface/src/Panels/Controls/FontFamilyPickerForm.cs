@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Infragistics.Win.Misc;
 
-using WWException = SyveTia.Common.Exceptions.Exception;
 
 namespace SyveTia.Publish.UserInterface.Panels.Controls
 {

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinMaskedEdit;
 
-using WWException = SyveTia.Common.Exceptions.Exception;
 
 namespace SyveTia.Publish.UserInterface.Panels.Controls
 {

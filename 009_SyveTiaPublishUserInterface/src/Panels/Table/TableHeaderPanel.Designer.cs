@@ -2,10 +2,8 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using Infragistics.Win.Misc;
 using System.Drawing;
-using SyveTia.Publish.UserInterface.Functionality;
 using Infragistics.Win.UltraWinToolTip;
 using Infragistics.Win;
-using SyveTia.Publish.Core.Project.XmlTransform;
 using SyveTia.Publish.UserInterface.Panels.Controls;
 
 namespace SyveTia.Publish.UserInterface.Panels.Table
@@ -91,7 +89,7 @@ namespace SyveTia.Publish.UserInterface.Panels.Table
 			this.ultraLabel3 = new Infragistics.Win.Misc.UltraLabel();
 			this.ultraLabel4 = new Infragistics.Win.Misc.UltraLabel();
 			this.ultraGroupBox3 = new Infragistics.Win.Misc.UltraGroupBox();
-			this.borderControl1 = new SyveTia.Publish.UserInterface.Panels.Controls.BorderControl();
+			this.borderControl1 = new SyveTia.Publish.UserInterface.Panels.BorderControl();
 			((System.ComponentModel.ISupportInitialize)(this.mAlignmentGroup)).BeginInit();
 			this.mAlignmentGroup.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.ultraGroupBox1)).BeginInit();

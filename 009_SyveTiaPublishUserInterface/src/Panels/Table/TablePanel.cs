@@ -8,7 +8,6 @@ using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinListView;
-using SyveTia.Publish.UserInterface.Options;
 
 namespace SyveTia.Publish.UserInterface.Panels.Table
 {

@@ -421,15 +421,14 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		public ToolBase this[int index] => m_Tools[index];
 
-		/// <summary>The tool with this key; throws when there is none.</summary>
+		/// <summary>The tool with this key, or null when there is none.</summary>
 		public ToolBase this[string key]
 		{
 			get
 			{
+				// A missing key gives null, as the callers expect.
 				int index = IndexOf(key);
-				if (index < 0)
-					throw new KeyNotFoundException("No tool has the key '" + key + "'.");
-				return m_Tools[index];
+				return index < 0 ? null : m_Tools[index];
 			}
 		}
 

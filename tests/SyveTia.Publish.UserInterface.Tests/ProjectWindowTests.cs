@@ -1,0 +1,353 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinToolbars;
+using Infragistics.Win.UltraWinTree;
+using SyveTia.Publish.Core.Format;
+using SyveTia.Publish.Core.Project;
+using SyveTia.Publish.Core.Project.Documents;
+using SyveTia.Publish.UserInterface.Controls;
+using SyveTia.Publish.UserInterface.Dialogs;
+using Xunit;
+using CoreProject = SyveTia.Publish.Core.Project.Project;
+
+namespace SyveTia.Publish.UserInterface.Tests
+{
+  [Collection("Window")]
+  public class ProjectWindowTests
+  {
+    const string FormatName = "SyveTia Reverb";
+
+    readonly WindowFixture mFixture;
+
+    public ProjectWindowTests(WindowFixture fixture)
+    {
+      mFixture = fixture;
+    }
+
+    // A saved project with one target and a group holding two documents, opened the way the
+    // program opens one (GuiProjectService), in the window it gets.
+    ProjectWindow OpenSampleProject(string name, out string groupName, out string[] documents)
+    {
+      string dir = mFixture.NewDir(name);
+      documents = new string[] { Path.Combine(dir, "one.docx"), Path.Combine(dir, "two.docx") };
+      foreach (string document in documents)
+        File.WriteAllText(document, "text of " + Path.GetFileName(document));
+      string path = Path.Combine(dir, name + ".wep");
+      string[] files = documents;
+      string group = null;
+      ProjectWindow window = mFixture.Run(delegate
+      {
+        CoreProject created = ProjectManager.Instance.NewProject(path);
+        created.TargetManager.AddTarget("Web", new FormatInfo(FormatName, FormatType.Application));
+        Group newGroup = created.GroupManager.NewGroup(created.GroupManager.Nodes, "Manuals");
+        newGroup.AddFiles(files);
+        group = newGroup.Name;
+        created.Save();
+        created.Close();
+
+        SyveTiaContainerApplicationOpen(path);
+        ProjectWindow opened = ProjectWindowList.Instance.GetWindowForPath(path) as ProjectWindow;
+        Assert.NotNull(opened);
+        Application.DoEvents();
+        return opened;
+      });
+      groupName = group;
+      return window;
+    }
+
+    static void SyveTiaContainerApplicationOpen(string path)
+    {
+      SyveTia.Common.SyveTiaContainerApplication.GetService<GuiProjectService>().OpenProject(path);
+    }
+
+    static IEnumerable<UltraTreeNode> AllNodes(TreeNodesCollection nodes)
+    {
+      foreach (UltraTreeNode node in nodes)
+      {
+        yield return node;
+        foreach (UltraTreeNode child in AllNodes(node.Nodes))
+          yield return child;
+      }
+    }
+
+    // The menu item the window's menu bar or a context menu shows for a tool key.
+    static IEnumerable<ToolStripItem> MenuItems(ToolStripItemCollection items)
+    {
+      foreach (ToolStripItem item in items)
+      {
+        yield return item;
+        ToolStripDropDownItem dropDown = item as ToolStripDropDownItem;
+        if (dropDown != null)
+          foreach (ToolStripItem child in MenuItems(dropDown.DropDownItems))
+            yield return child;
+      }
+    }
+
+    static IEnumerable<ToolStrip> ToolStrips(Control control)
+    {
+      foreach (Control child in control.Controls)
+      {
+        if (child is ToolStrip)
+          yield return (ToolStrip)child;
+        foreach (ToolStrip strip in ToolStrips(child))
+          yield return strip;
+      }
+    }
+
+    // The menu item of a tool key, reached as a user reaches it: down the menu bar, opening each
+    // menu on the way (a menu fills its items as it opens).
+    static ToolStripItem MenuItem(ProjectWindow window, string key)
+    {
+      UltraToolbar menuBar = window.ToolbarManager.Toolbars.Cast<UltraToolbar>().Single(toolbar => toolbar.IsMainMenuBar);
+      List<string> path = MenuPath(menuBar.Tools.Cast<ToolBase>(), key, new HashSet<string>());
+      if (path == null)
+        return null;
+      ToolStripItemCollection items = window.MainMenuStrip.Items;
+      ToolStripItem item = null;
+      foreach (string step in path)
+      {
+        item = items.Cast<ToolStripItem>().FirstOrDefault(candidate => candidate.Tag is ToolBase && ((ToolBase)candidate.Tag).Key == step);
+        if (item == null || step == key)
+          break;
+        ToolStripDropDownItem menu = (ToolStripDropDownItem)item;
+        menu.ShowDropDown();
+        items = menu.DropDownItems;
+      }
+      return item;
+    }
+
+    static List<string> MenuPath(IEnumerable<ToolBase> tools, string key, HashSet<string> seen)
+    {
+      foreach (ToolBase tool in tools)
+      {
+        if (tool.Key == key)
+          return new List<string> { key };
+        PopupMenuTool menu = tool as PopupMenuTool;
+        if (menu != null && seen.Add(menu.Key))
+        {
+          List<string> rest = MenuPath(menu.Tools.Cast<ToolBase>(), key, seen);
+          if (rest != null)
+          {
+            rest.Insert(0, menu.Key);
+            return rest;
+          }
+        }
+      }
+      return null;
+    }
+
+    static void CloseMenus(ProjectWindow window)
+    {
+      foreach (ToolStripDropDownItem menu in window.MainMenuStrip.Items.OfType<ToolStripDropDownItem>())
+        menu.HideDropDown();
+    }
+
+    // Clicks the menu item of the key, and closes (Cancel) each dialog the command brings up, modal
+    // or not; returns the dialogs that came up.
+    static List<Form> ClickMenu(ProjectWindow window, string key, Action<Form> inDialog = null)
+    {
+      window.CommandManager.UpdateCommands();
+      ToolStripItem item = MenuItem(window, key);
+      Assert.True(item != null, "no menu item for " + key);
+      Assert.True(item.Enabled, key + " is disabled");
+      List<Form> before = Application.OpenForms.Cast<Form>().ToList();
+      List<Form> dialogs = new List<Form>();
+      Action closeNewDialogs = delegate
+      {
+        foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+        {
+          if (before.Contains(form) || dialogs.Contains(form) || !form.Visible)
+            continue;
+          dialogs.Add(form);
+          if (inDialog != null)
+            inDialog(form);
+          if (!form.IsDisposed && form.Visible)
+          {
+            form.DialogResult = DialogResult.Cancel;
+            form.Close();
+          }
+        }
+      };
+      Timer timer = new Timer();
+      timer.Interval = 200;
+      timer.Tick += delegate { closeNewDialogs(); };
+      timer.Start();
+      try
+      {
+        item.PerformClick();
+        Application.DoEvents();
+        closeNewDialogs();
+      }
+      finally
+      {
+        timer.Stop();
+        timer.Dispose();
+        CloseMenus(window);
+      }
+      return dialogs;
+    }
+
+    [Fact]
+    public void OpenedProject_FileManagerShowsItsGroupAndDocuments()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("open", out group, out documents);
+      List<string> texts = mFixture.Run(delegate
+      {
+        UltraTree tree = (UltraTree)window.DocumentSelectionManager;
+        return AllNodes(tree.Nodes).Select(node => node.Text).ToList();
+      });
+      Assert.Contains(group, texts);
+      foreach (string document in documents)
+        Assert.Contains(texts, text => text.Contains(Path.GetFileNameWithoutExtension(document)));
+    }
+
+    [Fact]
+    public void MenuBar_HoldsTheMenusAndReachesEveryCommand()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("menus", out group, out documents);
+      mFixture.Run(delegate
+      {
+        UltraToolbar menuBar = window.ToolbarManager.Toolbars.Cast<UltraToolbar>().Single(toolbar => toolbar.IsMainMenuBar);
+        Assert.Equal(new[] { "File", "Edit", "View", "Project Menu", "Format Menu", "Tools", "Window", "Help" },
+                     menuBar.Tools.Cast<ToolBase>().Select(tool => tool.Key).ToArray());
+
+        // Every command the window installs is a tool in the main menu, in a submenu of it or in
+        // the document manager's or inspector's context menu.
+        HashSet<string> reachable = new HashSet<string>();
+        Queue<string> menus = new Queue<string>(menuBar.Tools.Cast<ToolBase>().Select(tool => tool.Key));
+        menus.Enqueue("DocumentManagerContextMenu");
+        menus.Enqueue("InspectorContextMenu");
+        while (menus.Count > 0)
+        {
+          string key = menus.Dequeue();
+          if (!reachable.Add(key))
+            continue;
+          PopupMenuTool menu = window.ToolbarManager.Tools[key] as PopupMenuTool;
+          if (menu != null)
+            foreach (ToolBase tool in menu.Tools)
+              menus.Enqueue(tool.Key);
+        }
+        string[] unreachable = window.CommandManager.Commands.Keys.Where(key => !reachable.Contains(key)).ToArray();
+        Assert.Empty(unreachable);
+      });
+    }
+
+    [Fact]
+    public void NewGroupMenu_AddsAGroupToTheProject()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("group", out group, out documents);
+      mFixture.Run(delegate
+      {
+        int groups = window.Project.GroupManager.Nodes.Count;
+        ClickMenu(window, "New Group");
+        Assert.Equal(groups + 1, window.Project.GroupManager.Nodes.Count);
+      });
+    }
+
+    [Fact]
+    public void Generate_IsDisabledWithoutALicence()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("licence", out group, out documents);
+      mFixture.Run(delegate
+      {
+        Assert.False(mFixture.Application.Licensed);
+        window.CommandManager.UpdateCommands();
+        foreach (string key in new[] { "Generate All", "Generate", "Regenerate" })
+        {
+          Assert.False(window.ToolbarManager.Tools[key].SharedProps.Enabled, key);
+          Assert.False(MenuItem(window, key).Enabled, key);
+          CloseMenus(window);
+        }
+      });
+    }
+
+    [Fact]
+    public void EditFormatTargets_OpensTheTargetsDialogOnTheProjectsTargets()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("targets", out group, out documents);
+      mFixture.Run(delegate
+      {
+        List<Form> dialogs = ClickMenu(window, "Edit Format Targets");
+        Assert.IsType<EditTargetsDialog>(Assert.Single(dialogs));
+        Assert.Equal(1, window.Project.TargetManager.FormatTargets.Count);
+      });
+    }
+
+    [Fact]
+    public void Variables_AddedInTheEditorAndConfirmed_AreWrittenToTheActiveTarget()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("variables", out group, out documents);
+      mFixture.Run(delegate
+      {
+        VariableCollection variables = ((Target)window.ActiveTarget).Configuration.Variables;
+        int count = variables.Count;
+        List<Form> dialogs = ClickMenu(window, "Variables", delegate (Form form)
+        {
+          VariablesEditor editor = AllControls(form).OfType<VariablesEditor>().Single();
+          ToolStripItem add = ToolStrips(editor).SelectMany(strip => MenuItems(strip.Items))
+            .First(item => item.Tag is ToolBase && ((ToolBase)item.Tag).Key == "Add");
+          add.PerformClick();
+          Button ok = AllControls(form).OfType<Button>().Single(button => button.Name == "mOKButton");
+          ok.PerformClick();
+        });
+        Assert.IsType<VariablesEditorForm>(Assert.Single(dialogs));
+        Assert.Equal(count + 1, ((Target)window.ActiveTarget).Configuration.Variables.Count);
+      });
+    }
+
+    [Fact]
+    public void EachDialogACommandOpens_ComesUpAndCloses()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("dialogs", out group, out documents);
+      mFixture.Run(delegate
+      {
+        Dictionary<string, Type> expected = new Dictionary<string, Type>
+        {
+          { "Edit Format Targets", typeof(EditTargetsDialog) },
+          { "Project Settings", typeof(ProjectSettingsDialog) },
+          { "Format Settings", typeof(FormatSettingsForm) },
+          { "Variables", typeof(VariablesEditorForm) },
+          { "Conditions", typeof(ConditionsEditorForm) },
+          { "Merge Settings", typeof(MergeSettingsForm) },
+          { "Cross Reference Rules", typeof(XRefFormatEditorForm) },
+          { "Local Deploy Targets", typeof(DeployEditorForm) },
+          { "License Keys", typeof(LicenseForm) },
+        };
+        foreach (KeyValuePair<string, Type> pair in expected)
+        {
+          List<Form> dialogs = ClickMenu(window, pair.Key);
+          Assert.True(dialogs.Count > 0, pair.Key + " opened no dialog");
+          Assert.IsType(pair.Value, dialogs[0]);
+          Assert.All(dialogs, dialog => Assert.False(dialog.Visible, pair.Key + ": " + dialog.GetType().Name + " still shown"));
+        }
+      });
+    }
+
+    static IEnumerable<Control> AllControls(Control control)
+    {
+      foreach (Control child in control.Controls)
+      {
+        yield return child;
+        foreach (Control grandChild in AllControls(child))
+          yield return grandChild;
+      }
+    }
+  }
+}

@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using SyveTia.Common;
+using SyveTia.License;
+using SyveTia.Publish.Core;
+using SyveTia.Publish.Core.Format;
+using SyveTia.Publish.Core.Services;
+using SyveTia.Publish.UserInterface;
+using SyveTia.Publish.UserInterface.Dialogs;
+using SyveTia.Publish.UserInterface.Services;
+using Xunit;
+
+namespace SyveTia.Publish.UserInterface.Tests
+{
+  // The designer's host, set up the way 011 PublisherProApplication sets up its own: preferences in
+  // their own folder, the licence store beside them (no key, so the application runs unlicensed),
+  // and in OnInitialize the services the project window reads and the .wep/.wrp window behaviours.
+  class TestApplication : PublisherApplication
+  {
+    public static readonly string TestDir = Path.GetDirectoryName(typeof(TestApplication).Assembly.Location);
+    static readonly string RelativeRoot = Path.Combine("SyveTia.Publish.UserInterface.Tests", Guid.NewGuid().ToString("N"));
+
+    public TestApplication() : base(false)
+    {
+    }
+
+    public static string PreferencesRoot
+    {
+      get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), RelativeRoot); }
+    }
+
+    public override string RelativeFamilyPreferencesRootPath { get { return Path.Combine(RelativeRoot, "Family"); } }
+    public override string RelativeApplicationPreferencesRootPath { get { return Path.Combine(RelativeRoot, "Publisher"); } }
+    public override string RelativeExpressApplicationPreferencesRootPath { get { return Path.Combine(RelativeRoot, "Express"); } }
+    public override string VersionDirectoryName { get { return "10.0"; } }
+    public override string[] PreviousVersionDirectoryNames { get { return new string[] { "10.0" }; } }
+    public override string FamilyPreferencesDirectoryPath { get { return GetService<PublisherPreferences>().FamilyPreferencesDirectory; } }
+    public override string ApplicationPreferencesDirectoryPath { get { return GetService<PublisherPreferences>().ApplicationPreferencesDirectory; } }
+    public override string RootInstallationDirectoryPath { get { return Path.GetFullPath(Path.Combine(TestDir, "..")); } }
+    public override string ApplicationName { get { return "Publisher"; } }
+    public override bool AllowDocumentScans { get { return true; } }
+    public override string DefaultApplicationFormatsPath { get { return Path.GetFullPath(Path.Combine(TestDir, "..", "Formats")); } }
+    public override Dictionary<string, string> LegacyFormatLibraryDirectoryPaths { get { return new Dictionary<string, string>(); } }
+    public override int ID { get { return ApplicationID.SyveTiaPublisherPro; } }
+    public override int Version { get { return 10; } }
+    public override ISyveTiaHelp Help { get { return null; } }
+
+    // Nothing listens here: the licence client gets a refused connection.
+    public override Uri LicenseServerUri { get { return new Uri("http://127.0.0.1:1/"); } }
+    public override string LicenseCapabilitiesPath { get { return Path.Combine(ApplicationPreferencesDirectoryPath, "SyveTia.liccap"); } }
+    public override string LicenseInfoPath { get { return Path.Combine(ApplicationPreferencesDirectoryPath, "SyveTia.licinfo"); } }
+    public override string LicensePayloadPath { get { return Path.Combine(ApplicationPreferencesDirectoryPath, "SyveTia.licpay"); } }
+    public override string LicensePath { get { return Path.Combine(ApplicationPreferencesDirectoryPath, "SyveTia.lic"); } }
+    public override SyveTiaLicenseInfo CreateLicenseInfo() { return new SyveTiaLicenseInfo(); }
+    public override ISyveTiaLicenseCollection GetCapabilitiesCollection() { return SyveTiaLicenseCollection.CreatePlainText(LicenseCapabilitiesPath); }
+    public override ISyveTiaLicenseCollection GetLicenseCollection()
+    {
+      string password = string.Format("{0}:{1}", SyveTiaLicenseInfo.MachineID, SyveTiaLicenseInfo.MachineID);
+      return SyveTiaLicenseCollection.CreateEncrypted(LicensePath, password);
+    }
+    public override void UpdateLicenseCollection(string keyFilePath) { }
+    public override void OnRegistration(bool forceRefresh) { }
+
+    protected override void OnInitialize()
+    {
+      AddService(typeof(IDispatchService), Singleton<GuiDispatchService>.Instance);
+      AddService(typeof(PublisherMessageBoxService), PublisherMessageBoxService.Instance);
+      AddService(typeof(ProjectTaskResultDisplay), Singleton<ProjectTaskResultDisplay>.Instance);
+      AddService(typeof(DefaultApplicationFormatFactory), DefaultApplicationFormatFactory.Instance);
+      AddService(typeof(PreviewFormatFactory), PreviewFormatFactory.Instance);
+      AddService(typeof(ProjectWindowList), ProjectWindowList.Instance);
+      AddService(typeof(GuiProjectService), Singleton<GuiProjectService>.Instance);
+      AddService(typeof(IProjectConversionService), Singleton<GuiProjectConversionService>.Instance);
+      AddService(typeof(FileService), FileService.Instance);
+      AddService(typeof(IWorkspaceManager), new WorkspaceManager(Path.Combine(PreferencesRoot, "Workspaces"), 20));
+
+      ProjectWindowBehaviorRegistry.Instance.Register(typeof(WepBehavior));
+      ProjectWindowBehaviorRegistry.Instance.Register(typeof(WrpHostBehavior));
+    }
+  }
+
+  // Windows Forms wants one thread for its windows: the application and every window live on this
+  // fixture's thread, which runs a message loop; tests hand their steps to it.
+  public class WindowFixture : IDisposable
+  {
+    readonly Thread mThread;
+    Control mMarshal;
+    Exception mStartError;
+
+    public WindowFixture()
+    {
+      WorkDir = Path.Combine(Path.GetTempPath(), "publishui-" + Guid.NewGuid().ToString("N"));
+      Directory.CreateDirectory(WorkDir);
+      ManualResetEvent ready = new ManualResetEvent(false);
+      mThread = new Thread(delegate ()
+      {
+        try
+        {
+          mMarshal = new Control();
+          mMarshal.CreateControl();
+          IntPtr handle = mMarshal.Handle;
+          Application = new TestApplication();
+        }
+        catch (Exception e)
+        {
+          mStartError = e;
+        }
+        ready.Set();
+        if (mStartError == null)
+          System.Windows.Forms.Application.Run();
+      });
+      mThread.SetApartmentState(ApartmentState.STA);
+      mThread.IsBackground = true;
+      mThread.Start();
+      ready.WaitOne();
+      if (mStartError != null)
+        throw new Exception("The application did not start", mStartError);
+    }
+
+    internal TestApplication Application { get; private set; }
+    public string WorkDir { get; private set; }
+
+    public string NewDir(string name)
+    {
+      string dir = Path.Combine(WorkDir, name);
+      Directory.CreateDirectory(dir);
+      return dir;
+    }
+
+    public T Run<T>(Func<T> step)
+    {
+      T result = default(T);
+      Exception error = null;
+      mMarshal.Invoke(new MethodInvoker(delegate
+      {
+        try { result = step(); }
+        catch (Exception e) { error = e; }
+      }));
+      if (error != null)
+        throw new Exception(error.Message, error);
+      return result;
+    }
+
+    public void Run(Action step)
+    {
+      Run<object>(delegate { step(); return null; });
+    }
+
+    public void Dispose()
+    {
+      try
+      {
+        Run(delegate
+        {
+          foreach (ProjectWindow window in new List<ProjectWindow>(System.Linq.Enumerable.OfType<ProjectWindow>(ProjectWindowList.Instance)))
+            window.Dispose();
+          Application.Dispose();
+          System.Windows.Forms.Application.ExitThread();
+        });
+      }
+      catch { }
+      try { Directory.Delete(WorkDir, true); } catch { }
+      try { Directory.Delete(TestApplication.PreferencesRoot, true); } catch { }
+    }
+  }
+
+  [CollectionDefinition("Window")]
+  public class WindowCollection : ICollectionFixture<WindowFixture>
+  {
+  }
+}
