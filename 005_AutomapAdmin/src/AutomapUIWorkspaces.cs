@@ -293,8 +293,7 @@ namespace AutomapAdmin
 			{
 				problems.Add(problem);
 			}
-			if (!((PublisherPreferences)SyveTiaContainerApplication.GetService(
-				typeof(PublisherPreferences))).TryGetDeploySettings(out localSettings, out problem))
+			if (!SyveTiaContainerApplication.GetService<PublisherPreferences>().TryGetDeploySettings(out localSettings, out problem))
 			{
 				problems.Add(problem);
 			}
@@ -514,7 +513,7 @@ namespace AutomapAdmin
 		{
 			var directory = EvaluationMaterials.DefaultWorkspaceDirectory;
 			var archive = Path.Combine(
-				((PublisherPreferences)SyveTiaContainerApplication.GetService(typeof(PublisherPreferences))).EvaluationFolder,
+				SyveTiaContainerApplication.GetService<PublisherPreferences>().EvaluationFolder,
 				"Exp_AutoMap.wez");
 			// Checked before deleting anything, so a missing archive leaves the current materials
 			// intact.

@@ -13,7 +13,7 @@ namespace AutomapAdmin
 		{
 			// Resolved once per process; if the application service has no help provider, every
 			// Help method becomes a no-op instead of failing.
-			sValraZo = ((ISyveTiaApplication)SyveTiaContainerApplication.GetService(typeof(ISyveTiaApplication))).Help;
+			sValraZo = SyveTiaContainerApplication.GetService<ISyveTiaApplication>().Help;
 		}
 		
 		public static void ContextHelp(string topic)

@@ -13,7 +13,7 @@ namespace AutomapAdmin
 	/// </summary>
 	internal class ResourceHelper : ResourcesBase
 	{
-        public const string STRING_RES_KEY = "AutomapAdmin.Resources.strings";
+        public const string STRING_RES_KEY = "AutomapAdmin.Resources.Strings";
         public const string ERRORALERT_RES_KEY = "AutomapAdmin.Resources.ErrorsAndAlert";
         public const string IMAGES_RES_KEY = "AutomapAdmin.Resources.Images";
 

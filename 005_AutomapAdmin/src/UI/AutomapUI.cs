@@ -8,6 +8,7 @@ using System.Reflection;
 using SyveTia.Common;
 using SyveTia.Common.Util;
 using SyveTia.Common.WinUI;
+using SyveTia.Common.SharedServices;
 using SyveTia.Automap.Core;
 using SyveTia.Publish.Core;
 using SyveTia.Publish.Core.Services;

@@ -10,6 +10,8 @@ using Infragistics.Shared;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTree;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
+using SelectType = Infragistics.Win.UltraWinGrid.SelectType;
 using SyveTia.Automap.Administrator;
 using SyveTia.Automap.Core;
 using SyveTia.Common;

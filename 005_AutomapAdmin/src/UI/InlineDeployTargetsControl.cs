@@ -12,6 +12,7 @@ using SyveTia.Publish.Core.Deployment;
 using SyveTia.Publish.UserInterface;
 
 using AutomapAdmin.Resources;
+using ResourceUtil = AutomapAdmin.Resources.ResourceUtil;
 
 namespace AutomapAdmin.UI
 {

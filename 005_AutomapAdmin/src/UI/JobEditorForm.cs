@@ -11,6 +11,7 @@ namespace AutomapAdmin.UI
 	using AutomapAdmin.UI.Wizard.Panel;
 	using SyveTia.Common;
 	using SyveTia.Common.WinUI;
+	using Help = AutomapAdmin.Help;
 
 	/// <summary>
 	/// A Tabbed Editor for configuring a job using a wizard interface

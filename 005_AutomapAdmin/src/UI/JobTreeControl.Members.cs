@@ -2,8 +2,6 @@ using System.Windows.Forms;
 
 using Infragistics.Win.UltraWinTree;
 using SyveTia.Automap.Core;
-using SyveTia.Automap.Core.ControlProtocol;
-using SyveTia.Automap.Core.Commands;
 
 namespace AutomapAdmin.UI
 {

@@ -17,6 +17,7 @@ namespace AutomapAdmin.UI {
     using SyveTia.Publish.Core;
     using SyveTia.Publish.UserInterface;
     using SyveTia.Publish.UserInterface.Dialogs;
+    using Help = AutomapAdmin.Help;
 
     /// <summary>
     /// Dialog listing installed license keys and license status. Offline users add or delete keys

@@ -35,7 +35,7 @@ namespace AutomapAdmin.UI
             {
                 col = band.Columns[colKey];
             }
-            if (resKey != ResourceHelper.Strings.NULL)
+            if (resKey != ResourceHelper.Strings.NoString)
             {
                 string csn = ResourceHelper.GetString(resKey);
                 col.Header.Caption = csn;
@@ -87,11 +87,8 @@ namespace AutomapAdmin.UI
                 case StatusResult.Error:
                     key = ResourceHelper.Strings.Error;
                     break;
-                case StatusResult.Ok:
+                case StatusResult.OK:
                     key = ResourceHelper.Strings.OK;
-                    break;
-                case StatusResult.Warning:
-                    key = ResourceHelper.Strings.Error;
                     break;
                 case StatusResult.Aborted:
                     key = ResourceHelper.Strings.Aborted;

@@ -11,6 +11,17 @@ namespace SyveTia.Common.Util
 		private const long OneGigabyte = 1024L * 1024L * 1024L;
 
 		/// <summary>
+		/// Whether this is Windows XP (5.1) or a later Windows.
+		/// </summary>
+		public static bool IsWindowsXPOrAbove
+		{
+			get
+			{
+				return Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version >= new Version(5, 1);
+			}
+		}
+
+		/// <summary>
 		/// Managed memory, in bytes, above which a transform stage is restarted.
 		/// </summary>
 		public static long ApplicationEngineMemoryThreshold()

@@ -14,5 +14,13 @@ namespace SyveTia.Common.Util
 		{
 			return Uri.EscapeDataString(value);
 		}
+
+		/// <summary>
+		/// Whether the text is a well-formed absolute URL.
+		/// </summary>
+		public static bool IsUrlValid(string url)
+		{
+			return Uri.IsWellFormedUriString(url, UriKind.Absolute);
+		}
 	}
 }

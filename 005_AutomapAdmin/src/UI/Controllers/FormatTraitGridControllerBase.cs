@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 using SyveTia.Common;
 using SyveTia.Common.InfragisticsNA.Controls;
 using SyveTia.Common.InfragisticsNA.UltraWinGrid;
@@ -13,13 +14,8 @@ using Infragistics.Win;
 
 namespace AutomapAdmin.UI.Controllers
 {
-    public interface IFormatTraitGridController
+    public partial interface IFormatTraitGridController
     {
-        IRuleTraitDictionary RuleTraits
-        {
-            get;
-        }
-
         IFormatTraitInfo FormatTraitInfo
         {
             get;

@@ -3,7 +3,7 @@ using SyveTia.Publish.Core.FormatTraitInfo;
 
 namespace AutomapAdmin.UI.Controllers
 {
-    public interface IFormatTraitGridController
+    public partial interface IFormatTraitGridController
     {
         /// <summary>
         /// Key of the grid column that holds each trait's value.

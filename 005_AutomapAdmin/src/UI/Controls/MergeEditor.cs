@@ -6,6 +6,8 @@ using Infragistics.Win.Misc;
 using SyveTia.Publish.Core.Format;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Automap.Core;
+using MergeSettings = SyveTia.Automap.Core.MergeSettings;
+using GroupMergeNode = SyveTia.Automap.Core.GroupMergeNode;
 using Infragistics.Win.UltraWinTree;
 using System.Drawing;
 using System.Windows.Forms.Design;

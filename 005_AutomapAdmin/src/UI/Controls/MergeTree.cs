@@ -5,20 +5,18 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
 using Infragistics.Win.UltraWinTree;
+using SelectType = Infragistics.Win.UltraWinTree.SelectType;
+using NodeEventArgs = Infragistics.Win.UltraWinTree.NodeEventArgs;
 using Infragistics.Win;
 using Infragistics.Shared;
 using Infragistics.Win.UltraWinGrid;
 using SyveTia.Common;
-using SyveTia.Common.Infragistics;
 using SyveTia.Common.InfragisticsNA.UltraWinTree;
 using SyveTia.Automap.Core;
 using SyveTia.Automap.Core.Collections;
 using SyveTia.Common.Collections;
-using SyveTia.Common.Design;
 
 
-using SyveTia.Automap.Core.Conditions;
-using SyveTia.Common.Windows.Forms;
 
 namespace AutomapAdmin.UI.Controls
 {
@@ -322,7 +320,7 @@ namespace AutomapAdmin.UI.Controls
 			{
 				if (changeInfo.PropertyID is MergeNodePropertyID)
 				{
-					if ((MergeNodePropertyID)changeInfo.PropertyID == MergeNodePropertyID.ParentNode)
+					if ((MergeNodePropertyID)changeInfo.PropertyID == MergeNodePropertyID.Parent)
 					{
 						// A null Collection means the node was detached from its list, so its tree
 						// node is removed and disposed to match.
@@ -341,7 +339,7 @@ namespace AutomapAdmin.UI.Controls
 				else if (changeInfo.PropertyID is GroupMergeNodePropertyID)
 				{
 					//if the text property changed make sure the update the UI.
-					if ((GroupMergeNodePropertyID)changeInfo.PropertyID == GroupMergeNodePropertyID.Text)
+					if ((GroupMergeNodePropertyID)changeInfo.PropertyID == GroupMergeNodePropertyID.Title)
 					{
 						UltraTreeNode node = GetNodeByKey(mergeNode.Key);
 

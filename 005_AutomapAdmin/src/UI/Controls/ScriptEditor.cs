@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using SyveTia.Common;
 using SyveTia.Common.InfragisticsNA.UltraWinGrid;
 using SyveTia.Automap.Core;
-using SyveTia.Publish.Core.Profiles;
 using Infragistics.Win.UltraWinGrid;
 
 namespace AutomapAdmin.UI.Controls

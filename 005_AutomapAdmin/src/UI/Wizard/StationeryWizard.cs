@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using SyveTia.Automap.Core;
 using AutomapAdmin.UI.Wizard.Panel;
-using SyveTia.Common.Infragistics;
 using Help = AutomapAdmin.Help;
 
 namespace AutomapAdmin.UI.Wizard {

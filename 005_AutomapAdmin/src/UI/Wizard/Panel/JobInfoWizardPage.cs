@@ -506,8 +506,8 @@ namespace AutomapAdmin.UI.Wizard.Panel
 		private void Job_PropertyChanged(PropertyChangeInfo changeInfo)
 		{
             // The type test comes before Equals, so a property ID of another type never counts as
-            // a Sync change.
-            if (changeInfo.PropertyID is JobInfoPropertyID && Object.Equals(changeInfo.PropertyID, JobInfoPropertyID.Sync))
+            // a project path change.
+            if (changeInfo.PropertyID is JobInfoPropertyID && Object.Equals(changeInfo.PropertyID, JobInfoPropertyID.ProjectPath))
 			{
 				try
 				{

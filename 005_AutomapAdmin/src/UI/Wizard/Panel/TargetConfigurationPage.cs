@@ -15,6 +15,7 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTabControl;
 
 using SyveTia.Automap.Core;
+using Target = SyveTia.Automap.Core.Target;
 using SyveTia.Common;
 using SyveTia.Common.Collections;
 using SyveTia.Common.InfragisticsNA.Controls;
@@ -936,7 +937,7 @@ namespace AutomapAdmin.UI.Wizard.Panel
 				IDeploySetting setting = entry.Value as IDeploySetting;
 				if (actions.Contains(setting.Action) && (inline == null || !inline.ContainsKey((string)entry.Key)) && (shared == null || !shared.ContainsKey((string)entry.Key)))
 				{
-					AddDeployComboItem((string)entry.Key, AutomapAdmin.Resources.Strings.DestinationLocalFormat(entry.Key), setting);
+					AddDeployComboItem((string)entry.Key, string.Format(AutomapAdmin.Resources.Strings.DestinationLocal, System.Environment.MachineName, entry.Key), setting);
 				}
 			}
 
@@ -1221,8 +1222,8 @@ namespace AutomapAdmin.UI.Wizard.Panel
 
 		private void Documents_SubObjectPropertyChanged(PropertyChangeInfo changeInfo)
 		{
-			// Flip the required scan bit if status changes.
-			if (changeInfo.Source is GroupNode && changeInfo.PropertyID is GroupNodePropertyID && ((GroupNodePropertyID)changeInfo.PropertyID) == GroupNodePropertyID.IsInGeneratedOutput)
+			// Flip the required scan bit if a group's script, which lists its documents, changes.
+			if (changeInfo.Source is GroupNode && changeInfo.PropertyID is GroupNodePropertyID && ((GroupNodePropertyID)changeInfo.PropertyID) == GroupNodePropertyID.Script)
 			{
 				mNeedsScan = true;
 			}
@@ -1255,7 +1256,7 @@ namespace AutomapAdmin.UI.Wizard.Panel
 
 		private void Job_PropertyChanged(PropertyChangeInfo changeInfo)
 		{
-			if ((changeInfo.PropertyID is JobInfoPropertyID) && changeInfo.PropertyID.Equals(JobInfoPropertyID.ProjectFilePath))
+			if ((changeInfo.PropertyID is JobInfoPropertyID) && changeInfo.PropertyID.Equals(JobInfoPropertyID.ProjectPath))
 			{
 				UpdateData();
 			}

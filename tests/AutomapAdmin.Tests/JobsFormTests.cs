@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using AutomapAdmin.Resources;
+using AutomapAdmin.UI;
+using Infragistics.Win.UltraWinGrid;
+using Microsoft.Win32.TaskScheduler;
+using SyveTia.Automap.Core;
+using Xunit;
+
+namespace AutomapAdmin.Tests
+{
+  public class JobsFormTests
+  {
+    [Fact]
+    public void ListsTheJobsOfTheJobsFolder()
+    {
+      string folder;
+      using (JobsForm form = Admin.Open(out folder)) { }
+      string project = Admin.WriteProject(folder, "site", "Guide");
+      Admin.WriteJob(folder, "alpha", project);
+      Admin.WriteJob(folder, "beta", project);
+
+      using (JobsForm form = Admin.Open(folder))
+      {
+        Assert.Equal(new[] { "alpha", "beta" }, Admin.Column(form, "Name").OrderBy(n => n));
+        Assert.Equal(new[] { "Ready", "Ready" }, Admin.Column(form, "Status"));
+        Assert.Equal(new[] { "No", "No" }, Admin.Column(form, "ScheduledText"));
+        Assert.Equal(new[] { "Never", "Never" }, Admin.Column(form, "LastRunText"));
+      }
+    }
+
+    [Fact]
+    public void EditingATargetWritesTheJobFile()
+    {
+      string folder;
+      using (JobsForm form = Admin.Open(out folder)) { }
+      string project = Admin.WriteProject(folder, "site", "Guide");
+      string jobFile = Admin.WriteJob(folder, "alpha", project);
+      using (JobsForm form = Admin.Open(folder))
+      {
+        Admin.Select(form, "alpha");
+        Admin.When<JobEditorForm>(editor =>
+        {
+          UltraGrid targets = Admin.All(editor).OfType<UltraGrid>().First(g => g.Rows.Count == 1 && g.DisplayLayout.Bands[0].Columns.Exists("Build"));
+          targets.Rows[0].Cells["Build"].Value = false;
+          Admin.Press(editor, "OK");
+        });
+        Admin.Menu(form, "&Job", "&Edit...");
+      }
+      Assert.Contains("build=\"false\"", File.ReadAllText(jobFile).Replace("False", "false"));
+    }
+
+    [Fact]
+    public void RunningAJobShowsItsStatusAndLog()
+    {
+      string folder;
+      using (JobsForm form = Admin.Open(out folder)) { }
+      string project = Admin.WriteProject(folder, "site", "Guide");
+      Admin.WriteJob(folder, "alpha", project);
+      using (JobsForm form = Admin.Open(folder))
+      {
+        Admin.Select(form, "alpha");
+        Admin.Menu(form, "&Job", "&Run");
+
+        JobInfo info = JobManager.Manager["alpha"];
+        Assert.True(Admin.Wait(delegate
+        {
+          TaskSchedulerManager.Manager.RefreshJob(info);
+          return !info.Running && info.LastRun != DateTime.MinValue;
+        }, 120), "the job did not finish");
+        Assert.True(Admin.Wait(() => Admin.Column(form, "LastRunText")[0] != "Never"
+          && Admin.Column(form, "Status")[0] == "Ready", 10), string.Join(",", Admin.Column(form, "Status")));
+        Assert.NotEqual(string.Empty, Admin.Column(form, "LastResultText")[0]);
+        Assert.True(File.Exists(info.LogFile), info.LogFile);
+        Assert.Contains("alpha", File.ReadAllText(info.LogFile));
+      }
+    }
+
+    [Fact]
+    public void ScheduleAndUnschedule()
+    {
+      string folder;
+      using (JobsForm form = Admin.Open(out folder)) { }
+      string project = Admin.WriteProject(folder, "site", "Guide");
+      Admin.WriteJob(folder, "alpha", project);
+      using (JobsForm form = Admin.Open(folder))
+      {
+        Admin.Select(form, "alpha");
+        Admin.When<TaskEditDialog>(dialog =>
+        {
+          Admin.Press(dialog, "Add");
+          Admin.Press(dialog, "OK");
+        });
+        Admin.Menu(form, "&Job", "&Schedule...");
+        Assert.Equal("Yes", Admin.Column(form, "ScheduledText")[0]);
+        Assert.NotEqual("Never", Admin.Column(form, "NextRunText")[0]);
+
+        Admin.Select(form, "alpha");
+        Admin.When<TaskEditDialog>(dialog =>
+        {
+          ListBox triggers = Admin.All(dialog).OfType<ListBox>().First(l => l.Items.Count == 1 && !(l.Items[0] is string));
+          triggers.SelectedIndex = 0;
+          Admin.Press(dialog, "Remove");
+          Admin.Press(dialog, "OK");
+        });
+        Admin.Menu(form, "&Job", "&Schedule...");
+        Assert.Equal("Never", Admin.Column(form, "NextRunText")[0]);
+      }
+    }
+
+    [Fact]
+    public void LicenceFormRefusesAMadeUpKey()
+    {
+      string folder;
+      StringBuilder messages = new StringBuilder();
+      bool stayedOpen = false;
+      using (JobsForm form = Admin.Open(out folder))
+      {
+        Admin.When<LicenseForm>(licence =>
+        {
+          Admin.Find<Control>(licence, "mTextEdit").Text = "AAAA-BBBB-CCCC-DDDD";
+          Admin.WhenMessage(messages);
+          ((IButtonControl)Admin.Find<Control>(licence, "mOKButton")).PerformClick();
+          stayedOpen = licence.Visible && licence.DialogResult != DialogResult.OK;
+          licence.Close();
+        });
+        Admin.Menu(form, "&Help", "&License...");
+      }
+      Assert.NotEqual(0, messages.Length);
+      Assert.True(stayedOpen);
+      Assert.False(SyveTia.Publish.Core.PublisherApplication.Application.Licensed);
+    }
+  }
+}
