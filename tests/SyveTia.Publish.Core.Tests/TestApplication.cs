@@ -62,6 +62,7 @@ namespace SyveTia.Publish.Core.Tests
     protected override void OnInitialize()
     {
       AddService(typeof(DefaultApplicationFormatFactory), DefaultApplicationFormatFactory.Instance);
+      AddService(typeof(PreviewFormatFactory), PreviewFormatFactory.Instance);
       AddService(typeof(IWorkspaceManager), new WorkspaceManager(Path.Combine(PreferencesRoot, "Workspaces"), 20));
     }
   }
