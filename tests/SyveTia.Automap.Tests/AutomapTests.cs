@@ -88,10 +88,11 @@ namespace SyveTia.Automap.Tests
     public void AProjectJobIsBuiltAndDeployedToAFolder()
     {
       string dir = Sample.NewFolder();
-      Sample.WriteComposeFormat(dir, "Guide");
-      Sample.WriteProject(dir, "site", Sample.ComposeFormat, "Project", "Guide");
-      string job = Sample.WriteJob(dir, "site", "<Project path=\"site.wep\" />", Sample.ComposeFormat, "Project",
-        " <PostBuild script=\"echo ${JobName} ${BuildAction} &gt; post.txt\" />\n", "Guide");
+      // A document that is not on disk keeps the group in the generated site; the engine skips it.
+      string guide = "Guide:" + Path.Combine(dir, "Guide.docx");
+      Sample.WriteProject(dir, "site", "SyveTia Reverb", "Publish", guide);
+      string job = Sample.WriteJob(dir, "site", "<Project path=\"site.wep\" />", "SyveTia Reverb", "Application",
+        " <PostBuild script=\"echo ${JobName} ${BuildAction} &gt; post.txt\" />\n", guide);
       string deploy = Path.Combine(dir, "deploy");
 
       Sample.Run run = Sample.Automap(dir, job, "-d", deploy, "-f");
@@ -100,7 +101,7 @@ namespace SyveTia.Automap.Tests
       // No licence is held: the program says so and runs on in evaluation mode.
       Assert.Contains("The licensing information is missing.", run.Output);
       Assert.True(File.Exists(Path.Combine(deploy, "index.html")), run.ToString());
-      Assert.True(File.Exists(Path.Combine(deploy, "Guide", "page.html")));
+      Assert.True(File.Exists(Path.Combine(deploy, "Guide", "index.html")));
       Assert.Equal("site PostBuild", File.ReadAllText(Path.Combine(dir, "post.txt")).Trim());
       Assert.Contains("Publishing job 'site' finished", File.ReadAllText(Path.Combine(dir, "site-log.txt")));
     }
@@ -128,9 +129,9 @@ namespace SyveTia.Automap.Tests
     public void AStationeryJobIsBuiltInTheStagingFolder()
     {
       string dir = Sample.NewFolder();
-      Sample.WriteComposeFormat(dir, "Guide");
-      Sample.WriteProject(dir, "site", Sample.ComposeFormat, "Project", "Guide");
-      string job = Sample.WriteJob(dir, "stationery", "<Project path=\"site.wep\" useAsStationery=\"true\" />", Sample.ComposeFormat, "Project", null, "Guide");
+      string guide = "Guide:" + Path.Combine(dir, "Guide.docx");
+      Sample.WriteProject(dir, "site", "SyveTia Reverb", "Publish", guide);
+      string job = Sample.WriteJob(dir, "stationery", "<Project path=\"site.wep\" useAsStationery=\"true\" />", "SyveTia Reverb", "Application", null, guide);
       string staging = Path.Combine(dir, "staging");
       string deploy = Path.Combine(dir, "deploy");
 
@@ -138,7 +139,7 @@ namespace SyveTia.Automap.Tests
 
       Assert.True(run.ExitCode == 0, run.ToString());
       Assert.True(File.Exists(Path.Combine(staging, "stationery", "stationery.wrp")), run.ToString());
-      Assert.True(File.Exists(Path.Combine(deploy, "Guide", "page.html")), run.ToString());
+      Assert.True(File.Exists(Path.Combine(deploy, "Guide", "index.html")), run.ToString());
     }
 
     // Each member is built by the program started again for it, deploying to the composition's
@@ -151,9 +152,9 @@ namespace SyveTia.Automap.Tests
       foreach (string member in new[] { "Shell", "Guide" })
       {
         string memberDir = Path.Combine(dir, member);
-        Sample.WriteComposeFormat(memberDir, member);
-        Sample.WriteProject(memberDir, member, Sample.ComposeFormat, "Project", member);
-        Sample.WriteJob(memberDir, member, "<Project path=\"" + member + ".wep\" />", Sample.ComposeFormat, "Project", null, member);
+        string group = member + ":" + Path.Combine(memberDir, member + ".docx");
+        Sample.WriteProject(memberDir, member, "SyveTia Reverb", "Publish", group);
+        Sample.WriteJob(memberDir, member, "<Project path=\"" + member + ".wep\" />", "SyveTia Reverb", "Application", null, group);
       }
       string site = Path.Combine(dir, "site");
       string composition = Path.Combine(dir, "both.cmp");
@@ -168,10 +169,10 @@ namespace SyveTia.Automap.Tests
       Assert.True(run.ExitCode == 0, run.ToString());
       Assert.True(File.Exists(Path.Combine(dir, "Shell", "Shell-log.txt")));
       Assert.True(File.Exists(Path.Combine(dir, "Guide", "Guide-log.txt")));
-      Assert.True(File.Exists(Path.Combine(site, "Guide", "page.html")));
+      Assert.True(File.Exists(Path.Combine(site, "Guide", "index.html")));
       string index = File.ReadAllText(Path.Combine(site, "index.html"));
       Assert.Contains("Guide", index);
-      Assert.DoesNotContain("<li>shell</li>", index);
+      Assert.DoesNotContain("data-group-title=\"Shell\"", index);
       Assert.Contains("1 group(s) composed", File.ReadAllText(Path.Combine(dir, "both-log.txt")));
     }
   }

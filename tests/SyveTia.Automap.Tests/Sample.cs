@@ -1,10 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 
 namespace SyveTia.Automap.Tests
@@ -124,111 +121,6 @@ namespace SyveTia.Automap.Tests
     {
       using (StreamWriter writer = new StreamWriter(zip.CreateEntry(name).Open(), new UTF8Encoding(false)))
         writer.Write("<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>" + xml);
-    }
-
-    /// <summary>
-    /// A project format "Compose Test" in the project's Formats folder: it generates a shell page
-    /// (index.html with its shell descriptor) and, for each group named, a page with its composition
-    /// descriptor and manifest entry, and composes groups into the shell's table of contents.
-    /// </summary>
-    public static void WriteComposeFormat(string projectDir, params string[] groups)
-    {
-      string formatDir = Path.Combine(projectDir, "Formats", ComposeFormat);
-      Directory.CreateDirectory(Path.Combine(formatDir, "Transforms"));
-      Directory.CreateDirectory(Path.Combine(projectDir, "Formats", "Helpers", "python", "SyveTia"));
-      File.WriteAllText(Path.Combine(formatDir, "format.wwfmt"),
-@"<?xml version=""1.0"" encoding=""utf-8""?>
-<Format xmlns=""urn:SyveTia-Engine-Format-Schema"" version=""1.0"">
-  <Capabilities>
-    <Capability name=""generate-empty-project"" value=""true"" />
-    <Capability name=""composition-transform"" value=""wwformat:Transforms/compose.xsl"" />
-    <Capability name=""composition-descriptor"" value=""wwcomposition.xml"" />
-    <Capability name=""composition-shell-descriptor"" value=""wwcomposition-shell.xml"" />
-  </Capabilities>
-  <TaskGroups>
-    <TaskGroup name=""generate""><Task name=""Generate"" pipeline="""" /></TaskGroup>
-    <TaskGroup name=""reports""><Task name=""Pages"" pipeline=""Pages"" /></TaskGroup>
-  </TaskGroups>
-  <Pipelines>
-    <Pipeline name=""Pages""><Stage type=""xsl"" action=""wwformat:Transforms/site.xsl"" /></Pipeline>
-  </Pipelines>
-</Format>");
-      StringBuilder groupCalls = new StringBuilder();
-      foreach (string group in groups)
-        groupCalls.Append("<xsl:call-template name=\"group\"><xsl:with-param name=\"name\" select=\"'" + group + "'\" /></xsl:call-template>");
-      File.WriteAllText(Path.Combine(formatDir, "Transforms", "site.xsl"), SiteXsl.Replace("<!--groups-->", groupCalls.ToString()));
-      File.WriteAllText(Path.Combine(formatDir, "Transforms", "compose.xsl"), ComposeXsl);
-    }
-
-    public const string ComposeFormat = "Compose Test";
-
-    private const string SiteXsl = @"<?xml version=""1.0"" encoding=""UTF-8""?>
-<xsl:stylesheet version=""1.0"" xmlns:xsl=""http://www.w3.org/1999/XSL/Transform""
-  xmlns:wwfiles=""urn:SyveTia-Engine-Files-Schema"" xmlns:wwexsldoc=""urn:SyveTia-XSLT-Extension-Document""
-  xmlns:wwprojext=""urn:SyveTia-XSLT-Extension-Project"" xmlns:wwfilesystem=""urn:SyveTia-XSLT-Extension-FileSystem""
-  xmlns:msxsl=""urn:schemas-microsoft-com:xslt"" exclude-result-prefixes=""wwexsldoc wwprojext wwfilesystem msxsl"">
- <xsl:param name=""GlobalInput"" /><xsl:param name=""GlobalPipelineName"" /><xsl:param name=""GlobalProject"" /><xsl:param name=""GlobalFiles"" />
- <xsl:variable name=""Out"" select=""wwprojext:GetTargetOutputDirectoryPath()"" />
- <xsl:template name=""page"">
-  <xsl:param name=""path"" /><xsl:param name=""content"" />
-  <xsl:variable name=""full"" select=""wwfilesystem:Combine($Out, $path)"" />
-  <xsl:value-of select=""wwexsldoc:Document(msxsl:node-set($content), $full, 'utf-8', 'xml')"" />
-  <wwfiles:File path=""{$full}"" type=""page"" checksum="""" groupID="""" documentID="""" deploy=""true"" />
- </xsl:template>
- <xsl:template match=""/"">
-  <wwfiles:Files version=""1.0"">
-   <xsl:call-template name=""page"">
-    <xsl:with-param name=""path"" select=""'index.html'"" />
-    <xsl:with-param name=""content""><html><body><div id=""toc""><ul role=""tree""><li>shell</li></ul></div></body></html></xsl:with-param>
-   </xsl:call-template>
-   <xsl:call-template name=""page"">
-    <xsl:with-param name=""path"" select=""'wwcomposition-shell.xml'"" />
-    <xsl:with-param name=""content""><ShellDescriptor xmlns=""urn:SyveTia-Reverb-Composition-Schema"" formatName=""Compose Test""><EntryFile name=""index.html"" /><SpliceAnchor parcelsContainerID=""toc"" treeRole=""tree"" /><ComposeOutputs><File path=""index.html"" /></ComposeOutputs><InvalidationSurface><File path=""index.html"" /></InvalidationSurface></ShellDescriptor></xsl:with-param>
-   </xsl:call-template>
-   <!--groups-->
-  </wwfiles:Files>
- </xsl:template>
- <xsl:template name=""group"">
-  <xsl:param name=""name"" />
-  <xsl:call-template name=""page"">
-   <xsl:with-param name=""path"" select=""concat($name, '/page.html')"" />
-   <xsl:with-param name=""content""><html><body><xsl:value-of select=""$name"" /></body></html></xsl:with-param>
-  </xsl:call-template>
-  <xsl:call-template name=""page"">
-   <xsl:with-param name=""path"" select=""concat($name, '/wwcomposition.xml')"" />
-   <xsl:with-param name=""content""><Descriptor xmlns=""urn:SyveTia-Reverb-Composition-Schema"" groupName=""{$name}"" groupID=""{$name}-id"" groupTitle=""{$name}"" formatName=""Compose Test"" entryHref=""{$name}/page.html"" /></xsl:with-param>
-  </xsl:call-template>
-  <xsl:call-template name=""page"">
-   <xsl:with-param name=""path"" select=""concat($name, '/wwcomposition-manifest.html')"" />
-   <xsl:with-param name=""content""><li data-group-title=""{$name}""><a class=""ww_skin_toc_entry_title"" href=""{$name}/page.html"" title=""{$name}""><xsl:value-of select=""$name"" /></a></li></xsl:with-param>
-  </xsl:call-template>
- </xsl:template>
-</xsl:stylesheet>";
-
-    private const string ComposeXsl = @"<?xml version=""1.0"" encoding=""UTF-8""?>
-<xsl:stylesheet version=""1.0"" xmlns:xsl=""http://www.w3.org/1999/XSL/Transform""
-  xmlns:wwproject=""urn:SyveTia-Publish-Project"" xmlns:wwcompose=""urn:SyveTia-Reverb-Composition-Render""
-  exclude-result-prefixes=""wwproject wwcompose"">
- <xsl:output method=""xml"" omit-xml-declaration=""yes"" />
- <xsl:param name=""ParameterComposeSpec"" /><xsl:param name=""ParameterToggleTooltip"" /><xsl:param name=""ParameterTOCIconPosition"" />
- <xsl:template match=""/"">
-  <ul><xsl:apply-templates select=""$ParameterComposeSpec/wwcompose:ComposeInput/wwproject:MergeSettings/*"" /></ul>
- </xsl:template>
- <xsl:template match=""wwproject:TOC"">
-  <li><xsl:value-of select=""@Name"" /><ul><xsl:apply-templates select=""*"" /></ul></li>
- </xsl:template>
- <xsl:template match=""wwproject:MergeGroup"">
-  <wwcomposeleaf manifest=""{@wwcompose:manifest}"" title=""{@Title}""></wwcomposeleaf>
- </xsl:template>
-</xsl:stylesheet>";
-
-    public static int FreePort()
-    {
-      TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-      probe.Start();
-      int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-      probe.Stop();
-      return port;
     }
   }
 }
