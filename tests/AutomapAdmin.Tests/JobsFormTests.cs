@@ -133,5 +133,55 @@ namespace AutomapAdmin.Tests
       Assert.True(stayedOpen);
       Assert.False(SyveTia.Publish.Core.PublisherApplication.Application.Licensed);
     }
+
+    [Fact]
+    public void ProjectJobMadeThroughTheWizardIsSavedAndListed()
+    {
+      string folder;
+      using (JobsForm form = Admin.Open(out folder)) { }
+      string project = Admin.WriteProject(folder, "site", "Guide");
+      using (JobsForm form = Admin.Open(folder))
+      {
+        Admin.When<AutomapAdmin.UI.Wizard.ProjectWizard>(wizard =>
+        {
+          Admin.Find<SyveTia.Common.InfragisticsNA.Controls.PathEditControl>(wizard, "mProjectPathEdit").Path = project;
+          Admin.When<TaskEditDialog>(dialog => Admin.Press(dialog, "Cancel"));
+          IButtonControl next = (IButtonControl)Admin.Find<Control>(wizard, "mNextButton");
+          next.PerformClick();
+          next.PerformClick();
+        });
+        Admin.Menu(form, "&File", "&New", "&Project Job...");
+        Assert.Equal(new[] { "Untitled 1" }, Admin.Column(form, "Name"));
+      }
+      Assert.Contains("<Target name=\"Web\"", File.ReadAllText(Path.Combine(folder, "Untitled 1", "Untitled 1.waj")));
+    }
+
+    [Fact]
+    public void AddingAWorkspaceListsIt()
+    {
+      string folder;
+      string other = Path.Combine(Admin.Root, Path.GetRandomFileName());
+      ListView list = null;
+      using (JobsForm form = Admin.Open(out folder))
+      {
+        Admin.When<WorkspacesForm>(workspaces =>
+        {
+          list = Admin.All(workspaces).OfType<ListView>().Single();
+          Admin.When<WorkspaceEditForm>(editor =>
+          {
+            TextBox[] texts = Admin.All(editor).OfType<TextBox>().ToArray();
+            texts[0].Text = Path.GetFileName(other);
+            texts[1].Text = Path.Combine(other, "jobs");
+            texts[2].Text = Path.Combine(other, "staging");
+            Admin.Press(editor, Strings.OK);
+          });
+          Admin.Press(workspaces, Strings.WorkspaceAdd);
+          Admin.Press(workspaces, Strings.Close);
+        });
+        Admin.Menu(form, "&File", "&Workspaces...");
+      }
+      Assert.Contains(Path.GetFileName(other), list.Items.Cast<ListViewItem>().Select(i => i.Text));
+      Assert.True(Directory.Exists(Path.Combine(other, "jobs")));
+    }
   }
 }

@@ -1553,7 +1553,8 @@ namespace Infragistics.Win.UltraWinGrid
 					m_Syncing--;
 				}
 			}
-			OnAfterRowActivate();
+			if (row != null)
+				OnAfterRowActivate();
 		}
 
 		internal UltraGridRow GetFirstDisplayedRow()
