@@ -14,7 +14,6 @@ using SyveTia.Common.SharedServices;
 using SyveTia.Common.Util;
 using SyveTia.Common.Windows;
 using SyveTia.Common.WinUI;
-using SyveTia.Common.Wrappers;
 using SyveTia.Publish.Core;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.UserInterface;

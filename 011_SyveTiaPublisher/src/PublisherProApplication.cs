@@ -6,7 +6,6 @@ using System.IO;
 
 using SyveTia.Common;
 using SyveTia.Common.CommandManager;
-using SyveTia.Common.Cryptography;
 using SyveTia.Common.Util;
 using SyveTia.Common.WinUI.Util;
 using SyveTia.License;
@@ -527,19 +526,19 @@ namespace SyveTia.Publisher
       }
       if (mNewProjectCommand == null)
       {
-        mNewProjectCommand = new NewProjectCommand(e.Window);
+        mNewProjectCommand = new NewProjectCommand((ProjectWindow)e.Window);
       }
       if (mNewProjectFromStationeryCommand == null)
       {
-        mNewProjectFromStationeryCommand = new NewProjectFromStationeryCommand(e.Window, "New Project From Stationery");
+        mNewProjectFromStationeryCommand = new NewProjectFromStationeryCommand((ProjectWindow)e.Window, "New Project From Stationery");
       }
       if (mConfigureToolsCommand == null)
       {
-        mConfigureToolsCommand = new ConfigureToolsCommand(e.Window);
+        mConfigureToolsCommand = new ConfigureToolsCommand((ProjectWindow)e.Window);
       }
 
       // A new preferences command is created for each window, so it is bound to that window.
-      DisplayDialogCommand preferencesCommand = new DisplayDialogCommand(typeof(AppPrefDialog), "Preferences", e.Window);
+      DisplayDialogCommand preferencesCommand = new DisplayDialogCommand(typeof(AppPrefDialog), "Preferences", (ProjectWindow)e.Window);
 
       e.Window.CommandManager.AddInvoker(mAboutBoxCommand);
       e.Window.CommandManager.AddInvoker(preferencesCommand);

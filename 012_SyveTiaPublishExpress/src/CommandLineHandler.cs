@@ -281,7 +281,15 @@ namespace SyveTia.Publish.Express
                     // 2024.1.3.0 gives "2024.1".
                     string epubver = string.Join(".", version.Take(2)); // take first two
                     window = OpenProjectAndGetWindow (trialPath);
-                    System.Diagnostics.Process.Start("http://static.docs.example/docs/epublisher/" + epubver + "/express/trial/");
+                    try
+                    {
+                        System.Diagnostics.Process.Start("http://static.docs.example/docs/epublisher/" + epubver + "/express/trial/");
+                    }
+                    catch (Exception)
+                    {
+                        // Ignore this, as the Designer does: with no browser to hand the guide
+                        // to, the trial project stays open without it.
+                    }
                 }
                 else
                 {
@@ -326,7 +334,7 @@ namespace SyveTia.Publish.Express
         {
             ProjectWindow projectWindow = null;
 
-            GuiProjectService projectService = (GuiProjectService)SyveTiaContainerApplication.GetService(typeof(GuiProjectService));
+            GuiProjectService projectService = SyveTiaContainerApplication.GetService<GuiProjectService>();
 
             if (projectService != null)
             {

@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using SyveTia.Common;
 using SyveTia.Common.Logging;
+using SyveTia.Common.SharedServices;
 using SyveTia.Common.Util;
 using SyveTia.Common.WinUI;
 using SyveTia.License;

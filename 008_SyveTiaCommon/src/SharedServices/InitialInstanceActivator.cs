@@ -31,6 +31,17 @@ namespace SyveTia.Common.SharedServices
 		/// </summary>
 		public static bool Activate(ApplicationContext context, OtherInstanceCallback callback, string[] args)
 		{
+			object response;
+			return Activate(context, callback, args, out response);
+		}
+
+		/// <summary>
+		/// As Activate, and when another instance took args, response is what its callback returned
+		/// (as text), or null.
+		/// </summary>
+		public static bool Activate(ApplicationContext context, OtherInstanceCallback callback, string[] args, out object response)
+		{
+			response = null;
 			string name = string.Format("{0}-{1}", System.IO.Path.GetFileNameWithoutExtension(Application.ExecutablePath), Environment.UserName);
 			string directory = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "SyveTia.locks");
 			string lockPath = System.IO.Path.Combine(directory, name + ".instance.lock");
@@ -42,7 +53,7 @@ namespace SyveTia.Common.SharedServices
 			}
 			catch (TimeoutException)
 			{
-				return SendToFirstInstance(portPath, args);
+				return SendToFirstInstance(portPath, args, out response);
 			}
 
 			smListener = new TcpListener(IPAddress.Loopback, 0);
@@ -55,20 +66,28 @@ namespace SyveTia.Common.SharedServices
 			return false;
 		}
 
-		private static bool SendToFirstInstance(string portPath, string[] args)
+		private static bool SendToFirstInstance(string portPath, string[] args, out object response)
 		{
+			response = null;
 			try
 			{
 				int port = int.Parse(System.IO.File.ReadAllText(portPath).Trim());
 				using (TcpClient client = new TcpClient())
 				{
 					client.Connect(IPAddress.Loopback, port);
-					using (StreamWriter writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)))
+					NetworkStream stream = client.GetStream();
+					StreamWriter writer = new StreamWriter(stream, new UTF8Encoding(false));
+					foreach (string arg in args)
 					{
-						foreach (string arg in args)
-						{
-							writer.WriteLine(Convert.ToBase64String(Encoding.UTF8.GetBytes(arg)));
-						}
+						writer.WriteLine(Convert.ToBase64String(Encoding.UTF8.GetBytes(arg)));
+					}
+					// A "." line (no Base64 text) ends the arguments; the answer is one line, empty for none.
+					writer.WriteLine(".");
+					writer.Flush();
+					string answer = new StreamReader(stream, Encoding.UTF8).ReadLine();
+					if (!string.IsNullOrEmpty(answer))
+					{
+						response = Encoding.UTF8.GetString(Convert.FromBase64String(answer));
 					}
 				}
 				return true;
@@ -84,30 +103,34 @@ namespace SyveTia.Common.SharedServices
 		{
 			while (true)
 			{
-				string[] args;
 				try
 				{
 					using (TcpClient client = smListener.AcceptTcpClient())
-					using (StreamReader reader = new StreamReader(client.GetStream(), Encoding.UTF8))
 					{
+						NetworkStream stream = client.GetStream();
+						StreamReader reader = new StreamReader(stream, Encoding.UTF8);
 						System.Collections.Generic.List<string> received = new System.Collections.Generic.List<string>();
 						string line;
-						while ((line = reader.ReadLine()) != null)
+						while ((line = reader.ReadLine()) != null && line != ".")
 						{
 							received.Add(Encoding.UTF8.GetString(Convert.FromBase64String(line)));
 						}
-						args = received.ToArray();
+						string[] args = received.ToArray();
+
+						// The callback runs on the UI thread; its answer goes back to the caller.
+						object response = null;
+						Form mainForm = context.MainForm;
+						if (mainForm != null && mainForm.IsHandleCreated)
+						{
+							response = mainForm.Invoke(callback, new object[] { args });
+						}
+						StreamWriter writer = new StreamWriter(stream, new UTF8Encoding(false));
+						writer.WriteLine(response == null ? string.Empty : Convert.ToBase64String(Encoding.UTF8.GetBytes(response.ToString())));
+						writer.Flush();
 					}
 				}
 				catch (Exception)
 				{
-					continue;
-				}
-
-				Form mainForm = context.MainForm;
-				if (mainForm != null && mainForm.IsHandleCreated)
-				{
-					mainForm.BeginInvoke(callback, new object[] { args });
 				}
 			}
 		}

@@ -12,9 +12,7 @@ using Infragistics.Win.UltraWinTabControl;
 
 using SyveTia.Common;
 using SyveTia.Common.Windows;
-using SyveTia.Common.Validation;
 using SyveTia.Common.WinUI;
-using WU=SyveTia.Common.Utilities;
 using SyveTia.Common.Collections;
 using SyveTia.Common.Logging;
 

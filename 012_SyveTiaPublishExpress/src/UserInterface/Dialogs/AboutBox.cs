@@ -7,6 +7,7 @@ namespace SyveTia.Publish.Express.UserInterface.Dialogs
   using System.Security.Permissions;
   using System.Text;
   using System.Windows.Forms;
+  using SyveTia.Common.Util;
   using SyveTia.Common.Windows;
   using SyveTia.Common.WinUI;
   using SyveTia.Publish.UserInterface.Dialogs;
@@ -76,6 +77,16 @@ namespace SyveTia.Publish.Express.UserInterface.Dialogs
       mBuildLabel.Parent = ultraPictureBox1;
       mCopyrightLabel.Parent = ultraPictureBox1;
       mStatusLabel.Parent = ultraPictureBox1;
+
+      // Off Windows no WM_MOUSEACTIVATE reaches the window (see WndProc), so a click on the
+      // picture or its labels closes it there.
+      if (Environment.OSVersion.Platform == PlatformID.Unix)
+      {
+        foreach (Control control in new Control[] { ultraPictureBox1, mBuildLabel, mCopyrightLabel, mStatusLabel })
+        {
+          control.MouseDown += delegate { if (mAllowClickClose) Close(); };
+        }
+      }
     }
 
     /// <summary>
@@ -233,13 +244,10 @@ namespace SyveTia.Publish.Express.UserInterface.Dialogs
       gp.DrawBorders = true;
 
       // Clips the window to the painter's outline of the client rectangle, with all four corners
-      // shaped.
+      // shaped. The window keeps the region and paints through it, so it is not disposed here.
       using (GraphicsPath path = gp.GetDrawingPath())
       {
-        using (Region region = new Region(path))
-        {
-          Region = region;
-        }
+        Region = new Region(path);
       }
 
       // The timer starts only here, so AutoHide must be set before the form loads. It then closes

@@ -53,7 +53,7 @@ namespace SyveTia.Publish.Express.UserInterface.Wizard
 			m_StationeryPath.FileFilter = Strings.ExpressStationeryFilter;
 			m_DocumentLabel.Text = data.Document;
 			m_TargetsListView.MainColumn.Text = Strings.TargetName;
-			m_TargetsListView.MainColumn.ItemAppearance.Image = Resources.Target;
+			m_TargetsListView.MainColumn.ItemAppearance.Image = Properties.Resources.Target;
 			m_FormatColumn =
 				m_TargetsListView.SubItemColumns.Add("FormatName");
 			m_FormatColumn.Text = Strings.FormatType;

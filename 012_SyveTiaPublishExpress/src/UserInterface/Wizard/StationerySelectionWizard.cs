@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using SyveTia.Common;
 using SyveTia.Common.InfragisticsNA.Controls;
 using SyveTia.Publish.UserInterface;
-using SyveTia.Publish.UserInterface.GuiPreferences;
 using SyveTia.Publish.UserInterface.Resources;
 
 namespace SyveTia.Publish.Express.UserInterface.Wizard
@@ -42,7 +41,7 @@ namespace SyveTia.Publish.Express.UserInterface.Wizard
 			DisplayReports(m_DisplayReports);
 
 			// Only the size is restored from the saved bounds; the current bounds are the default.
-			Rectangle rect = Preferences.GetProperty("ExpressStationeryWizard", this.Bounds);
+			Rectangle rect = GuiPreferences.Preferences.GetProperty("ExpressStationeryWizard", this.Bounds);
 			this.Size = rect.Size;
 			Icon = Icon.ExtractAssociatedIcon(Assembly.GetEntryAssembly().Location);
 			base.OnLoad (e);
@@ -50,7 +49,7 @@ namespace SyveTia.Publish.Express.UserInterface.Wizard
 
 		protected override void OnClosed(EventArgs e)
 		{
-			Preferences.SetRectangle("ExpressStationeryWizard", this.Bounds);
+			GuiPreferences.Preferences.SetRectangle("ExpressStationeryWizard", this.Bounds);
 			base.OnClosed(e);
 		}
 
