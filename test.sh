@@ -4,4 +4,5 @@ set -euo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build SyveTia.slnx -nologo -v:q
-xvfb-run -a dotnet test SyveTia.slnx --no-build -nologo
+# One test project at a time: some share per-user state (notification settings, the licence-server port).
+xvfb-run -a dotnet test SyveTia.slnx --no-build -nologo -m:1
