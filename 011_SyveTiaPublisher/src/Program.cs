@@ -20,6 +20,7 @@ using SyveTia.Publish.UserInterface;
 using SyveTia.Publish.UserInterface.Dialogs;
 using SyveTia.Publish.UserInterface.Services;
 using SyveTia.Publisher.UserInterface.Dialogs;
+using SyveTia.Publish.Express.UserInterface.Dialogs;
 
 namespace SyveTia.Publisher
 {

@@ -1,6 +1,7 @@
 using SyveTia.Common.CommandManager;
 using SyveTia.Publisher.UserInterface;
 using SyveTia.Publisher.UserInterface.Dialogs;
+using SyveTia.Publish.Express.UserInterface.Dialogs;
 
 namespace SyveTia.Publisher.Commands
 {
