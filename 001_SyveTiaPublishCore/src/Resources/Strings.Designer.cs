@@ -689,7 +689,7 @@ namespace SyveTia.Publish.Core.Resources
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Stationery has been converted from &apos;{0}&apos; to &apos;{1}&apos;, and saved in &apos;{2}&apos; format..
+        ///   Looks up a localized string similar to Stationery.
         /// </summary>
         public static string StationeryFolder {
             get {
