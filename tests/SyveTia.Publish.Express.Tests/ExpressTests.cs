@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
+using SyveTia.Designer.Tests;
 using Xunit;
 
 namespace SyveTia.Publish.Express.Tests
@@ -49,6 +50,7 @@ namespace SyveTia.Publish.Express.Tests
       try
       {
         Assert.NotNull(Desktop.WaitForWindow("Guide - ", process));
+        Assert.True(Desktop.DismissLicensingPrompt(process));
         int exitCode;
         string output = Desktop.Run(home, Program, out exitCode, "-f", Path.Combine(dir, "intro.docx"), "-g");
         Assert.True(exitCode == 0, output);

@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
+using SyveTia.Designer.Tests;
 using Xunit;
 
 namespace SyveTia.Publisher.Tests
@@ -30,8 +31,8 @@ namespace SyveTia.Publisher.Tests
       try
       {
         Assert.NotNull(Desktop.WaitForWindow("Guide - ", process));
-        Assert.NotNull(Desktop.WaitForWindow("Licensing info", process));
-        Assert.False(process.HasExited);
+        Assert.True(Desktop.DismissLicensingPrompt(process));
+        Assert.NotNull(Desktop.WaitForWindow("Guide - ", process));
       }
       finally
       {
@@ -50,6 +51,7 @@ namespace SyveTia.Publisher.Tests
       try
       {
         Assert.NotNull(Desktop.WaitForWindow("Guide - ", process));
+        Assert.True(Desktop.DismissLicensingPrompt(process));
         int exitCode;
         string output = Desktop.Run(home, Program, out exitCode, second);
         Assert.True(exitCode == 0, output);

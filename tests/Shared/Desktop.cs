@@ -8,7 +8,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 
-namespace SyveTia.Publish.Express.Tests
+namespace SyveTia.Designer.Tests
 {
   /// <summary>
   /// The program as a user starts it on the test's display: under mono, with its own home folder
@@ -24,7 +24,7 @@ namespace SyveTia.Publish.Express.Tests
 
     public static string NewHome()
     {
-      string home = Path.Combine(Path.GetTempPath(), "express-" + Path.GetRandomFileName());
+      string home = Path.Combine(Path.GetTempPath(), "desktop-" + Path.GetRandomFileName());
       Directory.CreateDirectory(Path.Combine(home, "tmp"));
       return home;
     }
@@ -100,18 +100,8 @@ namespace SyveTia.Publish.Express.Tests
     /// <summary>The titles of the windows on the display, as xwininfo lists them.</summary>
     public static List<string> WindowTitles()
     {
-      ProcessStartInfo info = new ProcessStartInfo("xwininfo", "-root -tree")
-      {
-        UseShellExecute = false,
-        RedirectStandardOutput = true
-      };
-      using (Process process = Process.Start(info))
-      {
-        string output = process.StandardOutput.ReadToEnd();
-        process.WaitForExit();
-        return Regex.Matches(output, "^\\s*0x[0-9a-f]+ \"(.*)\":", RegexOptions.Multiline)
-          .Cast<Match>().Select(m => m.Groups[1].Value).ToList();
-      }
+      return Regex.Matches(Tool("xwininfo", "-root -tree"), "^\\s*0x[0-9a-f]+ \"(.*)\":", RegexOptions.Multiline)
+        .Cast<Match>().Select(m => m.Groups[1].Value).ToList();
     }
 
     /// <summary>Waits for a window whose title contains text; returns its title, or null.</summary>
@@ -126,6 +116,50 @@ namespace SyveTia.Publish.Express.Tests
         Thread.Sleep(500);
       }
       return null;
+    }
+
+    /// <summary>
+    /// Answers the first-start licensing prompt as a user without a licence does: Cancel, then OK
+    /// on the notice that the product is unlicensed. Until then the prompt holds the licensing lock
+    /// that a second start waits for.
+    /// </summary>
+    public static bool DismissLicensingPrompt(Process process)
+    {
+      return Click("Licensing info", "Cancel", process) && Click("SyveTia Publisher", "OK", process);
+    }
+
+    /// <summary>
+    /// Waits for the button named text in the window whose title starts with window (each control
+    /// is an X window named by its text) and clicks it.
+    /// </summary>
+    public static bool Click(string window, string text, Process process, int seconds = 120)
+    {
+      DateTime end = DateTime.Now.AddSeconds(seconds);
+      while (DateTime.Now < end && !process.HasExited)
+      {
+        foreach (Match top in Regex.Matches(Tool("xwininfo", "-root -tree"), "^\\s*(0x[0-9a-f]+) \"" + Regex.Escape(window) + ".*\":", RegexOptions.Multiline))
+        {
+          Match button = Regex.Match(Tool("xwininfo", "-tree -id " + top.Groups[1].Value), "^\\s*(0x[0-9a-f]+) \"" + Regex.Escape(text) + "\":", RegexOptions.Multiline);
+          if (button.Success)
+          {
+            Tool("xdotool", "mousemove --window " + button.Groups[1].Value + " 5 5 click 1");
+            return true;
+          }
+        }
+        Thread.Sleep(500);
+      }
+      return false;
+    }
+
+    private static string Tool(string program, string arguments)
+    {
+      ProcessStartInfo info = new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true };
+      using (Process process = Process.Start(info))
+      {
+        string output = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        return output;
+      }
     }
 
     /// <summary>

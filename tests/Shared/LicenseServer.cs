@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 
-namespace SyveTia.Publish.Express.Tests
+namespace SyveTia.Designer.Tests
 {
   /// <summary>
   /// The refusing licence-server stand-in at the address the program's config names. When the port
