@@ -31,6 +31,7 @@ namespace SyveTia.Publisher
         private static string[] sArguments;
         private static Program sApplicationContext;
         private static EventHandler sLicensingHandler;
+        private static Thread sLicensingThread;
         private static string sDocCaptureDirectory;
 
         private PublisherProApplication mPublisherApp;
@@ -129,6 +130,7 @@ namespace SyveTia.Publisher
                 OnStartUp();
                 
                 sLicensingHandler = new EventHandler(LicensingHandler);
+                sLicensingThread = Thread.CurrentThread;
                 Application.Idle += sLicensingHandler;
 
                 if (!String.IsNullOrEmpty(sDocCaptureDirectory))
@@ -139,6 +141,12 @@ namespace SyveTia.Publisher
                 }
                 
                 Application.Run(sApplicationContext);
+                // Disposing the context saves the preferences; Mono's message loop ends without
+                // disposing it.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    Dispose();
+                }
             }
         }
 
@@ -434,7 +442,9 @@ namespace SyveTia.Publisher
         }
         private void LicensingHandler(object sender, EventArgs e)
         {
-            if (sLicensingHandler != null)
+            // Mono raises Idle for the message loop of every thread, the splash screen's too, so
+            // the check waits for the thread that subscribed.
+            if (sLicensingHandler != null && Thread.CurrentThread == sLicensingThread)
             {
                 // Unhooks itself on the first idle event, so the licence check runs once after the
                 // UI is up and not on every idle cycle.

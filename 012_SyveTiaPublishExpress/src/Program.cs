@@ -36,6 +36,7 @@ namespace SyveTia.Publish.Express
         private static Program sApplicationContext = null;
         private static RedstoneApplication mRedstoneApplication;
         private static EventHandler sLicensingHandler;
+        private static Thread sLicensingThread;
         private static CommandLineHandler m_CommandHandler;
         CaptureProcessLogEvents mCaptureProcessEvents;
         Logger mLogger;
@@ -201,6 +202,7 @@ namespace SyveTia.Publish.Express
                 //See DE13340.  ShowDialog creates a nested message loop causing the deferred  
                 //message to be dispatched prematurely.
                 sLicensingHandler = new EventHandler(LicensingHandler);
+                sLicensingThread = Thread.CurrentThread;
                 Application.Idle += sLicensingHandler;
                 Application.Run(sApplicationContext);
             }
@@ -351,7 +353,9 @@ namespace SyveTia.Publish.Express
         {
             // Idle can fire many times. The handler is removed and the field cleared on the first
             // call, so the license check runs only once.
-            if (sLicensingHandler != null)
+            // Mono raises Idle for the message loop of every thread, the splash screen's too, so
+            // the check waits for the thread that subscribed.
+            if (sLicensingHandler != null && Thread.CurrentThread == sLicensingThread)
             {
                 Application.Idle -= sLicensingHandler;
                 sLicensingHandler = null;

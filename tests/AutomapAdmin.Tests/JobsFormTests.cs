@@ -180,8 +180,18 @@ namespace AutomapAdmin.Tests
         });
         Admin.Menu(form, "&File", "&Workspaces...");
       }
-      Assert.Contains(Path.GetFileName(other), list.Items.Cast<ListViewItem>().Select(i => i.Text));
-      Assert.True(Directory.Exists(Path.Combine(other, "jobs")));
+      try
+      {
+        Assert.Contains(Path.GetFileName(other), list.Items.Cast<ListViewItem>().Select(i => i.Text));
+        Assert.True(Directory.Exists(Path.Combine(other, "jobs")));
+      }
+      finally
+      {
+        // The workspace list is machine-wide, so the one added here is taken out again.
+        foreach (AutomapWorkspace added in AutomapUIWorkspaces.All.Where(w => w.Name == Path.GetFileName(other)).ToList())
+          AutomapUIWorkspaces.Remove(added);
+        Assert.DoesNotContain(AutomapWorkspaceRegistry.Load(), w => w.Name == Path.GetFileName(other));
+      }
     }
   }
 }

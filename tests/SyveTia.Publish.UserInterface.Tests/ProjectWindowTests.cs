@@ -11,6 +11,7 @@ using SyveTia.Publish.Core.Project.Documents;
 using SyveTia.Publish.UserInterface.Controls;
 using SyveTia.Publish.UserInterface.Dialogs;
 using Xunit;
+using static SyveTia.Designer.Tests.ProjectWindowMenus;
 using CoreProject = SyveTia.Publish.Core.Project.Project;
 
 namespace SyveTia.Publish.UserInterface.Tests
@@ -71,123 +72,6 @@ namespace SyveTia.Publish.UserInterface.Tests
         foreach (UltraTreeNode child in AllNodes(node.Nodes))
           yield return child;
       }
-    }
-
-    // The menu item the window's menu bar or a context menu shows for a tool key.
-    static IEnumerable<ToolStripItem> MenuItems(ToolStripItemCollection items)
-    {
-      foreach (ToolStripItem item in items)
-      {
-        yield return item;
-        ToolStripDropDownItem dropDown = item as ToolStripDropDownItem;
-        if (dropDown != null)
-          foreach (ToolStripItem child in MenuItems(dropDown.DropDownItems))
-            yield return child;
-      }
-    }
-
-    static IEnumerable<ToolStrip> ToolStrips(Control control)
-    {
-      foreach (Control child in control.Controls)
-      {
-        if (child is ToolStrip)
-          yield return (ToolStrip)child;
-        foreach (ToolStrip strip in ToolStrips(child))
-          yield return strip;
-      }
-    }
-
-    // The menu item of a tool key, reached as a user reaches it: down the menu bar, opening each
-    // menu on the way (a menu fills its items as it opens).
-    static ToolStripItem MenuItem(ProjectWindow window, string key)
-    {
-      UltraToolbar menuBar = window.ToolbarManager.Toolbars.Cast<UltraToolbar>().Single(toolbar => toolbar.IsMainMenuBar);
-      List<string> path = MenuPath(menuBar.Tools.Cast<ToolBase>(), key, new HashSet<string>());
-      if (path == null)
-        return null;
-      ToolStripItemCollection items = window.MainMenuStrip.Items;
-      ToolStripItem item = null;
-      foreach (string step in path)
-      {
-        item = items.Cast<ToolStripItem>().FirstOrDefault(candidate => candidate.Tag is ToolBase && ((ToolBase)candidate.Tag).Key == step);
-        if (item == null || step == key)
-          break;
-        ToolStripDropDownItem menu = (ToolStripDropDownItem)item;
-        menu.ShowDropDown();
-        items = menu.DropDownItems;
-      }
-      return item;
-    }
-
-    static List<string> MenuPath(IEnumerable<ToolBase> tools, string key, HashSet<string> seen)
-    {
-      foreach (ToolBase tool in tools)
-      {
-        if (tool.Key == key)
-          return new List<string> { key };
-        PopupMenuTool menu = tool as PopupMenuTool;
-        if (menu != null && seen.Add(menu.Key))
-        {
-          List<string> rest = MenuPath(menu.Tools.Cast<ToolBase>(), key, seen);
-          if (rest != null)
-          {
-            rest.Insert(0, menu.Key);
-            return rest;
-          }
-        }
-      }
-      return null;
-    }
-
-    static void CloseMenus(ProjectWindow window)
-    {
-      foreach (ToolStripDropDownItem menu in window.MainMenuStrip.Items.OfType<ToolStripDropDownItem>())
-        menu.HideDropDown();
-    }
-
-    // Clicks the menu item of the key, and closes (Cancel) each dialog the command brings up, modal
-    // or not; returns the dialogs that came up.
-    static List<Form> ClickMenu(ProjectWindow window, string key, Action<Form> inDialog = null)
-    {
-      window.CommandManager.UpdateCommands();
-      ToolStripItem item = MenuItem(window, key);
-      Assert.True(item != null, "no menu item for " + key);
-      Assert.True(item.Enabled, key + " is disabled");
-      List<Form> before = Application.OpenForms.Cast<Form>().ToList();
-      List<Form> dialogs = new List<Form>();
-      Action closeNewDialogs = delegate
-      {
-        foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-        {
-          if (before.Contains(form) || dialogs.Contains(form) || !form.Visible)
-            continue;
-          dialogs.Add(form);
-          if (inDialog != null)
-            inDialog(form);
-          if (!form.IsDisposed && form.Visible)
-          {
-            form.DialogResult = DialogResult.Cancel;
-            form.Close();
-          }
-        }
-      };
-      Timer timer = new Timer();
-      timer.Interval = 200;
-      timer.Tick += delegate { closeNewDialogs(); };
-      timer.Start();
-      try
-      {
-        item.PerformClick();
-        Application.DoEvents();
-        closeNewDialogs();
-      }
-      finally
-      {
-        timer.Stop();
-        timer.Dispose();
-        CloseMenus(window);
-      }
-      return dialogs;
     }
 
     [Fact]
@@ -338,16 +222,6 @@ namespace SyveTia.Publish.UserInterface.Tests
           Assert.All(dialogs, dialog => Assert.False(dialog.Visible, pair.Key + ": " + dialog.GetType().Name + " still shown"));
         }
       });
-    }
-
-    static IEnumerable<Control> AllControls(Control control)
-    {
-      foreach (Control child in control.Controls)
-      {
-        yield return child;
-        foreach (Control grandChild in AllControls(child))
-          yield return grandChild;
-      }
     }
   }
 }

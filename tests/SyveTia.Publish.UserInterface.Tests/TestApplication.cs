@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using SyveTia.Common;
 using SyveTia.License;
@@ -11,6 +10,7 @@ using SyveTia.Publish.Core.Services;
 using SyveTia.Publish.UserInterface;
 using SyveTia.Publish.UserInterface.Dialogs;
 using SyveTia.Publish.UserInterface.Services;
+using SyveTia.Designer.Tests;
 using Xunit;
 
 namespace SyveTia.Publish.UserInterface.Tests
@@ -82,45 +82,17 @@ namespace SyveTia.Publish.UserInterface.Tests
     }
   }
 
-  // Windows Forms wants one thread for its windows: the application and every window live on this
-  // fixture's thread, which runs a message loop; tests hand their steps to it.
-  public class WindowFixture : IDisposable
+  // The designer's host on its window thread (../Shared/ProjectWindowDriver.cs), with a folder
+  // for the test's projects.
+  public class WindowFixture : WindowThread
   {
-    readonly Thread mThread;
-    Control mMarshal;
-    Exception mStartError;
-
-    public WindowFixture()
+    public WindowFixture() : base(delegate { return new TestApplication(); })
     {
       WorkDir = Path.Combine(Path.GetTempPath(), "publishui-" + Guid.NewGuid().ToString("N"));
       Directory.CreateDirectory(WorkDir);
-      ManualResetEvent ready = new ManualResetEvent(false);
-      mThread = new Thread(delegate ()
-      {
-        try
-        {
-          mMarshal = new Control();
-          mMarshal.CreateControl();
-          IntPtr handle = mMarshal.Handle;
-          Application = new TestApplication();
-        }
-        catch (Exception e)
-        {
-          mStartError = e;
-        }
-        ready.Set();
-        if (mStartError == null)
-          System.Windows.Forms.Application.Run();
-      });
-      mThread.SetApartmentState(ApartmentState.STA);
-      mThread.IsBackground = true;
-      mThread.Start();
-      ready.WaitOne();
-      if (mStartError != null)
-        throw new Exception("The application did not start", mStartError);
     }
 
-    internal TestApplication Application { get; private set; }
+    internal new TestApplication Application { get { return (TestApplication)base.Application; } }
     public string WorkDir { get; private set; }
 
     public string NewDir(string name)
@@ -130,38 +102,9 @@ namespace SyveTia.Publish.UserInterface.Tests
       return dir;
     }
 
-    public T Run<T>(Func<T> step)
+    public override void Dispose()
     {
-      T result = default(T);
-      Exception error = null;
-      mMarshal.Invoke(new MethodInvoker(delegate
-      {
-        try { result = step(); }
-        catch (Exception e) { error = e; }
-      }));
-      if (error != null)
-        throw new Exception(error.Message, error);
-      return result;
-    }
-
-    public void Run(Action step)
-    {
-      Run<object>(delegate { step(); return null; });
-    }
-
-    public void Dispose()
-    {
-      try
-      {
-        Run(delegate
-        {
-          foreach (ProjectWindow window in new List<ProjectWindow>(System.Linq.Enumerable.OfType<ProjectWindow>(ProjectWindowList.Instance)))
-            window.Dispose();
-          Application.Dispose();
-          System.Windows.Forms.Application.ExitThread();
-        });
-      }
-      catch { }
+      base.Dispose();
       try { Directory.Delete(WorkDir, true); } catch { }
       try { Directory.Delete(TestApplication.PreferencesRoot, true); } catch { }
     }

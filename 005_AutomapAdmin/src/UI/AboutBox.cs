@@ -59,6 +59,9 @@ namespace AutomapAdmin.UI
 			// Parenting the labels to the picture box makes their transparent background show the
 			// image instead of the form.
 			mCopyrightLabel.Parent = ultraPictureBox1;
+			// Mono does not pass a child's WM_MOUSEACTIVATE up to the form, so a click on the
+			// picture closes the box there.
+			ultraPictureBox1.MouseDown += delegate { Close(); };
 		}
 
 		/// <summary> 
@@ -208,7 +211,7 @@ namespace AutomapAdmin.UI
 			using (GraphicsPath path = gp.GetDrawingPath())
 			using (Region r = new Region(path))
 			{
-				this.Region = r;
+				this.Region = r.Clone();
 			}
 			if (mAutoHide)
 			{

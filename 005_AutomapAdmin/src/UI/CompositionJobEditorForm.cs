@@ -296,10 +296,12 @@ namespace AutomapAdmin.UI
 			// buttons rather than the workspace dialog.
 			string editText = GetString(resources, "EditDestinationButton", "Edit...");
 			int editWidth   = Math.Max(80, TextRenderer.MeasureText(editText, this.Font).Width + 20);
-			int moveWidth   = Math.Max(96, TextRenderer.MeasureText(Strings.MoveToWorkspace, this.Font).Width + 20);
+			string moveText = string.Format(Strings.MoveToWorkspace,
+				AutomapUIWorkspaces.GetDisplayName(AutomapUIWorkspaces.ForJob(mCompositionJob.Path)));
+			int moveWidth   = Math.Max(96, TextRenderer.MeasureText(moveText, this.Font).Width + 20);
 			mEditInlineButton = CreateButton(editText, 168, 49, editWidth,
 				new System.EventHandler(this.EditInlineButton_Click));
-			mMoveInlineButton = CreateButton(Strings.MoveToWorkspace, 168 + editWidth + 6, 49,
+			mMoveInlineButton = CreateButton(moveText, 168 + editWidth + 6, 49,
 				moveWidth, new System.EventHandler(this.MoveInlineButton_Click));
 
 			mSharedTargetNote = new UnreadableDestinationsNote();

@@ -175,7 +175,7 @@ namespace AutomapAdmin.UI
             table.Controls.Add(this.mLocal, 0, 1);
 
             this.mCopyButton = new Button();
-            this.mCopyButton.Text = Strings.CopyToWorkspace;
+            this.mCopyButton.Text = string.Format(Strings.CopyToWorkspace, AutomapUIWorkspaces.GetDisplayName(this.mWorkspace));
             this.mCopyButton.AutoSize = true;
             this.mCopyButton.Enabled = false;
             this.mCopyButton.Margin = new Padding(3, 6, 3, 4);

@@ -408,6 +408,17 @@ namespace AutomapAdmin.UI
 					}
 					AutomapUIPrefs.LastStationeryBrowsePath = Path.GetDirectoryName(dialog.FileName);
 					job.ProjectPath = dialog.FileName;
+					// A project chosen here serves as the stationery; the targets come from the file.
+					job.Info.UseAsStationery = job.Info.BasedOnProject;
+					try
+					{
+						job.SyncWithProject();
+					}
+					catch (Exception exception)
+					{
+						MessageBox.Show(this, SyveTia.Automap.Core.Resources.Errors.UnableToOpenProjectSyncFormat(exception.Message),
+							Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					}
 				}
 				wizard = new StationeryWizard(job);
 			}

@@ -77,9 +77,11 @@ namespace SyveTia.Common.SharedServices
 					client.Connect(IPAddress.Loopback, port);
 					NetworkStream stream = client.GetStream();
 					StreamWriter writer = new StreamWriter(stream, new UTF8Encoding(false));
-					foreach (string arg in args)
+					foreach (string arg in args ?? new string[0])
 					{
-						writer.WriteLine(Convert.ToBase64String(Encoding.UTF8.GetBytes(arg)));
+						// A file goes by its full path, since the first instance may run in another folder.
+						string value = System.IO.File.Exists(arg) ? System.IO.Path.GetFullPath(arg) : arg;
+						writer.WriteLine(Convert.ToBase64String(Encoding.UTF8.GetBytes(value)));
 					}
 					// A "." line (no Base64 text) ends the arguments; the answer is one line, empty for none.
 					writer.WriteLine(".");
@@ -122,7 +124,8 @@ namespace SyveTia.Common.SharedServices
 						Form mainForm = context.MainForm;
 						if (mainForm != null && mainForm.IsHandleCreated)
 						{
-							response = mainForm.Invoke(callback, new object[] { args });
+							// Without a callback the first instance's window is brought forward.
+							response = callback == null ? mainForm.Invoke(new MethodInvoker(mainForm.Activate)) : mainForm.Invoke(callback, new object[] { args });
 						}
 						StreamWriter writer = new StreamWriter(stream, new UTF8Encoding(false));
 						writer.WriteLine(response == null ? string.Empty : Convert.ToBase64String(Encoding.UTF8.GetBytes(response.ToString())));

@@ -35,7 +35,8 @@ namespace SyveTia.Common.Util
             char[] stripArray = new char[2] {'"', '\''};
             foreach (string arg in args)
             {
-                Match m = nameValueRegex.Match(arg);
+                // On Unix a leading "/" starts an absolute path, not an option.
+                Match m = (Environment.OSVersion.Platform == PlatformID.Unix && arg.StartsWith("/")) ? Match.Empty : nameValueRegex.Match(arg);
                 if (!m.Success)
                 {
                     // A non-option token is the value of the preceding option, replacing the empty

@@ -5,5 +5,10 @@ namespace SyveTia.Common.WinUI
 	/// </summary>
 	public class Splitter : System.Windows.Forms.Splitter
 	{
+		// The pages give it a transparent background.
+		public Splitter()
+		{
+			SetStyle(System.Windows.Forms.ControlStyles.SupportsTransparentBackColor, true);
+		}
 	}
 }

@@ -66,7 +66,9 @@ namespace SyveTia.Publish.UserInterface.Commands
         // Parenting to the project window makes the panel an MDI child; Dock Fill stretches it
         // over the client area.
         panel.MdiParent = ProjectWindow;
-        panel.Dock = DockStyle.Fill;
+        // Mono keeps MDI children maximized; a Fill-docked child there resizes without end.
+        if (Environment.OSVersion.Platform != PlatformID.Unix)
+          panel.Dock = DockStyle.Fill;
         if (type == OverrideType.Format)
           panel.Text = Strings.FormatCustomizationPanelTitle;
         else

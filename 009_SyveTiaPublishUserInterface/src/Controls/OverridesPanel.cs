@@ -123,6 +123,8 @@ namespace SyveTia.Publish.UserInterface.Controls
             if( disposing && mBaseView != null )
             {
                 mBaseView.Dispose();
+                // Mono disposes a closed MDI child twice; the cleared field stops the second pass.
+                mBaseView = null;
                 // Raising is turned off before disposal so that no callback tries to Invoke onto a
                 // panel that is being torn down.
                 mFileSystemWatcher.EnableRaisingEvents = false;

@@ -255,6 +255,9 @@ namespace SyveTia.Publish.UserInterface.Dialogs
 						{
 							DialogResult = result;
 							Close();
+							// Mono ignores Close while a message box is modal, so there the dialog is hidden.
+							if (Environment.OSVersion.Platform == PlatformID.Unix && !IsDisposed)
+								Hide();
 						}
 					}
 					catch{}

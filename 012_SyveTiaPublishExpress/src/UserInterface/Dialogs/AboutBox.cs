@@ -79,9 +79,11 @@ namespace SyveTia.Publish.Express.UserInterface.Dialogs
       mStatusLabel.Parent = ultraPictureBox1;
 
       // Off Windows no WM_MOUSEACTIVATE reaches the window (see WndProc), so a click on the
-      // picture or its labels closes it there.
+      // picture or its labels closes it there. Mono also scales the auto-sized picture with the
+      // form's DPI scaling, which leaves the labels outside it; filled, it keeps the picture's size.
       if (Environment.OSVersion.Platform == PlatformID.Unix)
       {
+        ultraPictureBox1.Dock = DockStyle.Fill;
         foreach (Control control in new Control[] { ultraPictureBox1, mBuildLabel, mCopyrightLabel, mStatusLabel })
         {
           control.MouseDown += delegate { if (mAllowClickClose) Close(); };

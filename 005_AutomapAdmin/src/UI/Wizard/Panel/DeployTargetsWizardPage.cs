@@ -126,7 +126,8 @@ namespace AutomapAdmin.UI.Wizard.Panel
             mRemoveButton = CreateIconButton(Properties.Resources.DeleteSmall,
                 GetString(resources, "RemoveButton", "Remove"), RemoveButton_Click);
             mMoveButton = new Button();
-            mMoveButton.Text = Strings.MoveToWorkspace;
+            mMoveButton.Text = string.Format(Strings.MoveToWorkspace,
+                AutomapUIWorkspaces.GetDisplayName(AutomapUIWorkspaces.ForJob(hasJob ? mJob.Path : null)));
             mMoveButton.AutoSize = true;
             mMoveButton.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             mMoveButton.UseVisualStyleBackColor = true;
