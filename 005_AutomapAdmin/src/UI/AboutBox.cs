@@ -60,8 +60,13 @@ namespace AutomapAdmin.UI
 			// image instead of the form.
 			mCopyrightLabel.Parent = ultraPictureBox1;
 			// Mono does not pass a child's WM_MOUSEACTIVATE up to the form, so a click on the
-			// picture closes the box there.
-			ultraPictureBox1.MouseDown += delegate { Close(); };
+			// picture closes the box there. Mono also scales the auto-sized picture with the form's
+			// DPI scaling, which leaves the labels outside it; filled, it keeps the picture's size.
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+			{
+				ultraPictureBox1.Dock = DockStyle.Fill;
+				ultraPictureBox1.MouseDown += delegate { Close(); };
+			}
 		}
 
 		/// <summary> 

@@ -21,7 +21,7 @@ namespace SyveTia.Publish.UserInterface.Panels.Controls
 		private bool mInnerControlsEnabled = true;
 		private int mInInitializeCount;
 		private bool mPersistValue = true;
-		protected ControlCollection mInnerControls;
+		protected System.Collections.Generic.List<Control> mInnerControls;
 		private IPropertyPanel mPanel;
 		private event EventHandler mValueChanged;
 
@@ -32,7 +32,7 @@ namespace SyveTia.Publish.UserInterface.Panels.Controls
 
 			// Inner controls listed here follow InnerControlsEnabled; this collection is separate
 			// from the Controls collection and derived classes add their editors to it.
-			mInnerControls = new ControlCollection(this);
+			mInnerControls = new System.Collections.Generic.List<Control>();
 			SetStyle(ControlStyles.SupportsTransparentBackColor, true);
 		}
 
