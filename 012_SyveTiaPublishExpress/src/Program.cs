@@ -183,7 +183,9 @@ namespace SyveTia.Publish.Express
                 {
                     if (!InitializeStartup(m_CommandHandler))
                     {
-                        // no need to continue, no main form to display!!
+                        // no need to continue, no main form to display!! The splash goes first:
+                        // Mono aborts its thread at exit, which can fail while the form is shown.
+                        CloseSplashScreen();
                         return;
                     }
                 }

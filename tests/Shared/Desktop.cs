@@ -29,7 +29,8 @@ namespace SyveTia.Designer.Tests
       return home;
     }
 
-    public static Process Start(string home, string program, params string[] args)
+    /// <summary>The program under mono, with the home folder's own preferences, Documents and temporary folder.</summary>
+    static ProcessStartInfo StartInfo(string home, string program, string[] args)
     {
       StringBuilder arguments = new StringBuilder("--debug \"" + Path.Combine(ProductBin, program) + "\"");
       foreach (string arg in args)
@@ -45,7 +46,12 @@ namespace SyveTia.Designer.Tests
       info.EnvironmentVariables["TMPDIR"] = Path.Combine(home, "tmp");
       info.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(home, ".local", "share");
       info.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(home, ".config");
-      Process process = Process.Start(info);
+      return info;
+    }
+
+    public static Process Start(string home, string program, params string[] args)
+    {
+      Process process = Process.Start(StartInfo(home, program, args));
       process.OutputDataReceived += (s, e) => { };
       process.ErrorDataReceived += (s, e) => { };
       process.BeginOutputReadLine();
@@ -56,18 +62,7 @@ namespace SyveTia.Designer.Tests
     /// <summary>Runs the program to its end and returns its exit code and output.</summary>
     public static string Run(string home, string program, out int exitCode, params string[] args)
     {
-      StringBuilder arguments = new StringBuilder("\"" + Path.Combine(ProductBin, program) + "\"");
-      foreach (string arg in args)
-        arguments.Append(" \"").Append(arg).Append('"');
-      ProcessStartInfo info = new ProcessStartInfo("mono", arguments.ToString())
-      {
-        UseShellExecute = false,
-        RedirectStandardOutput = true,
-        RedirectStandardError = true,
-        WorkingDirectory = home
-      };
-      info.EnvironmentVariables["HOME"] = home;
-      info.EnvironmentVariables["TMPDIR"] = Path.Combine(home, "tmp");
+      ProcessStartInfo info = StartInfo(home, program, args);
       using (Process process = Process.Start(info))
       {
         var error = process.StandardError.ReadToEndAsync();

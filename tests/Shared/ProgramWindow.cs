@@ -106,6 +106,15 @@ namespace SyveTia.Designer.Tests
 
     public TDriver Driver { get; private set; }
 
+    /// <summary>Clicks the menu item of the key; the first dialog it brought up, once every one is closed.</summary>
+    public OpenedDialog OpenAndClose(string key)
+    {
+      OpenedDialog[] dialogs = Driver.OpenAndClose(key);
+      Xunit.Assert.True(dialogs.Length > 0, key + " opened no dialog");
+      Xunit.Assert.All(dialogs, dialog => Xunit.Assert.False(dialog.Shown, key + ": " + dialog.Type + " still shown"));
+      return dialogs[0];
+    }
+
     public void Dispose()
     {
       Driver.Stop();

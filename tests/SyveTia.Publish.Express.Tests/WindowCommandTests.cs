@@ -49,30 +49,22 @@ namespace SyveTia.Publish.Express.Tests
       mFixture = fixture;
     }
 
-    OpenedDialog OpenAndClose(string key)
-    {
-      OpenedDialog[] dialogs = mFixture.Driver.OpenAndClose(key);
-      Assert.True(dialogs.Length > 0, key + " opened no dialog");
-      Assert.All(dialogs, dialog => Assert.False(dialog.Shown, key + ": " + dialog.Type + " still shown"));
-      return dialogs[0];
-    }
-
     [Fact]
     public void About_ShowsTheAboutBox()
     {
-      Assert.Equal(typeof(AboutBox).FullName, OpenAndClose("About").Type);
+      Assert.Equal(typeof(AboutBox).FullName, mFixture.OpenAndClose("About").Type);
     }
 
     [Fact]
     public void Preferences_ShowsThePreferencesDialog()
     {
-      Assert.Equal(typeof(ApplicationPrefDialog).FullName, OpenAndClose("Preferences").Type);
+      Assert.Equal(typeof(ApplicationPrefDialog).FullName, mFixture.OpenAndClose("Preferences").Type);
     }
 
     [Fact]
     public void NewProject_ShowsTheStationeryForm()
     {
-      Assert.Equal(typeof(NewProjectFromStationeryForm).FullName, OpenAndClose("New Project").Type);
+      Assert.Equal(typeof(NewProjectFromStationeryForm).FullName, mFixture.OpenAndClose("New Project").Type);
     }
   }
 }

@@ -46,30 +46,22 @@ namespace SyveTia.Publisher.Tests
       mFixture = fixture;
     }
 
-    OpenedDialog OpenAndClose(string key)
-    {
-      OpenedDialog[] dialogs = mFixture.Driver.OpenAndClose(key);
-      Assert.True(dialogs.Length > 0, key + " opened no dialog");
-      Assert.All(dialogs, dialog => Assert.False(dialog.Shown, key + ": " + dialog.Type + " still shown"));
-      return dialogs[0];
-    }
-
     [Fact]
     public void About_ShowsTheAboutBox()
     {
-      Assert.Equal("SyveTia.Publish.Express.UserInterface.Dialogs.AboutBox", OpenAndClose("About").Type);
+      Assert.Equal("SyveTia.Publish.Express.UserInterface.Dialogs.AboutBox", mFixture.OpenAndClose("About").Type);
     }
 
     [Fact]
     public void Preferences_ShowsThePreferencesDialog()
     {
-      Assert.Equal(AppPrefDialog, OpenAndClose("Preferences").Type);
+      Assert.Equal(AppPrefDialog, mFixture.OpenAndClose("Preferences").Type);
     }
 
     [Fact]
     public void ConfigureTools_ShowsThePreferencesOnTheEditorTab()
     {
-      OpenedDialog dialog = OpenAndClose("ConfigureTools");
+      OpenedDialog dialog = mFixture.OpenAndClose("ConfigureTools");
       Assert.Equal(AppPrefDialog, dialog.Type);
       Assert.Equal("EditorPreferencesTab", dialog.Tab);
     }
@@ -77,13 +69,13 @@ namespace SyveTia.Publisher.Tests
     [Fact]
     public void NewProject_ShowsTheNewProjectForm()
     {
-      Assert.Equal(typeof(SyveTia.Publisher.UserInterface.Dialogs.NewProjectForm).FullName, OpenAndClose("New Project").Type);
+      Assert.Equal(typeof(SyveTia.Publisher.UserInterface.Dialogs.NewProjectForm).FullName, mFixture.OpenAndClose("New Project").Type);
     }
 
     [Fact]
     public void NewProjectFromStationery_ShowsTheStationeryForm()
     {
-      Assert.Equal(typeof(NewProjectFromStationeryForm).FullName, OpenAndClose("New Project From Stationery").Type);
+      Assert.Equal(typeof(NewProjectFromStationeryForm).FullName, mFixture.OpenAndClose("New Project From Stationery").Type);
     }
   }
 }
