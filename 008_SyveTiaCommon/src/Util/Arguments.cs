@@ -35,8 +35,8 @@ namespace SyveTia.Common.Util
             char[] stripArray = new char[2] {'"', '\''};
             foreach (string arg in args)
             {
-                // On Unix a leading "/" starts an absolute path, not an option.
-                Match m = (Environment.OSVersion.Platform == PlatformID.Unix && arg.StartsWith("/")) ? Match.Empty : nameValueRegex.Match(arg);
+                // Off Windows a leading "/" starts an absolute path, not an option.
+                Match m = (!SyveTia.Common.Windows.Platform.IsWindows && arg.StartsWith("/")) ? Match.Empty : nameValueRegex.Match(arg);
                 if (!m.Success)
                 {
                     // A non-option token is the value of the preceding option, replacing the empty
