@@ -23,6 +23,7 @@ namespace AutomapAdmin.UI
 			mScriptEditor.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			this.Controls.Add(mScriptEditor);
 			this.Name = "ScriptEditorForm";
+			this.Text = "Edit Script";
 			this.FormBorderStyle = FormBorderStyle.Sizable;
 		}
 
