@@ -187,8 +187,8 @@ namespace Microsoft.Win32.TaskScheduler
 
     public class Task : IDisposable
     {
-        //  The exit of a started process is recorded from another thread; every rewrite of a task
-        //  file is made under this lock.
+        //  The exit of a started process is recorded from another thread, and the scheduler's watcher
+        //  reads task files from its own; every read and rewrite of a task file is made under this lock.
         private static readonly object sFileLock = new object();
         private readonly TaskFolder mFolder;
         private readonly string mName;
@@ -369,7 +369,9 @@ namespace Microsoft.Win32.TaskScheduler
         private XmlDocument Load()
         {
             XmlDocument doc = new XmlDocument();
-            doc.Load(FilePath);
+            lock (sFileLock) {
+                doc.Load(FilePath);
+            }
             return doc;
         }
 

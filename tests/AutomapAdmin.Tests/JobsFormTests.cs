@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -6,14 +7,18 @@ using System.Windows.Forms;
 using AutomapAdmin.Resources;
 using AutomapAdmin.UI;
 using Infragistics.Win.UltraWinGrid;
+using Microsoft.Win32;
 using Microsoft.Win32.TaskScheduler;
 using SyveTia.Automap.Core;
+using SyveTia.Automap.Core.Notification;
 using Xunit;
 
 namespace AutomapAdmin.Tests
 {
   public class JobsFormTests
   {
+    private const string NotificationKey = @"Software\Quaterix\SyveTia ePublisher AutoMap\Notification";
+
     [Fact]
     public void ListsTheJobsOfTheJobsFolder()
     {
@@ -157,6 +162,107 @@ namespace AutomapAdmin.Tests
     }
 
     [Fact]
+    public void SwitchingTheWorkspaceListsItsJobs()
+    {
+      string folder;
+      using (JobsForm form = Admin.Open(out folder)) { }
+      string project = Admin.WriteProject(folder, "site", "Guide");
+      Admin.WriteJob(folder, "alpha", project);
+      string other = Path.Combine(Admin.Root, Path.GetRandomFileName());
+      Admin.WriteJob(Path.Combine(other, "jobs"), "beta", project);
+      AutomapUIWorkspaces.Store(null, new AutomapWorkspace(Path.GetFileName(other), Path.Combine(other, "jobs"), Path.Combine(other, "staging")));
+      try
+      {
+        using (JobsForm form = Admin.Open(folder))
+        {
+          Assert.Equal(new[] { "alpha" }, Admin.Column(form, "Name"));
+          Admin.Menu(form, Strings.WorkspaceMenu, Path.GetFileName(other));
+          Assert.Equal(new[] { "beta" }, Admin.Column(form, "Name"));
+          Assert.Contains(Path.GetFileName(other), form.Text);
+        }
+      }
+      finally
+      {
+        // The workspace list is machine-wide; removing the active workspace makes Default active again.
+        AutomapUIWorkspaces.Remove(AutomapUIWorkspaces.All.Single(w => w.Name == Path.GetFileName(other)));
+      }
+    }
+
+    [Fact]
+    public void NotificationSettingsSavedInTheDialogMailTheResultOfARun()
+    {
+      string folder;
+      using (JobsForm form = Admin.Open(out folder)) { }
+      string project = Admin.WriteProject(folder, "site", "Guide");
+      Admin.WriteJob(folder, "mailed", project);
+      string mail = Path.Combine(folder, "mail");
+      ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(Admin.ProductBin, "SmtpSink.exe") + "\" --port 2525 --dir \"" + mail + "\"")
+      { UseShellExecute = false, RedirectStandardOutput = true };
+      using (Process sink = Process.Start(info))
+      using (JobsForm form = Admin.Open(folder))
+      {
+        try
+        {
+          sink.StandardOutput.ReadLine();
+          Admin.When<NotificationForm>(dialog =>
+          {
+            Admin.All(dialog).OfType<CheckBox>().First().Checked = true;
+            TextBox[] texts = Admin.All(dialog).OfType<TextBox>().ToArray();
+            texts[0].Text = "127.0.0.1";
+            texts[1].Text = "automap@example.org";
+            texts[2].Text = "author@example.org";
+            Admin.Press(dialog, "OK");
+          });
+          Admin.Menu(form, "&File", "N&otification Settings...");
+          EmailPrefs prefs = new EmailPrefs();
+          Assert.True(prefs.Load());
+          Assert.True(prefs.EnableNotificaton);
+          Assert.Equal("author@example.org", prefs.ToEmail);
+          // Mono keeps registry values in memory for a moment; the job's own process reads them from disk.
+          using (RegistryKey key = Registry.CurrentUser.OpenSubKey(NotificationKey, true))
+            key.Flush();
+
+          Admin.Select(form, "mailed");
+          Admin.Menu(form, "&Job", "&Run");
+          Assert.True(Admin.Wait(() => Directory.GetFiles(mail, "*.eml").Length > 0, 120), "no mail arrived");
+          Assert.Contains("Subject: AutoMap job mailed:", File.ReadAllText(Directory.GetFiles(mail, "*.eml")[0]));
+        }
+        finally
+        {
+          sink.Kill();
+          Registry.CurrentUser.DeleteSubKeyTree(NotificationKey, false);
+        }
+      }
+    }
+
+    [Fact]
+    public void TwoJobsRunAtOnce()
+    {
+      string folder;
+      using (JobsForm form = Admin.Open(out folder)) { }
+      string project = Admin.WriteProject(folder, "site", "Guide");
+      string first = Admin.WriteJob(folder, "first", project);
+      File.WriteAllText(first, File.ReadAllText(first).Replace("</Job>", " <PreBuild script=\"echo prebuild\" />\n</Job>"));
+      Admin.WriteJob(folder, "second", project);
+      using (JobsForm form = Admin.Open(folder))
+      {
+        foreach (UltraGridRow row in Admin.Grid(form).Rows)
+          row.Selected = true;
+        Admin.Menu(form, "&Job", "&Run");
+
+        JobInfo[] jobs = { JobManager.Manager["first"], JobManager.Manager["second"] };
+        Assert.True(Admin.Wait(() => jobs.All(info =>
+        {
+          TaskSchedulerManager.Manager.RefreshJob(info);
+          return !info.Running && info.LastRun != DateTime.MinValue;
+        }), 120), "the jobs did not finish");
+        Assert.Contains("prebuild", File.ReadAllText(jobs[0].LogFile));
+        Assert.Contains("second", File.ReadAllText(jobs[1].LogFile));
+        Assert.True(form.Visible);
+      }
+    }
+
+    [Fact]
     public void AddingAWorkspaceListsIt()
     {
       string folder;
@@ -178,7 +284,7 @@ namespace AutomapAdmin.Tests
           Admin.Press(workspaces, Strings.WorkspaceAdd);
           Admin.Press(workspaces, Strings.Close);
         });
-        Admin.Menu(form, "&File", "&Workspaces...");
+        Admin.Menu(form, Strings.WorkspaceMenu, Strings.ManageWorkspacesMenuItem);
       }
       try
       {

@@ -31,6 +31,7 @@ namespace AutomapAdmin.UI
 		private ToolStripStatusLabel mStatusLabel;
 		private ToolStripMenuItem mSuspendMenuItem;
 		private ToolStripButton mSuspendButton;
+		private ToolStripMenuItem mWorkspaceMenu;
 		private List<ToolStripItem> mSelectionItems = new List<ToolStripItem>();
 
 		public JobsForm()
@@ -61,7 +62,6 @@ namespace AutomapAdmin.UI
 		{
 			SuspendLayout();
 
-			Text = Application.ProductName;
 			Name = "JobsForm";
 			ClientSize = new Size(860, 420);
 			StartPosition = FormStartPosition.CenterScreen;
@@ -84,10 +84,12 @@ namespace AutomapAdmin.UI
 			newMenu.DropDownItems.Add(MenuItem("&Composition Job...", delegate { NewJob(NewJobType.Composition); }, false));
 			file.DropDownItems.Add(newMenu);
 			file.DropDownItems.Add(new ToolStripSeparator());
-			file.DropDownItems.Add(MenuItem("&Workspaces...", delegate { ShowDialog(new WorkspacesForm()); }, false));
 			file.DropDownItems.Add(MenuItem("&Destinations...", delegate { ShowDestinations(); }, false));
+			file.DropDownItems.Add(MenuItem("N&otification Settings...", delegate { ShowDialog(new NotificationForm()); }, false));
 			file.DropDownItems.Add(new ToolStripSeparator());
 			file.DropDownItems.Add(MenuItem("E&xit", delegate { Close(); }, false));
+
+			mWorkspaceMenu = new ToolStripMenuItem(Resources.Strings.WorkspaceMenu);
 
 			ToolStripMenuItem job = new ToolStripMenuItem("&Job");
 			job.DropDownItems.Add(MenuItem("&Edit...", delegate { EditJob(); }, true));
@@ -110,6 +112,7 @@ namespace AutomapAdmin.UI
 			help.DropDownItems.Add(MenuItem("&About...", delegate { ShowDialog(new AboutBox()); }, false));
 
 			menu.Items.Add(file);
+			menu.Items.Add(mWorkspaceMenu);
 			menu.Items.Add(job);
 			menu.Items.Add(help);
 
@@ -173,7 +176,20 @@ namespace AutomapAdmin.UI
 				MessageBox.Show(this, loadError, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
 
-			JobManager.Manager.SetJobDirectory(AutomapUIWorkspaces.Active.JobsDirectory);
+			AutomapWorkspace active = AutomapUIWorkspaces.Active;
+			Text = Resources.Strings.WorkspaceWindowTitleFormat(AutomapUIWorkspaces.GetDisplayName(active), active.JobsDirectory);
+			mWorkspaceMenu.DropDownItems.Clear();
+			foreach (AutomapWorkspace workspace in AutomapUIWorkspaces.All)
+			{
+				AutomapWorkspace target = workspace;
+				ToolStripMenuItem item = MenuItem(AutomapUIWorkspaces.GetDisplayName(workspace), delegate { AutomapUIWorkspaces.Activate(target); }, false);
+				item.Checked = AutomapUIWorkspaces.IsActive(workspace);
+				mWorkspaceMenu.DropDownItems.Add(item);
+			}
+			mWorkspaceMenu.DropDownItems.Add(new ToolStripSeparator());
+			mWorkspaceMenu.DropDownItems.Add(MenuItem(Resources.Strings.ManageWorkspacesMenuItem, delegate { ShowDialog(new WorkspacesForm()); }, false));
+
+			JobManager.Manager.SetJobDirectory(active.JobsDirectory);
 			RefreshJobs();
 		}
 
