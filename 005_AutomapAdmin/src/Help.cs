@@ -22,7 +22,7 @@ namespace AutomapAdmin
 			{
 				// Process.Start opens whatever the provider returns, so it must be a path or URL
 				// the shell can launch.
-				System.Diagnostics.Process.Start(sValraZo.GetHelp(topic));
+				SyveTia.Common.Windows.ShellOpen.Start(sValraZo.GetHelp(topic));
 			}
 		}
 		
@@ -32,7 +32,7 @@ namespace AutomapAdmin
 			{
 				// The index and contents both open the parameterless help entry, so the two
 				// methods show the same page.
-				System.Diagnostics.Process.Start(sValraZo.GetHelp());
+				SyveTia.Common.Windows.ShellOpen.Start(sValraZo.GetHelp());
 			}
 		}
 		
@@ -40,7 +40,7 @@ namespace AutomapAdmin
 		{
 			if (sValraZo != null)
 			{
-				System.Diagnostics.Process.Start(sValraZo.GetHelp());
+				SyveTia.Common.Windows.ShellOpen.Start(sValraZo.GetHelp());
 			}
 		}
 		

@@ -100,7 +100,7 @@ namespace SyveTia.Publish.UserInterface
 				{
 					// Process.Start hands the uri to the shell, so the registered handler opens
 					// it, which is usually a browser for a web address.
-					System.Diagnostics.Process.Start(uri);
+					SyveTia.Common.Windows.ShellOpen.Start(uri);
 				}
 				catch
 				{

@@ -198,7 +198,7 @@ namespace SyveTia.Publisher
                             FileName = string.Format("https://docs.example/epublisher/{0}/designer/trial/", mPublisherApp.VersionDirectoryName),
                             UseShellExecute = true,
                         };
-                        Process.Start(psi);
+                        SyveTia.Common.Windows.ShellOpen.Start(psi);
                     }
                     catch (Exception) // Fixes Bug 59548.
                     {

@@ -283,7 +283,7 @@ namespace SyveTia.Publish.Express
                     window = OpenProjectAndGetWindow (trialPath);
                     try
                     {
-                        System.Diagnostics.Process.Start("http://static.docs.example/docs/epublisher/" + epubver + "/express/trial/");
+                        SyveTia.Common.Windows.ShellOpen.Start("http://static.docs.example/docs/epublisher/" + epubver + "/express/trial/");
                     }
                     catch (Exception)
                     {

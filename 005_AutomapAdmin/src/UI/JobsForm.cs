@@ -639,7 +639,7 @@ namespace AutomapAdmin.UI
 		{
 			try
 			{
-				Process.Start(path);
+				SyveTia.Common.Windows.ShellOpen.Start(path);
 			}
 			catch (Exception)
 			{

@@ -216,7 +216,7 @@ namespace SyveTia.Common.Util
 
             try
             {
-                Process.Start(mailTo); // Start the email client
+                SyveTia.Common.Windows.ShellOpen.Start(mailTo); // Start the email client
                 // The application exits only when the mail client started; on failure the user
                 // sees the error and the process keeps running.
                 Application.Exit();

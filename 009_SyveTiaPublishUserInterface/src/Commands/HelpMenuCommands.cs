@@ -31,7 +31,7 @@ namespace SyveTia.Publish.UserInterface.Commands
       bool success = false;
       try
       {
-        Process.Start(uri);
+        SyveTia.Common.Windows.ShellOpen.Start(uri);
         success = true;
       }
       catch

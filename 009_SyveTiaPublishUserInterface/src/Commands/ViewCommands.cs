@@ -140,7 +140,7 @@ namespace SyveTia.Publish.UserInterface.Commands
 		{
 			if (OutputDirectoryExists)
 			{
-				System.Diagnostics.Process.Start(ProjectWindow.ActiveTarget.OutputPath);
+				SyveTia.Common.Windows.ShellOpen.Start(ProjectWindow.ActiveTarget.OutputPath);
 			}
 		}
 		#endregion
@@ -159,7 +159,7 @@ namespace SyveTia.Publish.UserInterface.Commands
 		{
 			if (UserFilesExist)
 			{
-				System.Diagnostics.Process.Start(Project.UserFilesDirectory);
+				SyveTia.Common.Windows.ShellOpen.Start(Project.UserFilesDirectory);
 			}
 		}
 
@@ -182,7 +182,7 @@ namespace SyveTia.Publish.UserInterface.Commands
 			{
 				LongPathIO.CreateDirectory(path);
 			}
-			System.Diagnostics.Process.Start(path);
+			SyveTia.Common.Windows.ShellOpen.Start(path);
 		}
 		#endregion
 		#region ViewTargetOverrideDirectory
@@ -198,7 +198,7 @@ namespace SyveTia.Publish.UserInterface.Commands
 			{
 				LongPathIO.CreateDirectory(path);
 			}
-			System.Diagnostics.Process.Start(path);
+			SyveTia.Common.Windows.ShellOpen.Start(path);
 		}
 		#endregion
 		#region ViewProjectDirectory
@@ -212,7 +212,7 @@ namespace SyveTia.Publish.UserInterface.Commands
 			string path = FileUtil.GetDirectoryName(Project.Path);
 			if (LongPathIO.DirectoryExists(path))
 			{
-				System.Diagnostics.Process.Start(path);
+				SyveTia.Common.Windows.ShellOpen.Start(path);
 			}
 		}
 
@@ -230,7 +230,7 @@ namespace SyveTia.Publish.UserInterface.Commands
 			{
 				LongPathIO.CreateDirectory(path);
 			}
-			System.Diagnostics.Process.Start(path);
+			SyveTia.Common.Windows.ShellOpen.Start(path);
 		}
 
 		#endregion
@@ -242,7 +242,7 @@ namespace SyveTia.Publish.UserInterface.Commands
 			{
 				LongPathIO.CreateDirectory(path);
 			}
-			System.Diagnostics.Process.Start(path);
+			SyveTia.Common.Windows.ShellOpen.Start(path);
 		}
 		#endregion
 		#region ICommandInvoker Implementation

@@ -68,7 +68,7 @@ namespace SyveTia.Publish.UserInterface.Controls
                 // failure to launch, is ignored.
                 if (LongPathIO.FileExists(this.Path))
                 {
-                    using (Process.Start(new ProcessStartInfo(this.Path)))
+                    using (SyveTia.Common.Windows.ShellOpen.Start(new ProcessStartInfo(this.Path)))
                     {
                     }
                 }

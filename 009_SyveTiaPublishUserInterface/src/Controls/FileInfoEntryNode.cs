@@ -101,7 +101,7 @@ namespace SyveTia.Publish.UserInterface.Controls
                     // Starting in the file's own folder lets the opened program find files beside
                     // it.
                     fileLoad.WorkingDirectory = FileUtil.GetDirectoryName(m_FilePath);
-                    using (Process.Start(fileLoad))
+                    using (SyveTia.Common.Windows.ShellOpen.Start(fileLoad))
                     {
                     }
                 }

@@ -843,7 +843,7 @@ namespace SyveTia.Publish.UserInterface.Controls
                             
                             // The document opens in its associated application. The returned
                             // Process handle is disposed at once and the process is left running.
-                            using( var process = Process.Start( new ProcessStartInfo( document.Path ) ) )
+                            using( var process = SyveTia.Common.Windows.ShellOpen.Start( new ProcessStartInfo( document.Path ) ) )
                             {
                             }
                         }

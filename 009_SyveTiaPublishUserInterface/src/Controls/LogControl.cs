@@ -451,7 +451,7 @@ namespace SyveTia.Publish.UserInterface.Controls
 			string target = ResolveLinkTarget(e.LinkText);
 			try
 			{
-				System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(target)
+				SyveTia.Common.Windows.ShellOpen.Start(new System.Diagnostics.ProcessStartInfo(target)
 				{
 					UseShellExecute = true
 				});

@@ -1089,7 +1089,7 @@ namespace SyveTia.Publish.UserInterface.Controls
                                 //Check if user wants to use the Windows Text Editor or one specified in the Preferences
                                 if (publisherPreferences.UseWindowsTextEditor)
                                 {
-                                    Process.Start(overridePath);
+                                    SyveTia.Common.Windows.ShellOpen.Start(overridePath);
                                 }
                                 else
                                 {
@@ -1105,7 +1105,7 @@ namespace SyveTia.Publish.UserInterface.Controls
                                     }
                                     else // should never happen, but if it does...
                                     {
-                                        Process.Start(overridePath);
+                                        SyveTia.Common.Windows.ShellOpen.Start(overridePath);
                                     }
                                 }
                             }
@@ -1114,7 +1114,7 @@ namespace SyveTia.Publish.UserInterface.Controls
                                 //Check if user wants to use the Windows Image Editor or one specified in the Preferences
                                 if (publisherPreferences.UseWindowsImageEditor)
                                 {
-                                    Process.Start(overridePath);
+                                    SyveTia.Common.Windows.ShellOpen.Start(overridePath);
                                 }
                                 else
                                 {
@@ -1128,14 +1128,14 @@ namespace SyveTia.Publish.UserInterface.Controls
                                     }
                                     else // should never happen, but if it does...
                                     {
-                                        Process.Start(overridePath);
+                                        SyveTia.Common.Windows.ShellOpen.Start(overridePath);
                                     }
                                 }
                             }
                             else
                             {
                                 // assume binary type, so open it with system default program association
-                                Process.Start(overridePath);
+                                SyveTia.Common.Windows.ShellOpen.Start(overridePath);
                             }
                         }
                         catch (System.ComponentModel.Win32Exception)
@@ -1421,7 +1421,7 @@ namespace SyveTia.Publish.UserInterface.Controls
                 {
                     try
                     {
-                        Process.Start(overridePath);
+                        SyveTia.Common.Windows.ShellOpen.Start(overridePath);
                     }
                     catch
                     {
@@ -1456,7 +1456,7 @@ namespace SyveTia.Publish.UserInterface.Controls
                         {
                             try
                             {
-                                Process.Start(baseEntry.FSInfo.FullName);
+                                SyveTia.Common.Windows.ShellOpen.Start(baseEntry.FSInfo.FullName);
                             }
                             catch
                             {

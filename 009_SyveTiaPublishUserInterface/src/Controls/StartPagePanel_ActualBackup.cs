@@ -664,7 +664,7 @@ namespace SyveTia.Publish.UserInterface.Controls
             Boolean result = false;
             try
             {
-                Process.Start(uri);
+                SyveTia.Common.Windows.ShellOpen.Start(uri);
                 result = true;
             }
             catch

@@ -192,7 +192,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
                 }
                 else
                 {
-                    Process.Start(help.GetHelp(HelpTopics.LicenseInfo));
+                    SyveTia.Common.Windows.ShellOpen.Start(help.GetHelp(HelpTopics.LicenseInfo));
                 }
             }
         }

@@ -211,7 +211,7 @@ namespace SyveTia.Publish.UserInterface.Services
                 try
                 {
                     // Opens the file with its shell-registered program; launch errors are ignored.
-                    System.Diagnostics.Process.Start(file);
+                    SyveTia.Common.Windows.ShellOpen.Start(file);
                 }
                 catch { }
             }

@@ -145,7 +145,7 @@ namespace SyveTia.Publish.UserInterface.WebBrowser
                 // the desktop's browser.
                 if (Environment.OSVersion.Platform == PlatformID.Unix && string.Compare(path, "about:blank", StringComparison.OrdinalIgnoreCase) != 0)
                 {
-                    System.Diagnostics.Process.Start(path);
+                    SyveTia.Common.Windows.ShellOpen.Start(path);
                 }
             }
             else
