@@ -4,7 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTabControl;
+using SyveTia.Common;
 using SyveTia.Publish.Core;
+using SyveTia.Publish.UserInterface;
 using SyveTia.Publish.UserInterface.Dialogs;
 
 namespace SyveTia.Designer.Tests
@@ -42,6 +44,16 @@ namespace SyveTia.Designer.Tests
         window.Show();
         Application.DoEvents();
         return window;
+      });
+    }
+
+    /// <summary>Opens the project as the program opens one it is handed: the blank window takes it.</summary>
+    public void OpenProject(string path)
+    {
+      mThread.Run(delegate
+      {
+        SyveTiaContainerApplication.GetService<GuiProjectService>().OpenProject(path);
+        Application.DoEvents();
       });
     }
 

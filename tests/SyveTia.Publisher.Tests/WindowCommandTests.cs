@@ -1,3 +1,7 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
 using SyveTia.Designer.Tests;
 using SyveTia.Publish.Core;
 using SyveTia.Publish.Core.Project;
@@ -76,6 +80,33 @@ namespace SyveTia.Publisher.Tests
     public void NewProjectFromStationery_ShowsTheStationeryForm()
     {
       Assert.Equal(typeof(NewProjectFromStationeryForm).FullName, mFixture.OpenAndClose("New Project From Stationery").Type);
+    }
+
+    // View > Log Directory on an opened project hands the target's log folder to the desktop's
+    // opener: here a recording xdg-open first on PATH.
+    [Fact]
+    public void LogDirectory_HandsTheTargetsLogFolderToXdgOpen()
+    {
+      string home = Desktop.NewHome();
+      string project = Desktop.WriteProject(Path.Combine(home, "Guide"), "Guide.wep", "SyveTia Reverb", "Application", "Chapters", "intro.docx");
+      string opened = Path.Combine(home, "opened");
+      File.WriteAllText(Path.Combine(home, "xdg-open"), "#!/bin/sh\necho \"$1\" > \"" + opened + "\"\n");
+      Process.Start("chmod", "+x " + Path.Combine(home, "xdg-open")).WaitForExit();
+      string path = Environment.GetEnvironmentVariable("PATH");
+      Environment.SetEnvironmentVariable("PATH", home + ":" + path);
+      try
+      {
+        mFixture.Driver.OpenProject(project);
+        mFixture.Driver.OpenAndClose("LogDirectory");
+      }
+      finally
+      {
+        Environment.SetEnvironmentVariable("PATH", path);
+        mFixture.Driver.OpenAndClose("Close Project");
+      }
+      for (int i = 0; i < 100 && !(File.Exists(opened) && new FileInfo(opened).Length > 0); i++)
+        Thread.Sleep(100);
+      Assert.Equal(Path.Combine(home, "Guide", "Logs", "Web") + "\n", File.ReadAllText(opened));
     }
   }
 }
