@@ -376,7 +376,7 @@ namespace SyveTia.Publish.Core
 
             if (mErrorCount > 0)
             {
-                mLogger.User.Info(Strings.SkippingDeployment2);
+                mLogger.User.Info(string.Format(Strings.SkippingDeployment2, target.OutputPath));
 
                 return true;
             }
@@ -553,12 +553,12 @@ namespace SyveTia.Publish.Core
                 }
                 else
                 {
-                    mLogger.User.Info(Strings.SkippingDeployment);
+                    mLogger.User.Info(string.Format(Strings.SkippingDeployment, target.Name));
                 }
             }
             else
             {
-                mLogger.User.Info(Strings.SkippingDeployment);
+                mLogger.User.Info(string.Format(Strings.SkippingDeployment, target.Name));
             }
 
             return bRet;

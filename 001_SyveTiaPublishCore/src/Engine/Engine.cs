@@ -1268,7 +1268,7 @@ namespace SyveTia.Publish.Core.Engine
 
                                     using (IProgressStep step = progressHideAbort.CreateStep(0))
                                     {
-                                       step.Status = EngineMessages.InitializingFileInfo;
+                                       step.Status = string.Format(EngineMessages.InitializingFileInfo, project.Name);
                                        Log.User.Info(step.Status);
                                        // Initializes the indexForThisRun ("generatedFiles") even with the path included in the documentids.csv
                                        //  Also, only copies the old index (previousGeneratedFiles) if the inclusion pattern of the new project and the destroy file are the same
@@ -1295,7 +1295,7 @@ namespace SyveTia.Publish.Core.Engine
                                                 stopWatchStage.Reset();
                                              }
 
-                                             updateConversionDocumentStep.Status = EngineMessages.UpdatingDocuments;
+                                             updateConversionDocumentStep.Status = string.Format(EngineMessages.UpdatingDocuments, project.Name);
                                              Log.User.Info(updateConversionDocumentStep.Status);
 
                                              int documentCount = 0;
@@ -1531,7 +1531,7 @@ namespace SyveTia.Publish.Core.Engine
                                           // this step represents a big chunk of time for building PDFs (first iteration) as well as stylsheet generation (subsequent 
                                           using (IProgressStep step = progressHideAbort.CreateStep(pipelinesByDependencies.Count))
                                           {
-                                             step.Status = EngineMessages.GeneratingOutput;
+                                             step.Status = string.Format(EngineMessages.GeneratingOutput, project.Name, engineTarget.FormatTarget.Name, engineTarget.Format.Info.Name);
                                              Log.User.Info(step.Status);
 
                                              // The project snapshot and the project extension are
@@ -1733,7 +1733,7 @@ namespace SyveTia.Publish.Core.Engine
 
                                     using (IProgressStep step = progressHideAbort.CreateStep(0))
                                     {
-                                       step.Status = EngineMessages.GeneratingOutput;
+                                       step.Status = string.Format(EngineMessages.GeneratingOutput, project.Name, engineTarget.FormatTarget.Name, engineTarget.Format.Info.Name);
                                        Log.User.Info(step.Status);
 
                                        // On a completed run, stale output from the previous index

@@ -471,7 +471,7 @@ namespace SyveTia.Publish.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Applied settings to &apos;{1}&apos; in {0}..
+        ///   Looks up a localized string similar to Applied settings to &apos;{0}&apos; in {1}..
         /// </summary>
         public static string AppliedSettingsToDocumentWithTime {
             get {
@@ -480,7 +480,7 @@ namespace SyveTia.Publish.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Applying settings from &apos;{0}&apos; stage {1} to &apos;{2}&apos;..
+        ///   Looks up a localized string similar to Applying settings to &apos;{0}&apos; (document {1} of {2})..
         /// </summary>
         public static string ApplyingSettingsToDocument {
             get {
@@ -723,7 +723,7 @@ namespace SyveTia.Publish.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Generated WIF &apos;{1}&apos; in {0}..
+        ///   Looks up a localized string similar to Generated WIF for &apos;{0}&apos; in {1}..
         /// </summary>
         public static string GeneratedWIFWithTime {
             get {
@@ -732,7 +732,7 @@ namespace SyveTia.Publish.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Generating output for &apos;{0}&apos; for pipeline &apos;{1}&apos; and format &apos;{2}&apos;..
+        ///   Looks up a localized string similar to Generating output for &apos;{0}&apos; for target &apos;{1}&apos; and format &apos;{2}&apos;..
         /// </summary>
         public static string GeneratingOutput {
             get {
@@ -741,7 +741,7 @@ namespace SyveTia.Publish.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Generating &apos;{2}&apos; at stage {0} with pipeline &apos;{1}&apos;..
+        ///   Looks up a localized string similar to Generating pipeline &apos;{0}&apos; ({1} of {2})..
         /// </summary>
         public static string GeneratingPipeline {
             get {
@@ -750,7 +750,7 @@ namespace SyveTia.Publish.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Generating WIF &apos;{2}&apos; for &apos;{0}&apos; for document &apos;{1}&apos;..
+        ///   Looks up a localized string similar to Generating WIF for &apos;{0}&apos; (document {1} of {2})..
         /// </summary>
         public static string GeneratingWIF {
             get {
@@ -1135,14 +1135,14 @@ namespace SyveTia.Publish.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Applied settings to &apos;{1}&apos; in {0}..
+        ///   Looks up a localized string similar to Applied settings to &apos;{0}&apos; in {1}..
         /// </summary>
         public static string AppliedSettingsToDocumentWithTimeFormat(object arg0, object arg1) {
             return string.Format(_resourceCulture, AppliedSettingsToDocumentWithTime, arg0, arg1);
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Applying settings from &apos;{0}&apos; stage {1} to &apos;{2}&apos;..
+        ///   Looks up a localized string similar to Applying settings to &apos;{0}&apos; (document {1} of {2})..
         /// </summary>
         public static string ApplyingSettingsToDocumentFormat(object arg0, object arg1, object arg2) {
             return string.Format(_resourceCulture, ApplyingSettingsToDocument, arg0, arg1, arg2);
@@ -1303,21 +1303,21 @@ namespace SyveTia.Publish.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Generated WIF &apos;{1}&apos; in {0}..
+        ///   Looks up a localized string similar to Generated WIF for &apos;{0}&apos; in {1}..
         /// </summary>
         public static string GeneratedWIFWithTimeFormat(object arg0, object arg1) {
             return string.Format(_resourceCulture, GeneratedWIFWithTime, arg0, arg1);
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Generating &apos;{2}&apos; at stage {0} with pipeline &apos;{1}&apos;..
+        ///   Looks up a localized string similar to Generating pipeline &apos;{0}&apos; ({1} of {2})..
         /// </summary>
         public static string GeneratingPipelineFormat(object arg0, object arg1, object arg2) {
             return string.Format(_resourceCulture, GeneratingPipeline, arg0, arg1, arg2);
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Generating WIF &apos;{2}&apos; for &apos;{0}&apos; for document &apos;{1}&apos;..
+        ///   Looks up a localized string similar to Generating WIF for &apos;{0}&apos; (document {1} of {2})..
         /// </summary>
         public static string GeneratingWIFFormat(object arg0, object arg1, object arg2) {
             return string.Format(_resourceCulture, GeneratingWIF, arg0, arg1, arg2);

@@ -662,7 +662,7 @@ namespace SyveTia.Publish.Core.Resources
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Skipping copy: Source file &apos;{0}&apos; does not exist....
+        ///   Looks up a localized string similar to Skipping deployment of target &apos;{0}&apos;..
         /// </summary>
         public static string SkippingDeployment {
             get {

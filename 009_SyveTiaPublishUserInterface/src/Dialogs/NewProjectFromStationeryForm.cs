@@ -450,7 +450,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
             // A name of only whitespace counts as empty.
             if (mProjectNameTextEdit.Text.Trim().Length == 0)
             {
-                mErrorProvider.SetError(mProjectNameTextEdit, ErrorsAndAlerts.InvalidProjectName);
+                mErrorProvider.SetError(mProjectNameTextEdit, string.Format(ErrorsAndAlerts.InvalidProjectName, mProjectNameTextEdit.Text));
                 ret = false;
             }
             else

@@ -58,7 +58,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
 			string name = mNameEditor.Text.Trim();
 			if (name.Length == 0 || !FileUtil.IsValidFileName(name))
 			{
-				MessageBoxUtil.Show(this, ErrorsAndAlerts.InvalidProjectName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBoxUtil.Show(this, string.Format(ErrorsAndAlerts.InvalidProjectName, name), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return false;
 			}
 			if (string.IsNullOrEmpty(mLocationEditor.Path) || !Directory.Exists(mLocationEditor.Path))

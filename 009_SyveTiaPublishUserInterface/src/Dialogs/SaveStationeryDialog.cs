@@ -182,7 +182,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
 
             if(string.IsNullOrEmpty(m_NameTextEdit.Text))
             {
-                m_ErrorProvider.SetError(m_NameTextEdit, ErrorsAndAlerts.InvalidProjectName);
+                m_ErrorProvider.SetError(m_NameTextEdit, string.Format(ErrorsAndAlerts.InvalidProjectName, m_NameTextEdit.Text));
                 retVal = false;
             }
             else

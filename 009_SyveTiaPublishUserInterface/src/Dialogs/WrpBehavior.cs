@@ -415,7 +415,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
                return;
             }
             AskSynchronizeDialog dialog = new AskSynchronizeDialog(ProjectWindow, m_SyncCommand);
-            dialog.Description = Publish.Core.Resources.Strings.StationeryModified;
+            dialog.Description = string.Format(Publish.Core.Resources.Strings.StationeryModified, Project.Origin.File);
             // Origin.File is resolved to an absolute path relative to the project path.
             dialog.StationeryFile = FileUtil.GetAbsoluteFrom(Project.Origin.File, Project.Path, System.IO.FileAttributes.Normal);
             dialog.Filter = Strings.StationeryOrProjectFilter;

@@ -532,7 +532,7 @@ namespace SyveTia.Deploy.Confluence.Actions
 				}
 				else
 				{
-					Logger.Error(Properties.Resources.DeployInfoNotFound);
+					Logger.Error(String.Format(Properties.Resources.DeployInfoNotFound, this.mDeployInfoType));
 					bResult = false;
 				}
 			}

@@ -214,14 +214,14 @@ namespace SyveTia.Deploy.Confluence.Configuration
          if (parentPage.Split(alertedChars).Length > 1)
          {
             ret = false;
-            validationMessage = Resources.DisallowedCharacters;
+            validationMessage = string.Format(Resources.DisallowedCharacters, parentPage);
          }
          else if (parentPage.StartsWith("$") ||
             parentPage.StartsWith("..") ||
             parentPage.StartsWith("~"))
          {
             ret = false;
-            validationMessage = Resources.DisallowedCharacters;
+            validationMessage = string.Format(Resources.DisallowedCharacters, parentPage);
          }
          else
          {

@@ -150,12 +150,12 @@ namespace SyveTia.Deploy.Confluence.UI
                 if (result)
                 {
                     // Authentication: pass.
-                    MessageBox.Show(this, Resources.ConnectionResultSuccess, Resources.ConnectionResultDialogTitle);
+                    MessageBox.Show(this, string.Format(Resources.ConnectionResultSuccess, mWikiLocationTextBox.Text), Resources.ConnectionResultDialogTitle);
                 }
                 else
                 {
                     // Authentication: fail.
-                    message = Resources.ConnectionOrAuthenticationFailure;
+                    message = string.Format(Resources.ConnectionOrAuthenticationFailure, mWikiLocationTextBox.Text);
                 }
             }
             else

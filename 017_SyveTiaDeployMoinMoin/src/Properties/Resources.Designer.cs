@@ -143,7 +143,7 @@ namespace SyveTia.Deploy.MoinMoin.Properties
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Unable to upload &quot;{0}&quot; attachment of &quot;{1}&quot; page..
+        ///   Looks up a localized string similar to Unable to upload &quot;{1}&quot; attachment of &quot;{0}&quot; page..
         /// </summary>
         public static string PutAttachmentFailure
         {
@@ -154,7 +154,7 @@ namespace SyveTia.Deploy.MoinMoin.Properties
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Attachment &quot;{0}&quot; uploaded to &quot;{1}&quot; page..
+        ///   Looks up a localized string similar to Attachment &quot;{1}&quot; uploaded to &quot;{0}&quot; page..
         /// </summary>
         public static string PutAttachmentSuccess
         {

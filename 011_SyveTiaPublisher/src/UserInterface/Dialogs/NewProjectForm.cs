@@ -505,7 +505,7 @@ namespace SyveTia.Publisher.UserInterface.Dialogs
             
             if(mProjectNameTextEdit.Text.Trim().Length == 0)
             {
-                mErrorProvider.SetError(mProjectNameTextEdit, ErrorsAndAlerts.InvalidProjectName);
+                mErrorProvider.SetError(mProjectNameTextEdit, String.Format(ErrorsAndAlerts.InvalidProjectName, mProjectNameTextEdit.Text));
                 validated = false;
             }
             else
