@@ -16,7 +16,9 @@
                 xmlns:wp="http://schemas.openxmlformats.org/drawingml/2006/wordprocessingDrawing"
                 xmlns:a="http://schemas.openxmlformats.org/drawingml/2006/main"
                 xmlns:v="urn:schemas-microsoft-com:vml"
-                exclude-result-prefixes="w r wp a v">
+                xmlns:wwfiles="urn:SyveTia-Engine-Files-Schema"
+                xmlns:wwfilesystem="urn:SyveTia-XSLT-Extension-FileSystem"
+                exclude-result-prefixes="w r wp a v wwfiles wwfilesystem">
 
  <xsl:output method="xml" encoding="UTF-8" indent="no" />
 
@@ -250,7 +252,9 @@
  </xsl:template>
 
  <!-- Pictures: a frame whose 'document' facet tells the adapter how to produce the image again,
-      and where WordDocxHandler found the picture's file. -->
+      and where the picture's file is: WordDocxHandler found it in the unpacked copy of the
+      document, which it removes when the conversion ends, so it is copied beside the document
+      first. -->
  <xsl:template match="w:drawing | w:pict | w:object">
   <xsl:variable name="VarImage" select="(.//a:blip[@source] | .//v:imagedata[@source])[1]" />
   <xsl:variable name="VarIndex" select="count(preceding::w:drawing | preceding::w:pict | preceding::w:object) + 1" />
@@ -270,7 +274,10 @@
      <wwdoc:Attribute name="image-type" value="wwii" />
      <wwdoc:Attribute name="image-index" value="{$VarIndex}" />
      <xsl:if test="$VarImage">
-      <wwdoc:Attribute name="source" value="{$VarImage/@source}" />
+      <xsl:variable name="VarCopyPath" select="wwfilesystem:Combine(wwfilesystem:GetDirectoryName($ParameterBinWifPath), concat(wwfilesystem:GetFileNameWithoutExtension($ParameterBinWifPath), '_image-', $VarIndex, wwfilesystem:GetExtension($VarImage/@source)))" />
+      <xsl:for-each select="wwfilesystem:CopyFile($VarImage/@source, $VarCopyPath)/wwfiles:Files/wwfiles:File">
+       <wwdoc:Attribute name="source" value="{@path}" />
+      </xsl:for-each>
      </xsl:if>
     </wwdoc:Facet>
    </wwdoc:Facets>
