@@ -2,7 +2,8 @@
  * Stand-in for the FrameMaker host behind the FDK bridge library "wwfdkwrap" (libwwfdkwrap.so).
  * FrameMaker itself is not available here. This library answers the bridge calls that the
  * adapter makes when it converts a MIF document: it "attaches" to a session (version 17), opens
- * documents by path, saves a MIF document as MIF (a copy of the file) and closes documents.
+ * documents by path, saves a MIF document as MIF (a copy of the file), when MIF or the default
+ * file type (the document's own format) is asked for, and closes documents.
  * The other bridge entries that FrameConnection reaches report failure: no object (0 or a null
  * pointer), an FE_ error status, or an empty value; setters change nothing. There is no
  * SyveTiaClient inside this host, so client calls answer FE_NameNotFound. A binary .fm document
@@ -261,8 +262,11 @@ unsigned int CSharp_F_ApiUTF8Save(unsigned int id, const unsigned char *saveAsNa
 {
 	OpenDoc *doc = find_doc(id);
 	int fileType = saveParams == NULL ? -1 : saveParams->fileType;
-	if (doc == NULL || fileType < FV_SaveFmtInterchange || fileType > FV_SaveFmtInterchange90 || !ends_with_mif(doc->path))
+	/* The default type (-1) keeps the document's own format. */
+	if (doc == NULL || (fileType != -1 && (fileType < FV_SaveFmtInterchange || fileType > FV_SaveFmtInterchange90)) || !ends_with_mif(doc->path))
 		return 0;
+	if (strcmp(doc->path, plain_utf8(saveAsName)) == 0)
+		return id; /* nothing changed: the file stays as it is */
 	return copy_file(doc->path, plain_utf8(saveAsName)) ? id : 0;
 }
 

@@ -186,6 +186,29 @@ namespace SyveTia.Tools.Tests
       Assert.Equal(new[] { mif, wifPath }, Directory.GetFiles(dir, "sample.*").OrderBy(f => f));
     }
 
+    // The prepare step after its licence check saves the document as "<duplicate>.tmp" with
+    // FrameMaker's default save parameters, which keep the document's own format.
+    [Fact]
+    public void PrepareSavesTheDuplicateInItsOwnFormat()
+    {
+      string dir = WordAdapterTests.NewDirectory();
+      string mif = WriteMif(dir);
+      string temporaryPath = Path.Combine(dir, "sample.mifwif.tmp");
+
+      FrameApplication session = new FrameApplication();
+      Assert.True(session.Start("auto-detect", new Progress()));
+      FrameDocument document = session.GetDocument(mif);
+      try
+      {
+        document.Save(temporaryPath);
+      }
+      finally
+      {
+        document.Close();
+      }
+      Assert.Equal(Mif, File.ReadAllText(temporaryPath));
+    }
+
     // Without a licence key the adapter refuses the conversion before FrameMaker is reached.
     [Fact]
     public void UnlicensedMifConversionIsRefused()
