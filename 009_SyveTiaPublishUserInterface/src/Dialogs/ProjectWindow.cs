@@ -378,8 +378,9 @@ namespace SyveTia.Publish.UserInterface.Dialogs
       private void Application_Idle(object sender, EventArgs e)
       {
          // m_CommandManager is null once the window has closed, but Idle may still fire before
-         // Dispose unsubscribes.
-         if (m_CommandManager != null)
+         // Dispose unsubscribes. Mono raises Idle for every thread's message loop (the splash
+         // screen's too); the commands are refreshed on the window's own thread only.
+         if (m_CommandManager != null && !InvokeRequired)
          {
             // Command state is not refreshed while the project reports Busy.
             if ((m_Project == null) || (m_Project.Busy == false))
