@@ -509,6 +509,8 @@ namespace SyveTia.Publish.Express
             e.Window.CommandManager.AddInvoker(mAboutBoxCommand);
             e.Window.CommandManager.AddInvoker(_ddc);
             e.Window.CommandManager.AddInvoker(mNewProjectCommand);
+            // File > New Project from Stationery opens the same wizard as New Project.
+            e.Window.CommandManager.AddInvoker(new NewProjectFromStationeryCommand((ProjectWindow)e.Window, NewProjectFromStationeryCommand.StationeryCommandKey));
         }
 
         #endregion

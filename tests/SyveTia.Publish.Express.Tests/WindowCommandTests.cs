@@ -1,3 +1,4 @@
+using SyveTia.Common;
 using SyveTia.Designer.Tests;
 using SyveTia.Publish.Core;
 using SyveTia.Publish.Core.Project;
@@ -10,11 +11,17 @@ namespace SyveTia.Publish.Express.Tests
 {
   public class ExpressDriver : ProgramWindowDriver
   {
-    // As Program makes them: the application, then at start-up the .wrp window behaviours and,
-    // with no project to open, a blank window.
+    // As Program makes them: the application (its help recording the address it gives), then at
+    // start-up the .wrp window behaviours and, with no project to open, a blank window.
     protected override PublisherApplication CreateApplication()
     {
-      return new RedstoneApplication();
+      return new HelpRecordingApplication();
+    }
+
+    /// <summary>The address the program's help last gave a command.</summary>
+    public string HelpAsked
+    {
+      get { return RecordingHelp.Asked; }
     }
 
     protected override ProjectWindow CreateWindow()
@@ -22,6 +29,41 @@ namespace SyveTia.Publish.Express.Tests
       ProjectWindowBehaviorRegistry.Instance.Register(typeof(WrpBehavior));
       ProjectWindowBehaviorRegistry.Instance.Register(typeof(WrtpBehavior));
       return new ProjectWindow(Project.ExpressProjectExtension);
+    }
+  }
+
+  // The program's application; its help gives what the program's help gives, and records it.
+  public class HelpRecordingApplication : RedstoneApplication
+  {
+    public override ISyveTiaHelp Help
+    {
+      get { return new RecordingHelp(base.Help); }
+    }
+  }
+
+  public class RecordingHelp : ISyveTiaHelp
+  {
+    public static string Asked;
+    readonly ISyveTiaHelp mHelp;
+
+    public RecordingHelp(ISyveTiaHelp help)
+    {
+      mHelp = help;
+    }
+
+    public string BaseUrl
+    {
+      get { return mHelp.BaseUrl; }
+    }
+
+    public string GetHelp()
+    {
+      return Asked = mHelp.GetHelp();
+    }
+
+    public string GetHelp(string topic)
+    {
+      return Asked = mHelp.GetHelp(topic);
     }
   }
 
@@ -65,6 +107,20 @@ namespace SyveTia.Publish.Express.Tests
     public void NewProject_ShowsTheStationeryForm()
     {
       Assert.Equal(typeof(NewProjectFromStationeryForm).FullName, mFixture.OpenAndClose("New Project").Type);
+    }
+
+    [Fact]
+    public void NewProjectFromStationery_ShowsTheStationeryForm()
+    {
+      Assert.Equal(typeof(NewProjectFromStationeryForm).FullName, mFixture.OpenAndClose("New Project From Stationery").Type);
+    }
+
+    // Help > Index opens the help's start page, as Help > Contents does.
+    [Fact]
+    public void HelpIndex_OpensTheHelp()
+    {
+      mFixture.Driver.OpenAndClose("HelpIndex");
+      Assert.EndsWith("/index.html", mFixture.Driver.HelpAsked);
     }
   }
 }

@@ -50,7 +50,6 @@ namespace SyveTia.Publish.UserInterface.Commands
 
     public void GetCommandStatus(CommandStatusEventArgs eventArgs)
     {
-      // Also enables HelpIndex, which Execute does not handle, so choosing it does nothing.
       eventArgs.Enabled = true;
     }
 
@@ -59,6 +58,7 @@ namespace SyveTia.Publish.UserInterface.Commands
       switch (command.Key)
       {
         case "HelpContent":
+        case "HelpIndex":
         case "ContextHelp":
           ResourceUtil.DisplayDockableHelp(mProjectWindow, PublisherApplication.Application.Help);
           break;
