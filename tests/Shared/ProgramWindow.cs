@@ -4,18 +4,22 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTabControl;
+using Infragistics.Win.UltraWinToolbars;
 using SyveTia.Publish.Core;
+using SyveTia.Publish.Core.Project;
+using SyveTia.Publish.UserInterface;
 using SyveTia.Publish.UserInterface.Dialogs;
 
 namespace SyveTia.Designer.Tests
 {
-  /// <summary>A dialog a command brought up: its type, the tab it showed (if it has tabs), whether it is still shown.</summary>
+  /// <summary>A dialog a command brought up: its type, the tab it showed (if it has tabs), whether it is still shown, whether it lay within the screen.</summary>
   [Serializable]
   public class OpenedDialog
   {
     public string Type;
     public string Tab;
     public bool Shown;
+    public bool FitsScreen;
   }
 
   /// <summary>
@@ -64,6 +68,62 @@ namespace SyveTia.Designer.Tests
       catch (Exception e)
       {
         // Only the text crosses back to the test's domain.
+        throw new InvalidOperationException(e.ToString());
+      }
+    }
+
+    /// <summary>
+    /// Opens the project as the program opens one named on its command line, chooses Project >
+    /// Reports > All in its window and answers (OK) each box the run brings up, until the run has
+    /// ended; returns the windows that came up (Shown: still open).
+    /// </summary>
+    public OpenedDialog[] RunAllReports(string path)
+    {
+      try
+      {
+        return mThread.Run(delegate
+        {
+          Project project = GuiProjectService.Instance.OpenProject(path);
+          ProjectWindow window = (ProjectWindow)ProjectWindowList.Instance[project];
+          List<Form> before = Application.OpenForms.Cast<Form>().ToList();
+          Dictionary<Form, bool> windows = new Dictionary<Form, bool>();
+          bool answered = false;
+          Timer timer = new Timer { Interval = 200 };
+          timer.Tick += delegate
+          {
+            foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => !before.Contains(f) && !windows.ContainsKey(f) && f.Visible).ToList())
+            {
+              windows[form] = Screen.FromControl(form).WorkingArea.Contains(form.Bounds);
+              if (!(form is ProjectProgressDialog))
+              {
+                form.DialogResult = DialogResult.OK;
+                form.Close();
+                answered = true;
+              }
+            }
+          };
+          timer.Start();
+          try
+          {
+            window.CommandManager.UpdateCommands();
+            ToolStripDropDownItem reports = (ToolStripDropDownItem)ProjectWindowMenus.MenuItem(window, "Reports");
+            reports.ShowDropDown();
+            reports.DropDownItems.Cast<ToolStripItem>().Single(item => item.Tag is ToolBase && ((ToolBase)item.Tag).Key == "AllReports").PerformClick();
+            ProjectWindowMenus.CloseMenus(window);
+            for (DateTime end = DateTime.Now.AddMinutes(2); DateTime.Now < end && !(answered && !project.TaskQueue.Busy); System.Threading.Thread.Sleep(50))
+              Application.DoEvents();
+            for (int i = 0; i < 20; i++, System.Threading.Thread.Sleep(50))
+              Application.DoEvents();
+          }
+          finally
+          {
+            timer.Dispose();
+          }
+          return windows.Select(w => new OpenedDialog { Type = w.Key.GetType().FullName, Shown = Application.OpenForms.Cast<Form>().Contains(w.Key), FitsScreen = w.Value }).ToArray();
+        });
+      }
+      catch (Exception e)
+      {
         throw new InvalidOperationException(e.ToString());
       }
     }

@@ -1,3 +1,4 @@
+using System.IO;
 using SyveTia.Designer.Tests;
 using SyveTia.Publish.Core;
 using SyveTia.Publish.Core.Project;
@@ -76,6 +77,19 @@ namespace SyveTia.Publisher.Tests
     public void NewProjectFromStationery_ShowsTheStationeryForm()
     {
       Assert.Equal(typeof(NewProjectFromStationeryForm).FullName, mFixture.OpenAndClose("New Project From Stationery").Type);
+    }
+
+    // A report the Word adapter refuses (no licence key): the box that tells of it fits the screen,
+    // and the progress window closes as after a report that succeeds.
+    [Fact]
+    public void AFailedReport_ClosesItsProgressWindow()
+    {
+      string project = Desktop.WriteProject(Path.Combine(Desktop.NewHome(), "Guide"), "Guide.wep", "SyveTia Reverb", "Application", "Chapters", "intro.docx");
+      OpenedDialog[] windows = mFixture.Driver.RunAllReports(project);
+      Assert.Contains(windows, w => w.Type == typeof(ProjectProgressDialog).FullName);
+      Assert.Contains(windows, w => w.Type != typeof(ProjectProgressDialog).FullName);
+      Assert.All(windows, w => Assert.False(w.Shown, w.Type + " is still open"));
+      Assert.All(windows, w => Assert.True(w.FitsScreen, w.Type + " does not fit the screen"));
     }
   }
 }

@@ -254,10 +254,10 @@ namespace SyveTia.Publish.UserInterface.Dialogs
 						if (m_TaskQueue.Count == 0)
 						{
 							DialogResult = result;
+							// A message box about the task may be up and have disabled this dialog,
+							// and Mono ignores Close on a disabled form.
+							Enabled = true;
 							Close();
-							// Mono ignores Close while a message box is modal, so there the dialog is hidden.
-							if (Environment.OSVersion.Platform == PlatformID.Unix && !IsDisposed)
-								Hide();
 						}
 					}
 					catch{}
