@@ -115,12 +115,12 @@ namespace SyveTia.Designer.Tests
 
     /// <summary>
     /// Answers the first-start licensing prompt as a user without a licence does: Cancel, then OK
-    /// on the notice that the product is unlicensed. Until then the prompt holds the licensing lock
-    /// that a second start waits for.
+    /// on the notice that the product is unlicensed (captioned with the program's product name,
+    /// "SyveTia ..."). Until then the prompt holds the licensing lock that a second start waits for.
     /// </summary>
     public static bool DismissLicensingPrompt(Process process)
     {
-      return Click("Licensing info", "Cancel", process) && Click("SyveTia Publisher", "OK", process);
+      return Click("Licensing info", "Cancel", process) && Click("SyveTia ", "OK", process);
     }
 
     /// <summary>
