@@ -108,5 +108,18 @@ namespace SyveTia.Publisher.Tests
         Thread.Sleep(100);
       Assert.Equal(Path.Combine(home, "Guide", "Logs", "Web") + "\n", File.ReadAllText(opened));
     }
+
+    // A report the Word adapter refuses (no licence key): the box that tells of it fits the screen,
+    // and the progress window closes as after a report that succeeds.
+    [Fact]
+    public void AFailedReport_ClosesItsProgressWindow()
+    {
+      string project = Desktop.WriteProject(Path.Combine(Desktop.NewHome(), "Guide"), "Guide.wep", "SyveTia Reverb", "Application", "Chapters", "intro.docx");
+      OpenedDialog[] windows = mFixture.Driver.RunAllReports(project);
+      Assert.Contains(windows, w => w.Type == typeof(ProjectProgressDialog).FullName);
+      Assert.Contains(windows, w => w.Type != typeof(ProjectProgressDialog).FullName);
+      Assert.All(windows, w => Assert.False(w.Shown, w.Type + " is still open"));
+      Assert.All(windows, w => Assert.True(w.FitsScreen, w.Type + " does not fit the screen"));
+    }
   }
 }
