@@ -115,7 +115,15 @@ namespace SyveTia.Publisher.Tests
     public void AFailedReport_ClosesItsProgressWindow()
     {
       string project = Desktop.WriteProject(Path.Combine(Desktop.NewHome(), "Guide"), "Guide.wep", "SyveTia Reverb", "Application", "Chapters", "intro.docx");
-      OpenedDialog[] windows = mFixture.Driver.RunAllReports(project);
+      OpenedDialog[] windows;
+      try
+      {
+        windows = mFixture.Driver.RunAllReports(project);
+      }
+      finally
+      {
+        mFixture.Driver.OpenAndClose("Close Project");
+      }
       Assert.Contains(windows, w => w.Type == typeof(ProjectProgressDialog).FullName);
       Assert.Contains(windows, w => w.Type != typeof(ProjectProgressDialog).FullName);
       Assert.All(windows, w => Assert.False(w.Shown, w.Type + " is still open"));

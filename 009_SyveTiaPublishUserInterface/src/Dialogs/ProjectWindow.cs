@@ -53,6 +53,8 @@ namespace SyveTia.Publish.UserInterface.Dialogs
       private FormatTarget m_PreviewFormatTarget;
 
       private UltraToolbarCommandManager m_CommandManager;
+      // The thread that made the window, whose Idle refreshes its commands.
+      private readonly System.Threading.Thread m_Thread = System.Threading.Thread.CurrentThread;
       private DocumentRegistry m_DocumentRegistry;
       private ProjectWindowBehavior m_Behavior;
       /// <summary>
@@ -380,7 +382,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
          // m_CommandManager is null once the window has closed, but Idle may still fire before
          // Dispose unsubscribes. Mono raises Idle for every thread's message loop (the splash
          // screen's too); the commands are refreshed on the window's own thread only.
-         if (m_CommandManager != null && !InvokeRequired)
+         if (m_CommandManager != null && System.Threading.Thread.CurrentThread == m_Thread)
          {
             // Command state is not refreshed while the project reports Busy.
             if ((m_Project == null) || (m_Project.Busy == false))
