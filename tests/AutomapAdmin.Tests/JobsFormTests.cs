@@ -5,7 +5,9 @@ using System.Text;
 using System.Windows.Forms;
 using AutomapAdmin.Resources;
 using AutomapAdmin.UI;
+using AutomapAdmin.UI.Controls;
 using Infragistics.Win.UltraWinGrid;
+using Infragistics.Win.UltraWinTree;
 using Microsoft.Win32.TaskScheduler;
 using SyveTia.Automap.Core;
 using Xunit;
@@ -154,6 +156,42 @@ namespace AutomapAdmin.Tests
         Assert.Equal(new[] { "Untitled 1" }, Admin.Column(form, "Name"));
       }
       Assert.Contains("<Target name=\"Web\"", File.ReadAllText(Path.Combine(folder, "Untitled 1", "Untitled 1.waj")));
+    }
+
+    [Fact]
+    public void StationeryJobKeepsARenamedGroup()
+    {
+      string folder;
+      using (JobsForm form = Admin.Open(out folder)) { }
+      string project = Admin.WriteProject(folder, "site", "Guide");
+      using (JobsForm form = Admin.Open(folder))
+      {
+        Admin.When<Form>(dialog => dialog.Text == Strings.ChooseStationery, dialog =>
+        {
+          Admin.All(dialog).OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = project;
+          dialog.AcceptButton.PerformClick();
+        });
+        Admin.When<AutomapAdmin.UI.Wizard.StationeryWizard>(wizard =>
+        {
+          IButtonControl next = (IButtonControl)Admin.Find<Control>(wizard, "mNextButton");
+          next.PerformClick();
+          Admin.All(wizard).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).First(i => i.Text == "New Group").PerformClick();
+          FileManagerTree tree = Admin.All(wizard).OfType<FileManagerTree>().Single();
+          tree.ActiveNode = tree.Nodes[0];
+          tree.PerformAction(UltraTreeAction.EnterEditMode, false, false);
+          Admin.All(tree).OfType<TextBox>().Single().Text = "Handbook";
+          tree.PerformAction(UltraTreeAction.ExitEditMode, false, false);
+          next.PerformClick();
+          Admin.All(wizard).OfType<UltraGrid>().First(g => g.Visible && g.DisplayLayout.Bands[0].Columns.Exists("Build")).Rows[0].Cells["Build"].Value = false;
+          Admin.When<TaskEditDialog>(dialog => Admin.Press(dialog, "Cancel"));
+          next.PerformClick();
+          next.PerformClick();
+        });
+        Admin.Menu(form, "&File", "&New", "&Stationery Job...");
+      }
+      string job = File.ReadAllText(Path.Combine(folder, "Untitled 1", "Untitled 1.waj"));
+      Assert.Contains("name=\"Handbook\"", job);
+      Assert.DoesNotContain("Group Name", job);
     }
 
     [Fact]

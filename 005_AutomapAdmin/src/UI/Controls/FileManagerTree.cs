@@ -4,6 +4,7 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinTree;
 using SyveTia.Automap.Core;
 using SyveTia.Automap.Core.Collections;
+using SyveTia.Common.WinUI;
 
 namespace AutomapAdmin.UI.Controls
 {
@@ -119,6 +120,30 @@ namespace AutomapAdmin.UI.Controls
 				node.Delete();
 			}
 			Rebuild();
+		}
+
+		/// <summary>
+		/// A label edited on a group node renames the job's group; a name the group refuses
+		/// puts the label back before the error is shown.
+		/// </summary>
+		protected override void OnAfterLabelEdit(Infragistics.Win.UltraWinTree.NodeEventArgs e)
+		{
+			base.OnAfterLabelEdit(e);
+
+			GroupNode group = e.TreeNode.Tag as GroupNode;
+			if (group == null)
+			{
+				return;
+			}
+			try
+			{
+				group.Name = e.TreeNode.Text;
+			}
+			catch (Exception exception)
+			{
+				e.TreeNode.Text = group.Name;
+				MessageBoxUtil.Show(FindForm(), exception.Message, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
 		}
 
 		private void Rebuild()
