@@ -893,6 +893,11 @@ namespace Infragistics.Win.UltraWinTree
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
+			// A click gives the tree the focus, as it does the control replaced. Mono moves the
+			// focus on a click only inside a window that holds it, and with no window manager a
+			// window never gets it back once a dialog has closed.
+			if (!Focused)
+				Focus();
 			m_PendingSingle = null;
 			m_MouseDownPoint = e.Location;
 			UIElement element = m_UIElement.ElementFromPoint(e.Location);
