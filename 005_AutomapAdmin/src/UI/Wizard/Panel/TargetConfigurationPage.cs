@@ -578,6 +578,9 @@ namespace AutomapAdmin.UI.Wizard.Panel
 			bool result = true;
 			if (target.Build && !hasDeployTarget)
 			{
+				// Mono scales an error icon made before the wizard was shown along with the form,
+				// which moves it off the combo; a new padding places it beside the combo again.
+				mErrorProvider.SetIconPadding(mDeployCombo, 2);
 				mErrorProvider.SetError(mDeployCombo, ResourceHelper.GetErrorAlert(ResourceHelper.ErrorsAndAlerts.SelectOutputLocation));
 				result = false;
 			}
