@@ -140,28 +140,10 @@ namespace SyveTia.Tools.Tests
       Assert.Equal("B", Text(cells[1].SelectSingleNode("wwdoc:Paragraph", ns), ns));
       Assert.NotNull(wif.SelectSingleNode("/wwdoc:Document/wwdoc:Styles/wwdoc:ParagraphStyles/wwdoc:ParagraphStyle[@name = 'Heading 1'][@basedon = 'Normal']", ns));
 
-      // The unpacked copy beside the document is removed again.
+      // The unpacked copy beside the document is removed again; the picture's file named in the
+      // frame outlives it, so a later stage of the format can copy it into the output.
       Assert.False(Directory.Exists(Path.Combine(dir, "sample")));
-    }
-
-    // The picture's file named in the frame is still there when the conversion has ended, so a
-    // later stage of the format can copy it into the output.
-    [Fact]
-    public void PictureOutlivesTheUnpackedCopy()
-    {
-      TestApplication application = TestApplication.Instance;
-      string dir = NewDirectory();
-      string docx = WriteDocx(dir);
-      string wifPath = Path.Combine(dir, "sample.wif");
-
-      using (WordAdapter adapter = new WordAdapter())
-      {
-        Assert.True(new WordDocxHandler(adapter).GenerateXml(new Progress(), docx, docx, wifPath));
-      }
-
-      XmlDocument wif = new XmlDocument();
-      wif.Load(wifPath);
-      XmlElement source = (XmlElement)wif.SelectSingleNode("//wwdoc:Frame/wwdoc:Facets/wwdoc:Facet[@type = 'document']/wwdoc:Attribute[@name = 'source']", Wif(wif));
+      XmlElement source = (XmlElement)frame.SelectSingleNode("wwdoc:Facets/wwdoc:Facet[@type = 'document']/wwdoc:Attribute[@name = 'source']", ns);
       Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, File.ReadAllBytes(source.GetAttribute("value")));
     }
 
