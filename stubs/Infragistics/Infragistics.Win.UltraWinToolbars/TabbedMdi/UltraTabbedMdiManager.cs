@@ -294,6 +294,7 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 					{
 						tab.Group.Tabs.Remove(tab);
 						tab.Form.TextChanged -= Form_TextChanged;
+						tab.Form.Resize -= Form_Resize;
 					}
 				}
 				foreach (Form child in children)
@@ -308,6 +309,7 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 					child.TextChanged += Form_TextChanged;
 					child.FormBorderStyle = FormBorderStyle.None;
 					child.WindowState = FormWindowState.Maximized;
+					child.Resize += Form_Resize;
 				}
 				// A group left without tabs goes away.
 				m_TabGroups.List.RemoveAll(g => g.Tabs.Count == 0);
@@ -322,6 +324,14 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 		private void Form_TextChanged(object sender, EventArgs e)
 		{
 			UpdateStrip();
+		}
+
+		/// <summary>A child restored or minimized (by the buttons Mono puts in the menu bar) is maximized again.</summary>
+		private void Form_Resize(object sender, EventArgs e)
+		{
+			Form form = (Form)sender;
+			if (form.WindowState != FormWindowState.Maximized)
+				form.WindowState = FormWindowState.Maximized;
 		}
 
 		internal void Changed()
