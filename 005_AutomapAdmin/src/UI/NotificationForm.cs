@@ -37,11 +37,11 @@ namespace AutomapAdmin.UI
 			mTable.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
 			mTable.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
 			mNotifyCheck = AddCheck("&Mail the result of each job");
-			mServerText = AddText("SMTP &server:");
-			mFromText = AddText("&From:");
-			mToText = AddText("&To:");
-			mLoginText = AddText("&Login:");
-			mPasswordText = AddText("&Password:");
+			mServerText = WorkspaceEditForm.AddRow(mTable, "SMTP &server:", null);
+			mFromText = WorkspaceEditForm.AddRow(mTable, "&From:", null);
+			mToText = WorkspaceEditForm.AddRow(mTable, "&To:", null);
+			mLoginText = WorkspaceEditForm.AddRow(mTable, "&Login:", null);
+			mPasswordText = WorkspaceEditForm.AddRow(mTable, "&Password:", null);
 			mPasswordText.UseSystemPasswordChar = true;
 			mAttachLogCheck = AddCheck("&Attach the job log");
 			Controls.Add(mTable);
@@ -64,19 +64,6 @@ namespace AutomapAdmin.UI
 			check.AutoSize = true;
 			mTable.Controls.Add(check, 1, mTable.RowCount++);
 			return check;
-		}
-
-		private TextBox AddText(string label)
-		{
-			Label caption = new Label();
-			caption.Text = label;
-			caption.AutoSize = true;
-			caption.Anchor = AnchorStyles.Left;
-			TextBox text = new TextBox();
-			text.Dock = DockStyle.Fill;
-			mTable.Controls.Add(caption, 0, mTable.RowCount);
-			mTable.Controls.Add(text, 1, mTable.RowCount++);
-			return text;
 		}
 
 		/// <summary>

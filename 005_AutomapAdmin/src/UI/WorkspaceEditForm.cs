@@ -129,7 +129,7 @@ namespace AutomapAdmin.UI
 			ResumeLayout(true);
 		}
 
-		private static TextBox AddRow(TableLayoutPanel table, string labelText, EventHandler browse)
+		internal static TextBox AddRow(TableLayoutPanel table, string labelText, EventHandler browse)
 		{
 			int row = table.RowCount;
 			Label label = new Label();
