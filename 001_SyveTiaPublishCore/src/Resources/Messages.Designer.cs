@@ -957,7 +957,7 @@ namespace SyveTia.Publish.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Attempts exceeded in stage {0} for {1}..
+        ///   Looks up a localized string similar to Retry attempts exceeded for this stage..
         /// </summary>
         public static string StageRetryAttemptsExceeded {
             get {
@@ -993,7 +993,7 @@ namespace SyveTia.Publish.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Transform file &apos;{0}&apos; for stage &apos;{1}&apos; was not found..
+        ///   Looks up a localized string similar to Transform file &apos;{0}&apos; was not found at &apos;{1}&apos;..
         /// </summary>
         public static string TransformFileNotFound {
             get {
@@ -1464,7 +1464,7 @@ namespace SyveTia.Publish.Core.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Transform file &apos;{0}&apos; for stage &apos;{1}&apos; was not found..
+        ///   Looks up a localized string similar to Transform file &apos;{0}&apos; was not found at &apos;{1}&apos;..
         /// </summary>
         public static string TransformFileNotFoundFormat(object arg0, object arg1) {
             return string.Format(_resourceCulture, TransformFileNotFound, arg0, arg1);
