@@ -19,7 +19,7 @@ namespace AutomapAdmin.UI
 			mScriptEditor = new ScriptEditor();
 			mScriptEditor.Name = "mScriptEditor";
 			mScriptEditor.Location = new Point(8, 8);
-			mScriptEditor.Size = new Size(ClientSize.Width - 16, mOkButton.Top - 16);
+			ClientSize = new Size(mScriptEditor.Right + 8, mScriptEditor.Bottom + 8 + (ClientSize.Height - mOkButton.Top));
 			mScriptEditor.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			this.Controls.Add(mScriptEditor);
 			this.Name = "ScriptEditorForm";
