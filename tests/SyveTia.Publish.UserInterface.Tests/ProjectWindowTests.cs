@@ -99,7 +99,7 @@ namespace SyveTia.Publish.UserInterface.Tests
       mFixture.Run(delegate
       {
         UltraToolbar menuBar = window.ToolbarManager.Toolbars.Cast<UltraToolbar>().Single(toolbar => toolbar.IsMainMenuBar);
-        Assert.Equal(new[] { "File", "Edit", "View", "Project Menu", "Format Menu", "Tools", "Window", "Help" },
+        Assert.Equal(new[] { "File", "Edit", "View", "Project Menu", "Format Menu", "Tools", "Help" },
                      menuBar.Tools.Cast<ToolBase>().Select(tool => tool.Key).ToArray());
 
         // Every command the window installs is a tool in the main menu, in a submenu of it or in
