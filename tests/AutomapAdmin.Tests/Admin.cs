@@ -9,6 +9,7 @@ using AutomapAdmin.UI;
 using AutomapAdmin.UI.Services;
 using Infragistics.Win.UltraWinGrid;
 using SyveTia.Automap.Core;
+using SyveTia.Common;
 using SyveTia.Publish.Core.Services;
 using Xunit;
 using Timer = System.Windows.Forms.Timer;
@@ -17,8 +18,9 @@ namespace AutomapAdmin.Tests
 {
   /// <summary>
   /// The administrator as its Main sets it up (the application instance with the GUI's
-  /// project conversion service, then the main window), with the user's preferences and the
-  /// scheduler's task store in a folder of the test run's own.
+  /// project conversion service, then the main window), with the user's preferences, the key for
+  /// protected data and the scheduler's task store in a folder of the test run's own.
+  /// The settings that stay machine-wide are put back afterwards by <see cref="AdminSession"/>.
   /// </summary>
   internal static class Admin
   {
@@ -28,9 +30,25 @@ namespace AutomapAdmin.Tests
     {
       Directory.CreateDirectory(Root);
       Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "data"));
+      // Mono keeps the user's key for protected data (the notification password) there, for this
+      // process and the jobs' processes alike.
+      Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
       Environment.SetEnvironmentVariable("TASKSCHEDULER_STORE", Path.Combine(Root, "tasks"));
       AutomapApplication application = AutomapApplication.Instance;
       application.Services.AddService(typeof(IProjectConversionService), GuiProjectConversionService.Instance);
+    }
+
+    /// <summary>
+    /// The machine-wide files the administrator keeps its settings in: its own preferences (the
+    /// jobs folder, the active workspace) and the workspace list.
+    /// </summary>
+    public static string[] MachineSettings
+    {
+      get
+      {
+        string folder = SyveTiaContainerApplication.GetService<AutomapPreferences>().ApplicationPreferencesDirectoryPath;
+        return new[] { Path.Combine(folder, AutomapPreferences.AdministratorPreferencesFileName), AutomapWorkspaceRegistry.FilePath };
+      }
     }
 
     public static string ProductBin

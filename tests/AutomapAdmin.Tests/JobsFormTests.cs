@@ -17,7 +17,7 @@ using Xunit;
 
 namespace AutomapAdmin.Tests
 {
-  public class JobsFormTests
+  public class JobsFormTests : IClassFixture<AdminSession>
   {
     private const string NotificationKey = @"Software\Quaterix\SyveTia ePublisher AutoMap\Notification";
 
@@ -200,6 +200,9 @@ namespace AutomapAdmin.Tests
       string mail = Path.Combine(folder, "mail");
       ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(Admin.ProductBin, "SmtpSink.exe") + "\" --port 2525 --dir \"" + mail + "\"")
       { UseShellExecute = false, RedirectStandardOutput = true };
+      // The notification settings are the user's own: the test starts without them, and they are
+      // put back afterwards.
+      using (new SavedRegistryKey(NotificationKey))
       using (Process sink = Process.Start(info))
       using (JobsForm form = Admin.Open(folder))
       {
@@ -232,7 +235,6 @@ namespace AutomapAdmin.Tests
         finally
         {
           sink.Kill();
-          Registry.CurrentUser.DeleteSubKeyTree(NotificationKey, false);
         }
       }
     }
