@@ -83,6 +83,16 @@ namespace SyveTia.Designer.Tests
       }
     }
 
+    /// <summary>The project window's title, once the work the last command posted has run.</summary>
+    public string Title()
+    {
+      return mThread.Run(delegate
+      {
+        Application.DoEvents();
+        return mWindow.Text;
+      });
+    }
+
     /// <summary>
     /// Opens the project as the program opens one named on its command line, chooses Project >
     /// Reports > All in its window and answers (OK) each box the run brings up, until the run has

@@ -173,7 +173,7 @@ namespace SyveTia.Designer.Tests
     }
 
     // Clicks the menu item of the key, and closes (Cancel) each dialog the command brings up, modal
-    // or not; returns the dialogs that came up.
+    // or not; returns the dialogs that came up. A document window (MDI child) it opens stays open.
     public static List<Form> ClickMenu(ProjectWindow window, string key, Action<Form> inDialog = null)
     {
       window.CommandManager.UpdateCommands();
@@ -186,7 +186,7 @@ namespace SyveTia.Designer.Tests
       {
         foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
         {
-          if (before.Contains(form) || dialogs.Contains(form) || !form.Visible)
+          if (before.Contains(form) || dialogs.Contains(form) || !form.Visible || form.IsMdiChild)
             continue;
           dialogs.Add(form);
           if (inDialog != null)

@@ -109,6 +109,26 @@ namespace SyveTia.Publisher.Tests
       Assert.Equal(Path.Combine(home, "Guide", "Logs", "Web") + "\n", File.ReadAllText(opened));
     }
 
+    // View > Style Designer on an opened project opens the designer as the document shown: the
+    // window's title names it.
+    [Fact]
+    public void StyleDesigner_ShowsTheDesignerAsTheActiveDocument()
+    {
+      string project = Desktop.WriteProject(Path.Combine(Desktop.NewHome(), "Guide"), "Guide.wep", "SyveTia Reverb", "Application", "Chapters", "intro.docx");
+      string title;
+      try
+      {
+        mFixture.Driver.OpenProject(project);
+        mFixture.Driver.OpenAndClose("Style Designer");
+        title = mFixture.Driver.Title();
+      }
+      finally
+      {
+        mFixture.Driver.OpenAndClose("Close Project");
+      }
+      Assert.EndsWith("[Style Designer: Guide]", title);
+    }
+
     // A report the Word adapter refuses (no licence key): the box that tells of it fits the screen,
     // and the progress window closes as after a report that succeeds.
     [Fact]

@@ -326,11 +326,11 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 			UpdateStrip();
 		}
 
-		/// <summary>A child restored or minimized (by the buttons Mono puts in the menu bar) is maximized again.</summary>
+		/// <summary>The active child restored or minimized (by the buttons Mono puts in the menu bar) is maximized again; not another, which Mono restores as it activates one, since maximizing it would activate it.</summary>
 		private void Form_Resize(object sender, EventArgs e)
 		{
 			Form form = (Form)sender;
-			if (form.WindowState != FormWindowState.Maximized)
+			if (form.WindowState != FormWindowState.Maximized && form == form.MdiParent?.ActiveMdiChild)
 				form.WindowState = FormWindowState.Maximized;
 		}
 
