@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTree;
+using SyveTia.Publish.Core;
 using SyveTia.Publish.Core.Format;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.Core.Project.Documents;
@@ -88,6 +90,43 @@ namespace SyveTia.Publish.UserInterface.Tests
       Assert.Contains(group, texts);
       foreach (string document in documents)
         Assert.Contains(texts, text => text.Contains(Path.GetFileNameWithoutExtension(document)));
+    }
+
+    // The window saves its dock layout as it closes, and the next window of the project reads it:
+    // a pane closed with its X stays closed, and the left area keeps the width it had on screen.
+    [Fact]
+    public void DockLayout_SavedAsTheWindowCloses_ComesBackInTheNextWindow()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("layout", out group, out documents);
+      string path = mFixture.Run(() => window.Project.Path);
+      string preferences = mFixture.Run(() => SyveTia.Common.SyveTiaContainerApplication.GetService<PublisherPreferences>().ApplicationPreferencesDirectory);
+      Func<ProjectWindow, DockAreaPane> leftArea = w => w.DockManager.DockAreas.Cast<DockAreaPane>().Single(area => area.Key == "LeftDockAreaPane");
+      try
+      {
+        int width = mFixture.Run(delegate
+        {
+          window.DockManager.ControlPanes["Document Rule Editor"].Closed = true;
+          int shown = leftArea(window).Size.Width;
+          window.Close();
+          return shown;
+        });
+        mFixture.Run(delegate
+        {
+          SyveTiaContainerApplicationOpen(path);
+          Application.DoEvents();
+          ProjectWindow reopened = (ProjectWindow)ProjectWindowList.Instance.GetWindowForPath(path);
+          Assert.NotSame(window, reopened);
+          Assert.True(reopened.DockManager.ControlPanes["Document Rule Editor"].Closed);
+          Assert.Equal(width, leftArea(reopened).Size.Width);
+        });
+      }
+      finally
+      {
+        File.Delete(Path.Combine(preferences, "dockstate-wep.pref"));
+        File.Delete(Path.Combine(preferences, "toolbar-wep.pref"));
+      }
     }
 
     [Fact]

@@ -59,7 +59,11 @@ namespace Infragistics.Win.UltraWinDock
 					: ChildPaneStyle.Default;
 				if (area.ChildPaneStyle != style)
 					area.ChildPaneStyle = style;
-				area.Size = new System.Drawing.Size(GetInt(areaElement, "width", area.Size.Width), GetInt(areaElement, "height", area.Size.Height));
+				System.Drawing.Size size = new System.Drawing.Size(GetInt(areaElement, "width", area.Size.Width), GetInt(areaElement, "height", area.Size.Height));
+				area.Size = size;
+				// A form scales its controls to its font as it loads; the saved sizes are those shown, so they are set again then.
+				if (HostControl is System.Windows.Forms.Form form && !form.Created)
+					form.Load += delegate { area.Size = size; };
 
 				int index = 0;
 				foreach (XmlElement paneElement in areaElement.SelectNodes("Pane"))
@@ -86,10 +90,10 @@ namespace Infragistics.Win.UltraWinDock
 				SaveAsXML(stream);
 		}
 
-		/// <summary>Writes the areas and their panes to the stream, which is left open.</summary>
+		/// <summary>Writes the areas and their panes to the stream, which is left open, with no XML declaration or byte-order mark, so the text can be embedded in another document.</summary>
 		public void SaveAsXML(Stream stream)
 		{
-			XmlWriterSettings settings = new XmlWriterSettings { Indent = true, CloseOutput = false };
+			XmlWriterSettings settings = new XmlWriterSettings { Indent = true, CloseOutput = false, OmitXmlDeclaration = true, Encoding = new System.Text.UTF8Encoding(false) };
 			using (XmlWriter writer = XmlWriter.Create(stream, settings))
 			{
 				writer.WriteStartElement("DockLayout");

@@ -161,10 +161,10 @@ namespace Infragistics.Win.UltraWinToolbars
 				SaveAsXml(stream, saveUserCustomizations);
 		}
 
-		/// <summary>Writes all tools, toolbars and menus to the stream, which is left open.</summary>
+		/// <summary>Writes all tools, toolbars and menus to the stream, which is left open, with no XML declaration or byte-order mark, so the text can be embedded in another document.</summary>
 		public void SaveAsXml(Stream stream, bool saveUserCustomizations)
 		{
-			XmlWriterSettings settings = new XmlWriterSettings { Indent = true, CloseOutput = false };
+			XmlWriterSettings settings = new XmlWriterSettings { Indent = true, CloseOutput = false, OmitXmlDeclaration = true, Encoding = new System.Text.UTF8Encoding(false) };
 			using (XmlWriter writer = XmlWriter.Create(stream, settings))
 			{
 				writer.WriteStartElement("ToolbarsLayout");
