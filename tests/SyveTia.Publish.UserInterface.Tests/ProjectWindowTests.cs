@@ -9,6 +9,7 @@ using SyveTia.Publish.Core.Format;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.Core.Project.Documents;
 using SyveTia.Publish.UserInterface.Controls;
+using SyveTia.Publish.UserInterface.Controls.Reports;
 using SyveTia.Publish.UserInterface.Dialogs;
 using Xunit;
 using static SyveTia.Designer.Tests.ProjectWindowMenus;
@@ -221,6 +222,47 @@ namespace SyveTia.Publish.UserInterface.Tests
           Assert.IsType(pair.Value, dialogs[0]);
           Assert.All(dialogs, dialog => Assert.False(dialog.Visible, pair.Key + ": " + dialog.GetType().Name + " still shown"));
         }
+      });
+    }
+
+    [Fact]
+    public void LinksReport_OpensInItsReportWindowListingTheLink()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("report", out group, out documents);
+      // The report the Links task writes for one.docx, where it writes it.
+      string report = Path.Combine(window.ActiveTarget.ReportsDirectoryPath, group, "one.xml");
+      Directory.CreateDirectory(Path.GetDirectoryName(report));
+      File.WriteAllText(report, "<wwrprt:Report version='1.0' xmlns:wwrprt='urn:SyveTia-Reports-Schema'><wwrprt:Entry type='link' severity='Info'>" +
+        "<wwrprt:Description>http://example.com/one</wwrprt:Description><wwrprt:Navigation context='source'><wwrprt:Link protocol='file'>" +
+        "<wwrprt:Data key='Path' value='" + documents[0] + "'/></wwrprt:Link></wwrprt:Navigation></wwrprt:Entry></wwrprt:Report>");
+      mFixture.Run(delegate
+      {
+        // As a double click on the report in the Output Explorer opens it.
+        ReportForm form = new ReportForm(report, window.Project) { Text = "Links", MdiParent = window };
+        form.Show();
+        ReportsGrid grid = AllControls(form).OfType<ReportsGrid>().Single();
+        Assert.Equal("http://example.com/one", Assert.Single(grid.SelectedItems).Description);
+        form.Close();
+      });
+    }
+
+    [Fact]
+    public void Preview_OpensForTheSelectedDocumentShowingItsPath()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("preview", out group, out documents);
+      mFixture.Run(delegate
+      {
+        // As View > Preview makes the window for the selected document.
+        Document document = window.Project.GroupManager.GetDocumentByPath(documents[0]);
+        PreviewControl preview = new PreviewControl(document.GetPreviewDocument(window.ActiveTarget, window.PreviewFormatTarget), window);
+        preview.MdiParent = window;
+        preview.Show();
+        Assert.Contains(AllControls(preview), control => control.Visible && control.Text == documents[0]);
+        preview.Close();
       });
     }
   }

@@ -254,7 +254,7 @@ namespace Infragistics.Win.UltraWinGrid
 			return items;
 		}
 
-		/// <summary>Binds the data: builds the columns, raises InitializeLayout, then the rows with InitializeRow.</summary>
+		/// <summary>Binds the data: builds the columns, raises InitializeLayout (not for a null data source), then the rows with InitializeRow.</summary>
 		private void Bind()
 		{
 			m_BindPending = false;
@@ -301,7 +301,8 @@ namespace Infragistics.Win.UltraWinGrid
 			m_InLayoutInit = true;
 			try
 			{
-				OnInitializeLayout(new InitializeLayoutEventArgs(m_Layout));
+				if (m_DataSource != null)
+					OnInitializeLayout(new InitializeLayoutEventArgs(m_Layout));
 			}
 			finally
 			{
