@@ -107,6 +107,8 @@ namespace SyveTia.Publish.UserInterface.Tests
       base.Dispose();
       try { Directory.Delete(WorkDir, true); } catch { }
       try { Directory.Delete(TestApplication.PreferencesRoot, true); } catch { }
+      // The folder above is the tests' own; it goes once no other run holds a folder in it.
+      try { Directory.Delete(Path.GetDirectoryName(TestApplication.PreferencesRoot)); } catch { }
     }
   }
 
