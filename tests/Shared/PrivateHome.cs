@@ -6,7 +6,8 @@ namespace SyveTia.Designer.Tests
 {
   /// <summary>
   /// A home folder of the test run's own for an application made in the test process: the user's
-  /// preferences (and the licence store beside them) and Documents go there, not to the user's.
+  /// preferences (and the licence store beside them) go there, not to the user's. Mono reads HOME
+  /// for Documents once, when the process starts: that is the test host's own (ProjectWindow.targets).
   /// The variables are set before the application is made, and put back afterwards.
   /// </summary>
   public sealed class PrivateHome : IDisposable
