@@ -13,6 +13,7 @@ using Microsoft.Win32;
 using Microsoft.Win32.TaskScheduler;
 using SyveTia.Automap.Core;
 using SyveTia.Automap.Core.Notification;
+using SyveTia.Automap.Tests;
 using Xunit;
 
 namespace AutomapAdmin.Tests

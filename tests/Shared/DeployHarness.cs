@@ -118,6 +118,28 @@ namespace SyveTia.Deploy.Tests
     }
   }
 
+  /// <summary>
+  /// Made before the first test and disposed after the last: the tools' settings files are
+  /// encrypted for the current user, whose key for protected data Mono keeps under XDG_CONFIG_HOME.
+  /// That is set to a folder of the test run's own, for this process and the tools' processes
+  /// alike, and the folder is removed at the end.
+  /// </summary>
+  public sealed class UserKeyFolder : IDisposable
+  {
+    private readonly string mFolder = Path.Combine(Path.GetTempPath(), "userkey-" + Path.GetRandomFileName());
+
+    public UserKeyFolder()
+    {
+      Directory.CreateDirectory(mFolder);
+      Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", mFolder);
+    }
+
+    public void Dispose()
+    {
+      try { Directory.Delete(mFolder, true); } catch { }
+    }
+  }
+
   /// <summary>A stand-in server from bin/ on a free loopback port, keeping what it is sent in DataFolder.</summary>
   internal sealed class StandInServer : IDisposable
   {

@@ -8,6 +8,7 @@ using Xunit;
 
 namespace SyveTia.Automap.Tests
 {
+  [Collection("Automap")]
   public class CommandLineTests
   {
     [Fact]
@@ -45,6 +46,7 @@ namespace SyveTia.Automap.Tests
     }
   }
 
+  [Collection("Automap")]
   public class WorkspaceTests
   {
     [Fact]
@@ -80,6 +82,7 @@ namespace SyveTia.Automap.Tests
     }
   }
 
+  [Collection("Automap")]
   public class JobTests
   {
     // Scan, generate and deploy to a folder, with the job's post-build script run by the shell and
@@ -177,12 +180,14 @@ namespace SyveTia.Automap.Tests
     }
   }
 
+  [Collection("Automap")]
   public class NotificationTests
   {
     const string NotificationKey = @"Software\Quaterix\SyveTia ePublisher AutoMap\Notification";
 
     // With notification on, the job's result goes by mail to the SMTP server of the notification
     // settings (the program's config gives the port), worded by notify.props beside the program.
+    // The settings are the user's own, so they are put back afterwards.
     [Fact]
     public void TheJobResultIsMailed()
     {
@@ -191,35 +196,37 @@ namespace SyveTia.Automap.Tests
       string job = Sample.WriteJob(dir, "site", "<Project path=\"site.wep\" />", "SyveTia Reverb", "Application", null, "Guide");
       string mail = Path.Combine(dir, "mail");
 
-      EmailPrefs prefs = new EmailPrefs();
-      prefs.SmtpServer = "127.0.0.1";
-      prefs.FromEmail = "automap@example.org";
-      prefs.ToEmail = "author@example.org";
-      prefs.AttachLog = false;
-      prefs.EnableNotificaton = true;
-      Assert.True(prefs.Save());
-      // Mono keeps registry values in memory until the key is flushed or the process ends.
-      using (RegistryKey key = Registry.CurrentUser.OpenSubKey(NotificationKey, true))
-        key.Flush();
-      ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(Sample.ProductBin, "SmtpSink.exe") + "\" --port 2525 --dir \"" + mail + "\"")
-      { UseShellExecute = false, RedirectStandardOutput = true };
-      using (Process sink = Process.Start(info))
+      using (new SavedRegistryKey(NotificationKey))
       {
-        try
+        EmailPrefs prefs = new EmailPrefs();
+        prefs.SmtpServer = "127.0.0.1";
+        prefs.FromEmail = "automap@example.org";
+        prefs.ToEmail = "author@example.org";
+        prefs.AttachLog = false;
+        prefs.EnableNotificaton = true;
+        Assert.True(prefs.Save());
+        // Mono keeps registry values in memory until the key is flushed or the process ends.
+        using (RegistryKey key = Registry.CurrentUser.OpenSubKey(NotificationKey, true))
+          key.Flush();
+        ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(Sample.ProductBin, "SmtpSink.exe") + "\" --port 2525 --dir \"" + mail + "\"")
+        { UseShellExecute = false, RedirectStandardOutput = true };
+        using (Process sink = Process.Start(info))
         {
-          sink.StandardOutput.ReadLine();
-          Sample.Run run = Sample.Automap(dir, job, "-n");
-          Assert.True(run.ExitCode == 0, run.ToString());
-          string[] messages = Directory.GetFiles(mail, "*.eml");
-          Assert.Single(messages);
-          string message = File.ReadAllText(messages[0]);
-          Assert.Contains("Subject: AutoMap job site: Successful", message);
-          Assert.Contains("author@example.org", message);
-        }
-        finally
-        {
-          sink.Kill();
-          Registry.CurrentUser.DeleteSubKeyTree(NotificationKey, false);
+          try
+          {
+            sink.StandardOutput.ReadLine();
+            Sample.Run run = Sample.AutomapInUserHome(dir, job, "-n");
+            Assert.True(run.ExitCode == 0, run.ToString());
+            string[] messages = Directory.GetFiles(mail, "*.eml");
+            Assert.Single(messages);
+            string message = File.ReadAllText(messages[0]);
+            Assert.Contains("Subject: AutoMap job site: Successful", message);
+            Assert.Contains("author@example.org", message);
+          }
+          finally
+          {
+            sink.Kill();
+          }
         }
       }
     }

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace SyveTia.Automap.Tests
 {
+  [Collection("Automap")]
   public class CompositionJobTests
   {
     // The file the Administrator writes is read back whole: members relative to the file, the merge

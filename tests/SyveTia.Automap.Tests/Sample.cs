@@ -3,20 +3,67 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
+using SyveTia.Automap.Core;
+using SyveTia.Publish.Core;
+using Xunit;
 
 namespace SyveTia.Automap.Tests
 {
-  /// <summary>The program as a user starts it, and the job folders the tests give it.</summary>
+  /// <summary>
+  /// Made before the first test and disposed after the last: the command line's machine-wide
+  /// workspace list is put back as it was (or removed when it was not there), and the test run's
+  /// folder is removed.
+  /// </summary>
+  public sealed class AutomapSession : IDisposable
+  {
+    readonly SavedFiles mSettings = new SavedFiles(Sample.WorkspaceList);
+
+    public void Dispose()
+    {
+      mSettings.Dispose();
+      try { Directory.Delete(Sample.Root, true); } catch { }
+    }
+  }
+
+  [CollectionDefinition("Automap")]
+  public class AutomapCollection : ICollectionFixture<AutomapSession>
+  {
+  }
+
+  /// <summary>
+  /// The program as a user starts it, and the job folders the tests give it, in a folder of the
+  /// test run's own.
+  /// </summary>
   internal static class Sample
   {
+    public static readonly string Root = Path.Combine(Path.GetTempPath(), "automap-" + Path.GetRandomFileName());
+
+    static Sample()
+    {
+      Directory.CreateDirectory(Root);
+      // Mono keeps the user's key for protected data (the notification password) there, for this
+      // process and the program's processes alike.
+      Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
+    }
+
     public static string ProductBin
     {
       get { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(Sample).Assembly.Location), "../../../bin")); }
     }
 
+    /// <summary>The workspace list that --addworkspace and --removeworkspace write, beside the program's machine-wide preferences.</summary>
+    public static string WorkspaceList
+    {
+      get
+      {
+        return Path.Combine(PublisherPreferences.DetermineApplicationPreferencesRootPath(true, AutomapApplication.RELATIVE_APPLICATION_PREFERENCES_ROOT_PATH),
+          AutomapApplication.PREVIOUS_VERSION_DIRECTORY_NAMES[0], AutomapWorkspaceRegistry.FileName);
+      }
+    }
+
     public static string NewFolder()
     {
-      string folder = Path.Combine(Path.GetTempPath(), "automap-" + Path.GetRandomFileName());
+      string folder = Path.Combine(Root, Path.GetRandomFileName());
       Directory.CreateDirectory(folder);
       return folder;
     }
@@ -31,9 +78,21 @@ namespace SyveTia.Automap.Tests
 
     /// <summary>
     /// Runs SyveTia.Automap.exe under mono with the user's preferences kept in a folder of the test's
-    /// own (XDG_DATA_HOME), so runs do not share recent lists or mappings.
+    /// own (XDG_DATA_HOME), so runs do not share recent lists or mappings, and with that folder for
+    /// home, where Mono keeps the user's registry that the program reads its notification settings from.
     /// </summary>
     public static Run Automap(string workingDirectory, params string[] args)
+    {
+      return Start(workingDirectory, workingDirectory, args);
+    }
+
+    /// <summary>The same in the user's own home, whose registry holds the notification settings a test has set.</summary>
+    public static Run AutomapInUserHome(string workingDirectory, params string[] args)
+    {
+      return Start(workingDirectory, null, args);
+    }
+
+    static Run Start(string workingDirectory, string home, string[] args)
     {
       StringBuilder arguments = new StringBuilder("\"" + Path.Combine(ProductBin, "SyveTia.Automap.exe") + "\"");
       foreach (string arg in args)
@@ -46,6 +105,8 @@ namespace SyveTia.Automap.Tests
         WorkingDirectory = workingDirectory
       };
       info.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(workingDirectory, ".data");
+      if (home != null)
+        info.EnvironmentVariables["HOME"] = home;
       using (Process process = Process.Start(info))
       {
         var error = process.StandardError.ReadToEndAsync();

@@ -13,7 +13,7 @@ namespace SyveTia.Deploy.Confluence.Tests
   /// The Confluence tool as the publisher starts it (configure / deploy), against the stand-in
   /// Confluence server with user bob.
   /// </summary>
-  public class ConfluenceTests : IDisposable
+  public class ConfluenceTests : IClassFixture<UserKeyFolder>, IDisposable
   {
     private static readonly byte[] Image = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 1, 2, 3 };
     private const string Exe = "SyveTia.Deploy.Confluence.exe";

@@ -7,11 +7,12 @@ using System.Windows.Forms;
 using System.Xml;
 using SyveTia.Deploy.MediaWiki.Configuration;
 using SyveTia.Deploy.MediaWiki.UI;
+using SyveTia.Deploy.Tests;
 using Xunit;
 
 namespace SyveTia.Deploy.MediaWiki.Tests
 {
-  public class MediaWikiDeployTests : IDisposable
+  public class MediaWikiDeployTests : IClassFixture<UserKeyFolder>, IDisposable
   {
     const string User = "Bob";
     const string Password = "secret";

@@ -13,7 +13,7 @@ namespace SyveTia.Deploy.MoinMoin.Tests
   /// The MoinMoin tool as the publisher starts it (configure / deploy), against the stand-in
   /// MoinMoin server where only user bob may write.
   /// </summary>
-  public class MoinMoinTests : IDisposable
+  public class MoinMoinTests : IClassFixture<UserKeyFolder>, IDisposable
   {
     private static readonly byte[] Image = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 1, 2, 3 };
     private const string Exe = "SyveTia.Deploy.MoinMoin.exe";

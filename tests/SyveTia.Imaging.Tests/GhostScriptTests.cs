@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Xml.XPath;
@@ -7,8 +8,15 @@ using ImagingExtension = SyveTia.Imaging.Xsl.Extension.Imaging;
 
 namespace SyveTia.Imaging.Tests
 {
-  public class GhostScriptTests
+  public class GhostScriptTests : IDisposable
   {
+    private readonly string mDir = PdfTests.NewDirectory();
+
+    public void Dispose()
+    {
+      Directory.Delete(mDir, true);
+    }
+
     // A 200 x 100 point page: blue bar; a black square in the middle only when the
     // DOWATERMARK flag is set, as the evaluation watermark program reads it.
     private const string PostScript =
@@ -27,7 +35,7 @@ namespace SyveTia.Imaging.Tests
     [Fact]
     public void PostScriptToPdf()
     {
-      string dir = PdfTests.NewDirectory();
+      string dir = mDir;
       string pdf = Path.Combine(dir, "out", "page.pdf");
 
       Assert.True(new ImagingExtension(PdfTests.EmptyFiles(), false).PostScriptToPDF(WritePostScript(dir), "screen", pdf));
@@ -41,7 +49,7 @@ namespace SyveTia.Imaging.Tests
     [Fact]
     public void PostScriptToPdfReportsAGhostscriptFailure()
     {
-      string dir = PdfTests.NewDirectory();
+      string dir = mDir;
       string ps = Path.Combine(dir, "broken.ps");
       File.WriteAllText(ps, "%!PS\nnosuchoperator\nshowpage\n");
 
@@ -53,7 +61,7 @@ namespace SyveTia.Imaging.Tests
     [Fact]
     public void RasterizePostScriptToPng()
     {
-      string dir = PdfTests.NewDirectory();
+      string dir = mDir;
       string png = Path.Combine(dir, "out", "page.png");
 
       XPathNodeIterator info = new ImagingExtension(PdfTests.EmptyFiles(), false)
@@ -77,7 +85,7 @@ namespace SyveTia.Imaging.Tests
     [Fact]
     public void EvaluationModeRendersTheWatermark()
     {
-      string dir = PdfTests.NewDirectory();
+      string dir = mDir;
       string ps = WritePostScript(dir);
       string marked = Path.Combine(dir, "marked.png"), plain = Path.Combine(dir, "plain.png");
 

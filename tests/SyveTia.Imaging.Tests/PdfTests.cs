@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
@@ -9,9 +10,16 @@ using ImagingExtension = SyveTia.Imaging.Xsl.Extension.Imaging;
 
 namespace SyveTia.Imaging.Tests
 {
-  public class PdfTests
+  public class PdfTests : IDisposable
   {
     private const string ImagingNameSpace = "urn:SyveTia-XSLT-Extension-Imaging";
+
+    private readonly string mDir = NewDirectory();
+
+    public void Dispose()
+    {
+      Directory.Delete(mDir, true);
+    }
 
     internal static string NewDirectory()
     {
@@ -106,7 +114,7 @@ namespace SyveTia.Imaging.Tests
     [Fact]
     public void MergeJoinsPagesLinksAndBookmarks()
     {
-      string dir = NewDirectory();
+      string dir = mDir;
       string a = Path.Combine(dir, "a.pdf"), b = Path.Combine(dir, "b.pdf"), c = Path.Combine(dir, "c.pdf");
       WritePdf(a, "A", new[] { new Chunk("to b").SetRemoteGoto("b.pdf", "sec") });
       WritePdf(b, "B", new[] { new Chunk("to c").SetRemoteGoto("c.pdf", "end") }, new[] { new Chunk("Section").SetLocalDestination("sec") });
@@ -140,7 +148,7 @@ namespace SyveTia.Imaging.Tests
     [Fact]
     public void MapPdfLinksPointsLinksAtTheOutputFiles()
     {
-      string dir = NewDirectory();
+      string dir = mDir;
       string input = Path.Combine(dir, "chap1.pdf");
       WritePdf(input, null, new[] { new Chunk("to chap2").SetRemoteGoto("chap2.doc", "sec") });
       string src = Path.Combine(dir, "src"), output = Path.Combine(dir, "out");

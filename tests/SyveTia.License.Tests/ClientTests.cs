@@ -62,13 +62,19 @@ namespace SyveTia.License.Tests
     }
   }
 
-  public class ClientTests : IClassFixture<LicenseServerFixture>
+  public class ClientTests : IClassFixture<LicenseServerFixture>, IDisposable
   {
     readonly LicenseServerFixture mServer;
+    readonly string mDir = LicenseTests.NewDir();
 
     public ClientTests(LicenseServerFixture server)
     {
       mServer = server;
+    }
+
+    public void Dispose()
+    {
+      Directory.Delete(mDir, true);
     }
 
     static Client.Client NewClient(LicensedApplication app)
@@ -88,7 +94,7 @@ namespace SyveTia.License.Tests
     [Fact]
     public void RegistrationIsRefused()
     {
-      LicensedApplication app = new LicensedApplication(LicenseTests.NewDir(), mServer.Uri);
+      LicensedApplication app = new LicensedApplication(mDir, mServer.Uri);
       WriteInfo(app, string.Empty);
       Client.Client client = NewClient(app);
       Assert.True(client.CanUseLicensingInfo().Success);
@@ -116,7 +122,7 @@ namespace SyveTia.License.Tests
     [Fact]
     public void RefreshLeavesNoKeys()
     {
-      LicensedApplication app = new LicensedApplication(LicenseTests.NewDir(), mServer.Uri);
+      LicensedApplication app = new LicensedApplication(mDir, mServer.Uri);
       WriteInfo(app, "registered-earlier");
       Client.Client client = NewClient(app);
 
@@ -144,7 +150,7 @@ namespace SyveTia.License.Tests
       probe.Start();
       int port = ((IPEndPoint)probe.LocalEndpoint).Port;
       probe.Stop();
-      LicensedApplication app = new LicensedApplication(LicenseTests.NewDir(), new Uri(string.Format("http://127.0.0.1:{0}/", port)));
+      LicensedApplication app = new LicensedApplication(mDir, new Uri(string.Format("http://127.0.0.1:{0}/", port)));
       WriteInfo(app, "registered-earlier");
 
       ClientResult result;

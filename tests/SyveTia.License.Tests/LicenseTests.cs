@@ -6,8 +6,15 @@ using Xunit;
 
 namespace SyveTia.License.Tests
 {
-  public class LicenseTests
+  public class LicenseTests : IDisposable
   {
+    readonly string mDir = NewDir();
+
+    public void Dispose()
+    {
+      Directory.Delete(mDir, true);
+    }
+
     internal static string NewDir()
     {
       string dir = Path.Combine(Path.GetTempPath(), "license-" + Path.GetRandomFileName());
@@ -25,7 +32,7 @@ namespace SyveTia.License.Tests
     [Fact]
     public void NoKeyLeavesTheApplicationUnlicensed()
     {
-      LicensedApplication app = new LicensedApplication(NewDir(), new Uri("http://127.0.0.1:1/"));
+      LicensedApplication app = new LicensedApplication(mDir, new Uri("http://127.0.0.1:1/"));
 
       Assert.Equal(0, app.GetLicenseCollection().Count);
       Assert.False(app.Licensed);
@@ -39,7 +46,7 @@ namespace SyveTia.License.Tests
     [Fact]
     public void KeyStoreRoundTrip()
     {
-      LicensedApplication app = new LicensedApplication(NewDir(), new Uri("http://127.0.0.1:1/"));
+      LicensedApplication app = new LicensedApplication(mDir, new Uri("http://127.0.0.1:1/"));
       ISyveTiaLicenseCollection store = app.GetLicenseCollection();
       Assert.True(File.Exists(app.LicensePath));
       Assert.Equal(0, SyveTiaLicenseCollection.CreateEncrypted(app.LicensePath, LicensedApplication.Password).Count);
@@ -69,7 +76,7 @@ namespace SyveTia.License.Tests
     [Fact]
     public void LicenseInfoFileRoundTrip()
     {
-      string path = Path.Combine(NewDir(), "SyveTia.licinfo");
+      string path = Path.Combine(mDir, "SyveTia.licinfo");
       SyveTiaLicenseInfo missing = new SyveTiaLicenseInfo();
       missing.Load(path);
       Assert.Equal(string.Empty, missing.GroupID);

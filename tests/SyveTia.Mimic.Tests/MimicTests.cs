@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Xml;
@@ -5,14 +6,21 @@ using Xunit;
 
 namespace SyveTia.Mimic.Tests
 {
-  public class MimicTests
+  public class MimicTests : IDisposable
   {
+    readonly string mDir = Path.Combine(Path.GetTempPath(), "mimic-" + Path.GetRandomFileName());
+
+    public void Dispose()
+    {
+      Directory.Delete(mDir, true);
+    }
+
     // Mimic fronts the program its config names: a copy of Mimic whose config names a small child
     // program must hand on the arguments, the child's output and its exit code.
     [Fact]
     public void PassesOutputAndExitCodeThrough()
     {
-      string dir = Path.Combine(Path.GetTempPath(), "mimic-" + Path.GetRandomFileName());
+      string dir = mDir;
       Directory.CreateDirectory(dir);
       string mimic = Path.Combine(Path.GetDirectoryName(typeof(MimicTests).Assembly.Location), "SyveTia.Mimic.exe");
       File.Copy(mimic, Path.Combine(dir, "Front.exe"));

@@ -7,13 +7,14 @@ using SyveTia.Publish.Core.Format;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.Core.Tasks;
 using StandInServer = SyveTia.Deploy.Tests.StandInServer;
+using UserKeyFolder = SyveTia.Deploy.Tests.UserKeyFolder;
 using Xunit;
 using MoinMoinConfiguration = SyveTia.Deploy.MoinMoin.Configuration.Configuration;
 
 namespace SyveTia.Publish.Core.Deploy.Tests
 {
   [CollectionDefinition("publisher", DisableParallelization = true)]
-  public class PublisherCollection { }
+  public class PublisherCollection : ICollectionFixture<DeploySession>, ICollectionFixture<UserKeyFolder> { }
 
   [Collection("publisher")]
   public class FolderDeployTests

@@ -16,11 +16,31 @@ using SyveTia.Publish.Core.Tasks;
 
 namespace SyveTia.Publish.Core.Deploy.Tests
 {
-  /// <summary>The publisher application the tests run in (one per process), with the product's format library.</summary>
+  /// <summary>
+  /// Disposed after the last test: the application is closed, and the test run's folder and the
+  /// application's preferences are removed.
+  /// </summary>
+  public sealed class DeploySession : IDisposable
+  {
+    public void Dispose()
+    {
+      TestApplication.Close();
+      try { Directory.Delete(Harness.Root, true); } catch { }
+      try { Directory.Delete(TestApplication.PreferencesRoot, true); } catch { }
+      // The folder above is the tests' own; it goes once no other run holds a folder in it.
+      try { Directory.Delete(Path.GetDirectoryName(TestApplication.PreferencesRoot)); } catch { }
+    }
+  }
+
+  /// <summary>
+  /// The publisher application the tests run in (one per process), with the product's format library
+  /// and its preferences in a folder of the run's own.
+  /// </summary>
   internal sealed class TestApplication : PublisherApplication
   {
     private static TestApplication sInstance;
-    private static readonly string sRoot = Path.Combine(Path.GetTempPath(), "deploytest-app-" + Process.GetCurrentProcess().Id);
+    private static readonly string sRoot = Path.Combine(Harness.Root, "app");
+    private static readonly string sRelativeRoot = Path.Combine("SyveTiaDeployTests", Guid.NewGuid().ToString("N"));
     private ISyveTiaLicenseCollection mCapabilities;
     private ISyveTiaLicenseCollection mLicenses;
 
@@ -47,14 +67,30 @@ namespace SyveTia.Publish.Core.Deploy.Tests
 
     public static string Root { get { return sRoot; } }
 
+    public static string PreferencesRoot
+    {
+      get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), sRelativeRoot); }
+    }
+
+    /// <summary>Disposes the instance, if one was made, which writes its preferences.</summary>
+    public static void Close()
+    {
+      lock (typeof(TestApplication))
+      {
+        if (sInstance != null)
+          sInstance.Dispose();
+        sInstance = null;
+      }
+    }
+
     public override int ID { get { return 21; } }
     public override int Version { get { return 1; } }
     public override string FamilyPreferencesDirectoryPath { get { return GetService<PublisherPreferences>().FamilyPreferencesDirectory; } }
     public override string ApplicationPreferencesDirectoryPath { get { return GetService<PublisherPreferences>().ApplicationPreferencesDirectory; } }
     public override ISyveTiaHelp Help { get { return null; } }
-    public override string RelativeFamilyPreferencesRootPath { get { return Path.Combine("SyveTiaDeployTests", "Family"); } }
-    public override string RelativeApplicationPreferencesRootPath { get { return Path.Combine("SyveTiaDeployTests", "Application"); } }
-    public override string RelativeExpressApplicationPreferencesRootPath { get { return Path.Combine("SyveTiaDeployTests", "Express"); } }
+    public override string RelativeFamilyPreferencesRootPath { get { return Path.Combine(sRelativeRoot, "Family"); } }
+    public override string RelativeApplicationPreferencesRootPath { get { return Path.Combine(sRelativeRoot, "Application"); } }
+    public override string RelativeExpressApplicationPreferencesRootPath { get { return Path.Combine(sRelativeRoot, "Express"); } }
     public override string VersionDirectoryName { get { return "2026.1"; } }
     public override string[] PreviousVersionDirectoryNames { get { return new[] { "2026.1" }; } }
     public override string RootInstallationDirectoryPath { get { return sRoot; } }
@@ -103,9 +139,12 @@ namespace SyveTia.Publish.Core.Deploy.Tests
       get { return Path.GetFullPath(Path.Combine(ProductBin, "..")); }
     }
 
+    /// <summary>The test run's folder: the application's and the tests' folders.</summary>
+    public static readonly string Root = Path.Combine(Path.GetTempPath(), "deploytest-" + Path.GetRandomFileName());
+
     public static string NewFolder()
     {
-      string folder = Path.Combine(Path.GetTempPath(), "deploytest-" + Path.GetRandomFileName());
+      string folder = Path.Combine(Root, Path.GetRandomFileName());
       Directory.CreateDirectory(folder);
       return folder;
     }

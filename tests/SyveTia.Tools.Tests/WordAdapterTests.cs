@@ -44,9 +44,16 @@ namespace SyveTia.Tools.Tests
     public override ISyveTiaHelp Help { get { return null; } }
   }
 
-  public class WordAdapterTests
+  public class WordAdapterTests : IDisposable
   {
     private const string W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
+
+    private readonly string mDir = NewDirectory();
+
+    public void Dispose()
+    {
+      Directory.Delete(mDir, true);
+    }
 
     internal static string NewDirectory()
     {
@@ -108,7 +115,7 @@ namespace SyveTia.Tools.Tests
     public void DocxBecomesWif()
     {
       TestApplication application = TestApplication.Instance;
-      string dir = NewDirectory();
+      string dir = mDir;
       string docx = WriteDocx(dir);
       string wifPath = Path.Combine(dir, "sample.wif");
 
@@ -152,7 +159,7 @@ namespace SyveTia.Tools.Tests
     public void DocxWithoutMainDocumentFails()
     {
       TestApplication application = TestApplication.Instance;
-      string dir = NewDirectory();
+      string dir = mDir;
       string docx = Path.Combine(dir, "broken.docx");
       using (ZipArchive zip = ZipFile.Open(docx, ZipArchiveMode.Create))
       {
@@ -180,7 +187,7 @@ namespace SyveTia.Tools.Tests
     [Fact]
     public void ScanFindsTypeAndStylesInUse()
     {
-      string dir = NewDirectory();
+      string dir = mDir;
       string docx = WriteDocx(dir);
 
       using (WordAdapter adapter = new WordAdapter())
@@ -200,7 +207,7 @@ namespace SyveTia.Tools.Tests
     [Fact]
     public void UnlicensedConversionIsRefused()
     {
-      string dir = NewDirectory();
+      string dir = mDir;
       string docx = WriteDocx(dir);
 
       using (WordAdapter adapter = new WordAdapter())
