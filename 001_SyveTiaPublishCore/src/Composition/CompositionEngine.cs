@@ -1393,7 +1393,7 @@ namespace SyveTia.Publish.Core.Composition
                 {
                     continue;
                 }
-                string directoryName = System.IO.Path.GetFileName(placement.Descriptor.DirectoryPath);
+                string directoryName = System.IO.Path.GetFileName(placement.Descriptor.DirectoryPath.TrimEnd(System.IO.Path.DirectorySeparatorChar));
                 AppendSitemapEntry(index, root, SitemapUrl(baseUrl, directoryName + "/" + shell.SitemapPagesFileName), ReadNewestLastMod(parcelPagesPath) ?? compositionDate);
             }
 
