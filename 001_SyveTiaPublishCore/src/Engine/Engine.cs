@@ -65,6 +65,7 @@ namespace SyveTia.Publish.Core.Engine
       #endregion
 
       #region Private Members
+      [ThreadStatic]
       static private DateTime smGenerationStartDate = new DateTime();
       private static readonly string smTransformInput =
            "<?xml version=\"1.0\" encoding=\"utf-8\" ?>" +
@@ -672,7 +673,7 @@ namespace SyveTia.Publish.Core.Engine
 
       /// <summary>
       /// The hash object is shared across calls. ComputeHash on one instance is not meant for
-      /// concurrent use, so callers rely on the engine target lock in Generate.
+      /// concurrent use, so each use locks the instance.
       /// </summary>
       private static readonly HashAlgorithm smHashAlgorithm = new SHA1CryptoServiceProvider();
 
@@ -708,7 +709,11 @@ namespace SyveTia.Publish.Core.Engine
          }
 
          byte[] hashBytes = (new UTF8Encoding()).GetBytes(buffer.ToString());
-         string checksum = Convert.ToBase64String(smHashAlgorithm.ComputeHash(hashBytes));
+         string checksum;
+         lock (smHashAlgorithm)
+         {
+            checksum = Convert.ToBase64String(smHashAlgorithm.ComputeHash(hashBytes));
+         }
 
          ReturnDocumentCollectionChecksumBuffer();
 
@@ -1141,8 +1146,8 @@ namespace SyveTia.Publish.Core.Engine
       {
          bool debugEngineStatus = AppConfig.Get("DebugEngineStatus", false);
 
-         // One generation per engine target at a time. This also protects the shared static state
-         // below (start date, hash object).
+         // One generation per engine target at a time. The start date is kept per thread and the
+         // hash object is locked where it is used.
          lock (engineTarget.SyncRoot)
          {
             using (EngineLog engineLog = new EngineLog(progress, engineTarget))
