@@ -201,7 +201,7 @@ namespace SyveTia.Publish.Core.Engine.Extension
                     double.IsNaN(effectiveHeightPx) || double.IsInfinity(effectiveHeightPx) || 
                     (effectiveWidthPx <= 0 || effectiveHeightPx <= 0) )
                 {
-                    return false;
+                    return GeneratePostScriptForImage(input, postScriptPath);
                 }
 
                 if (input is XPathNodeIterator)
