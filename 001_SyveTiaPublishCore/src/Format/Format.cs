@@ -233,9 +233,9 @@ namespace SyveTia.Publish.Core.Format
         internal void Read(TextReader reader)
         {
             XPathDocument xpathDocument = new XPathDocument(reader);
-            // "/node()" selects the first top-level node, which is taken as the format element. A
-            // document with no node leaves the defaults.
-            XPathNodeIterator iterator = xpathDocument.CreateNavigator().Select("/node()");
+            // "/*" selects the root element, which is taken as the format element. A
+            // document with no root element leaves the defaults.
+            XPathNodeIterator iterator = xpathDocument.CreateNavigator().Select("/*");
 
             if (iterator.MoveNext())
             {
