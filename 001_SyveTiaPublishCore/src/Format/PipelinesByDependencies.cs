@@ -20,6 +20,8 @@ namespace SyveTia.Publish.Core.Format
         {
             if (!addedPipelineNames.ContainsKey(pipeline.Name))
             {
+                addedPipelineNames.Add(pipeline.Name, false);
+
                 // First add all pipelines that belong to the pipelines it depends on and which have not been added
                 if (pipeline.Dependencies.Count > 0)
                 {
@@ -36,10 +38,10 @@ namespace SyveTia.Publish.Core.Format
                 }
 
                 // Now add the pipeline to the list of all pipelines
-                if (!addedPipelineNames.ContainsKey(pipeline.Name))
+                if (!addedPipelineNames[pipeline.Name])
                 {
                     orderedPipelines.Add(pipeline);
-                    addedPipelineNames.Add(pipeline.Name, true);
+                    addedPipelineNames[pipeline.Name] = true;
                 }
             }
         } // AppendPipeline()
