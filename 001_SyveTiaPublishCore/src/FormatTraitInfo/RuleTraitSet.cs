@@ -526,11 +526,11 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 			{
 				throw new ArgumentOutOfRangeException("arrayIndex", arrayIndex, "Argument cannot be negative.");
 			}
-			// Rejects a zero-length array even for an empty collection, so CopyTo of an empty
-			// dictionary into a new array of size zero throws.
-			if (arrayIndex >= array.Length)
+			// Rejects an index past the end of the array; an index equal to the length is
+			// allowed, so an empty dictionary can be copied into an array of size zero.
+			if (arrayIndex > array.Length)
 			{
-				throw new ArgumentException("Argument must be less than array length.", "arrayIndex");
+				throw new ArgumentException("Argument cannot exceed array length.", "arrayIndex");
 			}
 			// Verify that count does not exceed remaining space in target array
 			if (this._innerHash.Count > array.Length - arrayIndex)
