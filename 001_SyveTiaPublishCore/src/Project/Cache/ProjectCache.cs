@@ -402,9 +402,9 @@ namespace SyveTia.Publish.Core.Project.Cache
 			ProjectCacheDS.Document doc = GetDocument( document );
 			if ( doc == null )
 			{
-				// A newly cached document gets the current time as its scan date, so
-				// GetDocumentScanDate reports it as scanned now rather than returning MinValue.
-				doc = mCacheDS.Documents.AddDocument( document.DocumentID, DateTime.Now );
+				// A newly cached document gets MinValue as its scan date, so
+				// GetDocumentScanDate reports it as never scanned until a scan updates it.
+				doc = mCacheDS.Documents.AddDocument( document.DocumentID, DateTime.MinValue );
 			}
 			return doc;
 		}
