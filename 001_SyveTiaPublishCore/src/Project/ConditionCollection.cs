@@ -189,9 +189,14 @@ namespace SyveTia.Publish.Core.Project {
 			set {
 				ValidateIndex(index);
 				++this.mVersion;
-				// Replaces the slot without unhooking the old condition or hooking the new one,
-				// and without marking the configuration changed, unlike Add and RemoveAt.
+				// Replaces the slot, unhooking the old condition and hooking the new one, as Add
+				// and RemoveAt do.
+				Condition old = this.mArray[index];
 				this.mArray[index] = value;
+				OnConditionRemoved(old);
+				if (value != null) {
+					OnConditionAdded(value);
+				}
 			}
 		}
 
@@ -552,8 +557,7 @@ namespace SyveTia.Publish.Core.Project {
 			}
 			this.mArray[index] = value;
 			++this.mCount;
-			// Null is permitted here, so it is stored but not hooked. Other paths such as RemoveAt
-			// and Clear assume non-null items when they unhook.
+			// Null is permitted here, so it is stored but not hooked.
 			if (value != null) {
 				OnConditionAdded(value);
 			}
@@ -770,7 +774,7 @@ namespace SyveTia.Publish.Core.Project {
 			if (this.mConfiguration != null) {
 				this.mConfiguration.IncrementChangeID();
 			}
-			if (this.mConditionPropertyChanged != null) {
+			if (this.mConditionPropertyChanged != null && condition != null) {
 				condition.SubObjectPropertyChanged -= this.mConditionPropertyChanged;
 			}
 		}
