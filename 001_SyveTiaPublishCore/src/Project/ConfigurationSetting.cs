@@ -50,12 +50,13 @@ namespace SyveTia.Publish.Core.Project
             [SuppressMessage("Microsoft.Design", "CA1065:DoNotRaiseExceptionsInUnexpectedLocations", Justification = "Don't want to include potential fix in this particular copy of branded KV.")]
             set
             {
-                if (String.Compare(this.mName, value, StringComparison.Ordinal) == 0)
+                if (String.Compare(this.mName, value, StringComparison.Ordinal) != 0)
                 {
                     string strOldKey = this.mName;
 
                     // key is immutable
                     this.VerifyKey(value);
+                    this.mName = value;
 
                     this.OnKeyChanged(strOldKey);
                 }
