@@ -66,12 +66,14 @@ namespace SyveTia.Publish.Core.Project
         }
 
 	    /// <summary>
-	    /// The copy keeps the ID only; the parent configuration and document are not carried over,
-	    /// so Target on a clone depends on ParentConfig being set.
+	    /// The copy keeps the ID, the parent configuration and the document, so Target on a clone
+	    /// resolves through the same ParentConfig.
 	    /// </summary>
 	    internal DocumentConfiguration( DocumentConfiguration config) : base(config)
 		{
 			mID = config.mID;
+			mParentConfig = config.mParentConfig;
+			mDocument = config.mDocument;
 		}
 		#endregion
 
