@@ -316,7 +316,7 @@ namespace SyveTia.Publish.Core.Project.Documents
 						// Moving later in the same collection shifts the target down by one,
 						// because removing this node first closes its old slot. For example,
 						// moving from index 1 to index 4 inserts at 3.
-						int index = (oldIndex > newIndex || newIndex == 0) ? newIndex : newIndex-1;
+						int index = (oldIndex >= newIndex || newIndex == 0) ? newIndex : newIndex-1;
 						oldCollection.RemoveAt(oldIndex);
 						oldCollection.Insert(index, this);
 					}
