@@ -60,12 +60,16 @@ namespace SyveTia.Publish.Core.Project
 		}
 
 		/// <summary>
-		/// A clone keeps only the ID; the target, document configurations and merge settings are
-		/// not set by this constructor.
+		/// A clone keeps the ID and target; the document configurations and merge settings
+		/// start out new.
 		/// </summary>
 		internal FormatConfiguration( FormatConfiguration config) : base( config)
 		{
 			mID = config.mID;
+			mFormatTarget = config.mFormatTarget;
+			mDocConfigs = new DocumentConfigurationCollection( (Configuration) this );
+			mMergeSettings = new MergeSettings( this);
+			mMergeSettings.SubObjectPropertyChanged += new SubObjectPropertyChangedEventHandler( MergeSettings_SubObjectPropertyChanged);
 		}
 		#endregion
 
