@@ -132,7 +132,10 @@ namespace SyveTia.Publish.Core.Project
 		public void CopyTo( Array array, int arrayIndex )
 		{
 			this.CheckTargetArray( array, arrayIndex);
-			this.CopyTo( (FormatConfiguration[]) array, arrayIndex);
+			lock( this.SyncRoot )
+			{
+				_innerHash.Values.CopyTo( array, arrayIndex );
+			}
 		}
 
 		public IFormatConfigurationEnumerator GetEnumerator()
