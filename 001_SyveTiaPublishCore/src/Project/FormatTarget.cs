@@ -414,6 +414,17 @@ namespace SyveTia.Publish.Core.Project
             }
             catch { }
 
+            // Move the reports directory
+            try
+            {
+                dir = mReportsDirectoryPath;
+                mReportsDirectoryPath = System.IO.Path.Combine(Project.ReportsDirectory, targetName);
+
+                if (dir != mReportsDirectoryPath && LongPathIO.DirectoryExists(dir))
+                    LongPathIO.MoveDirectory(dir, mReportsDirectoryPath);
+            }
+            catch { }
+
             // Move the output directory
             if (mOutputPath != null && mOutputPath != String.Empty &&
                 !String.IsNullOrEmpty(FileUtil.GetDirectoryName(mOutputPath)))
