@@ -51,12 +51,14 @@ namespace SyveTia.Publish.Core.Project
         }
 
         /// <summary>
-        /// The copy keeps the ID only; the target and document configurations are not set by this
-        /// constructor.
+        /// The copy keeps the ID and the target; its document configuration collection starts
+        /// empty.
         /// </summary>
         internal GlobalConfiguration(GlobalConfiguration config) : base(config)
         {
             mID = config.mID;
+            mTarget = config.mTarget;
+            mDocConfigs = new DocumentConfigurationCollection( (Configuration) this );
         }
 
         // Methods
