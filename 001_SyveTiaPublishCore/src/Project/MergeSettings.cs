@@ -144,9 +144,9 @@ namespace SyveTia.Publish.Core.Project
 				// level joins it when absent.
 				if ( group.ParentNode != null && mNodes.GetNode( group.Key ) != null )
 				{
-					// Remove works by key on this list only, so a group held inside a table of
-					// contents is not removed here.
-					mNodes.Remove( group.Key );
+					// Delete acts on the node wherever it sits, so a group held inside a table of
+					// contents is removed as well.
+					mNodes.GetNode( group.Key ).Delete();
 				}
 				else if ( group.ParentNode == null && mNodes.GetNode( group.Key ) == null )
 				{
