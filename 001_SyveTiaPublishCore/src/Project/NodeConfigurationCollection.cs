@@ -136,10 +136,13 @@ namespace SyveTia.Publish.Core.Project
         /// <returns>A deep copy of this collection.</returns>
         public object Clone()
         {
-            // A null parent, so the copy is detached from any NodeConfigurations. AddRange adds
-            // the same instances, not copies.
+            // A null parent, so the copy is detached from any NodeConfigurations. Each node
+            // configuration is cloned as well.
             NodeConfigurationCollection clone = new NodeConfigurationCollection(null, this.Count);
-            clone.AddRange(this);
+            foreach (NodeConfiguration nodeConfiguration in this)
+            {
+                clone.Add(nodeConfiguration.Clone() as NodeConfiguration);
+            }
             return clone;
         }
 
