@@ -327,6 +327,7 @@ namespace SyveTia.Publish.Core.Project
                     // A clone is added so the source's objects never end up owned by two
                     // collections.
                     AdapterConfiguration newAdapterConfiguration = sourceAdapterConfiguration.Clone() as AdapterConfiguration;
+                    newAdapterConfiguration.AdapterConfigurationCollection = this;
                     Add(newAdapterConfiguration);
                 }
             }
@@ -649,6 +650,7 @@ namespace SyveTia.Publish.Core.Project
                 else
                 {
                     AdapterConfigurationEntry newAdapterConfigurationEntry = sourceAdapterConfigurationEntry.Clone() as AdapterConfigurationEntry;
+                    newAdapterConfigurationEntry.AdapterConfigurationEntryCollection = this;
                     Add(newAdapterConfigurationEntry);
                 }
             }
