@@ -47,6 +47,7 @@ namespace SyveTia.Publish.Core.Project
       /// </summary>
       public void Save(IProgress progress)
       {
+         bool ownsDirectory = false;
          try
          {
             using (progress.CreateStep(6))
@@ -68,6 +69,8 @@ namespace SyveTia.Publish.Core.Project
                         throw new InvalidOperationException(ErrorStrings.DirectoryAlreadyExistsFormat(m_StationeryDirectory));
                      }
                   }
+
+                  ownsDirectory = true;
 
                   // Checked again because the delete above may have removed the folder.
                   if (!LongPathIO.DirectoryExists(m_StationeryDirectory))
@@ -110,7 +113,7 @@ namespace SyveTia.Publish.Core.Project
          }
          catch (Exception ex)
          {
-            if (LongPathIO.DirectoryExists(m_StationeryDirectory))
+            if (ownsDirectory && LongPathIO.DirectoryExists(m_StationeryDirectory))
             {
                FileUtil.DeleteDirectory(m_StationeryDirectory, true, false);
             }
