@@ -88,7 +88,7 @@ namespace SyveTia.Publish.Core.Project.Synchronization
                 for (int count = 0; count < thatTargets.Count; count++)
                 {
                     FormatTarget thatTarget = thatTargets[count];
-                    FormatTarget thisTarget = thisTargets[thatTarget.Name];
+                    FormatTarget thisTarget = FindTarget(thatTarget, thisTargets);
 
                     if (settings.TargetSettings.Create)
                     {
@@ -135,7 +135,7 @@ namespace SyveTia.Publish.Core.Project.Synchronization
                 for (int count = 0; count < thatTargets.Count; count++)
                 {
                     FormatTarget thatTarget = thatTargets[count];
-                    FormatTarget thisTarget = thisTargets[thatTarget.Name];
+                    FormatTarget thisTarget = FindTarget(thatTarget, thisTargets);
 
                     if (thisTarget != null)
                     {
@@ -145,6 +145,22 @@ namespace SyveTia.Publish.Core.Project.Synchronization
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Returns the same-named target, or a numbered one made by GetTargetName, whose format
+        /// matches; otherwise the same-named target (or null).
+        /// </summary>
+        private static FormatTarget FindTarget(FormatTarget thatTarget, FormatTargetCollection targets)
+        {
+            FormatTarget found = targets.GetByName(thatTarget.Name);
+            int count = 1;
+            while (found != null && !Object.Equals(thatTarget.FormatInfo, found.FormatInfo))
+            {
+                found = targets.GetByName(thatTarget.Name + count);
+                count++;
+            }
+            return found ?? targets.GetByName(thatTarget.Name);
         }
 
         /// <summary>
