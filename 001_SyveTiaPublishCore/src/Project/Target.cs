@@ -19,7 +19,7 @@ namespace SyveTia.Publish.Core.Project
 
         /// <summary>
         /// Setting the name of an existing format target is ignored without error; validation
-        /// checks the current name, not the new value.
+        /// checks the new value.
         /// </summary>
         public string Name
         {
@@ -38,7 +38,7 @@ namespace SyveTia.Publish.Core.Project
                         return;
 
                     // It will be a valid name since it was able to get to this point
-                    if (!IsValidName(mTargetName))
+                    if (!IsValidName(value))
                         throw new ArgumentException(ErrorStrings.InvalidTargetName);
                     
                     string oldName = mTargetName;
