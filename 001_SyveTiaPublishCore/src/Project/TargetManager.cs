@@ -382,46 +382,51 @@ namespace SyveTia.Publish.Core.Project
 			// One outer step per target in build order. Each target gets two sub-steps when
 			// cleaning and one otherwise, e.g. three targets with a clean give 3 outer steps of 2
 			// each.
-			using (IProgressStep steps = progress.CreateStep(buildOrder.Count))
+			try
 			{
-				foreach (FormatTarget buildTarget in buildOrder)
+				using (IProgressStep steps = progress.CreateStep(buildOrder.Count))
 				{
-					int count = performClean ? 2 : 1;
-					// Each target is generated with its own URI mapper registered; the previous
-					// one is removed first so only one mapper is registered at a time.
-					SyveTiaContainerApplication.RemoveService<IUriMapper>();
-					SyveTiaContainerApplication.AddService<IUriMapper>(buildTarget.EngineTarget.TransformManager.UriMapper);
-					using (IProgressStep targetStep = progress.CreateStep(count))
+					foreach (FormatTarget buildTarget in buildOrder)
 					{
-						if (performClean == true)
+						int count = performClean ? 2 : 1;
+						// Each target is generated with its own URI mapper registered; the previous
+						// one is removed first so only one mapper is registered at a time.
+						SyveTiaContainerApplication.RemoveService<IUriMapper>();
+						SyveTiaContainerApplication.AddService<IUriMapper>(buildTarget.EngineTarget.TransformManager.UriMapper);
+						using (IProgressStep targetStep = progress.CreateStep(count))
 						{
+							if (performClean == true)
+							{
+								using (IProgressStep step = progress.CreateStep(1))
+								{
+									step.Status = Strings.CleaningTempFiles;
+									buildTarget.DeleteGeneratedFiles(progress);
+									// Generated files and the data directory are removed before
+									// generating, so a clean build starts from nothing.
+									FileUtil.DeleteDirectory(buildTarget.DataDirectory, true, false);
+								}
+							}
 							using (IProgressStep step = progress.CreateStep(1))
 							{
-								step.Status = Strings.CleaningTempFiles;
-								buildTarget.DeleteGeneratedFiles(progress);
-								// Generated files and the data directory are removed before
-								// generating, so a clean build starts from nothing.
-								FileUtil.DeleteDirectory(buildTarget.DataDirectory, true, false);
+								step.Status = Strings.GenerateInProgress;
+								buildTarget.Generate(progress, documents, taskList, skipReports);
 							}
-						}
-						using (IProgressStep step = progress.CreateStep(1))
-						{
-							step.Status = Strings.GenerateInProgress;
-							buildTarget.Generate(progress, documents, taskList, skipReports);
 						}
 					}
 				}
 			}
-
-			// The earlier mapper is restored only on a normal return; an exception from Generate
-			// leaves the last target's mapper registered and GenerateComplete unraised.
-			OnGenerateComplete(target);
-			// clean up the mess that we made.
-			SyveTiaContainerApplication.RemoveService<IUriMapper>();
-			// preserve the previously held mapper, if it exists.
-			if (mapper != null)
+			finally
 			{
-				SyveTiaContainerApplication.AddService<IUriMapper>(mapper);
+				// The earlier mapper is restored and GenerateComplete raised whether the build
+				// returns normally or throws.
+				OnGenerateComplete(target);
+				// clean up the mess that we made.
+				SyveTiaContainerApplication.RemoveService<IUriMapper>();
+				// preserve the previously held mapper, if it exists.
+				if (mapper != null)
+				{
+					SyveTiaContainerApplication.AddService<IUriMapper>(mapper);
+				}
 			}
 		}
 
