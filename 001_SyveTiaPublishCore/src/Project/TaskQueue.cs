@@ -246,16 +246,17 @@ namespace SyveTia.Publish.Core.Project
 				catch
 				{
 				}
+				bool ran = false;
 				try
 				{
 					task.Run();                    
+					ran = true;
 				}
 				finally
 				{
 					// Disposal, clearing the current task and taking the next one happen under one
 					// lock, so Busy and Count never see a gap between tasks. An exception from Run
-					// still reaches the caller once the next task is set, leaving that task
-					// dequeued but not run.
+					// reaches the caller with the remaining tasks left queued for a later RunAll.
 					lock (m_QueueLock)
 					{
 						try
@@ -270,7 +271,7 @@ namespace SyveTia.Publish.Core.Project
 							m_CurrentTask = null;
 							task = null;
 						}
-						if (m_TaskQueue.Count > 0)
+						if (ran && m_TaskQueue.Count > 0)
 						{
 							m_CurrentTask = m_TaskQueue.Dequeue();
 							task = m_CurrentTask;
