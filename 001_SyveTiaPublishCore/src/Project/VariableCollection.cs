@@ -141,7 +141,12 @@ namespace SyveTia.Publish.Core.Project
 			{
 				ValidateIndex(index);
 				++mVersion;
+				Variable oldVariable = mArray[index];
 				mArray[index] = value;
+				if (oldVariable != null)
+					OnVariableRemoved(oldVariable);
+				if (value != null)
+					OnVariableAdded(value);
 			}
 		}
 
@@ -342,6 +347,9 @@ namespace SyveTia.Publish.Core.Project
 			}
 			mArray[index] = value;
 			++mCount;
+
+			if (value != null)
+				OnVariableAdded(value);
 		}
 
 		public virtual bool Remove(Variable value)
@@ -560,8 +568,7 @@ namespace SyveTia.Publish.Core.Project
 
 		/// <summary>
 		/// Every add and remove bumps the configuration's change ID and (un)subscribes to the
-		/// item's property changes; Insert and the int indexer setter skip this, so items placed
-		/// through them are not watched.
+		/// item's property changes; Insert and the int indexer setter do the same for non-null items.
 		/// </summary>
 		private void OnVariableAdded(Variable variable)
 		{
