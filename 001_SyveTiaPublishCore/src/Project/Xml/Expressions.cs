@@ -108,7 +108,7 @@ namespace SyveTia.Publish.Core.Project.Xml
 				ns, ProjectElements.Prefix, ProjectElements.Groups, ProjectElements.Prefix, ProjectElements.Group);
 			sGroupsAll = DynamicContext.Compile(buf.ToString());
 			
-			buf.AppendFormat("[@{0}=\"${1}\"]",
+			buf.AppendFormat("[@{0}=${1}]",
 				ProjectElements.GroupName, VarGroupName);
 			sGroup = DynamicContext.Compile(buf.ToString());
 
