@@ -444,7 +444,7 @@ namespace SyveTia.Publish.Core
                 {
                     deploySetting = preferences.DeploySettings[destinationLabel];
                 }
-                else
+                else if (!string.IsNullOrEmpty(destinationLabel))
                 {
                     ReportDeployError(ErrorStrings.DeploySettingNotFoundFormat(destinationLabel));
                 }
