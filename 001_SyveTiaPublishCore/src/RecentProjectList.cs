@@ -393,10 +393,8 @@ namespace SyveTia.Publish.Core
 			{
                 lock (s_SyncRoot)
                 {
-                    // The check is on the current count, not the new value, so once mMaxCount is
-                    // zero or less it can never be changed here; a new value of zero or less is
-                    // accepted and stored in the preference.
-                    if ((mMaxCount != value) && (mMaxCount > 0))
+                    // A new value of zero or less means no limit and is stored in the preference.
+                    if (mMaxCount != value)
                     {
                         mMaxCount = value;
 
@@ -456,7 +454,7 @@ namespace SyveTia.Publish.Core
                 {
                     // Equality, not greater-than: with a max of 15 and 15 entries the last one is
                     // dropped before inserting. A larger list is trimmed later by Update.
-                    if (Count == mMaxCount)
+                    if ((mMaxCount > 0) && (Count == mMaxCount))
                     {
                         RecentProjectCollection.RemoveAt(Count - 1);
                     }
