@@ -40,8 +40,10 @@ namespace SyveTia.Publish.Core.Services
                         mLockStream = new StreamWriter(fs, Encoding.UTF8);
                         mLockStream.WriteLine(Process.GetCurrentProcess().Id);
                     }
-                    catch   // error must mean we couldn't obtain a lock...
+                    catch (IOException ex)   // a sharing error must mean we couldn't obtain a lock...
                     {
+                        if (ex is DirectoryNotFoundException || ex is DriveNotFoundException || ex is PathTooLongException || ex is FileNotFoundException)
+                            throw;
                         mLockStream = null;
                         // A random byte of 0 would give a wait of 0, so the loop draws again until
                         // the wait is at least 10. That gives waits of 10 to 2550 ms in steps of
@@ -59,6 +61,7 @@ namespace SyveTia.Publish.Core.Services
             }
             catch
             {
+                throw;
             }
         }
 
