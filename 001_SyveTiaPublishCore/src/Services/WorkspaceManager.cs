@@ -56,7 +56,11 @@ namespace SyveTia.Publish.Core.Services
             buffer.AppendFormat("{0}:{1}", projectPath, projectID);
 
             byte[] buf0 = new UTF8Encoding().GetBytes(buffer.ToString());
-            byte[] buf1 = smHashAlgorithm.ComputeHash(buf0);
+            byte[] buf1;
+            lock (smHashAlgorithm)
+            {
+                buf1 = smHashAlgorithm.ComputeHash(buf0);
+            }
             int half_length = buf1.Length / 2;
             byte[] buf2 = new byte[half_length];
             for (int i = 0; i < half_length; i++)
