@@ -100,8 +100,8 @@ namespace SyveTia.Publish.Core
                 IRuleTrait lastTrait = byGroup[group].Last();
                 foreach (var trait in byGroup[group])
                 {
-                    // Every default is written as a JSON string, boolean traits included.
-                    sb.AppendFormat("        \"{0}\": \"{1}\"{2}{3}", trait.Name.Replace("-", "_"), trait.DefaultValue, (trait.Equals(lastTrait) ? string.Empty : ","), Environment.NewLine);
+                    // Boolean defaults of true or false are written as JSON literals; every other default is written as a JSON string.
+                    sb.AppendFormat("        \"{0}\": {1}{2}{3}", trait.Name.Replace("-", "_"), (GetTraitType(trait) == "boolean" && bool.TryParse($"{trait.DefaultValue}", out bool _) ? $"{trait.DefaultValue}".ToLowerInvariant() : $"\"{trait.DefaultValue}\""), (trait.Equals(lastTrait) ? string.Empty : ","), Environment.NewLine);
                 }
                 sb.Append($"    }}{(isLastGroup?string.Empty:",")}{Environment.NewLine}");
             }
