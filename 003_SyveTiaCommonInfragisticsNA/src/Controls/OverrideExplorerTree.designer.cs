@@ -94,7 +94,7 @@ namespace SyveTia.Common.InfragisticsNA.Controls
             }
         }
 
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         public bool DisplayRootNodes {
             get { return mDisplayRootNodes; }
             set {
@@ -574,7 +574,7 @@ namespace SyveTia.Common.InfragisticsNA.Controls
                     string fileName = Path.GetFileName(files[j]);
 					string destination = Path.Combine(path, fileName);
                     // Check for directory
-                    if( LongPathIO.DirectoryExists(files[j]) ) {
+                    if( LongPathIO.DirectoryExists(files[j]) && String.Compare(files[j].TrimEnd('\\'), destination.TrimEnd('\\'), true) != 0 ) {
                         if(LongPathIO.DirectoryExists(destination))
                         {
                             LongPathIO.DeleteDirectory(destination, true);
