@@ -603,6 +603,9 @@ namespace SyveTia.Common.InfragisticsNA.Controls
 					bool copied = false;
 					string fname = Path.GetFileName(sourceFile);
 					string destFile = Path.Combine(path, fname);
+					// An item dropped on the folder that already holds it stays where it is.
+					if (string.Compare(sourceFile.TrimEnd('\\'), destFile, true) == 0)
+						continue;
 					// A folder that is already at the destination is deleted first and then copied
 					// again. A file that is already there is overwritten.
 					if (LongPathIO.DirectoryExists(sourceFile))
@@ -840,12 +843,16 @@ namespace SyveTia.Common.InfragisticsNA.Controls
 					// A drop that misses every node goes to the root folder. If no root is
 					// declared, that is an empty path.
 					string destinationPath = (node != null) ? node.Key : mRootPath;
+					// A drive key such as "C:" needs a trailing backslash to mean the drive's root.
+					if (destinationPath != null && destinationPath.EndsWith(":"))
+						destinationPath += "\\";
 					// The file list is read from the data saved during OnDragOver, not from
 					// e.Data.
 					string[] files =
 						(string[])mDragDropDrawFilter.DragData.GetData(DataFormats.FileDrop);
 					// Try the copy
-					CopyFiles(node,files, destinationPath);
+					if (destinationPath != null && destinationPath.Length > 0)
+						CopyFiles(node,files, destinationPath);
 				}
 			}
 			finally
