@@ -1946,8 +1946,8 @@ namespace AutomapAdmin.UI
 					mDropFilter.ClearDropHighlight();
 				}
 				else if (!IsContainerNode(node)
-					&& (ClientPoint.Y > node.Bounds.Top + 2)
-					&& (ClientPoint.Y < node.Bounds.Bottom - 2))
+					&& (ClientPoint.Y > node.Bounds.Top + node.Bounds.Height / 2)
+					&& (ClientPoint.Y < node.Bounds.Bottom - node.Bounds.Height / 2))
 				{
 					// The middle band, where a node would be nested, is only valid
 					// for container nodes.
