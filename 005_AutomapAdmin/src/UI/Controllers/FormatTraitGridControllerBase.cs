@@ -126,7 +126,7 @@ namespace AutomapAdmin.UI.Controllers
         {
             if (mGlobalConfiguration != null)
             {
-                ClearRuleValueLists();
+                ClearRuleValueListItems();
             }
 
             // A project is expected to have a global target; a null project clears the
@@ -244,17 +244,56 @@ namespace AutomapAdmin.UI.Controllers
                 mParagraphVList = GetValueListForRuleType(RuleType.Paragraph);
                 mParagraphVList.Key = "paragraph-rule";
             }
+            else
+            {
+                RefillValueList(mParagraphVList, RuleType.Paragraph);
+            }
 
             if (mCharacterVList == null)
             {
                 mCharacterVList = GetValueListForRuleType(RuleType.Character);
                 mCharacterVList.Key = "character-rule";
             }
+            else
+            {
+                RefillValueList(mCharacterVList, RuleType.Character);
+            }
 
             if (mPageVList == null)
             {
                 mPageVList = GetValueListForRuleType(RuleType.Page);
                 mPageVList.Key = "page-rule";
+            }
+            else
+            {
+                RefillValueList(mPageVList, RuleType.Page);
+            }
+        }
+
+        private void RefillValueList(ValueList vList, RuleType ruleType)
+        {
+            ValueList source = GetValueListForRuleType(ruleType);
+            foreach (ValueListItem item in source.ValueListItems)
+            {
+                vList.ValueListItems.Add(item.DataValue, item.DisplayText);
+            }
+        }
+
+        private void ClearRuleValueListItems()
+        {
+            if (mParagraphVList != null)
+            {
+                mParagraphVList.ValueListItems.Clear();
+            }
+
+            if (mCharacterVList != null)
+            {
+                mCharacterVList.ValueListItems.Clear();
+            }
+
+            if (mPageVList != null)
+            {
+                mPageVList.ValueListItems.Clear();
             }
         }
 
