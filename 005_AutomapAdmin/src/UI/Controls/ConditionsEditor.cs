@@ -130,9 +130,9 @@ namespace AutomapAdmin.UI.Controls
             if (!e.Cell.Row.InInitializeRowEvent)
             {
                 string value = e.Cell.Value as string;
-                // Only string cell values are mapped; a boolean cell such as PassThrough gives
-                // null here.
-                if (value != null)
+                // Only the value column's string cells are mapped; a boolean cell such as
+                // PassThrough gives null here.
+                if (value != null && e.Cell.Column == mValueColumn)
                 {
                     UpdateCondition(e.Cell.Row.ListObject as Condition, value);
                 }
