@@ -332,9 +332,13 @@ namespace AutomapAdmin.UI.Controls
             }
             // Each removal takes the key from the row's current name cell. This is why renames
             // must keep the cell and the mSettings key in step.
+            var dataRows = new List<UltraDataRow>();
             foreach (UltraGridRow gridRow in mGrid.Selected.Rows)
             {
-                var dataRow = gridRow.ListObject as UltraDataRow;
+                dataRows.Add(gridRow.ListObject as UltraDataRow);
+            }
+            foreach (UltraDataRow dataRow in dataRows)
+            {
                 mSettings.Remove((string)dataRow[NameColumnKey]);
                 mDataSource.Rows.Remove(dataRow);
             }
