@@ -289,7 +289,12 @@ namespace AutomapAdmin.UI.Controls
                 m_Grid.Selected.Cells.Clear();
 
                 UltraGridRow row = m_Grid.DisplayLayout.Bands[0].AddNew();
-                row.Cells["Name"].Value = AutomapAdmin.Resources.Strings.Variable + "1";
+                int suffix = 1;
+                while (m_Variables.IndexOfKey(AutomapAdmin.Resources.Strings.Variable + suffix) >= 0)
+                {
+                    suffix++;
+                }
+                row.Cells["Name"].Value = AutomapAdmin.Resources.Strings.Variable + suffix;
                 row.Cells["Name"].Selected = true;
 
                 m_Grid.ActiveCell = row.Cells["Name"];
