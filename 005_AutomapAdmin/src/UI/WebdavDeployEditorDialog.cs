@@ -493,6 +493,35 @@ namespace AutomapAdmin.UI
                 this.mErrorProvider.SetError(this.mUrlTextEdit, string.Empty);
             }
 
+            bool portValid;
+            try
+            {
+                int port = this.GetPort();
+                portValid = port >= 0 && port <= 65535;
+            }
+            catch (FormatException)
+            {
+                portValid = false;
+            }
+            catch (OverflowException)
+            {
+                portValid = false;
+            }
+            catch (InvalidCastException)
+            {
+                portValid = false;
+            }
+
+            if (!portValid)
+            {
+                this.mErrorProvider.SetError(this.mPort, ResourceHelper.GetErrorAlert(ResourceHelper.ErrorsAndAlerts.InvalidPath));
+                valid = false;
+            }
+            else
+            {
+                this.mErrorProvider.SetError(this.mPort, string.Empty);
+            }
+
             if (this.mDeployNameTextEdit.Text.Trim().Length == 0)
             {
                 this.mErrorProvider.SetError(this.mDeployNameTextEdit, ResourceHelper.GetErrorAlert(ResourceHelper.ErrorsAndAlerts.InvalidDeploySettingName));
@@ -517,7 +546,7 @@ namespace AutomapAdmin.UI
 
             // An empty port box falls back to 80. Typing is limited to digits, but a number too
             // large for an int can still make Convert throw.
-            if (this.mPort.Value != null)
+            if (this.mPort.Value != null && this.mPort.Text.Length > 0)
             {
                 port = System.Convert.ToInt32(this.mPort.Value);
             }
