@@ -275,6 +275,15 @@ namespace AutomapAdmin.UI
                     mAdded.Add(name);
                 }
             }
+
+            // The saved list is now what this folder holds, so later edits are measured from it.
+            mEdited = false;
+            mLoadedJobsFolder = jobsFolder;
+            mLoaded.Clear();
+            foreach (System.Collections.DictionaryEntry entry in settings)
+            {
+                mLoaded.Add(new KeyValuePair<IDeploySetting, string>((IDeploySetting)entry.Value, (string)entry.Key));
+            }
             return true;
         }
 
