@@ -404,7 +404,10 @@ namespace SyveTia.Automap.Core
 			foreach (MergeNode mergeNode in automapTarget.MergeSettings.Nodes)
 			{
 				Project.MergeNode projMergeNode = GetProjectMergeNode(mergeNode, groups);
-				settings.Nodes.Add(projMergeNode);
+				if (projMergeNode != null)
+				{
+					settings.Nodes.Add(projMergeNode);
+				}
 			}
 		}
 
@@ -420,7 +423,10 @@ namespace SyveTia.Automap.Core
 				foreach (MergeNode subMergeNode in mergeNode.Nodes)
 				{
 					Project.MergeNode subNode = GetProjectMergeNode(subMergeNode, manager);
-					projTocMergeNode.Nodes.Add(subNode);
+					if (subNode != null)
+					{
+						projTocMergeNode.Nodes.Add(subNode);
+					}
 				}
 			}
 			else if (mergeNode is GroupMergeNode)
