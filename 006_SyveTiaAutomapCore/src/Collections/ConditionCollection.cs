@@ -188,10 +188,20 @@ namespace SyveTia.Automap.Core.Collections
             {
                 ValidateIndex(index);
 
-                // Replacing an item by index does not move the change subscription: the old item
-                // stays hooked and the new one is not hooked.
+                // Replacing an item by index moves the change subscription: the old item is
+                // unhooked and the new one is hooked.
                 mVersion++;
+                Condition oldValue = mArray[index];
                 mArray[index] = value;
+
+                if (oldValue != null)
+                {
+                    OnConditionRemoved(oldValue);
+                }
+                if (value != null)
+                {
+                    OnConditionAdded(value);
+                }
             }
         }
 
@@ -551,7 +561,7 @@ namespace SyveTia.Automap.Core.Collections
             mVersion++;
 
             // Items from index onward shift right one place; inserting at Count appends without
-            // shifting. The inserted item is not hooked.
+            // shifting. The inserted item is hooked.
             if(index < mCount)
             {
                 Array.Copy(mArray, index, mArray, index + 1, mCount - index);
@@ -559,6 +569,11 @@ namespace SyveTia.Automap.Core.Collections
 
             mArray[index] = value;
             mCount++;
+
+            if (value != null)
+            {
+                OnConditionAdded(value);
+            }
         }
 
         /// <summary>
