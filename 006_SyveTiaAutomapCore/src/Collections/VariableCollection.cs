@@ -111,7 +111,11 @@ namespace SyveTia.Automap.Core.Collections
 			{
 				ValidateIndex(index);
 				mVersion++;
+				if (mArray[index] != null)
+					OnVariableRemoved(mArray[index]);
 				mArray[index] = value;
+				if (value != null)
+					OnVariableAdded(value);
 			}
 		}
 
@@ -299,6 +303,8 @@ namespace SyveTia.Automap.Core.Collections
 				Array.Copy(mArray, index, mArray, index + 1, mCount - index);
 			mArray[index] = value;
 			mCount++;
+			if (value != null)
+				OnVariableAdded(value);
 		}
 
 		public virtual bool Remove(Variable value)
