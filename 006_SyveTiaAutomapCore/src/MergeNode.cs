@@ -23,9 +23,8 @@ namespace SyveTia.Automap.Core
         }
 
         public MergeNode Parent {
-            // This casts the holding collection without a null check, so a node outside any
-            // collection throws instead of returning null.
-            get { return ((MergeNodeList)mKeyedCollectionBase).ParentNode; }
+            // Gives null when the node is not in a collection.
+            get { return this.Collection != null ? this.Collection.ParentNode : null; }
         }
 
         public MergeNode Root {
