@@ -27,6 +27,7 @@ namespace SyveTia.Automap.Core.Notification
             // place.
             Password = string.Empty;
             FromEmail = string.Empty;
+            ToEmail = string.Empty;
             AttachLog = true;
             EnableNotificaton = false;
         }
