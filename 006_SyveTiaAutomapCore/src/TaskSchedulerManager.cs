@@ -694,9 +694,10 @@ namespace SyveTia.Automap.Core
                     string newJobFilePath = string.Format("\"{0}\"", job.Path);
 
                     //  update the job info settings
-                    foreach (ExecAction taskAction in task.Definition.Actions) {
+                    foreach (Microsoft.Win32.TaskScheduler.Action action in task.Definition.Actions) {
+                        ExecAction taskAction = action as ExecAction;
                         //  check if old registered exe still exists; change to current path if not
-                        if ((Path.GetFileName(taskAction.Path) == newAutomapExeName) &&
+                        if ((taskAction != null) && (Path.GetFileName(taskAction.Path) == newAutomapExeName) &&
                           (LongPathIO.FileExists(taskAction.Path) == false)) {
                             int indexOfAction = task.Definition.Actions.IndexOf(taskAction);
                             ExecAction newExecAction = new ExecAction(newAutomapExePath, newJobFilePath, null);
@@ -749,10 +750,11 @@ namespace SyveTia.Automap.Core
                 string newAutomapExeName = Path.GetFileName(newAutomapExePath);
                 string newJobFilePath = String.Format("\"{0}\"", newJobInfo.Path);
 
-                foreach (ExecAction taskAction in taskDefinition.Actions) {
+                foreach (Microsoft.Win32.TaskScheduler.Action action in taskDefinition.Actions) {
+                    ExecAction taskAction = action as ExecAction;
                     // Every action for the AutoMap program is rebuilt with only the new job file.
                     // Any other arguments and the action's working directory are lost.
-                    if (Path.GetFileName(taskAction.Path) == newAutomapExeName) {
+                    if ((taskAction != null) && (Path.GetFileName(taskAction.Path) == newAutomapExeName)) {
                         int indexOfAction = taskDefinition.Actions.IndexOf(taskAction);
                         ExecAction newExecAction = new ExecAction(newAutomapExePath, newJobFilePath, null);
                         taskDefinition.Actions.Remove(taskAction);
@@ -765,11 +767,13 @@ namespace SyveTia.Automap.Core
                 taskDefinition = GetTaskDefinitionForJob(newJobInfo, true);
             }
 
-            //  delete existing registration
-            DeleteTask(oldJobInfo);
-
-            //  register a new task in the old task's folder
-            RegisterTaskDefinition(newJobInfo.Name, newJobInfo.Path, taskDefinition, true, folderPath);
+            //  register a new task in the old task's folder, then delete the existing registration
+            using (Task registeredTask = RegisterTaskDefinition(newJobInfo.Name, newJobInfo.Path, taskDefinition, true, folderPath)) {
+                if ((registeredTask != null)
+                    && (string.Equals(GetTaskNameForJob(oldJobInfo.Name), registeredTask.Name, StringComparison.OrdinalIgnoreCase) == false)) {
+                    DeleteTask(oldJobInfo);
+                }
+            }
         }
 
         public void DuplicateTask(JobInfo originalJobInfo, JobInfo newJobInfo)
@@ -783,8 +787,9 @@ namespace SyveTia.Automap.Core
                 string newAutomapExeName = Path.GetFileName(newAutomapExePath);
                 string newJobFilePath = String.Format("\"{0}\"", newJobInfo.Path);
 
-                foreach (ExecAction taskAction in taskDefinition.Actions) {
-                    if (Path.GetFileName(taskAction.Path) == newAutomapExeName) {
+                foreach (Microsoft.Win32.TaskScheduler.Action action in taskDefinition.Actions) {
+                    ExecAction taskAction = action as ExecAction;
+                    if ((taskAction != null) && (Path.GetFileName(taskAction.Path) == newAutomapExeName)) {
                         int indexOfAction = taskDefinition.Actions.IndexOf(taskAction);
                         ExecAction newExecAction = new ExecAction(newAutomapExePath, newJobFilePath, null);
                         taskDefinition.Actions.Remove(taskAction);
