@@ -108,9 +108,9 @@ namespace SyveTia.Mimic
 
     private void ReadStandardOutput()
     {
-      // With no subscriber the stream is never read, so a child writing a lot of output could
+      // The stream is read even with no subscriber, so a child writing a lot of output cannot
       // block on a full pipe.
-      if (mAppendOutput != null)
+      if (mProcess != null)
       {
         ReadBuffer(mProcess.StandardOutput, mAppendOutput);
       }
@@ -118,7 +118,7 @@ namespace SyveTia.Mimic
 
     private void ReadStandardError()
     {
-      if (mAppendError != null)
+      if (mProcess != null)
       {
         ReadBuffer(mProcess.StandardError, mAppendError);
       }
@@ -398,15 +398,16 @@ namespace SyveTia.Mimic
     {
       if (process_tree.ContainsKey(process.Id))
       {
+        // The entry is removed before the kill, so an id seen twice through a parent id cycle is
+        // not visited again and recursion ends.
+        List<Process> children = process_tree[process.Id];
+        process_tree.Remove(process.Id);
         // Descendants are killed first, so they cannot be orphaned and escape once their parent is
         // gone.
-        foreach (Process child in process_tree[process.Id])
+        foreach (Process child in children)
         {
           KillProcessTree(process_tree, child);
         }
-        // The entry is removed before the kill, so an id seen twice through a parent id cycle is
-        // not visited again and recursion ends.
-        process_tree.Remove(process.Id);
         try
         {
           process.Kill();
