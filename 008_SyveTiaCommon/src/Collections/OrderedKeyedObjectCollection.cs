@@ -193,8 +193,8 @@ namespace SyveTia.Common.Collections
 
             T itemToMove = this.mInnerKeyList[oldIndex];
 
-            // need to account for index change when a userOKed is removed; indexes are zero-based
-            int newIndexToMatch = (oldIndex > newIndex) ? newIndex : newIndex - 1;
+            // inserting after the removal places the item at newIndex in the final order; indexes are zero-based
+            int newIndexToMatch = newIndex;
 
             this.mInnerKeyList.RemoveAt(oldIndex);
             this.mInnerKeyList.Insert(newIndexToMatch, itemToMove);
