@@ -136,7 +136,11 @@ namespace SyveTia.Common
 
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing)
+			if (!disposing)
+			{
+				base.Dispose(disposing);
+			}
+			else
 			{
 				mRefCount--;
 				// Released only when the count reaches exactly zero: created at 1, one
