@@ -233,6 +233,13 @@ namespace SyveTia.Common.IO.Path
 			reader.MoveToContent ();
 
 			while (reader.NodeType != XmlNodeType.None && reader.NodeType != XmlNodeType.EndElement) {
+				// Anything but an Entry element is stepped over, as the entry reader leaves it unread.
+				if (reader.NodeType != XmlNodeType.Element || reader.Name != "Entry") {
+					reader.Skip ();
+					reader.MoveToContent ();
+					continue;
+				}
+
 				ManifestEntry newEntry = new ManifestEntry ();
 
 				newEntry.ReadXml (reader);
