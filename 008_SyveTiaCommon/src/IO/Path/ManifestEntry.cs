@@ -116,8 +116,7 @@ namespace SyveTia.Common.IO.Path
 				while (reader.NodeType != XmlNodeType.EndElement) {
 					string name = reader.Name;
 
-					// An unknown child element is not consumed, so the loop does not advance past
-					// it.
+					// An unknown child element is skipped, so the loop always advances past it.
 					switch (name) {
 					case Elements.Path:
 						m_Path = reader.ReadElementString (Elements.Path);
@@ -130,6 +129,9 @@ namespace SyveTia.Common.IO.Path
 						// The time is stored as UTC and read back as local time, so it round-trips
 						// to the same instant.
 						m_LastWriteTime = System.Xml.XmlConvert.ToDateTime (value, XmlDateTimeSerializationMode.Local);
+						break;
+					default:
+						reader.Skip ();
 						break;
 					}
 
