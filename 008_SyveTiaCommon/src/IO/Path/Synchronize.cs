@@ -240,8 +240,8 @@ namespace SyveTia.Common.IO.Path
 					if (destinationFileSystemInfos.ContainsKey (sourceFileSystemInfo.Name)) {
 						FileSystemInfo destinationFileSystemInfo = destinationFileSystemInfos[sourceFileSystemInfo.Name];
 						if (destinationFileSystemInfo is DirectoryInfo) {
-							// requires create directories and directory is there and destination is directory
-							processFileSystemInfo = mCreateMissingDirectories && mDeleteUnmatchedDirectories;
+							// matching directories are always recursed; a file over a directory requires create directories and delete unmatched directories
+							processFileSystemInfo = (sourceFileSystemInfo is DirectoryInfo) || (mCreateMissingDirectories && mDeleteUnmatchedDirectories);
 						} else if (destinationFileSystemInfo is FileInfo) {
 							// overwrite
 							processFileSystemInfo = mOverwriteFiles;
