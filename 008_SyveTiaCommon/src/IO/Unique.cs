@@ -61,7 +61,8 @@ namespace SyveTia.Common.IO
 						}
 					} catch {
 						uniqueFilePath = null;
-						//	try again
+						//	the folder cannot be created, so report the failure to the caller
+						throw;
 					}
 				}
 			}
