@@ -126,6 +126,7 @@ namespace SyveTia.Common
 			if (mUserStore.ContainsKey(fullKey))
 			{
 				mUserStore.Remove(fullKey);
+				mDataStoreInfo.UserStoreModified = true;
 			}
 		}
 
@@ -151,6 +152,7 @@ namespace SyveTia.Common
 				if (key.StartsWith(Path))
 				{
 					mUserStore.Remove(key);
+					mDataStoreInfo.UserStoreModified = true;
 				}
 			}
 		}
@@ -185,7 +187,7 @@ namespace SyveTia.Common
 		//*****************************************************************************	
 		public override void Flush()
 		{
-			// Nothing is written unless a SetProperty since the last successful save set the
+			// Nothing is written unless a change since the last successful save set the
 			// modified flag.
 			Serialize();
 		}
@@ -242,7 +244,7 @@ namespace SyveTia.Common
 						// Remove path (the root store's Path is empty and has nothing to remove)
 						if (Path.Length > 0)
 						{
-							keyName.Replace(Path, "");
+							keyName.Remove(0, Path.Length);
 						}
 
 						// Add key if there are no sub-paths in it
