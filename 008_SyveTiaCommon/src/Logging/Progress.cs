@@ -395,9 +395,9 @@ namespace SyveTia.Common.Logging
 
 					if (fireEvent)
 					{
-						// The live list goes to handlers, and a later update may change it while
-						// they use it.
-						status = this.Status;
+						// Handlers get a copy of the list, so a later update does not change it
+						// while they use it.
+						status = new ArrayList(mStatus);
 					}
 				}
 			}
