@@ -64,9 +64,10 @@ namespace SyveTia.Common.Net
 
 			// Build a string containing all the response data.
 			StringBuilder responseString = new StringBuilder();
-			// ASCII maps each byte to one char, so decoding 1024-byte chunks separately cannot
-			// split a character.
-			ASCIIEncoding encoding = new ASCIIEncoding();	
+			// The decoder keeps state between reads, so a multi-byte character split across
+			// 1024-byte chunks is still decoded whole.
+			Decoder encoding = new UTF8Encoding().GetDecoder();
+			char[] chars = new char[new UTF8Encoding().GetMaxCharCount(1024)];
 			mResult = false;
 		
 			try
@@ -81,7 +82,8 @@ namespace SyveTia.Common.Net
 					{
 						break;
 					}
-					resString = encoding.GetString(bytes, 0, i);
+					int n = encoding.GetChars(bytes, 0, i, chars, 0);
+					resString = new string(chars, 0, n);
 					responseString.Append(resString);
 				}
 
@@ -148,7 +150,7 @@ namespace SyveTia.Common.Net
 				}
 				// The upload is sent when the using block closes the request stream; GetResponse
 				// then throws on an error status, leaving mResult false.
-				mWebRequest.GetResponse();
+				mWebRequest.GetResponse().Close();
 				mResult = true;
 			}
 			catch(Exception e)
