@@ -1019,7 +1019,7 @@ namespace SyveTia.Common.Resources
 		/// </summary>
 		public static string ErrorStackTraceCascadeFormat(object arg0, object arg1, object arg2, object arg3, object arg4)
 		{
-		  return string.Format(_resourceCulture, ErrorStackTraceCascade, new object[] {arg0, arg1, arg2, arg3, arg4});
+		  return string.Format(_resourceCulture, ErrorStackTraceCascade, new object[] {arg0, arg1, arg2, arg3, arg4, string.Empty, string.Empty});
 		}
   				
 		/// <summary>
@@ -1086,7 +1086,7 @@ namespace SyveTia.Common.Resources
 		/// </summary>
 		public static string FileHeldOpenFailedFormat(object arg0, object arg1)
 		{
-		  return string.Format(_resourceCulture, FileHeldOpenFailed, arg0, arg1);
+		  return string.Format(_resourceCulture, FileHeldOpenFailed, arg0, string.Empty, arg1, string.Empty);
 		}
   				
 		/// <summary>
@@ -1136,7 +1136,7 @@ namespace SyveTia.Common.Resources
 		/// </summary>
 		public static string FromFileFailedFormat(object arg0)
 		{
-		  return string.Format(_resourceCulture, FromFileFailed, arg0);
+		  return string.Format(_resourceCulture, FromFileFailed, arg0, string.Empty);
 		}
   				
 		/// <summary>
@@ -1144,7 +1144,7 @@ namespace SyveTia.Common.Resources
 		/// </summary>
 		public static string GeneratedWIFWithTimeFormat(object arg0, object arg1)
 		{
-		  return string.Format(_resourceCulture, GeneratedWIFWithTime, arg0, arg1);
+		  return string.Format(_resourceCulture, GeneratedWIFWithTime, arg0, arg1, string.Empty);
 		}
   				
 		/// <summary>
