@@ -16,6 +16,20 @@ namespace SyveTia.Common
 		/// One manager is shared by every ResourcesBase subclass and instance.
 		/// </summary>
 		private static ResourcesManager sResourcesManager = null;
+
+		/// <summary>
+		/// Number of live ResourcesBase instances sharing the manager.
+		/// </summary>
+		private static int sInstanceCount = 0;
+		private static readonly object sInstanceLock = new object();
+
+		protected ResourcesBase()
+		{
+			lock(sInstanceLock)
+			{
+				sInstanceCount++;
+			}
+		}
 		
 		#region Resource Management
 		protected static ResourcesManager ResourceManager
@@ -44,14 +58,22 @@ namespace SyveTia.Common
 		//*****************************************************************************
 		protected override void OnDispose(bool disposing)
 		{
-			// Disposing any one instance releases the shared manager for all of them.
+			// The shared manager is released when the last live instance is disposed.
 			if(disposing)
 			{
-				if(sResourcesManager!=null)
+				lock(sInstanceLock)
 				{
-					sResourcesManager.ReleaseAllResources();			
+					sInstanceCount--;
+					if(sInstanceCount <= 0)
+					{
+						sInstanceCount = 0;
+						if(sResourcesManager!=null)
+						{
+							sResourcesManager.ReleaseAllResources();			
+						}
+						sResourcesManager = null;		
+					}
 				}
-				sResourcesManager = null;		
 			}
 		}
 		#endregion
