@@ -52,9 +52,11 @@ namespace SyveTia.Common
 			// If this is "machine\username" or "domain\username" the separator is 
 			//  a backslash, but in the "username@domain" (UserPrincipal 
 			//  Format) it is the @ showing up in the username
+			bool isUpn = false;
 			if (domainSep == -1)
 			{
 				domainSep = strLogin.IndexOf('@');
+				isUpn = domainSep != -1;
 			}
 
 			string machineName;
@@ -62,8 +64,8 @@ namespace SyveTia.Common
 
 			if (domainSep != -1)
 			{
-				machineName = strLogin.Substring(0, domainSep);
-				userName = strLogin.Substring(domainSep + 1);
+				machineName = isUpn ? strLogin.Substring(domainSep + 1) : strLogin.Substring(0, domainSep);
+				userName = isUpn ? strLogin.Substring(0, domainSep) : strLogin.Substring(domainSep + 1);
 			}
 			else
 			{
