@@ -161,8 +161,8 @@ namespace SyveTia.Common.Util
                 retVal16 = IconReader.GetFileIcon(path, IconSize.Small, false);
                 if (retVal16 != null)
                 {
-                    // Add throws if only the small icon was cached earlier without a large one.
-                    sFileIconsSmall.Add(extension, retVal16);
+                    // Replaces a small icon cached earlier without a large one.
+                    sFileIconsSmall[extension] = retVal16;
                 }
                 retVal32 = IconReader.GetFileIcon(path, IconSize.Large, false);
                 if (retVal32 != null)
