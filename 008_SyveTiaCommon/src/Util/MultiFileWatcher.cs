@@ -182,6 +182,8 @@ namespace SyveTia.Common.Util
             int searchResults = -1;
             string path = FileUtil.GetDirectoryName(fullPath);
             string fileName = Path.GetFileName(fullPath);
+            lock (mFileHash)
+            {
             ArrayList fileList = (ArrayList)mFileHash[path];
             if (fileList == null)
             {
@@ -213,6 +215,7 @@ namespace SyveTia.Common.Util
                 // sorted.
                 fileList.Insert(searchResults, fileName);
             }
+            }
             return true;
         }
 
@@ -222,6 +225,8 @@ namespace SyveTia.Common.Util
             // When only one name remains for the directory, the list and the watcher are both
             // dropped rather than leaving an empty list behind. A directory that is not tracked
             // falls through and is ignored.
+            lock (mFileHash)
+            {
             if (mFileHash.ContainsKey(path) && ((ArrayList)mFileHash[path]).Count == 1)
             {
                 // watching the last file in this directory
@@ -241,6 +246,7 @@ namespace SyveTia.Common.Util
                     // exactly. A name that is absent is a no-op.
                     fileList.Remove(Path.GetFileName(fullPath));
                 }
+            }
             }
         }
 
@@ -288,23 +294,30 @@ namespace SyveTia.Common.Util
 
             int searchResults = -1;
             string path = FileUtil.GetDirectoryName(e.FullPath);
-            ArrayList fileList = (ArrayList)mFileHash[path];
-            if (fileList != null)
+            string fullPath = null;
+            lock (mFileHash)
             {
-                // The name from the watcher may differ in case from the stored one, so the search
-                // ignores case and the reported path is rebuilt from the stored name.
-                searchResults = fileList.BinarySearch(e.Name, CaseInsensitiveComparer.Default);
-                if (searchResults >= 0)
+                ArrayList fileList = (ArrayList)mFileHash[path];
+                if (fileList != null)
                 {
-                    string fullPath = Path.Combine(path, fileList[searchResults].ToString());
-                    // Subscribers are told before the name is dropped. RemoveFile may then dispose
-                    // this same watcher from inside its own event.
-                    OnFileDeleted(fullPath);
-
-                    // file is gone
-                    // Should also update the file hash, removing the file
-                    RemoveFile(fullPath);
+                    // The name from the watcher may differ in case from the stored one, so the search
+                    // ignores case and the reported path is rebuilt from the stored name.
+                    searchResults = fileList.BinarySearch(e.Name, CaseInsensitiveComparer.Default);
+                    if (searchResults >= 0)
+                    {
+                        fullPath = Path.Combine(path, fileList[searchResults].ToString());
+                    }
                 }
+            }
+            if (fullPath != null)
+            {
+                // Subscribers are told before the name is dropped. RemoveFile may then dispose
+                // this same watcher from inside its own event.
+                OnFileDeleted(fullPath);
+
+                // file is gone
+                // Should also update the file hash, removing the file
+                RemoveFile(fullPath);
             }
         }
 
