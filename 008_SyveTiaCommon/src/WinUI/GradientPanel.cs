@@ -386,7 +386,7 @@ namespace SyveTia.Common.WinUI
                 GradientAngle, true);
 
 
-            if (mGradientStyle != GradientStyle.None)
+            if (mGradientStyle != GradientStyle.None && mColorInfo.Colors.Count > 1)
             {
                 if (mGradientStyle == GradientStyle.VerticalBump ||
                     mGradientStyle == GradientStyle.HorizontalBump)
