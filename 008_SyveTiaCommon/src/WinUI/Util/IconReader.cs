@@ -55,11 +55,12 @@ namespace SyveTia.Common.WinUI.Util
                 }
             }
 
+            Bitmap alpha_copy = is_alpha_channel_used ? new Bitmap(bitmap_temp) : null;
             return_value.UnlockBits(bmd_src);
 
             if (is_alpha_channel_used)
             {
-                return new Bitmap(bitmap_temp);
+                return alpha_copy;
             }
             else
             {
