@@ -213,6 +213,8 @@ namespace SyveTia.Common.WinUI
 			// starts another test.
 			if(Visible && mDAVClient == null)
 			{
+				mEventStop.Reset();
+				mComplete = false;
 				mConnThread = new Thread(new ThreadStart(Connect));
 				mConnThread.Start();
 			}
@@ -256,9 +258,11 @@ namespace SyveTia.Common.WinUI
 		private delegate void DelegateUpdate(bool result, string msg);
 		private void Update(bool result, string msg)
 		{
-			// Once cancel has set the stop event, a late result leaves the dialog untouched.
+			// Once cancel has set the stop event, a late result leaves the dialog untouched; the
+			// client is still cleared so showing the form again starts a new test.
 			if(mEventStop.WaitOne(0,true)) 
 			{
+				mDAVClient = null;
 				return;
 			}
 			mSuccess = result;
