@@ -67,7 +67,7 @@ namespace SyveTia.Common.Xml.Files
 		{
 			lock (SyncRoot)
 			{
-				return mHash.Values.GetEnumerator();
+				return new List<IFile>(mHash.Values).GetEnumerator();
 			}
 		}
 
