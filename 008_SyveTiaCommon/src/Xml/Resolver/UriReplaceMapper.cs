@@ -83,10 +83,14 @@ namespace SyveTia.Common.Xml.Resolver
 					}
 					else
 					{
-						// With no base mapper nothing is added here, so the replacement is lost
-						// from the list while MapUri still returns it.
+						// The base mapper yields nothing for the replacement, so the raw
+						// replacement is returned, as MapUri does.
 						mappedUris.Add(mappedUri);
 					}
+				}
+				else
+				{
+					mappedUris.Add(mappedUri);
 				}
 			}
 
@@ -124,13 +128,18 @@ namespace SyveTia.Common.Xml.Resolver
 		/// </returns>
 		public Uri MapUri(string uriToMapAsString)
 		{
+			return MapUri(uriToMapAsString, new HashSet<string>(StringComparer.Ordinal));
+		}
+
+		private Uri MapUri(string uriToMapAsString, HashSet<string> visited)
+		{
 			Uri mappedUri = null;
-			if (mReplacementUris.ContainsKey(uriToMapAsString))
+			if (visited.Add(uriToMapAsString) && mReplacementUris.ContainsKey(uriToMapAsString))
 			{
 				Uri newMappedUri = mReplacementUris[uriToMapAsString];
 				// Recursion lets a replacement itself be replaced, chaining until no entry
-				// matches. A cycle between registered entries never ends.
-				Uri baseMappedUri = MapUri(newMappedUri.OriginalString);
+				// matches. A string already seen in the chain is not replaced again.
+				Uri baseMappedUri = MapUri(newMappedUri.OriginalString, visited);
 				if (baseMappedUri != null)
 				{
 					mappedUri = baseMappedUri;
