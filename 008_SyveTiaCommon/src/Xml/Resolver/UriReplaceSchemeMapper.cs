@@ -131,10 +131,14 @@ namespace SyveTia.Common.Xml.Resolver
 							}
 							else
 							{
-								// As in the replace mapper, without a base mapper the rewritten
-								// URI is not added.
+								// When the base mapper has no mappings for it, the rewritten
+								// URI itself is added.
 								possibleMappedUris.Add(changeSchemeUri);
 							}
+						}
+						else
+						{
+							possibleMappedUris.Add(changeSchemeUri);
 						}
 					}
 				}
