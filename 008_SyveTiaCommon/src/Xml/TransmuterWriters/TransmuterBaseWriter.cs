@@ -210,8 +210,8 @@ namespace SyveTia.Common.Xml.TransmuterWriters
       StringMap stringMap;
       if (resetContext)
       {
-        // A reset context starts empty, so no outer replacements apply inside it.
-        stringMap = new StringMap();
+        // A reset context holds only its own entries, so no outer replacements apply inside it.
+        stringMap = LoadStringMap(navigator);
       }
       else
       {
