@@ -101,7 +101,8 @@ namespace SyveTia.Common.Xml
             {
                 // Callers pass names as this reader reports them. MakeFirstLower maps them back
                 // before the lookup against the underlying document.
-                return base[NameTable.Add(XmlFirstLowerWriter.MakeFirstLower(name)), namespaceURI];
+                string value = base[NameTable.Add(XmlFirstLowerWriter.MakeFirstLower(name)), namespaceURI];
+                return value != null ? value : base[name, namespaceURI];
             }
         }
         
@@ -139,7 +140,10 @@ namespace SyveTia.Common.Xml
         {
             get
             {
-                if(NamespaceURI == XmlNamespaces.XmlNs)
+                if(NamespaceURI == XmlNamespaces.XmlNs
+                    || (NodeType != XmlNodeType.Element
+                    && NodeType != XmlNodeType.EndElement
+                    && NodeType != XmlNodeType.Attribute))
                     return base.Name;
 
                 // Only the part after the prefix is changed, e.g. "ns:item" becomes "ns:Item", so
@@ -159,7 +163,8 @@ namespace SyveTia.Common.Xml
         public override bool MoveToAttribute(string name, string ns)
         {
             // Same mapping as the indexer, so a lookup by a reported name finds the attribute.
-            return base.MoveToAttribute(NameTable.Add(XmlFirstLowerWriter.MakeFirstLower(name)), ns);
+            return base.MoveToAttribute(NameTable.Add(XmlFirstLowerWriter.MakeFirstLower(name)), ns)
+                || base.MoveToAttribute(name, ns);
         }
     }
 }
