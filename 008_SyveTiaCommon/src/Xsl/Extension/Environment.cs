@@ -357,9 +357,9 @@ namespace SyveTia.Common.Xsl.Extension
 				{
 					smJavaRegistryEntry = jreRegistryEntry;
 
-					// The versions are compared as ordinal strings, not numerically, so "1.10"
-					// sorts below "1.9". On a tie the JRE entry is kept.
-					if(jdkRegistryEntry != null && string.Compare(jdkRegistryEntry.Version, smJavaRegistryEntry.Version, StringComparison.OrdinalIgnoreCase) > 0)
+					// The versions are compared part by part numerically, so "1.10" sorts above
+					// "1.9". On a tie the JRE entry is kept.
+					if(jdkRegistryEntry != null && CompareJavaVersions(jdkRegistryEntry.Version, smJavaRegistryEntry.Version) > 0)
 					{
 						smJavaRegistryEntry = jdkRegistryEntry;
 					}
@@ -378,6 +378,31 @@ namespace SyveTia.Common.Xsl.Extension
 				}
 			}
 			return smJavaRegistryEntry;
+		}
+
+		/// <summary>
+		/// Compare two Java version strings part by part, numerically where both parts are numbers
+		/// </summary>
+		private static int CompareJavaVersions(string left, string right)
+		{
+			char[] separators = new char[] { '.', '_', '-' };
+			string[] a = (left ?? string.Empty).Split(separators);
+			string[] b = (right ?? string.Empty).Split(separators);
+			for(int i = 0; i < Math.Max(a.Length, b.Length); i++)
+			{
+				string x = i < a.Length ? a[i] : "0";
+				string y = i < b.Length ? b[i] : "0";
+				long nx, ny;
+				int result = (long.TryParse(x, System.Globalization.NumberStyles.None, System.Globalization.CultureInfo.InvariantCulture, out nx) &&
+					long.TryParse(y, System.Globalization.NumberStyles.None, System.Globalization.CultureInfo.InvariantCulture, out ny))
+					? nx.CompareTo(ny)
+					: string.Compare(x, y, StringComparison.OrdinalIgnoreCase);
+				if(result != 0)
+				{
+					return result;
+				}
+			}
+			return 0;
 		}
 
 		/// <summary>
