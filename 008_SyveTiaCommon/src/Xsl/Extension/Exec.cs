@@ -4,6 +4,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.XPath;
 using System.Xml.Xsl;
+using System.Text.RegularExpressions;
 using System.IO;
 using SyveTia.Common.Logging;
 using SyveTia.Common.Resources;
@@ -385,7 +386,9 @@ namespace SyveTia.Common.Xsl.Extension
             argumentsBuffer.Length = 0;
             for (int argumentIndex = 0; argumentIndex < arguments.Length; ++argumentIndex)
             {
-                argumentsBuffer.AppendFormat(" \"{0}\"", arguments[argumentIndex].Replace("\"", "\\\""));
+                string escapedArgument = Regex.Replace(arguments[argumentIndex], @"(\\*)""", @"$1$1\""");
+                escapedArgument = Regex.Replace(escapedArgument, @"(\\+)\z", "$1$1");
+                argumentsBuffer.AppendFormat(" \"{0}\"", escapedArgument);
             }
 
             XPathNodeIterator result = this.ExecuteCommandWithArgumentsWithTimeout(timeoutInSeconds, directoryPath, command, argumentsBuffer.ToString());
