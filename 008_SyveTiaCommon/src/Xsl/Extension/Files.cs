@@ -75,9 +75,9 @@ namespace SyveTia.Common.Xsl.Extension
             }
             catch (System.Exception ex)
             {
-                Log.User.Error(Messages.ErrorProcessingPathFormat(path));
+                SyveTia.Common.Logging.Log.User.Error(Messages.ErrorProcessingPathFormat(path));
                 for (System.Exception e = ex; e != null; e = e.InnerException)
-                    Log.User.Error(e.Message);
+                    SyveTia.Common.Logging.Log.User.Error(e.Message);
             }
             return result;
         }//UpToDate
