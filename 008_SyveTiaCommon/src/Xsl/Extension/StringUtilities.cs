@@ -46,7 +46,7 @@ namespace SyveTia.Common.Xsl.Extension
     /// <summary>
     /// Characters that are not allowed in help context or help topic identifiers
     /// </summary>
-    private static Regex smSyveTiaHelpInvalidCharacters = new Regex("[ '\"\\/]");
+    private static Regex smSyveTiaHelpInvalidCharacters = new Regex("[ '\"\\\\/]");
 
     /// <summary>
     /// Text info used for title casing
@@ -911,7 +911,10 @@ namespace SyveTia.Common.Xsl.Extension
         byte[] dataToHash = smUnicodeEncoding.GetBytes(value);
 
         // Return the base64 encoded hashed string.
-        ret = Convert.ToBase64String(smMD5HashAlgorithm.ComputeHash(dataToHash));
+        lock (smMD5HashAlgorithm)
+        {
+          ret = Convert.ToBase64String(smMD5HashAlgorithm.ComputeHash(dataToHash));
+        }
       }
       else
       {
@@ -931,7 +934,10 @@ namespace SyveTia.Common.Xsl.Extension
       byte[] dataToHash = smUnicodeEncoding.GetBytes(value);
 
       // Return the base64 encoded hashed string.
-      return Convert.ToBase64String(smSHA1HashAlgorithm.ComputeHash(dataToHash));
+      lock (smSHA1HashAlgorithm)
+      {
+        return Convert.ToBase64String(smSHA1HashAlgorithm.ComputeHash(dataToHash));
+      }
     }
 
     /// <summary>
@@ -1014,9 +1020,9 @@ namespace SyveTia.Common.Xsl.Extension
     /// <returns>the decoded string</returns>
     public string DecodeURI(string value)
     {
-      // HttpUtility.UrlDecode also turns '+' into a space, unlike Uri.UnescapeDataString used by
-      // DecodeURIComponent.
-      return HttpUtility.UrlDecode(value);
+      // Uri.UnescapeDataString leaves '+' as it is, so text from EncodeURI decodes to its
+      // original form.
+      return Uri.UnescapeDataString(value);
     }
 
     /// <summary>
