@@ -64,9 +64,8 @@ namespace SyveTia.Publish.UserInterface.Commands
         {
             if (m_CommandMap.ContainsKey(command.Key))
             {
-                // The command key is passed as the pane key; the mapped pane key value is not used
-                // here.
-                DockManagerUtils.DisplayDockedPane(ProjectWindow.DockManager, command.Key);
+                // The pane key mapped to the command key is passed to the dock manager.
+                DockManagerUtils.DisplayDockedPane(ProjectWindow.DockManager, m_CommandMap[command.Key]);
             }
         }
         #endregion
