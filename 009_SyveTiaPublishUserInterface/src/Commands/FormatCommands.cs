@@ -122,26 +122,31 @@ namespace SyveTia.Publish.UserInterface.Commands
                     return;
 
                 case "Format Settings":
-                    // The change ID is read first, so after the form opens it can be checked for a
+                    // The change ID is read first, so after the form closes it can be checked for a
                     // change that needs a refresh.
                     string prevID = ProjectWindow.ActiveTarget.Configuration.ChangeID;
                     FormatSettingsForm formatSettingsForm = new FormatSettingsForm(ProjectWindow);
                     formatSettingsForm.Show(ProjectWindow);
                     ProjectWindow.ToolbarManager.Enabled = false;
 
-                    // The comparison is ordinal and runs right after Show returns, so it only sees
-                    // changes made before the modeless form handed control back.
-                    if (string.Compare(ProjectWindow.ActiveTarget.Configuration.ChangeID, prevID, StringComparison.Ordinal) != 0)
+                    // The comparison is ordinal and runs when the modeless form closes, so it sees
+                    // every change made while the form was open. A window closing with the form
+                    // open has no active target left by then.
+                    formatSettingsForm.FormClosed += delegate
                     {
-                        // The tree is only refreshed when the selection manager is a
-                        // FileManagerTree; any other kind is skipped.
-                        FileManagerTree fileManagerTree = ProjectWindow.DocumentSelectionManager as FileManagerTree;
-
-                        if (fileManagerTree != null)
+                        if ((ProjectWindow.ActiveTarget != null) &&
+                            (string.Compare(ProjectWindow.ActiveTarget.Configuration.ChangeID, prevID, StringComparison.Ordinal) != 0))
                         {
-                            fileManagerTree.UpdateNodes();
+                            // The tree is only refreshed when the selection manager is a
+                            // FileManagerTree; any other kind is skipped.
+                            FileManagerTree fileManagerTree = ProjectWindow.DocumentSelectionManager as FileManagerTree;
+
+                            if (fileManagerTree != null)
+                            {
+                                fileManagerTree.UpdateNodes();
+                            }
                         }
-                    }
+                    };
                     
                     break;
             }
