@@ -173,6 +173,8 @@ namespace SyveTia.Publish.UserInterface.Commands
 		/// </summary>
 		private void DisplayFormatOverrideDirectory()
 		{
+			if (ProjectWindow.ActiveTarget == null)
+				return;
 			string path = System.IO.Path.Combine(System.IO.Path.Combine(
 						  FileUtil.GetDirectoryName(Project.Path),
 						  Globals.FormatsFolderName),
@@ -189,6 +191,8 @@ namespace SyveTia.Publish.UserInterface.Commands
 
 		private void DisplayTargetOverrideDirectory()
 		{
+			if (ProjectWindow.ActiveTarget == null)
+				return;
 			string path = System.IO.Path.Combine(System.IO.Path.Combine(
 						  FileUtil.GetDirectoryName(Project.Path),
 						  Globals.TargetsFolderName),
@@ -220,6 +224,8 @@ namespace SyveTia.Publish.UserInterface.Commands
 		#region ViewTargetLogDirectory
 		private void ViewTargetLogDirectory()
 		{
+			if (ProjectWindow.ActiveTarget == null)
+				return;
 			string path = System.IO.Path.Combine(	
 									System.IO.Path.Combine (
 										FileUtil.GetDirectoryName(Project.Path),
@@ -237,6 +243,8 @@ namespace SyveTia.Publish.UserInterface.Commands
 		#region ViewDataDirectory
 		private void DisplayDataDirectory()
 		{
+			if (ProjectWindow.ActiveTarget == null)
+				return;
 			string path = ProjectWindow.ActiveTarget.DataDirectory;
 			if (!LongPathIO.DirectoryExists(path))
 			{
