@@ -154,11 +154,11 @@ namespace SyveTia.Publish.UserInterface.Controllers
                             string settingValueFile = setting.Value;
 
                             // The actual settings hold the full path of the selected file, when one is known.
-                            if (mActualSettings.ContainsKey(setting.Key))
+                            if (mActualSettings.ContainsKey(setting.Key) && !string.IsNullOrEmpty(mActualSettings[setting.Key].Value))
                             {
                                 // mActualSettings holds the full source path taken from the cell's
                                 // ToolTipText, while the setting itself stores only the displayed
-                                // value. A value typed by hand has no entry here, so the stored
+                                // value. A value typed by hand has no path here, so the stored
                                 // value is tried as a path instead.
                                 settingValueFile = mActualSettings[setting.Key].Value;
                             }
