@@ -873,6 +873,9 @@ namespace SyveTia.Publish.UserInterface.Controllers {
 		/// <param name="disposing">Whether or not we should actually be disposing</param>
 		protected override void OnDispose(bool disposing) {
 			if (disposing) {
+				mGrid.InitializeRow -= Grid_InitializeRow;
+				mGrid.InitializeGroupByRow -= Grid_InitializeGroupByRow;
+				mGrid.ClickCellButton -= Grid_ClickCellButton;
 				// Only unset the datasource if the control has not been disposed, since doing so
 				// causes the control
 				// to refresh.
@@ -881,8 +884,9 @@ namespace SyveTia.Publish.UserInterface.Controllers {
 				}
 				mDataSource.Dispose();
 				mDataSource = null;
-				// The value lists are cleared here, but the configuration event handlers stay
-				// attached until the project window is changed.
+				// The value lists are cleared here, and the configuration event handlers are
+				// detached from the project window.
+				SetProjectWindow(null);
 				ClearRuleValueLists();
 			}
 		}
