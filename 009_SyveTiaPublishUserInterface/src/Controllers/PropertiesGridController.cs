@@ -654,7 +654,7 @@ namespace SyveTia.Publish.UserInterface.Controllers
             {
                 // The source is set to Explicit first and the value cell is left as the user typed
                 // it, because changing the source can rewrite the value.
-                if ((e.Cell.Row.Cells["Source"].Value as String) != smSourceExplicit)
+                if (mInheritable && (e.Cell.Row.Cells["Source"].Value as String) != smSourceExplicit)
                 {
                     // the event source is the value cell, then we need to set the source cell.
                     // NOTE: it appears that setting the source cell will cause the value to
@@ -664,7 +664,10 @@ namespace SyveTia.Publish.UserInterface.Controllers
                 }
                 e.Cell.Row.Cells["Name"].Appearance.FontData.Bold = DefaultableBoolean.True;
                 e.Cell.Row.Cells["Value"].Appearance.FontData.Bold = DefaultableBoolean.True;
-                e.Cell.Row.Cells["Source"].Appearance.FontData.Bold = DefaultableBoolean.True;
+                if (mInheritable)
+                {
+                    e.Cell.Row.Cells["Source"].Appearance.FontData.Bold = DefaultableBoolean.True;
+                }
             }
             else if (e.Cell.Equals(e.Cell.Row.Cells["Source"]))
             {
