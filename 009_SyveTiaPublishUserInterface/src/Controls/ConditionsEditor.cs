@@ -92,7 +92,7 @@ namespace SyveTia.Publish.UserInterface.Controls
         {
             // Writing the Visibility cell from InitializeRow also raises this event. Skipping it
             // here keeps row loading from writing back into the condition.
-            if (!e.Cell.Row.InInitializeRowEvent)
+            if (!e.Cell.Row.InInitializeRowEvent && e.Cell.Column == mValueColumn)
             {
                 string text = e.Cell.Value as string;
                 if (text != null)
@@ -147,8 +147,8 @@ namespace SyveTia.Publish.UserInterface.Controls
         {
             //The condition collection that is copied over for the sync task should
             //not modify "this"'s collection (the parent collection). When this task
-            //completes, the m_Conditions collection will be replaced with the copy
-            //in the ScanConditionsTask. 
+            //completes, the contents of the m_Conditions collection will be replaced with
+            //those of the copy in the ScanConditionsTask. 
             NodeCollection nodes = mProjectWindow.Project.GroupManager.GetAllDocuments(true);
             ScanConditionsTask task = new ScanConditionsTask(mProjectWindow.Project, mProjectWindow.ActiveTarget, nodes);
             task.Conditions = m_Conditions.Copy();
@@ -185,8 +185,7 @@ namespace SyveTia.Publish.UserInterface.Controls
 
         public void UpdateConditionRows(ConditionCollection conditions)
         {
-            m_Conditions = conditions;
-
+            // m_Conditions stays the bound collection; its rows are rebuilt from conditions.
             m_Grid.Selected.Rows.Clear();
             m_Grid.Selected.Cells.Clear();
 
