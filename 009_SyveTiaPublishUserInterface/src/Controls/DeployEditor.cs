@@ -592,7 +592,13 @@ namespace SyveTia.Publish.UserInterface.Controls
 				return;
 			}
 
-			foreach (UltraGridRow gridRow in mGrid.Selected.Rows)
+			UltraGridRow[] selectedRows = new UltraGridRow[mGrid.Selected.Rows.Count];
+			for (int i = 0; i < selectedRows.Length; i++)
+			{
+				selectedRows[i] = mGrid.Selected.Rows[i];
+			}
+
+			foreach (UltraGridRow gridRow in selectedRows)
 			{
 				UltraDataRow dataRow = gridRow.ListObject as UltraDataRow;
 				// mSettings is keyed by the Name cell, so the name must be read from the data row
