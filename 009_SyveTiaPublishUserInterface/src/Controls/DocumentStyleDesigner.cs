@@ -156,9 +156,11 @@ namespace SyveTia.Publish.UserInterface.Controls
 				{
 					components.Dispose();
 				}
-				// Not null-checked, so this assumes the IProjectWindow constructor ran. The
-				// parameterless constructor leaves the controller null.
-				mTargetOptionsController.Dispose();
+				// Null-checked because the parameterless constructor leaves the controller null.
+				if(mTargetOptionsController != null)
+				{
+					mTargetOptionsController.Dispose();
+				}
 			}
 			base.Dispose(disposing);
 		}
