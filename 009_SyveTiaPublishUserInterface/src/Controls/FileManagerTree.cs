@@ -266,6 +266,9 @@ namespace SyveTia.Publish.UserInterface.Controls
             foreach( Core.Project.Documents.Node node in nodes )
                 SelectNode( node.Key, false );            
             this.EventManager.AllEventsEnabled = true;
+            RebuildSelections();
+            mSelectionTimer.Stop();
+            mSelectionTimer.Start();
         }
 
         public void CreateNewGroup()
