@@ -39,7 +39,7 @@ namespace SyveTia.Publish.UserInterface.Controls
         public FormatTaskTree()
         {
             m_CheckedTasks = new FormatTaskList();
-            this.Override.NodeStyle = NodeStyle.Standard;
+            this.Override.NodeStyle = NodeStyle.CheckBox;
             this.Override.NodeSpacingBefore = 3;
             this.Override.AllowDelete = Infragistics.Win.DefaultableBoolean.False;
             this.Override.Sort = SortType.None;
