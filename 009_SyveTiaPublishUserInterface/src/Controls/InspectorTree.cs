@@ -177,11 +177,12 @@ namespace SyveTia.Publish.UserInterface.Controls
         mCurrentFileManagerSelection.Add(node);
       }
 
-      // With a single selected item, the first node is refreshed, made active and fully expanded.
-      if (nodeCollection.Count == 1)
+      // With a single selected item, its node (after the hidden merge node) is refreshed, made
+      // active and fully expanded.
+      if (nodeCollection.Count == 1 && Nodes.Count > 1)
       {
-        (Nodes[0] as IDataNode).UpdateData(searcher);
-        ActiveNode = Nodes[0];
+        (Nodes[1] as IDataNode).UpdateData(searcher);
+        ActiveNode = Nodes[1];
         ExpandAll(ExpandAllType.Always);
       }
     }
