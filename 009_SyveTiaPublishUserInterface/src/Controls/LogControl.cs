@@ -116,6 +116,9 @@ namespace SyveTia.Publish.UserInterface.Controls
 				
 				// Always unregister this log view
 				LogControlRegistry.Instance.Unregister(this);
+
+				if (mLogger != null)
+					mLogger.LogEntryAppended -= mLogEntryAppendedHandler;
 			}
 			base.Dispose(disposing);
 		}
