@@ -882,9 +882,9 @@ namespace SyveTia.Publish.UserInterface.Controls
                 {
                     if(node.HasNodes)
                     {
-                        foreach(UltraTreeNode subNode in node.Nodes)
+                        for(int i = node.Nodes.Count - 1; i >= 0; i--)
                         {
-                            AuditNode(subNode);
+                            AuditNode(node.Nodes[i]);
                         }
                     }
 
@@ -1259,6 +1259,7 @@ namespace SyveTia.Publish.UserInterface.Controls
                         }
 
                         LongPathIO.CopyFile(baseEntry.FSInfo.FullName, overridePath, true);
+                        FileUtil.UnsetReadOnly(overridePath);
                     }
 
                     // Only the node itself is restyled here; its ancestors are updated when the
