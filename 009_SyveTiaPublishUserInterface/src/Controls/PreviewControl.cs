@@ -804,6 +804,8 @@ namespace SyveTia.Publish.UserInterface.Controls
          // Detaches from the document so a later Disposed event does not call Close on a closed
          // window.
          this.mPreviewDocument.Disposed -= this.mPreviewDocumentDisposingEventHandler;
+
+         base.OnClosed( e );
       }
 
       #endregion
