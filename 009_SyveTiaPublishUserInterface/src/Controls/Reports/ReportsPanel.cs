@@ -117,7 +117,12 @@ namespace SyveTia.Publish.UserInterface.Controls.Reports
 		{
 			// The build may finish on another thread, so the reload is queued onto the UI thread
 			// without blocking the caller. The presenter only exists once ReportFile has been set.
-			BeginInvoke(new MethodInvoker(m_Presenter.ReloadReport));
+			ReportPresenter presenter = m_Presenter;
+			if (presenter == null)
+			{
+				return;
+			}
+			BeginInvoke(new MethodInvoker(presenter.ReloadReport));
 		}
 
 		private void UpdatePresenter()
