@@ -285,6 +285,7 @@ namespace SyveTia.Publish.UserInterface.Controls
 			UpdateEditorPanelTraitInfo(targetInfo);
 			if (targetInfo != null)
 			{
+				mRuleSetControl.TargetConfiguration = ((Target)targetInfo).Configuration;
 				mRuleHighlightController.Update();
 				UpdateRulesHighlighting();
 				// The self-assignment is deliberate: it passes the same rules through the setter
