@@ -648,8 +648,13 @@ namespace SyveTia.Publish.UserInterface.Controls {
 
     public void RenameRule(string ruleName, string newName) {
 
-      UltraTreeNode node = GetNode(ruleName);
-      node.Text = newName;
+      // must invoke because this interface is callable from other threads
+      Invoke((MethodInvoker)(() => {
+        UltraTreeNode node = GetNode(ruleName);
+        if (node != null) {
+          node.Text = newName;
+        }
+      }));
     }
 
     public void RemoveRule(String ruleKey) {
