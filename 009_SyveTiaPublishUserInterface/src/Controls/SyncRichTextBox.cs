@@ -35,6 +35,7 @@ namespace SyveTia.Publish.UserInterface.Controls
         public event EventHandler<ScrollEventArgs> ScrollChanged;
 
         public event KeyEventHandler CmdKeyPressed;
+        private bool cmdKeyRaised;
         protected override bool ProcessCmdKey(ref Message m, Keys keyData)
         {
             if (CmdKeyPressed != null)
@@ -45,6 +46,8 @@ namespace SyveTia.Publish.UserInterface.Controls
                 // A handled command key returns true and stops the normal command key processing.
                 if (args.Handled)
                     return true;
+
+                cmdKeyRaised = m.Msg == WM_KEYDOWN;
             }
 
             return base.ProcessCmdKey(ref m, keyData);
@@ -54,7 +57,12 @@ namespace SyveTia.Publish.UserInterface.Controls
         #region Overrides
         protected override void WndProc(ref Message m)
         {
-            if (m.Msg == WM_KEYDOWN && CmdKeyPressed != null)
+            if (m.Msg == WM_KEYDOWN && cmdKeyRaised)
+            {
+                // This key press was already raised through the command-key path.
+                cmdKeyRaised = false;
+            }
+            else if (m.Msg == WM_KEYDOWN && CmdKeyPressed != null)
             {
                 // The key code from WParam is combined with the current modifier state to form the
                 // key data.
