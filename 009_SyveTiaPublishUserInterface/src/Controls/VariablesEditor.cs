@@ -321,7 +321,7 @@ namespace SyveTia.Publish.UserInterface.Controls
             if (m_Grid.ActiveCell != null && m_Grid.ActiveCell.IsInEditMode)
             {
                 // Cancel current editing
-                if (!m_Grid.PerformAction(UltraGridAction.CancelRowEditForm))
+                if (!m_Grid.PerformAction(UltraGridAction.UndoCell))
                 {
                     return;
                 }

@@ -34,7 +34,7 @@ namespace Infragistics.Win.UltraWinGrid
 	public enum SelectType { Default, None, Single, Extended, SingleAutoDrag, ExtendedAutoDrag }
 	public enum SortIndicator { None, Ascending, Descending, Default, Disabled }
 	public enum TabNavigation { NextCell, NextControl, NextControlOnLastCell }
-	public enum UltraGridAction { NextCell, PrevCell, ExitEditMode, EnterEditMode, CancelRowEditForm, CancelRowUpdate, CommitChanges, CommitCurrentRow, CommitRow, EditCell }
+	public enum UltraGridAction { NextCell, PrevCell, ExitEditMode, EnterEditMode, CancelRowEditForm, CancelRowUpdate, UndoCell, CommitChanges, CommitCurrentRow, CommitRow, EditCell }
 	public enum UpdateMode { OnCellChange, OnRowChange, OnUpdate, OnCellChangeOrLostFocus, OnRowChangeOrLostFocus }
 	public enum ViewStyle { SingleBand, MultiBand }
 	public enum ViewStyleBand { Horizontal, OutlookGroupBy, Vertical }

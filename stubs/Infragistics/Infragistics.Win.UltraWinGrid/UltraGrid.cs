@@ -1194,6 +1194,7 @@ namespace Infragistics.Win.UltraWinGrid
 					return ExitEditMode(false);
 				case UltraGridAction.CancelRowEditForm:
 				case UltraGridAction.CancelRowUpdate:
+				case UltraGridAction.UndoCell:
 					return ExitEditMode(true);
 				case UltraGridAction.NextCell:
 				case UltraGridAction.PrevCell:
