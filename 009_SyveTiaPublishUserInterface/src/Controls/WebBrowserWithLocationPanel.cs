@@ -86,7 +86,10 @@ namespace SyveTia.Publish.UserInterface.Controls
 
         private void mUriGoButton_Click(object sender, EventArgs e)
         {
-            if (mUriTextBox.Text.StartsWith("http://"))
+            if (mUriTextBox.Text.StartsWith("http://") ||
+                mUriTextBox.Text.StartsWith("https://") ||
+                mUriTextBox.Text.StartsWith("ftp://") ||
+                mUriTextBox.Text.StartsWith("file:///"))
             {
                 Uri goURI;
                 try
