@@ -383,6 +383,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
             // 
             resources.ApplyResources(this.mBackButton, "mBackButton");
             this.mBackButton.Name = "mBackButton";
+            this.mBackButton.Click += new System.EventHandler(this.ButtonClick);
             // 
             // mErrorProvider
             // 
@@ -616,7 +617,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
         {
             string path = mProjectNameTextEdit.Text;
 
-            string extension = Path.GetFileName(path);
+            string extension = Path.GetExtension(path);
             string projectPath = Path.Combine(mPathControl.Path, path);
 
             if (string.Compare(extension, Project.ExpressProjectExtension, true) != 0)
@@ -761,8 +762,8 @@ namespace SyveTia.Publish.UserInterface.Dialogs
             }
 
             // A group named after the project is created only when no group of that name exists
-            // yet. In that branch the save happens from the scan's completion callback, so the
-            // project is written only after the added documents have been scanned.
+            // yet. In that branch, when documents are scanned, the save happens from the scan's
+            // completion callback, so the project is written only after they have been scanned.
             if (!GroupManager.GroupNameExists(newProject.GroupManager.Nodes, newProject.Name))
             {
                 INodeCollection addedNodes = null;
@@ -791,6 +792,14 @@ namespace SyveTia.Publish.UserInterface.Dialogs
                                 newProject.Save();
                             });
                     }
+                    else
+                    {
+                        newProject.Save();
+                    }
+                }
+                else
+                {
+                    newProject.Save();
                 }
             }
             else
