@@ -724,7 +724,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
          Close();
          // The project is cleared in OnClosing only when closing was not cancelled. A non-null
          // project after Close means the user cancelled.
-         return m_Project != null; //they didn't cancel closing the document.
+         return m_Project == null; //they didn't cancel closing the document.
       }
       #endregion
       #endregion
