@@ -241,8 +241,8 @@ namespace SyveTia.Publish.UserInterface.Dialogs
             if (m_LogControl.ErrorCount > 0)
             {
                string mainMessage = Publish.Core.Resources.Strings.ErrorReportFormat(m_LogControl.ErrorCount);
-               // The null check reads Task.Result but the text comes from eventArgs.Result.
-               string extraDetails = eventArgs.Task.Result != null ? eventArgs.Result.ToString() : string.Empty;
+               // The null check and the text both come from Task.Result.
+               string extraDetails = eventArgs.Task.Result != null ? eventArgs.Task.Result.ToString() : string.Empty;
                string messageToDisplay = string.IsNullOrEmpty(extraDetails)
                   ? mainMessage
                   : mainMessage + System.Environment.NewLine + System.Environment.NewLine + extraDetails;
