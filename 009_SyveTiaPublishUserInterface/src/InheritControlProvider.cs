@@ -57,8 +57,8 @@ namespace SyveTia.Publish.UserInterface
             mToolbarManager.ToolClick += new ToolClickEventHandler(ToolClick);
             mValueSourceChanged = new EventHandler(Control_ValueSourceChanged);
 
-            // Captions are looked up by ValueSource name, so only values whose name matches a tool
-            // key get a caption; missing keys are ignored by SetToolCaption.
+            // Captions are looked up by the tool key of each ValueSource; missing keys are ignored
+            // by SetToolCaption.
             SetToolCaption(ValueSource.Parent, Strings.InheritParent);
             SetToolCaption(ValueSource.Document, Strings.InheritDocument);
             SetToolCaption(ValueSource.DocParagraph, Strings.InheritParagraph);
@@ -222,9 +222,21 @@ namespace SyveTia.Publish.UserInterface
 
         private ButtonTool GetTool(ValueSource source)
         {
-            // Tool keys must match the ValueSource names exactly for the lookup to find a tool;
-            // otherwise null is returned.
-            return (mToolbarManager.Tools[source.ToString()] as ButtonTool);
+            // The lookup uses the tool key for the ValueSource; if no tool has that key, null is
+            // returned.
+            return (mToolbarManager.Tools[GetToolKey(source)] as ButtonTool);
+        }
+
+        private static string GetToolKey(ValueSource source)
+        {
+            switch (source)
+            {
+                case ValueSource.Parent: return "Inherit";
+                case ValueSource.Document: return "Catalog";
+                case ValueSource.DocParagraph: return "Paragraph";
+                case ValueSource.NoEmit: return "DoNotEmit";
+                default: return source.ToString();
+            }
         }
 
         private PopupMenuTool GetPopUp()
@@ -422,7 +434,7 @@ namespace SyveTia.Publish.UserInterface
 
             if ((control != null) && (control.Panel != null) && (control.Panel.Rule != null))
             {
-                ToolBase inheritTool = GetPopUp().Tools[ValueSource.Parent.ToString()];
+                ToolBase inheritTool = GetPopUp().Tools[GetToolKey(ValueSource.Parent)];
                 // The default rule has no parent, so the inherit option is hidden for it.
                 inheritTool.InstanceProps.Visible = control.Panel.Rule.IsDefault ?
                     Infragistics.Win.DefaultableBoolean.False : Infragistics.Win.DefaultableBoolean.True;
