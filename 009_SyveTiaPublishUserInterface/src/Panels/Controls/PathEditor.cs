@@ -38,11 +38,15 @@ namespace SyveTia.Publish.UserInterface.Panels.Controls
 		{
 			get 
 			{
-				return mExplorerTree.DisplayFiles;
+				return mExplorerTree != null ? mExplorerTree.DisplayFiles : mDisplayFiles;
 			}
 			set
 			{	
-				mExplorerTree.DisplayFiles = value;
+				mDisplayFiles = value;
+				if(mExplorerTree != null)
+				{
+					mExplorerTree.DisplayFiles = value;
+				}
 			}
 		}
 
@@ -88,6 +92,7 @@ namespace SyveTia.Publish.UserInterface.Panels.Controls
 		#region Member Variables
 		
 		private string mRootPath = string.Empty;
+		private bool mDisplayFiles = true;
 
 		#endregion Member Variables
 
@@ -231,6 +236,7 @@ namespace SyveTia.Publish.UserInterface.Panels.Controls
 				// The filter is copied only at creation, so a later FileFilter change does not
 				// reach the tree.
 				this.mExplorerTree.FileFilter = mFileFilter;
+				this.mExplorerTree.DisplayFiles = mDisplayFiles;
 				this.Controls.Add(this.mExplorerTree);
 				((Infragistics.Win.UltraWinEditors.DropDownEditorButton)this.ButtonsRight[FolderTreeKey]).Control = this.mExplorerTree;
 				this.mExplorerTree.RootPath = mRootPath;
