@@ -442,7 +442,7 @@ namespace SyveTia.Publish.UserInterface.Panels
             {
                 control.BeginInitialize();
 
-                IRuleTrait ruleTrait = mTraitProperties[control.PropertyName];
+                IRuleTrait ruleTrait = (mTraitProperties != null) ? mTraitProperties[control.PropertyName] : null;
                 // The shared dictionary is cleared before filling and again right after
                 // Initialize, so a control must copy anything it needs from it rather than keep
                 // the reference.
