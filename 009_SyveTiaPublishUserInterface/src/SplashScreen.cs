@@ -64,7 +64,12 @@ namespace SyveTia.Publish.UserInterface
                 {
                     // The form belongs to the splash thread, so Close has to be marshalled there
                     // with Invoke.
-                    SplashScreen.mSplashForm.Invoke(new MethodInvoker(SplashScreen.mSplashForm.Close));
+                    Form form = SplashScreen.mSplashForm;
+                    SplashScreen.mSplashForm.Invoke(new MethodInvoker(delegate
+                    {
+                        form.VisibleChanged -= new EventHandler(SplashForm_VisibleChanged);
+                        form.Close();
+                    }));
                 }
                 catch (Exception ex)
                 {
