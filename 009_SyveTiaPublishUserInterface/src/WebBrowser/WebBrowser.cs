@@ -186,7 +186,7 @@ namespace SyveTia.Publish.UserInterface.WebBrowser
         {
             // The element under the pointer is what gets reported, not the event source, so the
             // deepest element clicked is used.
-            RaiseClickEvent(mWebBrowser.Document.GetElementFromPoint(e.MousePosition));
+            RaiseClickEvent(mWebBrowser.Document.GetElementFromPoint(e.ClientMousePosition));
         }
 
         private void WebBrowser_Navigating(object sender, WebBrowserNavigatingEventArgs e)
