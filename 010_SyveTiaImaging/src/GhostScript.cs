@@ -289,7 +289,7 @@ namespace SyveTia.Imaging
 					}
 					// GIF, JPEG and depths of 8 or less are post-processed in place, since the
 					// device chosen does not directly produce the requested format or palette.
-					if ((targetImageFormat == ImageFormat.Gif) || (targetImageFormat == ImageFormat.Jpeg) || (targetImageColorDepth <= 8))
+					if (targetImageFormat.Equals(ImageFormat.Gif) || targetImageFormat.Equals(ImageFormat.Jpeg) || (targetImageColorDepth <= 8))
 					{
 						success = Utility.Transform(targetFilePath, targetImageFormat, targetImageQuality, renderWidth, renderHeight, targetFilePath, renderHorizontalDPI, targetImageColorDepth);
 					}
