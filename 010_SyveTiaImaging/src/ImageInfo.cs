@@ -209,7 +209,7 @@ namespace SyveTia.Imaging
 			{
 				try
 				{
-					Uri pdfFileUri = new Uri(imageFilePath);
+					Uri pdfFileUri = new Uri(System.IO.Path.GetFullPath(imageFilePath));
 					XmlResolver xmlResolver = new EmptyUrlResolver(smEmptyXmlUri, imageFilePath, pdfFileUri);
 
 					XmlReaderSettings readerSettings = new XmlReaderSettings();
