@@ -72,8 +72,8 @@ namespace SyveTia.Imaging.Pdf
             // Create PdfStamper for creating final link annotations in the target PDF document.
             using (FileStream outFile = LongPathIO.OpenFile(outputFile, FileMode.Create))             
             {
-                // The stamper writes onto the reader's pages, so the annotations added below are
-                // stored alongside those already in the page.
+                // The stamper writes onto the reader's pages; each page's original annotations are
+                // cleared before the mapped ones are added.
                 PdfStamper pdfStamper = new PdfStamper(this.reader, outFile);
                 
                 for (int page = 0; page < this.linkMapper.PagedLinks.Length; page++)
@@ -81,6 +81,9 @@ namespace SyveTia.Imaging.Pdf
                     // the actual document pages are one-based
                     int destPageNumber = page + 1;
                     ArrayList pageLinks = linkMapper.PagedLinks[page];
+
+                    PdfDictionary pageDict = this.reader.GetPageN(destPageNumber);
+                    pageDict.Remove(PdfName.Annots);
 
                     // For each link on this page:
                     for (int linkCount = 0; linkCount < pageLinks.Count; linkCount++)
@@ -101,10 +104,12 @@ namespace SyveTia.Imaging.Pdf
                             // Add relevant key-value pairs to the annotation dictionary.
                             foreach (PdfName keyPair in linkAnnotation.Keys)
                             {
-                                // Every key is copied as a direct object so the new annotation
-                                // keeps the original's subtype, appearance and flags.
-                                annotation.Put(keyPair, linkAnnotation.GetDirectObject(keyPair));
+                                // Every key is copied as stored, keeping indirect references, so the new
+                                // annotation keeps the original's subtype, appearance and flags.
+                                annotation.Put(keyPair, linkAnnotation.Get(keyPair));
                             }
+                            // The stamper reads Rect back as a PdfRectangle, not the copied array.
+                            annotation.Put(PdfName.Rect, pdfRectangle);
 
                             // Add annotation to appropriate page in the document.
                             pdfStamper.AddAnnotation(annotation, destPageNumber);
