@@ -104,9 +104,9 @@ namespace SyveTia.Imaging.Pdf
             if (null == action && this.mSourceMap.ContainsKey(fileAbsPath1))
             {
                 string file1Output;
-                // The output is read from mLinkMap, which holds it under the exact key that
-                // matched in mSourceMap.
-                file1Output = this.mLinkMap[fileAbsPath1];
+                // The output is read from mSourceMap, which holds the link map's value under a
+                // key that matches without regard to case.
+                file1Output = this.mSourceMap[fileAbsPath1];
                 string relPath;
                 if (mUseAbsolutePath)
                 {
