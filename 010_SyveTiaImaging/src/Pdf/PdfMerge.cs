@@ -161,6 +161,7 @@ namespace SyveTia.Imaging.Pdf
 			{
 				try
 				{
+					bool layerFailed = false;
 					using (FileStream layerFile = new FileStream(layerPath, FileMode.Create))
 					{
 						PdfWriter lyrWriter = PdfWriter.GetInstance(mPDF, layerFile);
@@ -339,21 +340,30 @@ namespace SyveTia.Imaging.Pdf
 						}
 						catch (System.Exception exc)
 						{
+							layerFailed = true;
 							Log.User.Error(Messages.PDFFileProcessingFailureFormat(layerPath));
 							Log.User.Error(WWException.ExceptionChainToString(exc));
 						}
 						finally
 						{
 							// Closing the Document writes the layer file. This runs even after an
-							// error, so a partial layer may still be merged.
+							// error; a partial layer is then deleted so it is not merged.
 							mPDF.Close();
 						}
+					}
+					if (layerFailed && LongPathIO.FileExists(layerPath))
+					{
+						LongPathIO.DeleteFile(layerPath);
 					}
 				}
 				catch (System.Exception exc)
 				{
 					Log.User.Error(Messages.PDFFileProcessingFailureFormat(layerPath));
 					Log.User.Error(WWException.ExceptionChainToString(exc));
+					if (LongPathIO.FileExists(layerPath))
+					{
+						LongPathIO.DeleteFile(layerPath);
+					}
 				}
 			}
 		}
@@ -516,6 +526,10 @@ namespace SyveTia.Imaging.Pdf
 				{
 					Log.User.Warn(Messages.PDFFileProcessingFailureFormat(this.mOutputPath));
 					Log.User.Warn(WWException.ExceptionChainToString(exc));
+					if (LongPathIO.FileExists(this.mOutputPath))
+					{
+						LongPathIO.DeleteFile(this.mOutputPath);
+					}
 				}
 			}
 			else
