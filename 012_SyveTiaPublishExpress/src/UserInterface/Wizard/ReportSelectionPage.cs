@@ -68,6 +68,8 @@ namespace SyveTia.Publish.Express.UserInterface.Wizard
 			{
 				try
 				{
+					if (string.IsNullOrEmpty(m_StationeryData.Target))
+						return;
 					ProjectManager projectManager =
 						SyveTiaContainerApplication.GetService<ProjectManager>();
 					Core.Project.Project project = projectManager.OpenProject(m_StationeryData.Stationery, false);
