@@ -19,7 +19,7 @@ namespace SyveTia.Tools
 		public static void PairsStringToDictionary(string ParamString, IDictionary ParamDictionary)
 		{
 			int nStart = 0;
-			int nEntryPos = ParamString.IndexOf(EntryDelimiter, nStart);
+			int nEntryPos = IndexOfDelimiter(ParamString, EntryDelimiter, nStart);
 			
 			// Only entries that end with EntryDelimiter are read; an empty string gives no
 			// entries, and any trailing text with no closing delimiter is ignored.
@@ -27,7 +27,7 @@ namespace SyveTia.Tools
 			{
 				// The search starts at the current entry, so the first PairDelimiter after nStart
 				// splits that entry into key and value.
-				int nPairPos = ParamString.IndexOf(PairDelimiter, nStart);
+				int nPairPos = IndexOfDelimiter(ParamString, PairDelimiter, nStart);
 				int nValueStart = nPairPos + PairDelimiter.Length;
 				
 				string strPropertyName = ParamString.Substring(nStart, nPairPos - nStart);
@@ -41,8 +41,26 @@ namespace SyveTia.Tools
 				ParamDictionary[strTmpPropertyName] = strTmpPropertyValue;
 					
 				nStart = nEntryPos + EntryDelimiter.Length;
-				nEntryPos = ParamString.IndexOf(EntryDelimiter, nStart);
+				nEntryPos = IndexOfDelimiter(ParamString, EntryDelimiter, nStart);
 			}
+		}
+		
+		// finds Delimiter from Start, reading each newline-led token whole so escaped newlines are never split
+		private static int IndexOfDelimiter(string ParamString, string Delimiter, int Start)
+		{
+			int nPos = Start;
+			while (nPos < ParamString.Length)
+			{
+				if (ParamString[nPos] != '\n')
+				{
+					nPos++;
+					continue;
+				}
+				if (string.CompareOrdinal(ParamString, nPos, Delimiter, 0, Delimiter.Length) == 0)
+					return nPos;
+				nPos += Delimiter.Length;
+			}
+			return -1;
 		}
 		
 		public static string DictionaryToPairsString(IDictionary ParamDictionary)
@@ -54,8 +72,8 @@ namespace SyveTia.Tools
 			itEnum.Reset();
 			while (itEnum.MoveNext())
 			{
-				// Escaping every newline means a key or value can never contain a delimiter, since
-				// each delimiter begins with a newline. For example, "x\ny" becomes "x\nN\ny".
+				// Every newline is escaped, and the decoder reads each escape as a whole token, so
+				// a key or value never yields a delimiter. For example, "x\ny" becomes "x\nN\ny".
 				string strKey = (itEnum.Key as string).Replace("\n", NewlineDelimiter);
 				string strValue = (itEnum.Value as string).Replace("\n", NewlineDelimiter);
 				// Every entry, including the last, ends with EntryDelimiter because the decoder
