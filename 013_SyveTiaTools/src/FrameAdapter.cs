@@ -162,7 +162,7 @@ namespace SyveTia.Tools
 				// is logged and gets exactly one restart attempt.
 				if (!mFrameSession.IsActive())
 				{
-					if (mActiveProgress.Abort)
+					if (mActiveProgress != null && mActiveProgress.Abort)
 					{
 						mFrameSession = null;
 						SyveTiaContainerApplication.RemoveService<FrameApplication>();
@@ -545,7 +545,7 @@ namespace SyveTia.Tools
 			{
 				FrameDocument docRef = FrameSession.GetDocument(docPath);
 
-				if (docRef.IsOpen)
+				if ((docRef != null) && (docRef.IsOpen))
 				{
 					String lockFile = String.Format("{0}.lck", docPath);
 
@@ -760,6 +760,7 @@ namespace SyveTia.Tools
 					{
 						retry = false;
 						retries++;
+						tempDocumentPath = documentPath;
 
 						try
 						{
@@ -767,12 +768,13 @@ namespace SyveTia.Tools
 						}
 						catch
 						{
+							sourceDocument4Import = null;
 						}
 
 						// A document the user has open must not be changed or closed, so a private
 						// copy is opened in its place. Any leftover copy and its lock file are
 						// removed first so that the copy opens cleanly.
-						if (sourceDocument4Import.AlreadyOpened)
+						if (sourceDocument4Import != null && sourceDocument4Import.AlreadyOpened)
 						{
 
 							//Save a temp copy of the source file
@@ -807,12 +809,12 @@ namespace SyveTia.Tools
 							sourceDocument4Import = FrameSession.GetDocument(tempDocumentPath);
 						}
 
-						Boolean showAllConditions = sourceDocument4Import.GetShowAllConditions();
+						Boolean showAllConditions = sourceDocument4Import != null && sourceDocument4Import.GetShowAllConditions();
 
 						writePageFormattingToPDF = false;
 
 						// FRAME DOC OPEN
-						if (sourceDocument4Import.IsOpen)
+						if (sourceDocument4Import != null && sourceDocument4Import.IsOpen)
 						{
 							writePageFormattingToPDF = sourceDocument4Import.BooleanConditionActive;
 
@@ -1225,10 +1227,10 @@ namespace SyveTia.Tools
 								htmlCoordinates.CreatePreviewImageListFromHtml(outputHTM);
 								success = true;
 							}
-						}
-						if (!docRef.AlreadyOpened)
-						{
-							docRef.Close();
+							if (!docRef.AlreadyOpened)
+							{
+								docRef.Close();
+							}
 						}
 					}
 					else
