@@ -191,9 +191,9 @@ namespace SyveTia.Tools.FrameMaker
 		/// This property always returns the synchronization object for the underlying collection.
 		/// </value>
 		public virtual object SyncRoot {
-			// This is the current backing array. Clear and any growth replace m_array, so after
-			// them SyncRoot returns a different object.
-			get { return m_array.SyncRoot; }
+			// This is the collection itself, so it stays the same object when Clear or growth
+			// replace m_array.
+			get { return this; }
 		}
 
 		/// <summary>
@@ -468,10 +468,9 @@ namespace SyveTia.Tools.FrameMaker
 			if (m_count + x.Count >= m_array.Length)
 				EnsureCapacity(m_count + x.Count);
 		
-			// Reads x.m_array directly, so x must be a plain collection. A wrapper's array is null
-			// and Array.Copy would throw. Adding a collection to itself works because x.Count is
-			// read before m_count changes.
-			Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+			// Copies through x.CopyTo, so a wrapper forwards to the collection it wraps. Adding a
+			// collection to itself works because x.Count is read before m_count changes.
+			x.CopyTo(m_array, m_count);
 			m_count += x.Count;
 			m_version++;
 		
@@ -1135,10 +1134,10 @@ namespace SyveTia.Tools.FrameMaker
 		/// of the collection, it returns -1.
 		/// </returns>
 		public virtual int IndexOf (string frameAppName) {
-			for (int i = 0; i != m_count; ++i) {
+			for (int i = 0; i != Count; ++i) {
 				// An ordinal, case-sensitive comparison. The first match wins, and a null element
 				// throws.
-				if (m_array[i].Name == frameAppName) {
+				if (this[i].Name == frameAppName) {
 					return i;
 				}
 			}
