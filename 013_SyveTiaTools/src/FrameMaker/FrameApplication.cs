@@ -78,6 +78,7 @@ namespace SyveTia.Tools.FrameMaker
 		/// default installed Frame version will be launched.</remarks>
 		public bool Start (string frameMakerVersion, IProgress progress)
 		{
+			mIsConnected = false;
 			try {
 				// This default path is used for "auto-detect", and also as the fallback after the
 				// warning when the named version is not installed.
@@ -119,6 +120,8 @@ namespace SyveTia.Tools.FrameMaker
 						} else {	
 							// we need the version that was just launched, not a conveniently existing one.
 							ForceQuit();
+							mMajorVersion = 0;
+							mMinorVersion = 0;
 						}
 					}
 				}
