@@ -81,8 +81,8 @@ namespace SyveTia.Tools.FrameMaker
 		static FrameConnection()
 		{
 			// load resource manager
-			Assembly assembly = Assembly.GetCallingAssembly();
-			// Resources are looked up in the calling assembly under this base name.
+			Assembly assembly = typeof(FrameConnection).Assembly;
+			// Resources are looked up in this class's assembly under this base name.
 			smResourceManager = new ResourceManager("SyveTia.Tools.FrameMaker.Strings", assembly);
 			// cache available FrameMaker installs
 			smInstalledVersions = FrameUtils.GetAvailableFrameInstalls();
@@ -733,7 +733,7 @@ namespace SyveTia.Tools.FrameMaker
 			{
 				try
 				{
-					ApiClose(wwfdk.FV_SessionId, forceQuit);
+					ApiClose((uint)wwfdk.FV_SessionId, forceQuit);
 				}
 				catch (Exception ex)
 				{
