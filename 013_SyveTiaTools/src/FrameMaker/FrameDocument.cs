@@ -108,7 +108,7 @@ namespace SyveTia.Tools.FrameMaker
 
         if( wifFilePath != null )
         {
-          string wifFileNoExtension = Path.Combine( FileUtil.GetDirectoryName( wifFilePath ), Path.GetFileNameWithoutExtension( wifFilePath ) );
+          string wifFileNoExtension = Path.Combine( mDirectoryName, Path.Combine( FileUtil.GetDirectoryName( wifFilePath ), Path.GetFileNameWithoutExtension( wifFilePath ) ) );
 
           // Both intermediates sit next to the output and share its base name. For example,
           // "out.wif" in "C:\docs" gives "C:\docs\out.tmif" and "C:\docs\out.nmif". Any existing
