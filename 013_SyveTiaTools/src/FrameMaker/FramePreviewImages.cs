@@ -197,7 +197,7 @@ namespace SyveTia.Tools.FrameMaker
             try {
                 XmlDocument xmlDoc = new XmlDocument();
 
-                XmlElement rootElem = xmlDoc.CreateElement("ImageInfos");
+                XmlElement rootElem = xmlDoc.CreateElement("ImageInfos", "urn:SyveTia-Image-Info-Schema");
                 rootElem.SetAttribute("version", "1.0");
                 rootElem.SetAttribute("xmlns", "urn:SyveTia-Image-Info-Schema");
 
@@ -220,7 +220,7 @@ namespace SyveTia.Tools.FrameMaker
                         }
                     }
 
-                    XmlElement imageElem = xmlDoc.CreateElement("ImageInfo");
+                    XmlElement imageElem = xmlDoc.CreateElement("ImageInfo", "urn:SyveTia-Image-Info-Schema");
                     imageElem.SetAttribute("id", hashId);
                     string imagePath = FileUtil.GetAbsoluteFrom(Path.Combine(FileUtil.GetDirectoryName(xmlPath), image), 
                         Environment.CurrentDirectory, 
