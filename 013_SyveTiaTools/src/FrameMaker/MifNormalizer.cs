@@ -269,7 +269,7 @@ namespace SyveTia.Tools.FrameMaker
                             if (0 == smCharacterIndex)
                             {
                                 inWriter.Write(inCharacter);
-                                returnState = ParentState;
+                                returnState = new ImportState(ParentState.ParentState);
                             }
                             else
                             {
