@@ -380,8 +380,9 @@ namespace SyveTia.Tools.FrameMaker {
 
     /// <summary>
     /// Writes the document to a UTF-8 temp file and transforms it into a second temp file. That
-    /// result is then loaded, normalised and saved to outputFile. Transform and load errors are
-    /// logged with their inner chains and not rethrown, and processing goes on to the save.
+    /// result is then loaded, normalised and saved to outputFile. Transform errors are logged with
+    /// their inner chains and rethrown. Load errors are logged and not rethrown, and processing
+    /// goes on to the save.
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Reliability", "CA2000:Dispose objects before losing scope")]
     void TransformToWif(IProgress ParamProgress, XmlDocument documentInstance, string outputFile) {
@@ -447,6 +448,7 @@ namespace SyveTia.Tools.FrameMaker {
                                             }
                                             Log.User.Error(exception.Message);
                                         }
+                                        throw;
                                     }
                                     finally {
                                         // Unhooked in finally, so the handler is removed whether
