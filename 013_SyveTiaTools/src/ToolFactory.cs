@@ -197,7 +197,7 @@ namespace SyveTia.Tools
       {
         //see if the type is a class and if it implements the interface
         //for adapters
-        if (assemType.IsClass && 
+        if (assemType.IsClass && !assemType.IsAbstract &&
             assemType.GetInterface(sApaterTypeName) != null)
         {
           //get the adapter info
