@@ -4887,6 +4887,10 @@ bool lcSucceeded = false;
 
 string lcPostScriptOutput = SyveTia.Common.IO.Path.Unique.GetUniqueTempFilePath();
 
+try
+
+{
+
 long lcPageCount = GeneratePostScriptForPDF(progress, originalDocumentPath, documentPath, 0, singleFile, tocStyles, projectFiles, lcPostScriptOutput);
 
 if ((lcPageCount > 0))
@@ -4898,6 +4902,22 @@ if ((lcPageCount > 0))
 bool lcEvaluation = Application.EvaluationOnly();
 
 lcSucceeded = SyveTia.Imaging.GhostScript.PostScriptToPDF(lcPostScriptOutput, lcEvaluation, pdfJobSettings, pdfFilePath);
+
+}
+
+}
+
+finally
+
+{
+
+if (SyveTia.Common.LongPathIO.FileExists(lcPostScriptOutput))
+
+{
+
+SyveTia.Common.LongPathIO.DeleteFile(lcPostScriptOutput);
+
+}
 
 }
 
