@@ -69,6 +69,7 @@ namespace SyveTia.Tools
 						if (wordApplication == null)
 						{
 							wordApplication = new WordApplication(app);
+							smWordApplicationList.Add(new WeakReference(wordApplication));
 						}
 					}
 				}
@@ -157,8 +158,8 @@ namespace SyveTia.Tools
 				// that AddIn_Load adds.
 				mApplication.AddIns.Unload(false);
 
-				// Only wrappers that start their own Word instance are registered. Wrappers built
-				// with the other constructor are not found by GetInstanceForExistingApplication.
+				// Wrappers that start their own Word instance are registered here. Wrappers built
+				// with the other constructor are registered by GetActive.
 				smWordApplicationList.Add(new WeakReference(this));
 			}
 			catch (Exception ex)
