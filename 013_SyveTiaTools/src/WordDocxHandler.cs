@@ -815,8 +815,8 @@ namespace SyveTia.Tools
                                 string tokValStr = toksValue[1];
 
                                 if ((toksValue[0] == "width" || toksValue[0] == "height") && (tokValStr.EndsWith("in"))) {
-                                    int inchVal = Convert.ToInt32(tokValStr.Replace("in", string.Empty));
-                                    tokValStr = (inchVal * 72).ToString() + "pt";
+                                    double inchVal = Convert.ToDouble(tokValStr.Replace("in", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+                                    tokValStr = (inchVal * 72).ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt";
                                 }
 
                                 attrToken.Value = tokValStr;
@@ -827,7 +827,7 @@ namespace SyveTia.Tools
                                 // Post-2007 can specify width and height using "from" and "to" attributes.
                                 // Calculate width and height from those, since style="height: 0,width: 0"
                                 // isn't very useful.
-                                if ((vmlNode.Attributes["width"] == null || vmlNode.Attributes["height"] == null) && ((vmlNode.Attributes["from"] != null) || (vmlNode.Attributes["to"] != null))) {
+                                if ((vmlNode.Attributes["width"] == null || vmlNode.Attributes["height"] == null) && ((vmlNode.Attributes["from"] != null) && (vmlNode.Attributes["to"] != null))) {
                                     string fromValue = vmlNode.Attributes["from"].Value;
                                     string toValue = vmlNode.Attributes["to"].Value;
 
