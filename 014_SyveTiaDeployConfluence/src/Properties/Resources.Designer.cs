@@ -256,7 +256,7 @@ namespace SyveTia.Deploy.Confluence.Properties {
         ///   Looks up a localized string similar to &quot;{0}&quot; was not applied to &quot;{1}&quot; (Fault: {2}).
         /// </summary>
         public static string ApplyLabelFailureFormat(object arg0, object arg1) {
-            return string.Format(_resourceCulture, ApplyLabelFailure, arg0, arg1);
+            return string.Format(_resourceCulture, ApplyLabelFailure, arg0, arg1, string.Empty);
         }
 
         /// <summary>
@@ -284,7 +284,7 @@ namespace SyveTia.Deploy.Confluence.Properties {
         ///   Looks up a localized string similar to &quot;{0}&quot; was not attached to &quot;{1}&quot; (Fault: {2}).
         /// </summary>
         public static string PutAttachmentFailureFormat(object arg0, object arg1) {
-            return string.Format(_resourceCulture, PutAttachmentFailure, arg0, arg1);
+            return string.Format(_resourceCulture, PutAttachmentFailure, arg0, arg1, string.Empty);
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace SyveTia.Deploy.Confluence.Properties {
         ///   Looks up a localized string similar to Page &quot;{0}&quot; was not {1} at space &quot;{2}&quot; (Fault: {3}).
         /// </summary>
         public static string PutPageFailureFormat(object arg0, object arg1, object arg2) {
-            return string.Format(_resourceCulture, PutPageFailure, arg0, arg1, arg2);
+            return string.Format(_resourceCulture, PutPageFailure, arg0, arg1, arg2, string.Empty);
         }
 
         /// <summary>
