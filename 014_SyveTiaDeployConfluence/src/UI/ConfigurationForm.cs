@@ -186,6 +186,7 @@ namespace SyveTia.Deploy.Confluence.UI
                 // button leave it untouched.
                 mConfigurationUpdate.Update = configuration;
 
+                this.DialogResult = DialogResult.OK;
                 Close();
             }
         }
@@ -234,7 +235,7 @@ namespace SyveTia.Deploy.Confluence.UI
             //
             // mOKButton
             //
-            this.mOKButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.mOKButton.DialogResult = System.Windows.Forms.DialogResult.None;
             this.mOKButton.Location = new System.Drawing.Point(186, 242);
             this.mOKButton.Name = "mOKButton";
             this.mOKButton.Size = new System.Drawing.Size(75, 23);
