@@ -283,6 +283,11 @@ namespace SyveTia.Deploy.MediaWiki.UI
         // close the form
         this.Close();
       }
+      else
+      {
+        // keep the dialog open until the input passes validation
+        this.DialogResult = System.Windows.Forms.DialogResult.None;
+      }
     }
 
     /// <summary>
