@@ -60,8 +60,8 @@ namespace SyveTia.Deploy.MediaWiki.Client {
 									string valPrefix = string.Format("{0}=", attributeParts[0]);
 									// This keeps everything after the first "=". For example,
 									// a="x=y" gives x=y, because the start index is the prefix
-									// length minus one.
-									val = part.Replace("\"", string.Empty).Substring(valPrefix.Length - 1);
+									// length.
+									val = part.Replace("\"", string.Empty).Substring(valPrefix.Length);
 									mAttributes[attributeParts[0]] = val;
 								}
 							}
