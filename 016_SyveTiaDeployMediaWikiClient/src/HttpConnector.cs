@@ -202,9 +202,10 @@ namespace SyveTia.Deploy.MediaWiki.Client
 				mwResponse.Document = new StreamReader(fileName);
 			} else {
 				mwResponse.Document = new StreamReader(response.GetResponseStream());
+				return mwResponse;
 			}
-			// Closing the response here means the StreamReader from the non-debug branch reads
-			// from a stream that has already been closed.
+			// The non-debug branch returns before this point, because closing the response would
+			// close the stream its StreamReader reads from.
 			response.Close();
 			return mwResponse;
 		}
