@@ -181,8 +181,8 @@ namespace SyveTia.Deploy.MediaWiki.Client
 			PageProperty revisions = Revisions(kwargs);
 			if (revisions.MoveNext()) {
 				XmlNode revision = revisions.Current.SelectSingleNode("./revisions/rev[1]");
-				// A revision with an empty body has no text node, which makes .Value throw.
-				ret = mText = (revision != null) ? revision.SelectSingleNode("./text()").Value : string.Empty;
+				// A revision with an empty body has no text node, which gives empty text.
+				ret = mText = (revision != null && revision.SelectSingleNode("./text()") != null) ? revision.SelectSingleNode("./text()").Value : string.Empty;
 				mEditTime = (revision != null && revision.Attributes["timestamp"] != null) ? 
 					Site.ParseTimeStamp(revision.Attributes["timestamp"].Value) : DateTime.Now;
 			}
