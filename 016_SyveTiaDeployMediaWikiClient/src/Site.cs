@@ -611,8 +611,8 @@ namespace SyveTia.Deploy.MediaWiki.Client
             
             MediaWikiResponse response;
 
-            // A database connection error from the wiki is retried immediately, with no wait and
-            // no retry limit. Any other API error throws. Success leaves the loop.
+            // A database connection error from the wiki is retried with a linear backoff, up to
+            // the retry limit. Any other API error throws. Success leaves the loop.
             while (true)
             {
                 response = RawApi(action, kwargs);
@@ -650,6 +650,7 @@ namespace SyveTia.Deploy.MediaWiki.Client
                 {
                     if (errorNode.Attributes["code"].Value.IndexOf("internal_api_error_DBConnectionError") != -1)
                     {
+                        this.Wait(token);
                         continue;
                     }
                     throw new ApiException(doc.InnerXml);
@@ -829,15 +830,13 @@ namespace SyveTia.Deploy.MediaWiki.Client
 
 			FileStream file = new FileStream(uploadPath, FileMode.Open, FileAccess.Read);
 
-			// The length counts the closing boundary twice because the writer sends the same bytes
-			// both before the form fields and after the file. The declared length must match
-			// exactly what writeMethod writes.
-			long length = postDataBytes.Length + file.Length + boundaryBytes.Length *2;
+			// The length counts the closing boundary once, as the writer sends it only after the
+			// file. The declared length must match exactly what writeMethod writes.
+			long length = postDataBytes.Length + file.Length + boundaryBytes.Length;
 
 			HttpConnector.UploadIterator writeMethod = delegate(Stream writer)
 			{
 
-					writer.Write(boundaryBytes, 0, boundaryBytes.Length);
 					writer.Write(postDataBytes, 0, postDataBytes.Length);
 
 					// Math.Min keeps the buffer no larger than the file. For an empty file the
@@ -902,6 +901,7 @@ namespace SyveTia.Deploy.MediaWiki.Client
 				response.Close();
 			}
 			catch { throw; }
+			finally { file.Close(); }
 
 			return wasSuccessful;
 
