@@ -58,7 +58,7 @@ namespace SyveTia.Publish.Core.Project
 		/// <summary>
 		/// Gets the parent <see cref="MergeNode"/>.
 		/// </summary>
-		public MergeNode Parent => ((MergeNodeList)mKeyedCollectionBase).ParentNode;
+		public MergeNode Parent => Collection != null ? Collection.ParentNode : null;
 
 		/// <summary>
 		/// Gets the root node.
@@ -69,8 +69,7 @@ namespace SyveTia.Publish.Core.Project
 			{
 				MergeNode node;
 				MergeNode newNode = this;
-				// Walks up until a node has no parent; a node that is in no collection would fail
-				// here, since Parent casts the collection it belongs to.
+				// Walks up until a node has no parent; a node that is in no collection is its own root.
 				while ((node = newNode.Parent) != null)
 				{
 					newNode = node;
