@@ -102,10 +102,11 @@ namespace SyveTia.Common.Util {
 		/// </summary>
 		private static void KillProcessTree(Dictionary<int, List<Process>> process_tree, Process process) {
 			if (process_tree.ContainsKey(process.Id)) {
-				foreach (Process child in process_tree[process.Id]) {
+				List<Process> children = process_tree[process.Id];
+				process_tree.Remove(process.Id);
+				foreach (Process child in children) {
 					KillProcessTree(process_tree, child);
 				}
-				process_tree.Remove(process.Id);
 				try {
 					process.Kill();
 				} catch {
@@ -247,26 +248,26 @@ namespace SyveTia.Common.Util {
 			}
 		}
 		/// <summary>
-		/// With no subscriber the stream is never read, so a child that writes a lot may block once
-		/// the pipe fills up.
+		/// The stream is read even with no subscriber, so a child that writes a lot cannot block on
+		/// a full pipe.
 		/// </summary>
 		private void ReadStandardOutput() {
-			if (mAppendOutput != null) {
+			if (mProcess != null) {
 				ReadBuffer(mProcess.StandardOutput, mAppendOutput);
 			}
 		}
 		private void ReadStandardError() {
-			if (mAppendError != null) {
+			if (mProcess != null) {
 				ReadBuffer(mProcess.StandardError, mAppendError);
 			}
 		}
 		private void ReadStandardOutputToFile() {
-			if (mAppendToFileOutput != null) {
+			if (mProcess != null) {
 				ReadBuffer(mProcess.StandardOutput, mAppendToFileOutput);
 			}
 		}
 		private void ReadStandardErrorToFile() {
-			if (mAppendToFileError != null) {
+			if (mProcess != null) {
 				ReadBuffer(mProcess.StandardError, mAppendToFileError);
 			}
 		}
