@@ -226,6 +226,11 @@ namespace SyveTia.Deploy.MoinMoin.UI
                 mConfigurationUpdate.Update = config;
                 Close();
             }
+            else
+            {
+                // The dialog stays open until every field passes.
+                DialogResult = DialogResult.None;
+            }
         }
 
 
