@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Windows.Forms;
 using System.Xml;
+using SyveTia.Deploy.MediaWiki.Client;
 using SyveTia.Deploy.MediaWiki.Configuration;
 using SyveTia.Deploy.MediaWiki.UI;
 using SyveTia.Deploy.Tests;
@@ -134,6 +136,20 @@ namespace SyveTia.Deploy.MediaWiki.Tests
     public void RefusedFileFailsTheDeploy()
     {
       Assert.Equal(255, Run("deploy", Settings(Password), "wiki-deploy", FilesInfo("setup.exe")));
+      Assert.Equal(PageText, PageOnWiki("Product Overview"));
+    }
+
+    // A page that is on the wiki with no text is written over like any other.
+    [Fact]
+    public void DeployWritesOverAnEmptyPage()
+    {
+      Uri wiki = new Uri(mWiki + "/");
+      Site site = new Site(wiki, new Uri(wiki, "index.php"), new Uri(wiki, "api.php"), false, false);
+      site.Login(User, Password, string.Empty);
+      ((Page)site.Pages["Product Overview"]).Save(new Dictionary<string, string> { { "text", string.Empty } });
+      Assert.Equal(string.Empty, PageOnWiki("Product Overview"));
+
+      Assert.Equal(0, Run("deploy", Settings(Password), "wiki-deploy", FilesInfo("Logo.png")));
       Assert.Equal(PageText, PageOnWiki("Product Overview"));
     }
 
