@@ -277,9 +277,13 @@ namespace AutomapAdmin.UI.Controls
 
                 var newRow = m_Grid.DisplayLayout.Bands[0].AddNew();
 
-                // The default name is the same on every add. If a condition already has it,
-                // validation keeps the cell in edit mode until it is renamed.
-                newRow.Cells["Name"].Value = Strings.Condition + "1";
+                // The default name takes the first number that no condition has yet.
+                int suffix = 1;
+                while (m_Conditions.IndexOfKey(Strings.Condition + suffix) >= 0)
+                {
+                    suffix++;
+                }
+                newRow.Cells["Name"].Value = Strings.Condition + suffix;
 
                 newRow.Cells["Name"].Selected = true;
                 m_Grid.ActiveCell = newRow.Cells["Name"];
