@@ -226,9 +226,13 @@ namespace SyveTia.Publish.UserInterface.Controls
                 m_Grid.Selected.Cells.Clear();
 
                 UltraGridRow newRow = m_Grid.DisplayLayout.Bands[0].AddNew();
-                // The name is always the resource text plus "1" and is not made unique. A second
-                // Add gives a duplicate, which is reported when the user leaves the cell.
-                newRow.Cells["Name"].Value = Strings.Condition + "1";
+                // The name is the resource text plus the first number that no condition has yet.
+                int suffix = 1;
+                while (m_Conditions.IndexOfKey(Strings.Condition + suffix) >= 0)
+                {
+                    suffix++;
+                }
+                newRow.Cells["Name"].Value = Strings.Condition + suffix;
                 newRow.Cells["Name"].Selected = true;
                 m_Grid.ActiveCell = newRow.Cells["Name"];
                 m_Grid.PerformAction(UltraGridAction.EnterEditMode);

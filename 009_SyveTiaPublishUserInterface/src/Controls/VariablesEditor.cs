@@ -339,7 +339,12 @@ namespace SyveTia.Publish.UserInterface.Controls
                 m_Grid.Selected.Cells.Clear();
                 // The new row is added through the binding, so it lands in m_Variables too.
                 UltraGridRow newRow = m_Grid.DisplayLayout.Bands[0].AddNew();
-                newRow.Cells["Name"].Value = Strings.Variable + "1";
+                int suffix = 1;
+                while (m_Variables.IndexOfKey(Strings.Variable + suffix) >= 0)
+                {
+                    suffix++;
+                }
+                newRow.Cells["Name"].Value = Strings.Variable + suffix;
                 newRow.Cells["Name"].Selected = true;                
 
                 // Setup the active cell to ensure that the new row is included the databound-list
