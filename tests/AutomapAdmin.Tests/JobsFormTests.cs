@@ -8,10 +8,12 @@ using AutomapAdmin.Resources;
 using AutomapAdmin.UI;
 using AutomapAdmin.UI.Controls;
 using Infragistics.Win.UltraWinGrid;
+using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTree;
 using Microsoft.Win32;
 using Microsoft.Win32.TaskScheduler;
 using SyveTia.Automap.Core;
+using SyveTia.Automap.Core.Collections;
 using SyveTia.Automap.Core.Notification;
 using SyveTia.Automap.Tests;
 using Xunit;
@@ -301,6 +303,50 @@ namespace AutomapAdmin.Tests
       string job = File.ReadAllText(Path.Combine(folder, "Untitled 1", "Untitled 1.waj"));
       Assert.Contains("name=\"Handbook\"", job);
       Assert.DoesNotContain("Group Name", job);
+    }
+
+    [Fact]
+    public void RenamingAConditionKeepsItsValueAndAddingGivesUnusedNames()
+    {
+      ConditionCollection conditions = new ConditionCollection();
+      conditions.Add(new Condition("Draft", true, false));
+      conditions.Add(new Condition(Strings.Condition + "1", false, true));
+      using (Form host = new Form())
+      using (ConditionsEditor editor = new ConditionsEditor())
+      {
+        host.Controls.Add(editor);
+        host.Show();
+        editor.SetData(conditions, null);
+        UltraGrid grid = Admin.All(editor).OfType<UltraGrid>().Single();
+
+        grid.Rows.Cast<UltraGridRow>().Single(r => r.ListObject == conditions[0]).Cells["Name"].Value = "Final";
+        Assert.Equal("Final", conditions[0].Name);
+        Assert.True(conditions[0].Visible);
+        Assert.False(conditions[0].UseDocumentValue);
+
+        PressTool(editor, "Add");
+        Assert.Equal(3, conditions.Count);
+        Assert.Equal(Strings.Condition + "2", conditions[2].Name);
+      }
+
+      VariableCollection variables = new VariableCollection();
+      variables.Add(new Variable(Strings.Variable + "1", "x", false));
+      using (Form host = new Form())
+      using (VariablesEditor editor = new VariablesEditor())
+      {
+        host.Controls.Add(editor);
+        host.Show();
+        editor.SetData(variables);
+        PressTool(editor, "Add");
+        Assert.Equal(2, variables.Count);
+        Assert.Equal(Strings.Variable + "2", variables[1].Name);
+      }
+    }
+
+    private static void PressTool(Control editor, string key)
+    {
+      Admin.All(editor).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
+        .First(i => i.Tag is ToolBase && ((ToolBase)i.Tag).Key == key).PerformClick();
     }
 
     [Fact]
