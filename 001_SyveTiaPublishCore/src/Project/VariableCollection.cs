@@ -584,7 +584,7 @@ namespace SyveTia.Publish.Core.Project
 			if (mConfiguration != null)
 				mConfiguration.IncrementChangeID();
 
-			if(mVariablePropertyChanged != null)
+			if(mVariablePropertyChanged != null && variable != null)
 				variable.SubObjectPropertyChanged -= mVariablePropertyChanged;
 		}
 
