@@ -186,6 +186,7 @@ namespace SyveTia.Publish.Core.Project
                     // if this collection does not contain the node configuration
                     // clone it and add it to this collection
                     NodeConfiguration clone = sourceNodeConfiguration.Clone() as NodeConfiguration;
+                    clone.NodeConfigurationCollection = this;
                     this.Add(clone);
                 }
             }

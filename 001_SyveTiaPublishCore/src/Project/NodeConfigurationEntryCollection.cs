@@ -187,6 +187,7 @@ namespace SyveTia.Publish.Core.Project
 					// New entries are cloned so this collection never shares entry objects with
 					// the source.
 					NodeConfigurationEntry clonedEntry = entry.Clone() as NodeConfigurationEntry;
+					clonedEntry.NodeConfigurationEntryCollection = this;
 					Add( clonedEntry );
 				}
 			}
