@@ -840,11 +840,9 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 			{
 				throw new ArgumentOutOfRangeException("arrayIndex", arrayIndex, "Argument cannot be negative.");
 			}
-			// The start index must lie inside the array even when the collection is empty, so
-			// copying zero entries into a zero-length array throws here.
-			if (arrayIndex >= array.Length) 
+			if (arrayIndex > array.Length) 
 			{
-				throw new ArgumentException("Argument must be less than array length.", "arrayIndex");
+				throw new ArgumentException("Argument cannot exceed array length.", "arrayIndex");
 			}
 			// The free space from the index to the end must hold every entry; for example 3
 			// entries into an array of length 5 work from index 2 but fail from index 3.
@@ -1895,11 +1893,9 @@ namespace SyveTia.Publish.Core.FormatTraitInfo
 			{
 				throw new ArgumentOutOfRangeException("arrayIndex", arrayIndex, "Argument cannot be negative.");
 			}
-			// Rejects an index equal to the length even when there is nothing to copy, so an empty
-			// collection cannot be copied into an empty array.
-			if (arrayIndex >= array.Length) 
+			if (arrayIndex > array.Length) 
 			{
-				throw new ArgumentException("Argument must be less than array length.", "arrayIndex");
+				throw new ArgumentException("Argument cannot exceed array length.", "arrayIndex");
 			}
 			// Space check: with 4 entries and an array of length 6, index 2 leaves exactly 4 slots
 			// and passes, while index 3 leaves 3 and throws.

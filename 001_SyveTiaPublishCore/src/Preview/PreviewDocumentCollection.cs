@@ -298,10 +298,8 @@ namespace SyveTia.Publish.Core.Preview
 				throw new ArgumentOutOfRangeException( "arrayIndex", arrayIndex,
 					"Argument cannot be negative." );
 			}
-			// Rejects arrayIndex equal to Length even when the collection is empty, so an empty
-			// collection cannot be copied to the end of an array.
-			if( arrayIndex >= array.Length ) {
-				throw new ArgumentException( "Argument must be less than array length.",
+			if( arrayIndex > array.Length ) {
+				throw new ArgumentException( "Argument cannot exceed array length.",
 					"arrayIndex" );
 			}
 			// Example: 3 items, array length 5, index 3 leaves 2 slots and throws.

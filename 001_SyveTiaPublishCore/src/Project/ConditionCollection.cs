@@ -684,12 +684,11 @@ namespace SyveTia.Publish.Core.Project {
 			if (arrayIndex < 0) {
 				throw new ArgumentOutOfRangeException("arrayIndex", arrayIndex, "Argument cannot be negative.");
 			}
-			if (arrayIndex >= array.Length) {
-				throw new ArgumentException("Argument must be less than array length.", "arrayIndex");
+			if (arrayIndex > array.Length) {
+				throw new ArgumentException("Argument cannot exceed array length.", "arrayIndex");
 			}
 			// The room after arrayIndex must hold all items. For example, an array length of 10,
-			// an arrayIndex of 7 and a Count of 4 throws. A non-empty target is required even when
-			// Count is 0.
+			// an arrayIndex of 7 and a Count of 4 throws.
 			if (this.mCount > array.Length - arrayIndex) {
 				throw new ArgumentException("Argument section must be large enough for collection.", "array");
 			}

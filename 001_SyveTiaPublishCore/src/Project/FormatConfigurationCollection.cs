@@ -176,11 +176,9 @@ namespace SyveTia.Publish.Core.Project
 					"arrayIndex", arrayIndex, 
 					"Argument cannot be negative.");
 
-			// An empty collection still needs arrayIndex inside the array, so a zero-length target
-			// throws.
-			if( arrayIndex >= array.Length )
+			if( arrayIndex > array.Length )
 				throw new ArgumentException( 
-					"Argument must be less than array length.", "arrayIndex");
+					"Argument cannot exceed array length.", "arrayIndex");
 
 			if( this._innerHash.Count > array.Length - arrayIndex )
 				throw new ArgumentException( 

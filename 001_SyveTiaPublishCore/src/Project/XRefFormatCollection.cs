@@ -570,9 +570,9 @@ namespace SyveTia.Publish.Core.Project
 				throw new ArgumentOutOfRangeException("arrayIndex", arrayIndex, "Argument cannot be negative.");
 			}
 
-			if (arrayIndex >= array.Length)
+			if (arrayIndex > array.Length)
 			{
-				throw new ArgumentException("Argument must be less than array length.", "arrayIndex");
+				throw new ArgumentException("Argument cannot exceed array length.", "arrayIndex");
 			}
 
 			if (m_Count > array.Length - arrayIndex)

@@ -710,11 +710,9 @@ namespace SyveTia.Automap.Core.Collections
             {
                 throw new ArgumentOutOfRangeException("arrayIndex", arrayIndex, "Argument cannot be negative.");
             }
-            // An empty collection still needs arrayIndex to be inside the target, so copying into
-            // a zero-length array throws.
-            if (arrayIndex >= array.Length)
+            if (arrayIndex > array.Length)
             {
-                throw new ArgumentException("Argument must be less than array length.", "arrayIndex");
+                throw new ArgumentException("Argument cannot exceed array length.", "arrayIndex");
             }
             if (mCount > (array.Length - arrayIndex))
             {

@@ -447,11 +447,10 @@ namespace SyveTia.Automap.Core.Collections
 				throw new ArgumentException("Argument cannot be multidimensional.", "array");
 			if (arrayIndex < 0)
 				throw new ArgumentOutOfRangeException("arrayIndex", (object)arrayIndex, "Argument cannot be negative.");
-			if (arrayIndex >= array.Length)
-				throw new ArgumentException("Argument must be less than array length.", "arrayIndex");
+			if (arrayIndex > array.Length)
+				throw new ArgumentException("Argument cannot exceed array length.", "arrayIndex");
 			// The target must have room for the whole collection from arrayIndex onward. With 5
-			// items and an 8-slot array, index 3 fits and index 4 throws. An index equal to the
-			// array length throws even when the collection is empty.
+			// items and an 8-slot array, index 3 fits and index 4 throws.
 			if (mCount > array.Length - arrayIndex)
 				throw new ArgumentException("Argument section must be large enough for collection.", "array");
 		}

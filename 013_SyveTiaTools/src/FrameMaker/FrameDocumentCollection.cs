@@ -857,10 +857,8 @@ namespace SyveTia.Tools.FrameMaker
 				throw new System.ArgumentException("Argument cannot be multidimensional.", "array");
 			if (arrayIndex < 0)
 				throw new System.ArgumentOutOfRangeException("arrayIndex", arrayIndex, "Argument cannot be negative.");
-			// The start index must fall inside the array, so an empty target array is rejected
-			// even when the collection itself is empty.
-			if (arrayIndex >= array.Length)
-				throw new System.ArgumentException("Argument must be less than array length.", "arrayIndex");
+			if (arrayIndex > array.Length)
+				throw new System.ArgumentException("Argument cannot exceed array length.", "arrayIndex");
 			// The remaining room from arrayIndex must hold all Count elements. Example: 5 elements
 			// into a 10-slot array are accepted at index 5 but not at index 6.
 			if (_count > array.Length - arrayIndex)

@@ -911,10 +911,8 @@ namespace SyveTia.Tools.FrameMaker
 			if ( arrayIndex < 0 )
 				throw new ArgumentOutOfRangeException( "arrayIndex", arrayIndex, "Argument cannot be negative." );
 
-			// Also rejects arrayIndex == array.Length, so copying an empty collection into an
-			// empty array throws.
-			if ( arrayIndex >= array.Length )
-				throw new ArgumentException( "Argument must be less than array length.", "arrayIndex" );
+			if ( arrayIndex > array.Length )
+				throw new ArgumentException( "Argument cannot exceed array length.", "arrayIndex" );
 
 			// Requires room for all Count elements from arrayIndex, e.g. 5 elements at index 3
 			// need a length of at least 8.

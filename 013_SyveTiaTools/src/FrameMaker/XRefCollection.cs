@@ -683,11 +683,9 @@ namespace SyveTia.Tools.FrameMaker
             if (arrayIndex < 0)
                 throw new ArgumentOutOfRangeException("arrayIndex",
                     arrayIndex, "Argument cannot be negative.");
-            // This check applies even to an empty list, so copying an empty list into a
-            // zero-length array throws.
-            if (arrayIndex >= array.Length)
+            if (arrayIndex > array.Length)
                 throw new ArgumentException(
-                    "Argument must be less than array length.",
+                    "Argument cannot exceed array length.",
                         "arrayIndex");
             // The target needs Count free slots from arrayIndex onward.
             if (_count > (array.Length - arrayIndex))
