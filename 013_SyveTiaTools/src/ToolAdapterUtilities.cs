@@ -9,8 +9,7 @@ namespace SyveTia.Tools
 	{
 		private static UnicodeEncoding smUnicodeEncoding = new UnicodeEncoding();
 		/// <summary>
-		/// The single shared hash instance is not thread-safe; concurrent callers of the checksum
-		/// method share it without a lock.
+		/// The single shared hash instance is not thread-safe, so the checksum method locks it.
 		/// </summary>
 		private static HashAlgorithm smHashAlgorithm = new SHA1CryptoServiceProvider();
 
@@ -44,7 +43,11 @@ namespace SyveTia.Tools
 			// Hashes the UTF-16 bytes with SHA-1 despite the method name, and returns Base64 text.
 			System.Byte[] cData = smUnicodeEncoding.GetBytes(paramValue);
 
-			System.Byte[] cHashedBytes = smHashAlgorithm.ComputeHash(cData);
+			System.Byte[] cHashedBytes;
+			lock (smHashAlgorithm)
+			{
+				cHashedBytes = smHashAlgorithm.ComputeHash(cData);
+			}
 			cResult = Convert.ToBase64String(cHashedBytes);
 
 			return cResult;
