@@ -6,6 +6,7 @@ using SyveTia.Publish.Core.Format;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.Core.Project.Documents;
 using SyveTia.Publish.Core.Services;
+using SyveTia.Publish.Core.Tasks;
 using Xunit;
 using CoreProject = SyveTia.Publish.Core.Project.Project;
 
@@ -125,6 +126,89 @@ namespace SyveTia.Publish.Core.Tests
       finally
       {
         created.Close();
+      }
+    }
+
+    [Fact]
+    public void Stationery_IntoAnExistingFolderWithoutReplace_FailsAndKeepsTheFolder()
+    {
+      string dir = mFixture.NewDir("stationery-existing");
+      CoreProject project = ProjectManager.Instance.NewProject(Path.Combine(dir, "source", "source.wep"));
+      string kept = Path.Combine(mFixture.NewDir(Path.Combine("stationery-existing", "stationery")), "kept.txt");
+      File.WriteAllText(kept, "earlier stationery");
+
+      StationeryBuilderSettings settings = new StationeryBuilderSettings();
+      settings.File = Path.Combine(dir, "stationery", "stationery.wsp");
+      try
+      {
+        using (Progress progress = new Progress())
+        {
+          Assert.Throws<InvalidOperationException>(() => new StationeryBuilder(project, settings).Save(progress));
+        }
+      }
+      finally
+      {
+        project.Close();
+      }
+      Assert.True(File.Exists(kept));
+    }
+
+    class QueuedTask : IProjectTask
+    {
+      readonly CoreProject mProject;
+      readonly bool mFails;
+      public bool Ran;
+
+      public QueuedTask(CoreProject project, bool fails)
+      {
+        mProject = project;
+        mFails = fails;
+      }
+
+      public object Result { get { return null; } }
+      public CoreProject Project { get { return mProject; } }
+      public bool SupportsCancel { get { return false; } }
+      public ProjectTaskStatus TaskStatus { get { return mFails ? ProjectTaskStatus.Failure : ProjectTaskStatus.Success; } }
+      public string TaskTitle { get { return "queued"; } }
+      public event StatusChangedHandler StatusChanged { add { } remove { } }
+      public event PercentageChangedHandler ProgressChanged { add { } remove { } }
+      public event ProjectTaskCompletedEventHandler Completed { add { } remove { } }
+
+      public void Run()
+      {
+        Ran = true;
+        if (mFails)
+        {
+          throw new InvalidOperationException("task failed");
+        }
+      }
+
+      public void Cancel() { }
+      public void Dispose() { }
+    }
+
+    [Fact]
+    public void TaskQueue_AfterATaskFails_RunsTheNextTaskOnTheNextRun()
+    {
+      string dir = mFixture.NewDir("task-queue");
+      CoreProject project = ProjectManager.Instance.NewProject(Path.Combine(dir, "tasks.wep"));
+      try
+      {
+        QueuedTask failing = new QueuedTask(project, true);
+        QueuedTask next = new QueuedTask(project, false);
+        project.TaskQueue.QueueTasks(new IProjectTask[] { failing, next });
+
+        Assert.Throws<InvalidOperationException>(() => project.TaskQueue.RunAll());
+        Assert.False(project.TaskQueue.Busy);
+        Assert.False(next.Ran);
+
+        project.TaskQueue.RunAll();
+        Assert.True(next.Ran);
+        Assert.Equal(0, project.TaskQueue.Count);
+      }
+      finally
+      {
+        project.Close();
       }
     }
   }
