@@ -173,5 +173,41 @@ namespace SyveTia.Imaging.Tests
       }
       Assert.Equal(new[] { "chap2.pdf" }, uris);
     }
+
+    // The fixed PDF keeps each page's other annotations once and holds only the re-made links:
+    // the original link is not left beside its fixed copy, and an unresolved link is left out.
+    [Fact]
+    public void MapPdfLinksReplacesTheOriginalLinks()
+    {
+      string dir = mDir;
+      string input = Path.Combine(dir, "chap1.pdf");
+      Document document = new Document(new Rectangle(300, 200));
+      using (FileStream stream = new FileStream(input, FileMode.Create))
+      {
+        PdfWriter writer = PdfWriter.GetInstance(document, stream);
+        document.Open();
+        document.Add(new Paragraph(new Chunk("to chap2").SetRemoteGoto("chap2.doc", "sec")));
+        writer.AddAnnotation(PdfAnnotation.CreateText(writer, new Rectangle(10, 10, 30, 30), "Note", "A note", false, "Comment"));
+        document.NewPage();
+        document.Add(new Paragraph(new Chunk("to nowhere").SetRemoteGoto("nowhere.doc", "sec")));
+        document.Close();
+      }
+      string src = Path.Combine(dir, "src"), output = Path.Combine(dir, "out");
+      XPathDocument linkTable = Xml(
+        "<wwimaging:Links xmlns:wwimaging=\"" + ImagingNameSpace + "\">" +
+        "<wwimaging:LinkInfo source=\"" + Path.Combine(src, "chap2.doc") + "\" target=\"" + Path.Combine(output, "chap2.pdf") + "\" />" +
+        "</wwimaging:Links>");
+      string fixedPdf = Path.Combine(output, "chap1.pdf");
+
+      ImagingExtension imaging = new ImagingExtension(EmptyFiles(), false);
+      imaging.MapPDFLinks(linkTable.CreateNavigator(), input, fixedPdf, Path.Combine(src, "chap1.doc"), fixedPdf, false);
+
+      PdfReader reader = new PdfReader(fixedPdf);
+      PdfArray annotations = reader.GetPageN(1).GetAsArray(PdfName.Annots);
+      Assert.Equal(2, annotations.Size);
+      PdfDictionary link = Assert.Single(Links(reader, 1));
+      Assert.Equal(PdfName.Uri, link.GetAsDict(PdfName.A).GetAsName(PdfName.S));
+      Assert.Empty(Links(reader, 2));
+    }
   }
 }
