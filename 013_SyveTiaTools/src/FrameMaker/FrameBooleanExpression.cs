@@ -15,9 +15,9 @@ namespace SyveTia.Tools.FrameMaker
 	{
 		static FrameBooleanExpression()
 		{
-			// The resource manager is bound to the assembly that calls this static constructor, so
-			// the "Strings" resources must be reachable from that assembly.
-			Assembly executingAssembly = Assembly.GetCallingAssembly();
+			// The resource manager is bound to this class's assembly, which holds the "Strings"
+			// resources.
+			Assembly executingAssembly = typeof(FrameBooleanExpression).Assembly;
 			smResourceManager = new ResourceManager("SyveTia.Tools.FrameMaker.Strings", executingAssembly);
 		}
 		
