@@ -69,7 +69,6 @@ namespace SyveTia.Tools
 						if (wordApplication == null)
 						{
 							wordApplication = new WordApplication(app);
-							smWordApplicationList.Add(new WeakReference(wordApplication));
 						}
 					}
 				}
@@ -159,7 +158,7 @@ namespace SyveTia.Tools
 				mApplication.AddIns.Unload(false);
 
 				// Wrappers that start their own Word instance are registered here. Wrappers built
-				// with the other constructor are registered by GetActive.
+				// with the other constructor register themselves there.
 				smWordApplicationList.Add(new WeakReference(this));
 			}
 			catch (Exception ex)
@@ -176,6 +175,7 @@ namespace SyveTia.Tools
 		public WordApplication(Microsoft.Office.Interop.Word._Application ParamWordApplication)
 		{
 			mApplication = ParamWordApplication;
+			smWordApplicationList.Add(new WeakReference(this));
 		}
 
 		// 'Destructor'
