@@ -231,5 +231,20 @@ namespace SyveTia.Tools.Tests
       }
       Assert.False(File.Exists(wifPath));
     }
+
+    // An imported graphic's data ends at =EndInset; the MIF after it is normalized again, so a
+    // second closing marker on one line gets its own line.
+    [Fact]
+    public void NormalizerResumesAfterAnInset()
+    {
+      string mif = Path.Combine(mDir, "inset.mif");
+      string normalized = Path.Combine(mDir, "inset.nmif");
+      File.WriteAllText(mif, "<ImportObject\n=FrameImage\n&%v\n=EndInset\n> # end of ImportObject\n<Para <PgfTag `Body'>>\n", new UTF8Encoding(false));
+
+      MifNormalizer.Normalize(mif, normalized);
+
+      string[] lines = File.ReadAllLines(normalized);
+      Assert.Equal(new[] { "<Para <PgfTag `Body'>", ">" }, lines.Skip(lines.Length - 2));
+    }
   }
 }

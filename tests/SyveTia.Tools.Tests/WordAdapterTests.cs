@@ -216,5 +216,18 @@ namespace SyveTia.Tools.Tests
       }
       Assert.False(File.Exists(Path.Combine(dir, "sample.wif")));
     }
+
+    // Word's macros hand lists back as pair strings; a value whose last line is a single E stays
+    // whole and the next entry is still read.
+    [Fact]
+    public void PairStringsKeepMultiLineValues()
+    {
+      Hashtable values = new Hashtable { { "Reference", "Appendix\nE" }, { "Title", "Plan" } };
+      Hashtable read = new Hashtable();
+      CollectionSerializers.PairsStringToDictionary(CollectionSerializers.DictionaryToPairsString(values), read);
+      Assert.Equal("Appendix\nE", read["Reference"]);
+      Assert.Equal("Plan", read["Title"]);
+      Assert.Equal(2, read.Count);
+    }
   }
 }
