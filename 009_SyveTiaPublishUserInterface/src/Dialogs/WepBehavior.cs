@@ -313,7 +313,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
                     string taskResult;
                     if (eventArgs.Task.Result != null)
                     {
-                        taskResult = eventArgs.Result.ToString();
+                        taskResult = eventArgs.Task.Result.ToString();
                     }
                     else
                     {
