@@ -287,6 +287,39 @@ namespace SyveTia.Publish.UserInterface.Tests
       });
     }
 
+    // File > New Project from Stationery: Back returns to the first page, a name typed with the
+    // extension gets it once, and Finish writes the project with a group named after it.
+    [Fact]
+    public void NewProjectFromStationery_GoesBackAndWritesTheProjectWithItsGroup()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("stationery", out group, out documents);
+      string location = mFixture.NewDir("fromstationery");
+      string path = Path.Combine(location, "Manual", "Manual" + CoreProject.ExpressProjectExtension);
+      mFixture.Run(delegate
+      {
+        NewProjectFromStationeryForm form = new NewProjectFromStationeryForm(window, window.Project.Path);
+        form.Show(window);
+        Func<string, Button> button = name => AllControls(form).OfType<Button>().Single(b => b.Name == name);
+        form.FilePath = Path.Combine(location, "Manual" + CoreProject.ExpressProjectExtension);
+        Assert.Equal(Path.Combine(location, "Manual" + CoreProject.ExpressProjectExtension, "Manual" + CoreProject.ExpressProjectExtension), form.FilePath);
+
+        form.FilePath = Path.Combine(location, "Manual");
+        button("mNextButton").PerformClick();
+        Assert.True(button("mBackButton").Enabled);
+        button("mBackButton").PerformClick();
+        Assert.False(button("mBackButton").Enabled);
+
+        button("mNextButton").PerformClick();
+        button("mNextButton").PerformClick();
+        Application.DoEvents();
+        Assert.True(form.IsDisposed || !form.Visible);
+      });
+      Assert.True(File.Exists(path), path);
+      Assert.Contains("\"Manual\"", File.ReadAllText(path));
+    }
+
     [Fact]
     public void Preview_OpensForTheSelectedDocumentShowingItsPath()
     {
