@@ -269,9 +269,7 @@ namespace SyveTia.Common.Resources {
         ///   Looks up a localized string similar to Invalid {0} encoding: &apos;{1}&apos;.
         /// </summary>
         public static string InvalidEncodingFormat(object arg0) {
-            // The text has two placeholders but only one argument is passed, so string.Format
-            // throws FormatException when {1} is reached.
-            return string.Format(_resourceCulture, InvalidEncoding, arg0);
+            return string.Format(_resourceCulture, InvalidEncoding, string.Empty, arg0);
         }
         
         /// <summary>
