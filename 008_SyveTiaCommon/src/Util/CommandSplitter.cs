@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Collections;
+using System.Text.RegularExpressions;
 
 namespace SyveTia.Common.Util
 {
@@ -171,10 +172,11 @@ namespace SyveTia.Common.Util
 					if (i > start) buff.Append(' ');
 
 					buff.Append('\"');
-					// Each argument is wrapped in quotes with inner quotes escaped as \", so
-					// splitting the result again gives back quoted text; backslashes already in
-					// the argument are not doubled.
-					buff.Append(mArgsList[i].ToString().Replace("\"", "\\\""));
+					// Each argument is wrapped in quotes with inner quotes escaped as \" and the
+					// backslashes before a quote or at the end doubled, so splitting the result
+					// again gives back the same arguments.
+					string escapedArgument = Regex.Replace(mArgsList[i].ToString(), @"(\\*)""", @"$1$1\""");
+					buff.Append(Regex.Replace(escapedArgument, @"(\\+)\z", "$1$1"));
 					buff.Append('\"');
 				}
 			}

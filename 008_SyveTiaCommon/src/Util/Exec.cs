@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 
 using System.Collections.Generic;
 using System.Threading;
@@ -462,7 +463,9 @@ namespace SyveTia.Common.Util {
 			escapedArguments.Length = 0;
 			for (int i = 0; i < arguments.Length; i++)
             {
-				escapedArguments.AppendFormat(@" ""{0}""", arguments[i].Replace(@"""", @"\"""));
+				string escapedArgument = Regex.Replace(arguments[i], @"(\\*)""", @"$1$1\""");
+				escapedArgument = Regex.Replace(escapedArgument, @"(\\+)\z", "$1$1");
+				escapedArguments.AppendFormat(@" ""{0}""", escapedArgument);
 			}
 			return ExecuteCommandWithStringArguments(progress, timeoutInSeconds, workingDirectoryPath, command, escapedArguments.ToString());
 		}

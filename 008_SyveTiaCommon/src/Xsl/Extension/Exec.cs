@@ -409,7 +409,9 @@ namespace SyveTia.Common.Xsl.Extension
             argumentsBuffer.Length = 0;
             for (int argumentIndex = 0; argumentIndex < arguments.Length; ++argumentIndex)
             {
-                argumentsBuffer.AppendFormat(" \"{0}\"", arguments[argumentIndex].Replace("\"", "\\\""));
+                string escapedArgument = Regex.Replace(arguments[argumentIndex], @"(\\*)""", @"$1$1\""");
+                escapedArgument = Regex.Replace(escapedArgument, @"(\\+)\z", "$1$1");
+                argumentsBuffer.AppendFormat(" \"{0}\"", escapedArgument);
             }
 
             XPathNodeIterator result = this.ExecuteCommandWithArgumentsWithTimeoutNoReturn(timeoutInSeconds, directoryPath, command, argumentsBuffer.ToString());
