@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Xml.XPath;
 using SyveTia.Common.Logging;
 using SyveTia.Common.Util;
 using Xunit;
@@ -51,6 +52,29 @@ namespace SyveTia.Common.Tests
 			string stat = "/proc/" + childId + "/stat";
 			// The killed child is gone, or left as a zombie for its new parent to reap.
 			Assert.True(!File.Exists(stat) || File.ReadAllText(stat).Contains(") Z "));
+		}
+
+		private static string Output(XPathNodeIterator result)
+		{
+			Assert.True(result.MoveNext());
+			return result.Current.SelectSingleNode("*/*[@name = 'Output']").Value;
+		}
+
+		[Fact]
+		public void ArgumentsEndingInABackslashArePassedAsGiven()
+		{
+			using (Progress progress = new Progress())
+			{
+				SyveTia.Common.Xsl.Extension.Exec xslExec = new SyveTia.Common.Xsl.Extension.Exec(progress, Path.GetTempPath(), 60);
+				Assert.Equal(@"[dir\][next]", Output(xslExec.ExecuteCommand("/usr/bin/printf", "[%s]", @"dir\", "next")));
+				Assert.Equal(@"[dir\][next]", Output(xslExec.Execute(@"/usr/bin/printf [%s] ""dir\\"" next")));
+
+				Exec exec = new Exec();
+				StringBuilder output = new StringBuilder();
+				exec.AppendOutputEvent += delegate(char[] buffer, int length) { output.Append(buffer, 0, length); };
+				Assert.Equal(0, exec.ExecuteCommandWithArguments(progress, 60, Path.GetTempPath(), "/usr/bin/printf", "[%s]", @"dir\", "next"));
+				Assert.Equal(@"[dir\][next]", output.ToString());
+			}
 		}
 	}
 }

@@ -35,5 +35,38 @@ namespace SyveTia.Common.Tests
 					Directory.Delete(directory, true);
 			}
 		}
+
+		[Fact]
+		public void RemovedAndClearedKeysStayGoneAfterAReload()
+		{
+			string directory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			string file = Path.Combine(directory, "Preferences.xml");
+			try
+			{
+				Preferences store = new LocalAppDataPathStore(file);
+				store.SetProperty("Language", "de");
+				store.SetProperty("Theme", "dark");
+				store.GetUserNode("View").SetProperty("ViewMode", "list");
+				store.GetUserNode("Recent").SetProperty("File1", "a.wep");
+				store.Flush();
+
+				Preferences reloaded = new LocalAppDataPathStore(file);
+				reloaded.GetUserNode("Recent").Clear();
+				reloaded.Flush();
+				Assert.Empty(new LocalAppDataPathStore(file).GetUserNode("Recent").Keys);
+				reloaded.Remove("Language");
+				reloaded.Flush();
+
+				Preferences again = new LocalAppDataPathStore(file);
+				Assert.False(again.ContainsProperty("Language"));
+				Assert.Equal("dark", again.GetProperty("Theme", ""));
+				Assert.Equal("list", again.GetUserNode("View").GetProperty("ViewMode", ""));
+			}
+			finally
+			{
+				if (Directory.Exists(directory))
+					Directory.Delete(directory, true);
+			}
+		}
 	}
 }

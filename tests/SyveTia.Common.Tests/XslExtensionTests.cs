@@ -60,5 +60,25 @@ namespace SyveTia.Common.Tests
 			Assert.Equal(Severity.Warning, received.Severity);
 			Assert.Equal("Missing image a.png", received.Message);
 		}
+
+		[Fact]
+		public void StringUtilitiesKeepTextAndReportUnreadableFiles()
+		{
+			StringUtilities strings = StringUtilities.Singleton;
+			Assert.Equal("a+b c", strings.DecodeURI(strings.EncodeURI("a+b c")));
+			Assert.Equal("dir_file_s_x", strings.SyveTiaHelpContextOrTopic(@"dir\file's/x"));
+
+			string file = Path.GetTempFileName();
+			try
+			{
+				File.WriteAllText(file, "text");
+				Assert.Equal("text", strings.FromFile(file, "no-such-encoding"));
+				Assert.Equal("", strings.FromFile(file + ".missing", "utf-8"));
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
 	}
 }
