@@ -861,9 +861,9 @@ namespace SyveTia.Publish.UserInterface.Controls
 
         public void AuditNodes()
         {
-            foreach(UltraTreeNode currentNode in mBaseView.Nodes)
+            for(int i = mBaseView.Nodes.Count - 1; i >= 0; i--)
             {
-                AuditNode(currentNode);
+                AuditNode(mBaseView.Nodes[i]);
             }
         }
 
