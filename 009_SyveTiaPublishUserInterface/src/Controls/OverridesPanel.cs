@@ -1044,6 +1044,7 @@ namespace SyveTia.Publish.UserInterface.Controls
                             }
 
                             LongPathIO.CopyFile(baseEntry.FSInfo.FullName, overridePath, true);
+                            FileUtil.UnsetReadOnly(overridePath);
                         }
                     }
 
