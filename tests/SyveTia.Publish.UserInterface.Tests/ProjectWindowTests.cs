@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinDock;
+using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTree;
 using SyveTia.Publish.Core;
@@ -231,6 +232,58 @@ namespace SyveTia.Publish.UserInterface.Tests
         });
         Assert.IsType<VariablesEditorForm>(Assert.Single(dialogs));
         Assert.Equal(count + 1, ((Target)window.ActiveTarget).Configuration.Variables.Count);
+      });
+    }
+
+    // Renaming a condition in the Conditions dialog changes its name only.
+    [Fact]
+    public void Conditions_RenamedInTheEditorAndConfirmed_KeepTheirVisibility()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("conditions", out group, out documents);
+      mFixture.Run(delegate
+      {
+        ConditionCollection conditions = ((Target)window.ActiveTarget).Configuration.Conditions;
+        conditions.Add(new Condition("Draft", true, false, false));
+        ClickMenu(window, "Conditions", delegate (Form form)
+        {
+          UltraGrid grid = AllControls(AllControls(form).OfType<ConditionsEditor>().Single()).OfType<UltraGrid>().Single();
+          grid.Rows[0].Cells["Name"].Value = "Review";
+          AllControls(form).OfType<Button>().Single(button => button.Name == "mOKButton").PerformClick();
+        });
+        Condition renamed = conditions["Review"];
+        Assert.NotNull(renamed);
+        Assert.True(renamed.Visible);
+        Assert.False(renamed.UseDocumentValue);
+      });
+    }
+
+    // Documents the file manager selects in one go become its selection, and the inspector shows
+    // the one selected document (not its hidden merge node) as the active node.
+    [Fact]
+    public void DocumentsSelectedInTheFileManager_AreTheSelectionTheInspectorShows()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("selection", out group, out documents);
+      mFixture.Run(delegate
+      {
+        Document document = window.Project.GroupManager.GetDocumentByPath(documents[1]);
+        InspectorTree inspector = AllControls(window).OfType<InspectorTree>().Single();
+        ((FileManagerTree)window.DocumentSelectionManager).SelectNodes(new Node[] { document }, false);
+        Assert.Equal(new INode[] { document }, window.DocumentSelectionManager.CurrentSelection.Cast<INode>().ToArray());
+
+        // The selection is announced after a short pause, on this thread.
+        string name = Path.GetFileNameWithoutExtension(documents[1]);
+        Func<bool> shown = () => inspector.ActiveNode != null && inspector.ActiveNode.Visible && inspector.ActiveNode.Text.Contains(name);
+        DateTime end = DateTime.Now.AddSeconds(5);
+        while (!shown() && DateTime.Now < end)
+        {
+          Application.DoEvents();
+          System.Threading.Thread.Sleep(20);
+        }
+        Assert.True(shown(), "the inspector does not show " + name);
       });
     }
 
