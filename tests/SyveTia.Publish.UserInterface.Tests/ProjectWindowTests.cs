@@ -287,6 +287,26 @@ namespace SyveTia.Publish.UserInterface.Tests
       });
     }
 
+    // A project without a format target has no active target; the View menu's folder commands
+    // that need one then do nothing.
+    [Fact]
+    public void TargetFolderCommands_WithoutAnActiveTarget_DoNothing()
+    {
+      string path = Path.Combine(mFixture.NewDir("notarget"), "notarget.wep");
+      mFixture.Run(delegate
+      {
+        CoreProject created = ProjectManager.Instance.NewProject(path);
+        created.Save();
+        created.Close();
+        SyveTiaContainerApplicationOpen(path);
+        ProjectWindow window = (ProjectWindow)ProjectWindowList.Instance.GetWindowForPath(path);
+        Application.DoEvents();
+        Assert.Null(window.ActiveTarget);
+        foreach (string key in new[] { "FormatOverrideDirectory", "TargetOverrideDirectory", "LogDirectory", "DataDirectory" })
+          Assert.Empty(ClickMenu(window, key));
+      });
+    }
+
     [Fact]
     public void EachDialogACommandOpens_ComesUpAndCloses()
     {
