@@ -464,7 +464,7 @@ namespace SyveTia.Publish.UserInterface
                     // others use the plain rule format.
                     if (matchingRule.Configuration.ConfigurationType == ConfigurationType.AllOutputTypes)
                     {
-                        inheritCaption = string.Format(Strings.InheritRuleTargetProperty, rulename);
+                        inheritCaption = string.Format(Strings.InheritRuleTargetProperty, rulename, string.Empty, string.Empty);
                     }
                     else
                     {

@@ -782,7 +782,7 @@ namespace SyveTia.Publish.UserInterface.Controllers
                     if (inheritedRule.Configuration.ConfigurationType == ConfigurationType.Print)
                     {
                         addString = String.Format(SyveTia.Publish.UserInterface.Resources.Strings.InheritRuleTargetProperty,
-                        inheritedRuleName);
+                        inheritedRuleName, String.Empty, String.Empty);
                     }
                     else
                     {

@@ -1453,7 +1453,7 @@ namespace SyveTia.Publish.UserInterface.Resources
 
         public static string SafeUpgradeRequiredVersionUnavailableFormat(object arg0)
         {
-            return string.Format(_resourceCulture, SafeUpgradeRequiredVersionUnavailable, arg0);
+            return string.Format(_resourceCulture, SafeUpgradeRequiredVersionUnavailable, string.Empty, arg0);
         }
         
         /// <summary>
