@@ -157,8 +157,8 @@ namespace SyveTia.Tools
 				// that AddIn_Load adds.
 				mApplication.AddIns.Unload(false);
 
-				// Only wrappers that start their own Word instance are registered. Wrappers built
-				// with the other constructor are not found by GetInstanceForExistingApplication.
+				// Wrappers that start their own Word instance are registered here. Wrappers built
+				// with the other constructor register themselves there.
 				smWordApplicationList.Add(new WeakReference(this));
 			}
 			catch (Exception ex)
@@ -175,6 +175,7 @@ namespace SyveTia.Tools
 		public WordApplication(Microsoft.Office.Interop.Word._Application ParamWordApplication)
 		{
 			mApplication = ParamWordApplication;
+			smWordApplicationList.Add(new WeakReference(this));
 		}
 
 		// 'Destructor'

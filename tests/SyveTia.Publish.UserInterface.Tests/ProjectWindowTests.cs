@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinDock;
+using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTree;
 using SyveTia.Publish.Core;
@@ -234,6 +235,78 @@ namespace SyveTia.Publish.UserInterface.Tests
       });
     }
 
+    // Renaming a condition in the Conditions dialog changes its name only.
+    [Fact]
+    public void Conditions_RenamedInTheEditorAndConfirmed_KeepTheirVisibility()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("conditions", out group, out documents);
+      mFixture.Run(delegate
+      {
+        ConditionCollection conditions = ((Target)window.ActiveTarget).Configuration.Conditions;
+        conditions.Add(new Condition("Draft", true, false, false));
+        ClickMenu(window, "Conditions", delegate (Form form)
+        {
+          UltraGrid grid = AllControls(AllControls(form).OfType<ConditionsEditor>().Single()).OfType<UltraGrid>().Single();
+          grid.Rows[0].Cells["Name"].Value = "Review";
+          AllControls(form).OfType<Button>().Single(button => button.Name == "mOKButton").PerformClick();
+        });
+        Condition renamed = conditions["Review"];
+        Assert.NotNull(renamed);
+        Assert.True(renamed.Visible);
+        Assert.False(renamed.UseDocumentValue);
+      });
+    }
+
+    // Documents the file manager selects in one go become its selection, and the inspector shows
+    // the one selected document (not its hidden merge node) as the active node.
+    [Fact]
+    public void DocumentsSelectedInTheFileManager_AreTheSelectionTheInspectorShows()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("selection", out group, out documents);
+      mFixture.Run(delegate
+      {
+        Document document = window.Project.GroupManager.GetDocumentByPath(documents[1]);
+        InspectorTree inspector = AllControls(window).OfType<InspectorTree>().Single();
+        ((FileManagerTree)window.DocumentSelectionManager).SelectNodes(new Node[] { document }, false);
+        Assert.Equal(new INode[] { document }, window.DocumentSelectionManager.CurrentSelection.Cast<INode>().ToArray());
+
+        // The selection is announced after a short pause, on this thread.
+        string name = Path.GetFileNameWithoutExtension(documents[1]);
+        Func<bool> shown = () => inspector.ActiveNode != null && inspector.ActiveNode.Visible && inspector.ActiveNode.Text.Contains(name);
+        DateTime end = DateTime.Now.AddSeconds(5);
+        while (!shown() && DateTime.Now < end)
+        {
+          Application.DoEvents();
+          System.Threading.Thread.Sleep(20);
+        }
+        Assert.True(shown(), "the inspector does not show " + name);
+      });
+    }
+
+    // A project without a format target has no active target; the View menu's folder commands
+    // that need one then do nothing.
+    [Fact]
+    public void TargetFolderCommands_WithoutAnActiveTarget_DoNothing()
+    {
+      string path = Path.Combine(mFixture.NewDir("notarget"), "notarget.wep");
+      mFixture.Run(delegate
+      {
+        CoreProject created = ProjectManager.Instance.NewProject(path);
+        created.Save();
+        created.Close();
+        SyveTiaContainerApplicationOpen(path);
+        ProjectWindow window = (ProjectWindow)ProjectWindowList.Instance.GetWindowForPath(path);
+        Application.DoEvents();
+        Assert.Null(window.ActiveTarget);
+        foreach (string key in new[] { "FormatOverrideDirectory", "TargetOverrideDirectory", "LogDirectory", "DataDirectory" })
+          Assert.Empty(ClickMenu(window, key));
+      });
+    }
+
     [Fact]
     public void EachDialogACommandOpens_ComesUpAndCloses()
     {
@@ -285,6 +358,39 @@ namespace SyveTia.Publish.UserInterface.Tests
         Assert.Equal("http://example.com/one", Assert.Single(grid.SelectedItems).Description);
         form.Close();
       });
+    }
+
+    // File > New Project from Stationery: Back returns to the first page, a name typed with the
+    // extension gets it once, and Finish writes the project with a group named after it.
+    [Fact]
+    public void NewProjectFromStationery_GoesBackAndWritesTheProjectWithItsGroup()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("stationery", out group, out documents);
+      string location = mFixture.NewDir("fromstationery");
+      string path = Path.Combine(location, "Manual", "Manual" + CoreProject.ExpressProjectExtension);
+      mFixture.Run(delegate
+      {
+        NewProjectFromStationeryForm form = new NewProjectFromStationeryForm(window, window.Project.Path);
+        form.Show(window);
+        Func<string, Button> button = name => AllControls(form).OfType<Button>().Single(b => b.Name == name);
+        form.FilePath = Path.Combine(location, "Manual" + CoreProject.ExpressProjectExtension);
+        Assert.Equal(Path.Combine(location, "Manual" + CoreProject.ExpressProjectExtension, "Manual" + CoreProject.ExpressProjectExtension), form.FilePath);
+
+        form.FilePath = Path.Combine(location, "Manual");
+        button("mNextButton").PerformClick();
+        Assert.True(button("mBackButton").Enabled);
+        button("mBackButton").PerformClick();
+        Assert.False(button("mBackButton").Enabled);
+
+        button("mNextButton").PerformClick();
+        button("mNextButton").PerformClick();
+        Application.DoEvents();
+        Assert.True(form.IsDisposed || !form.Visible);
+      });
+      Assert.True(File.Exists(path), path);
+      Assert.Contains("\"Manual\"", File.ReadAllText(path));
     }
 
     [Fact]

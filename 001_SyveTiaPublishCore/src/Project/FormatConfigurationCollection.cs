@@ -132,7 +132,10 @@ namespace SyveTia.Publish.Core.Project
 		public void CopyTo( Array array, int arrayIndex )
 		{
 			this.CheckTargetArray( array, arrayIndex);
-			this.CopyTo( (FormatConfiguration[]) array, arrayIndex);
+			lock( this.SyncRoot )
+			{
+				_innerHash.Values.CopyTo( array, arrayIndex );
+			}
 		}
 
 		public IFormatConfigurationEnumerator GetEnumerator()
@@ -173,11 +176,9 @@ namespace SyveTia.Publish.Core.Project
 					"arrayIndex", arrayIndex, 
 					"Argument cannot be negative.");
 
-			// An empty collection still needs arrayIndex inside the array, so a zero-length target
-			// throws.
-			if( arrayIndex >= array.Length )
+			if( arrayIndex > array.Length )
 				throw new ArgumentException( 
-					"Argument must be less than array length.", "arrayIndex");
+					"Argument cannot exceed array length.", "arrayIndex");
 
 			if( this._innerHash.Count > array.Length - arrayIndex )
 				throw new ArgumentException( 

@@ -136,10 +136,13 @@ namespace SyveTia.Publish.Core.Project
         /// <returns>A deep copy of this collection.</returns>
         public object Clone()
         {
-            // A null parent, so the copy is detached from any NodeConfigurations. AddRange adds
-            // the same instances, not copies.
+            // A null parent, so the copy is detached from any NodeConfigurations. Each node
+            // configuration is cloned as well.
             NodeConfigurationCollection clone = new NodeConfigurationCollection(null, this.Count);
-            clone.AddRange(this);
+            foreach (NodeConfiguration nodeConfiguration in this)
+            {
+                clone.Add(nodeConfiguration.Clone() as NodeConfiguration);
+            }
             return clone;
         }
 
@@ -183,6 +186,7 @@ namespace SyveTia.Publish.Core.Project
                     // if this collection does not contain the node configuration
                     // clone it and add it to this collection
                     NodeConfiguration clone = sourceNodeConfiguration.Clone() as NodeConfiguration;
+                    clone.NodeConfigurationCollection = this;
                     this.Add(clone);
                 }
             }

@@ -141,7 +141,12 @@ namespace SyveTia.Publish.Core.Project
 			{
 				ValidateIndex(index);
 				++mVersion;
+				Variable oldVariable = mArray[index];
 				mArray[index] = value;
+				if (oldVariable != null)
+					OnVariableRemoved(oldVariable);
+				if (value != null)
+					OnVariableAdded(value);
 			}
 		}
 
@@ -342,6 +347,9 @@ namespace SyveTia.Publish.Core.Project
 			}
 			mArray[index] = value;
 			++mCount;
+
+			if (value != null)
+				OnVariableAdded(value);
 		}
 
 		public virtual bool Remove(Variable value)
@@ -522,9 +530,9 @@ namespace SyveTia.Publish.Core.Project
 			{
 				throw new ArgumentOutOfRangeException("arrayIndex", arrayIndex, "Argument cannot be negative.");
 			}
-			if (arrayIndex >= array.Length) 
+			if (arrayIndex > array.Length) 
 			{
-				throw new ArgumentException("Argument must be less than array length.", "arrayIndex");
+				throw new ArgumentException("Argument cannot exceed array length.", "arrayIndex");
 			}
 			if (mCount > array.Length - arrayIndex) 
 			{
@@ -560,8 +568,7 @@ namespace SyveTia.Publish.Core.Project
 
 		/// <summary>
 		/// Every add and remove bumps the configuration's change ID and (un)subscribes to the
-		/// item's property changes; Insert and the int indexer setter skip this, so items placed
-		/// through them are not watched.
+		/// item's property changes; Insert and the int indexer setter do the same for non-null items.
 		/// </summary>
 		private void OnVariableAdded(Variable variable)
 		{
@@ -577,7 +584,7 @@ namespace SyveTia.Publish.Core.Project
 			if (mConfiguration != null)
 				mConfiguration.IncrementChangeID();
 
-			if(mVariablePropertyChanged != null)
+			if(mVariablePropertyChanged != null && variable != null)
 				variable.SubObjectPropertyChanged -= mVariablePropertyChanged;
 		}
 

@@ -111,7 +111,11 @@ namespace SyveTia.Automap.Core.Collections
 			{
 				ValidateIndex(index);
 				mVersion++;
+				if (mArray[index] != null)
+					OnVariableRemoved(mArray[index]);
 				mArray[index] = value;
+				if (value != null)
+					OnVariableAdded(value);
 			}
 		}
 
@@ -299,6 +303,8 @@ namespace SyveTia.Automap.Core.Collections
 				Array.Copy(mArray, index, mArray, index + 1, mCount - index);
 			mArray[index] = value;
 			mCount++;
+			if (value != null)
+				OnVariableAdded(value);
 		}
 
 		public virtual bool Remove(Variable value)
@@ -441,11 +447,10 @@ namespace SyveTia.Automap.Core.Collections
 				throw new ArgumentException("Argument cannot be multidimensional.", "array");
 			if (arrayIndex < 0)
 				throw new ArgumentOutOfRangeException("arrayIndex", (object)arrayIndex, "Argument cannot be negative.");
-			if (arrayIndex >= array.Length)
-				throw new ArgumentException("Argument must be less than array length.", "arrayIndex");
+			if (arrayIndex > array.Length)
+				throw new ArgumentException("Argument cannot exceed array length.", "arrayIndex");
 			// The target must have room for the whole collection from arrayIndex onward. With 5
-			// items and an 8-slot array, index 3 fits and index 4 throws. An index equal to the
-			// array length throws even when the collection is empty.
+			// items and an 8-slot array, index 3 fits and index 4 throws.
 			if (mCount > array.Length - arrayIndex)
 				throw new ArgumentException("Argument section must be large enough for collection.", "array");
 		}

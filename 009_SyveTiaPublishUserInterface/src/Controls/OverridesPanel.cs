@@ -861,9 +861,9 @@ namespace SyveTia.Publish.UserInterface.Controls
 
         public void AuditNodes()
         {
-            foreach(UltraTreeNode currentNode in mBaseView.Nodes)
+            for(int i = mBaseView.Nodes.Count - 1; i >= 0; i--)
             {
-                AuditNode(currentNode);
+                AuditNode(mBaseView.Nodes[i]);
             }
         }
 
@@ -882,9 +882,9 @@ namespace SyveTia.Publish.UserInterface.Controls
                 {
                     if(node.HasNodes)
                     {
-                        foreach(UltraTreeNode subNode in node.Nodes)
+                        for(int i = node.Nodes.Count - 1; i >= 0; i--)
                         {
-                            AuditNode(subNode);
+                            AuditNode(node.Nodes[i]);
                         }
                     }
 
@@ -1044,6 +1044,7 @@ namespace SyveTia.Publish.UserInterface.Controls
                             }
 
                             LongPathIO.CopyFile(baseEntry.FSInfo.FullName, overridePath, true);
+                            FileUtil.UnsetReadOnly(overridePath);
                         }
                     }
 
@@ -1259,6 +1260,7 @@ namespace SyveTia.Publish.UserInterface.Controls
                         }
 
                         LongPathIO.CopyFile(baseEntry.FSInfo.FullName, overridePath, true);
+                        FileUtil.UnsetReadOnly(overridePath);
                     }
 
                     // Only the node itself is restyled here; its ancestors are updated when the
