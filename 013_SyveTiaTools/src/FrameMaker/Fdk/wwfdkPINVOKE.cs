@@ -160,7 +160,7 @@ public class wwfdkPINVOKE {
   [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiApplyPageLayout")]
   public static extern int F_ApiApplyPageLayout(uint jarg1, uint jarg2, uint jarg3);
   /// <summary>
-  /// The returned IntPtr is handed straight to a wrapper in wwfdk.cs without a zero check.
+  /// The returned IntPtr is handed straight to a wrapper in the wwfdk class without a zero check.
   /// </summary>
   [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiFamilyFonts")]
   public static extern IntPtr F_ApiFamilyFonts(int jarg1);
@@ -286,7 +286,7 @@ public class wwfdkPINVOKE {
   [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiCheckStatus")]
   public static extern int F_ApiCheckStatus(IntPtr jarg1, int jarg2);
   /// <summary>
-  /// The returned IntPtr is wrapped as owning memory in wwfdk.cs. Lists filled through the Append
+  /// The returned IntPtr is wrapped as owning memory in the wwfdk class. Lists filled through the Append
   /// calls below extend the list this call returned.
   /// </summary>
   [DllImport("wwfdkwrap", EntryPoint="CSharp_F_ApiAllocatePropVals")]
