@@ -1,8 +1,0 @@
-using System.Windows.Forms;
-
-using SyveTia.Publish.UserInterface.Dialogs;
-using SyveTia.Common.CommandManager;
-
-namespace SyveTia.Publish.UserInterface.Commands
-{
-}
