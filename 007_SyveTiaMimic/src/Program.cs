@@ -46,15 +46,15 @@ namespace SyveTia.Mimic
 
       string workingDirectoryPath = Directory.GetCurrentDirectory();
 
-      FileInfo fi1 = new FileInfo(Assembly.GetExecutingAssembly().Location);
+      FileInfo thisExecutable = new FileInfo(Assembly.GetExecutingAssembly().Location);
 
       string mimicFileName = System.Configuration.ConfigurationManager.AppSettings["MimicExecutable"];
 
       // If MimicExecutable is missing from the configuration, Path.Combine throws on the null
       // before any child is started.
-      FileInfo fi2 = new FileInfo(Path.Combine(fi1.Directory.FullName, mimicFileName));
+      FileInfo mimickedExecutable = new FileInfo(Path.Combine(thisExecutable.Directory.FullName, mimicFileName));
 
-      string command = fi2.FullName;
+      string command = mimickedExecutable.FullName;
 
       string[] arguments = args;
 

@@ -484,9 +484,9 @@ namespace SyveTia.Publish.Core.Engine
                         if (this.mFormatTarget.Format != null)
                         {
                             // Load stage format trait info
-                            foreach (Pipeline fpipeline in this.Format.Pipelines)
+                            foreach (Pipeline pipeline in this.Format.Pipelines)
                             {
-                                foreach (IStage fstage in ((IPipeline)fpipeline).Stages)
+                                foreach (IStage stage in pipeline.Stages)
                                 {
                                     try
                                     {
@@ -494,10 +494,10 @@ namespace SyveTia.Publish.Core.Engine
                                         // ".fti". For example, "wwtransform:a/b.xsl" becomes
                                         // "wwtransform:a/b.fti". A dot at index 0, or no dot at
                                         // all, skips the stage.
-                                        int dot_index = fstage.Action.LastIndexOf('.');
+                                        int dot_index = stage.Action.LastIndexOf('.');
                                         if (dot_index > 0)
                                         {
-                                            string action = fstage.Action.Substring(0, dot_index) + ".fti";
+                                            string action = stage.Action.Substring(0, dot_index) + ".fti";
                                             uri = this.mTransformManager.UriMapper.MapUri(action);
                                             if ((uri != null) && (uri.IsFile))
                                             {
@@ -515,7 +515,7 @@ namespace SyveTia.Publish.Core.Engine
                                     }
                                     catch (Exception ex)
                                     {
-                                        Log.User.Warn(Messages.FormatTraitInfoGetFailedFormat(fstage.Action));
+                                        Log.User.Warn(Messages.FormatTraitInfoGetFailedFormat(stage.Action));
                                         Log.User.Warn(ex.Message);
                                         while (ex.InnerException != null)
                                         {

@@ -377,8 +377,8 @@ namespace SyveTia.Publish.Core.Preview
 					IFile htmlFile = mInfo[mHTMLPath];
 					// Keyed on the active target only; unlike styles and overrides, the HTML does
 					// not track the project ChangeID.
-					String checksumtemp = String.Empty + ":" + mActiveFormatTarget.TargetID;
-					if( htmlFile.UpToDate( checksumtemp, ((Group)document.RootNode).GroupID, document.DocumentID, GetTransformActionChecksum( HTMLTransformUriAsString ) ) ) {
+					String projectChecksum = String.Empty + ":" + mActiveFormatTarget.TargetID;
+					if( htmlFile.UpToDate( projectChecksum, ((Group)document.RootNode).GroupID, document.DocumentID, GetTransformActionChecksum( HTMLTransformUriAsString ) ) ) {
 						up_to_date = true;
 					}
 				}

@@ -82,7 +82,7 @@ namespace SyveTia.Publish.Core.Project
 		{
 			string name = navigator.GetAttribute(Xml.ProjectElements.VariableName, String.Empty);
 			string val = navigator.GetAttribute(Xml.ProjectElements.VariableValue, String.Empty);
-			string xiboo = navigator.GetAttribute(Xml.ProjectElements.UseDocumentValue, String.Empty);
+			string useDocumentValueText = navigator.GetAttribute(Xml.ProjectElements.UseDocumentValue, String.Empty);
 			Variable variable = null;
 			// A blank or whitespace-only name yields null, so callers must skip the entry rather
 			// than add a nameless variable.
@@ -91,7 +91,7 @@ namespace SyveTia.Publish.Core.Project
 				bool flag;
 				// A missing or unparsable flag becomes false, although the parameterless
 				// constructor defaults it to true.
-				if (! Boolean.TryParse(xiboo, out flag))
+				if (! Boolean.TryParse(useDocumentValueText, out flag))
 				{
 					flag = false;
 				}

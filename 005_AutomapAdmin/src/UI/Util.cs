@@ -37,8 +37,8 @@ namespace AutomapAdmin.UI
             }
             if (resKey != ResourceHelper.Strings.NoString)
             {
-                string csn = ResourceHelper.GetString(resKey);
-                col.Header.Caption = csn;
+                string caption = ResourceHelper.GetString(resKey);
+                col.Header.Caption = caption;
             }
             if (pos >= 0)
             {

@@ -344,11 +344,11 @@ namespace SyveTia.Common.Net
 					string af = FileUtil.GetAbsoluteFrom(attachment, Environment.CurrentDirectory, System.IO.FileAttributes.Directory);
 					// Copies keep only their file name, so two attachments with the same name from
 					// different folders collide in the temporary folder.
-					string tlo = System.IO.Path.Combine(tempUniqueFolder, System.IO.Path.GetFileName(af));
+					string tempAttachmentPath = System.IO.Path.Combine(tempUniqueFolder, System.IO.Path.GetFileName(af));
 					
-					LongPathIO.CopyFile(af, tlo);
+					LongPathIO.CopyFile(af, tempAttachmentPath);
 					
-					mailAttach = new Attachment(tlo);
+					mailAttach = new Attachment(tempAttachmentPath);
 
 					mailMsg.Attachments.Add(mailAttach);
 				}

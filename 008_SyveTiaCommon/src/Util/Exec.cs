@@ -305,7 +305,7 @@ namespace SyveTia.Common.Util {
 							// The limit is counted in StopWatch units at 10000 per second, so 30
 							// seconds gives 300000. Zero or a negative timeout waits until exit or
 							// abort, and the loop checks every 10 ms.
-							for (Int64 maxtimme = (timeoutInSeconds <= 0) ? 0 : timeoutInSeconds * 10000; !mProcess.HasExited && !progress.Abort && (maxtimme == 0 || (maxtimme > 0 && stop_watch.Peek() < maxtimme)); Thread.Sleep(10)) ;
+							for (Int64 timeoutTicks = (timeoutInSeconds <= 0) ? 0 : timeoutInSeconds * 10000; !mProcess.HasExited && !progress.Abort && (timeoutTicks == 0 || (timeoutTicks > 0 && stop_watch.Peek() < timeoutTicks)); Thread.Sleep(10)) ;
 							// The reader threads are joined only after a normal exit, so all
 							// output is delivered before the exit code is read.
 							if (mProcess.HasExited) {

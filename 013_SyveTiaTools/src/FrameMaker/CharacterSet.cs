@@ -206,7 +206,7 @@ namespace SyveTia.Tools.FrameMaker
             strBldr.Length = 0;
 
             char[] mifBytes = mifString.ToCharArray();
-            FrameRoman frenc = new SyveTia.Tools.FrameMaker.Encodings.FrameRoman(activeFont);
+            FrameRoman frameRoman = new SyveTia.Tools.FrameMaker.Encodings.FrameRoman(activeFont);
             byte[] byteCharArray = new byte[1];
             //first, eliminate escaped (backslash) sequences;
             //these sequences are control codes and entity sequences
@@ -232,7 +232,7 @@ namespace SyveTia.Tools.FrameMaker
                         int byteValue = (intFirstChar * 16) + intSecondChar;
 
                         byteCharArray[0] = System.Convert.ToByte(byteValue);
-                        byte[] u = System.Text.Encoding.Convert(frenc, System.Text.Encoding.Unicode, byteCharArray);
+                        byte[] u = System.Text.Encoding.Convert(frameRoman, System.Text.Encoding.Unicode, byteCharArray);
                         // Rebuilds the UTF-16 code unit from the little-endian pair that
                         // Encoding.Unicode produces, low byte first. For example, bytes 0x20 0x20
                         // give 0x2020. Only the first code unit is read, so the filter below
@@ -513,9 +513,9 @@ namespace SyveTia.Tools.FrameMaker
             char[] us = null;
             if (encoding == FrameEncoding.FrameRoman)
             {
-                FrameRoman frenc = new SyveTia.Tools.FrameMaker.Encodings.FrameRoman(font, CharacterSet.GetSystemEncoding(encoding));
+                FrameRoman frameRoman = new SyveTia.Tools.FrameMaker.Encodings.FrameRoman(font, CharacterSet.GetSystemEncoding(encoding));
                 //first, let the framerom table make corrections
-                byte[] x = System.Text.Encoding.Convert(frenc, System.Text.Encoding.Unicode, mifBytes);
+                byte[] x = System.Text.Encoding.Convert(frameRoman, System.Text.Encoding.Unicode, mifBytes);
 
                 //create a chars array that will map to the final string
                 us = System.Text.Encoding.Unicode.GetChars(x);
@@ -569,9 +569,9 @@ namespace SyveTia.Tools.FrameMaker
             byte[] u;
             if (encoding == FrameEncoding.FrameRoman)
             {
-                FrameRoman frenc = new SyveTia.Tools.FrameMaker.Encodings.FrameRoman(font, CharacterSet.GetSystemEncoding(encoding));
+                FrameRoman frameRoman = new SyveTia.Tools.FrameMaker.Encodings.FrameRoman(font, CharacterSet.GetSystemEncoding(encoding));
                 byte[] utf8Bytes = System.Text.Encoding.Unicode.GetBytes(resultString);
-                u = System.Text.Encoding.Convert(System.Text.Encoding.Unicode, frenc, utf8Bytes);
+                u = System.Text.Encoding.Convert(System.Text.Encoding.Unicode, frameRoman, utf8Bytes);
             }
             else
             {

@@ -352,13 +352,13 @@ namespace SyveTia.Tools.FrameMaker
                 XmlNodeList textrectIDNodesWorking = this.mXmlDocument.SelectNodes("//wwmif:TextRectID", MifWifConstants.sm_NamespaceManager);
                 foreach (XmlElement textrectidNode in textrectIDNodesWorking)
                 {
-                    string trid = "";
+                    string textRectId = "";
                     if (textrectidNode.HasAttribute("value"))
                     {
-                        trid = textrectidNode.Attributes["value"].Value;
+                        textRectId = textrectidNode.Attributes["value"].Value;
 
                     }
-                    if (trid.Length > 0)
+                    if (textRectId.Length > 0)
                     {
                         XmlNodeList TFnodes = textrectidNode.SelectNodes("./ancestor::wwmif:TextFlow[1]", MifWifConstants.sm_NamespaceManager);
                         if (TFnodes.Count > 0)
@@ -366,13 +366,13 @@ namespace SyveTia.Tools.FrameMaker
                             XmlElement TFNode = TFnodes.Item(0) as XmlElement;
                             //Add TextRectID and PageType to TextFlow
                             XmlAttribute textrectidpropAttrib = this.mXmlDocument.CreateAttribute("textrectid");
-                            textrectidpropAttrib.Value = trid;
+                            textrectidpropAttrib.Value = textRectId;
                             TFNode.Attributes.Append(textrectidpropAttrib);
 
                             string pagetype = "";
-                            if (TextFlowIDPageTypes.ContainsKey(trid))
+                            if (TextFlowIDPageTypes.ContainsKey(textRectId))
                             {
-                                pagetype = TextFlowIDPageTypes[trid];
+                                pagetype = TextFlowIDPageTypes[textRectId];
                             }
                             XmlAttribute PTpropAttrib = this.mXmlDocument.CreateAttribute("pagetype");
                             PTpropAttrib.Value = pagetype;

@@ -634,13 +634,13 @@ namespace SyveTia.Publish.Express.UserInterface.Dialogs
 			}
 			else if( sender == mClearAskAgain )
 			{
-				SyveTia.Publish.UserInterface.Services.PublisherMessageBoxService blah 
+				SyveTia.Publish.UserInterface.Services.PublisherMessageBoxService messageBoxService 
 					= SyveTiaContainerApplication.GetService<SyveTia.Publish.UserInterface.Services.PublisherMessageBoxService>();
 
-				if( blah != null )
+				if( messageBoxService != null )
 				{
 					// This clears the message box service's stored settings.
-					blah.Settings.Clear();
+					messageBoxService.Settings.Clear();
 				}
 			}
 		}
