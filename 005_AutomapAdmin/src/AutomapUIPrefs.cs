@@ -102,8 +102,7 @@ namespace AutomapAdmin
 				var automapPreferences = SyveTiaContainerApplication.GetService<AutomapPreferences>();
 				// Falls back to the application's default jobs directory until the user stores
 				// one.
-				string stored = Prefs.GetProperty("JobsDirectory", automapPreferences.DefaultJobsDirectory);
-				return stored;
+				return Prefs.GetProperty("JobsDirectory", automapPreferences.DefaultJobsDirectory);
 			}
 			set
 			{

@@ -1950,8 +1950,7 @@ namespace SyveTia.Common
 			// Splits on both separators. A path ending in a separator gives an empty string rather
 			// than the last folder name.
 			var words = path.Split('\\', '/');
-			var basepath = words[words.Length - 1];
-			return basepath;
+			return words[words.Length - 1];
 		}
     }
 }

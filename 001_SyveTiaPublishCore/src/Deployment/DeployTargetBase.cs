@@ -26,8 +26,7 @@ namespace SyveTia.Publish.Core.Deployment
             // The file list to deploy comes from the searcher's selection for this format target,
             // not from a raw scan of the output folder.
             FilesInfoSearcher infoSearcher = new FilesInfoSearcher(formatTarget);
-            List<FileInfoEntry> fileList = infoSearcher.GetDeploymentFiles();
-            return fileList;
+            return infoSearcher.GetDeploymentFiles();
         }
 
         protected static string DeployScopeLabel(DeployScope scope)

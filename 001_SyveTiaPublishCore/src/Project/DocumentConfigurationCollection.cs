@@ -108,8 +108,7 @@ namespace SyveTia.Publish.Core.Project
 
 		public virtual object Clone()
         {
-			DocumentConfigurationCollection clone = new DocumentConfigurationCollection(this);
-			return clone;
+			return new DocumentConfigurationCollection(this);
 		}
 
 		public bool Contains( string documentConfigID )
