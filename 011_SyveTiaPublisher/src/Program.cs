@@ -190,7 +190,6 @@ namespace SyveTia.Publisher
                     {
                         window = projectWindowList[project] as Form;
                     }
-                    // Added this back in to fix bug 59442.
                     try
                     {
                         ProcessStartInfo psi = new ProcessStartInfo
@@ -200,7 +199,7 @@ namespace SyveTia.Publisher
                         };
                         SyveTia.Common.Windows.ShellOpen.Start(psi);
                     }
-                    catch (Exception) // Fixes Bug 59548.
+                    catch (Exception)
                     {
                         // Ignore this.  The document won't have been opened properly, but we
                         // shouldn't throw an exception for this.
@@ -426,7 +425,6 @@ namespace SyveTia.Publisher
         }
         private void SetGuiCulture()
         {
-            // Bug 19368.
             try
             {
                 string language = SyveTiaContainerApplication.GetService<PublisherPreferences>().Language;

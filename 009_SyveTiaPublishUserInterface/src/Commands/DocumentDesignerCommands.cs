@@ -32,7 +32,7 @@ namespace SyveTia.Publish.UserInterface.Commands
             // Returns quietly when nothing is selected, before any prompt.
             if (fileManagerDocuments.Count == 0)
             {
-                return; //bug245274
+                return;
             }
 
             DialogResult dlgResult = MessageBoxUtil.Show(ProjectWindow, ErrorsAndAlerts.ClearStylesConfrimation, 

@@ -291,7 +291,7 @@ namespace SyveTia.Common.Xsl.Extension
                         //error and the expect output result
                         //document was unable to be created
 
-                        //Issue 699: True since this is not a protected file.
+                        //True since this is not a protected file.
                         FileUtil.DeleteFile(outputPath, true, false);
                     throw;
                 }
