@@ -82,7 +82,7 @@ namespace SyveTia.Publish.Core.Engine
       }
       #endregion
 
-      #region suppoorting methods
+      #region supporting methods
       // For performance, reuse a StringBuilder instance per thread.
       [ThreadStatic]
       private static StringBuilder smProjectAsXPathDocumentBuffer;

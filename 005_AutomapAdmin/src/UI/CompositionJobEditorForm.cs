@@ -361,11 +361,11 @@ namespace AutomapAdmin.UI
 				kSpecButtonTop + kSpecButtonSpacing, specButtonWidth,
 				new System.EventHandler(this.AddContainerButton_Click));
 			mSpecRemoveButton = CreateButton(removeText, specButtonX,
-				kSpecButtonTop + 56, specButtonWidth,
+				kSpecButtonTop + 2 * kSpecButtonSpacing, specButtonWidth,
 				new System.EventHandler(this.SpecRemoveButton_Click));
-			mSpecUpButton = CreateButton(upText, specButtonX, kSpecButtonTop + 84,
+			mSpecUpButton = CreateButton(upText, specButtonX, kSpecButtonTop + 3 * kSpecButtonSpacing,
 				specButtonWidth, new System.EventHandler(this.SpecUpButton_Click));
-			mSpecDownButton = CreateButton(downText, specButtonX, kSpecButtonTop + 112,
+			mSpecDownButton = CreateButton(downText, specButtonX, kSpecButtonTop + 4 * kSpecButtonSpacing,
 				specButtonWidth, new System.EventHandler(this.SpecDownButton_Click));
 
 			mHybridCheckBox = new System.Windows.Forms.CheckBox();

@@ -346,7 +346,7 @@ namespace AutomapAdmin.UI
             }
 
             StringBuilder text = new StringBuilder(ErrorsAndAlert.WorkspaceDestinationChanges);
-            bool failsAcrossTheise = false;
+            bool someJobsLoseDefinition = false;
             foreach (string name in changed)
             {
                 List<string> affected = new List<string>();
@@ -382,7 +382,7 @@ namespace AutomapAdmin.UI
                         heading = ErrorsAndAlert.WorkspaceDestinationRemovedFailsFormat(name);
                         // When a removal leaves some jobs with no definition at all, No becomes
                         // the default answer.
-                        failsAcrossTheise = true;
+                        someJobsLoseDefinition = true;
                     }
                     else if (fallback.Length == 0)
                     {
@@ -405,7 +405,7 @@ namespace AutomapAdmin.UI
             text.Append(Environment.NewLine).Append(Environment.NewLine).Append(ErrorsAndAlert.WorkspaceDestinationChangesQuestion);
 
             if (MessageBox.Show(owner, text.ToString(), Application.ProductName, MessageBoxButtons.YesNo,
-                    MessageBoxIcon.Warning, failsAcrossTheise
+                    MessageBoxIcon.Warning, someJobsLoseDefinition
                         ? MessageBoxDefaultButton.Button2 : MessageBoxDefaultButton.Button1) != DialogResult.Yes)
             {
                 return false;

@@ -444,9 +444,9 @@ namespace SyveTia.Publish.Core.Project.Synchronization
             SyveTia.Common.IO.Path.Manifest modified = sourceManifest.Modified(targetManifest);
             if (modified.Count > 0)
             {
-                using (SyveTia.Common.Logging.IProgressStep suomm = m_Progress.CreateStep(modified.Count))
+                using (SyveTia.Common.Logging.IProgressStep step = m_Progress.CreateStep(modified.Count))
                 {
-                    suomm.Status = Strings.UpdatingModifiedFiles;
+                    step.Status = Strings.UpdatingModifiedFiles;
                     m_Logger.User.Info(Strings.UpdatingModifiedFiles);
                     foreach (SyveTia.Common.IO.Path.ManifestEntry entry in modified)
                     {
