@@ -304,8 +304,7 @@ namespace SyveTia.Tools
 
     public bool ContainsTool(string toolName)
     {
-      bool b = mTools.ContainsKey(toolName);
-      return b;
+      return mTools.ContainsKey(toolName);
     }
 
     public string[] GetToolNames()
@@ -318,8 +317,7 @@ namespace SyveTia.Tools
     public IStringCollection GetToolListForExtension(string extension)
     {
       // Throws KeyNotFoundException for an extension no tool has registered.
-      StringCollection tools = mFileMappings[extension];
-      return tools;
+      return mFileMappings[extension];
     }
     
     public StringCollection GetFileExtensions()

@@ -456,8 +456,7 @@ namespace SyveTia.Tools
 		{
 			// This returns null if no registered wrapper holds the same application object.
 			// Otherwise the returned wrapper carries an extra reference.
-			WordApplication copy = GetInstanceForExistingApplication(mApplication);
-			return copy;
+			return GetInstanceForExistingApplication(mApplication);
 		}
 
 		public void Activate()

@@ -35,8 +35,7 @@ namespace SyveTia.Tools.FrameMaker
 		/// <value>The <see cref="Process"/> for the Frame application.</value>
 		protected override Process ApplicationProcess {
 			get {
-				Process process = mApplicationProcess;
-				return process;
+				return mApplicationProcess;
 			}
 		}
 
