@@ -28,7 +28,7 @@ namespace SyveTia.Common.Logging
 		{
 			if (smBuffer == null)
 			{
-				smBuffer = new StringBuilder(8192);		// Note: a value of 4KB runs the risk of not being enough see bug 73899...
+				smBuffer = new StringBuilder(8192);		// Note: a value of 4KB runs the risk of not being enough
 			}
 
 			return smBuffer;
@@ -317,7 +317,7 @@ namespace SyveTia.Common.Logging
 							currentStep = currentStep.ChildStep;
 						}
 
-						// Note: don't go beyond 100 or below the current value due to bug 81294
+						// Note: don't go beyond 100 or below the current value
 						if (percentage > mPercentage &&	percentage <= 100 && Convert.ToInt16(mPercentage) != Convert.ToInt16(percentage))	// Ignore trivial updates
 						{
 							mPercentage = percentage;

@@ -262,7 +262,6 @@ namespace SyveTia.Publish.UserInterface.Controllers
                     property.Value = GetInheritedValue(rule, ruleTrait);
                     break;
                 case ValueSource.Paragraph:
-                    //NOTE: see bug #3213
                     //Setting source to paragraph for a target results in the properties 
                     //pane resetting itself to the default rule, so we have to check for the 
                     //actual rule.
