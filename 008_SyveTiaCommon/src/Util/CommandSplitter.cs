@@ -172,16 +172,24 @@ namespace SyveTia.Common.Util
 					if (i > start) buff.Append(' ');
 
 					buff.Append('\"');
-					// Each argument is wrapped in quotes with inner quotes escaped as \" and the
-					// backslashes before a quote or at the end doubled, so splitting the result
-					// again gives back the same arguments.
-					string escapedArgument = Regex.Replace(mArgsList[i].ToString(), @"(\\*)""", @"$1$1\""");
-					buff.Append(Regex.Replace(escapedArgument, @"(\\+)\z", "$1$1"));
+					// Each argument is wrapped in quotes, so splitting the result again gives back
+					// the same arguments.
+					buff.Append(EscapeQuotedArgument(mArgsList[i].ToString()));
 					buff.Append('\"');
 				}
 			}
 
 			return buff.ToString();
+		}
+
+		/// <summary>
+		/// Escapes an argument for use inside double quotes: inner quotes become \", and the
+		/// backslashes before a quote or at the end are doubled.
+		/// </summary>
+		internal static string EscapeQuotedArgument(string argument)
+		{
+			string escapedArgument = Regex.Replace(argument, @"(\\*)""", @"$1$1\""");
+			return Regex.Replace(escapedArgument, @"(\\+)\z", "$1$1");
 		}
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using System.Diagnostics;
-using System.Text.RegularExpressions;
 
 using System.Collections.Generic;
 using System.Threading;
@@ -463,9 +462,7 @@ namespace SyveTia.Common.Util {
 			escapedArguments.Length = 0;
 			for (int i = 0; i < arguments.Length; i++)
             {
-				string escapedArgument = Regex.Replace(arguments[i], @"(\\*)""", @"$1$1\""");
-				escapedArgument = Regex.Replace(escapedArgument, @"(\\+)\z", "$1$1");
-				escapedArguments.AppendFormat(@" ""{0}""", escapedArgument);
+				escapedArguments.AppendFormat(@" ""{0}""", CommandSplitter.EscapeQuotedArgument(arguments[i]));
 			}
 			return ExecuteCommandWithStringArguments(progress, timeoutInSeconds, workingDirectoryPath, command, escapedArguments.ToString());
 		}

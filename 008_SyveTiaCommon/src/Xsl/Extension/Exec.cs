@@ -4,7 +4,6 @@ using System.Text;
 using System.Xml;
 using System.Xml.XPath;
 using System.Xml.Xsl;
-using System.Text.RegularExpressions;
 using System.IO;
 using SyveTia.Common.Logging;
 using SyveTia.Common.Resources;
@@ -386,9 +385,7 @@ namespace SyveTia.Common.Xsl.Extension
             argumentsBuffer.Length = 0;
             for (int argumentIndex = 0; argumentIndex < arguments.Length; ++argumentIndex)
             {
-                string escapedArgument = Regex.Replace(arguments[argumentIndex], @"(\\*)""", @"$1$1\""");
-                escapedArgument = Regex.Replace(escapedArgument, @"(\\+)\z", "$1$1");
-                argumentsBuffer.AppendFormat(" \"{0}\"", escapedArgument);
+                argumentsBuffer.AppendFormat(" \"{0}\"", CommandSplitter.EscapeQuotedArgument(arguments[argumentIndex]));
             }
 
             XPathNodeIterator result = this.ExecuteCommandWithArgumentsWithTimeout(timeoutInSeconds, directoryPath, command, argumentsBuffer.ToString());
@@ -409,9 +406,7 @@ namespace SyveTia.Common.Xsl.Extension
             argumentsBuffer.Length = 0;
             for (int argumentIndex = 0; argumentIndex < arguments.Length; ++argumentIndex)
             {
-                string escapedArgument = Regex.Replace(arguments[argumentIndex], @"(\\*)""", @"$1$1\""");
-                escapedArgument = Regex.Replace(escapedArgument, @"(\\+)\z", "$1$1");
-                argumentsBuffer.AppendFormat(" \"{0}\"", escapedArgument);
+                argumentsBuffer.AppendFormat(" \"{0}\"", CommandSplitter.EscapeQuotedArgument(arguments[argumentIndex]));
             }
 
             XPathNodeIterator result = this.ExecuteCommandWithArgumentsWithTimeoutNoReturn(timeoutInSeconds, directoryPath, command, argumentsBuffer.ToString());
