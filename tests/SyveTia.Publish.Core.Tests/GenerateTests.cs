@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Xml;
 using SyveTia.Common.Logging;
@@ -85,6 +86,38 @@ namespace SyveTia.Publish.Core.Tests
         // The index records what the stages returned; those marked deploy="true" are what deployment ships.
         Assert.Equal(new[] { "First.txt", "Last.txt", "Middle.txt" },
           target.FilesInfoSearcher.GetDeploymentFiles().Select(entry => Path.GetFileName(entry.Path)).OrderBy(n => n).ToArray());
+      }
+      finally
+      {
+        project.Close();
+      }
+    }
+
+    [Fact]
+    public void UpdatePlugins_AfterAPluginIsInstalled_LoadsTheTraitInfoItBrings()
+    {
+      FormatTarget target;
+      CoreProject project = NewOrderProject("plugin", out target);
+      try
+      {
+        Assert.False(target.FormatTraitInfo.Groups.Contains("plugged"));
+
+        // A plugin for the format whose marker.fti, beside the stages' marker.xsl, names a group.
+        Directory.CreateDirectory(target.FormatPluginsDirectory);
+        using (ZipArchive archive = ZipFile.Open(Path.Combine(target.FormatPluginsDirectory, "extra" + Plugin.EXTENSION), ZipArchiveMode.Create))
+        {
+          using (StreamWriter writer = new StreamWriter(archive.CreateEntry("info.xml").Open()))
+          {
+            writer.Write("<Info><Plugin format='Order' version='1.0' layer='extra'/></Info>");
+          }
+          using (StreamWriter writer = new StreamWriter(archive.CreateEntry("plugin/marker.fti").Open()))
+          {
+            writer.Write("<FormatTraitInfo xmlns='urn:SyveTia-Engine-FormatTraitInfo-Schema'><Groups><Group name='plugged' stringid='plugged'/></Groups></FormatTraitInfo>");
+          }
+        }
+        target.EngineTarget.UpdatePlugins();
+
+        Assert.True(target.FormatTraitInfo.Groups.Contains("plugged"));
       }
       finally
       {

@@ -438,11 +438,11 @@ namespace SyveTia.Publish.Core.Engine
 
             if (update_uri_mapper == true)
             {
-                // Trait info is reloaded before the plugin mappers are rebuilt, so it still
-                // resolves against the old plugin bases.
-                this.UpdateFormatTraitInfo();
+                // Trait info is reloaded after the plugin mappers are rebuilt, so it resolves
+                // against the new plugin bases.
                 this.UpdatePluginSchemeBaseUris(this.mFormatPluginsUriMapper, this.mFormatTarget.FormatExpandedPluginsDirectory);
                 this.UpdatePluginSchemeBaseUris(this.mTargetPluginsUriMapper, this.mFormatTarget.TargetExpandedPluginsDirectory);
+                this.UpdateFormatTraitInfo();
             }
         }
 
