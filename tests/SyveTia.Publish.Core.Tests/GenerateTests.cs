@@ -5,6 +5,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Xml;
 using SyveTia.Common.Logging;
+using SyveTia.Publish.Core.Files;
 using SyveTia.Publish.Core.Format;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.Core.Project.Documents;
@@ -118,6 +119,30 @@ namespace SyveTia.Publish.Core.Tests
         target.EngineTarget.UpdatePlugins();
 
         Assert.True(target.FormatTraitInfo.Groups.Contains("plugged"));
+      }
+      finally
+      {
+        project.Close();
+      }
+    }
+
+    [Fact]
+    public void SearchForGroup_WithoutACategory_FindsTheGroupsOwnFiles()
+    {
+      string dir = mFixture.NewDir("group-search");
+      CoreProject project = ProjectManager.Instance.NewProject(Path.Combine(dir, "group-search.wep"));
+      try
+      {
+        FormatTarget target = project.TargetManager.AddTarget("Web", new FormatInfo(ProjectTests.FormatName, FormatType.Application));
+        Directory.CreateDirectory(target.DataDirectory);
+        File.WriteAllText(Path.Combine(target.DataDirectory, "files.info"),
+          "<wwfiles:Files xmlns:wwfiles='urn:SyveTia-Engine-Files-Schema' version='1.0'>" +
+          "<wwfiles:File path='g1.html' groupID='g1' documentID='' category='pages' use='external'/>" +
+          "<wwfiles:File path='d1.html' groupID='g1' documentID='d1' category='pages' use='external'/>" +
+          "<wwfiles:File path='g2.html' groupID='g2' documentID='' category='pages' use='external'/>" +
+          "</wwfiles:Files>");
+
+        Assert.Equal(new[] { "g1.html" }, target.FilesInfoSearcher.SearchForGroup("g1", FileCategory.Unknown).Select(entry => entry.Path).ToArray());
       }
       finally
       {

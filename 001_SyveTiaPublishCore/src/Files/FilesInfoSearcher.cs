@@ -182,9 +182,12 @@ namespace SyveTia.Publish.Core.Files
             }
             else
             {
-                // With no category, a group search reuses the document-ID expression, so it is
-                // bound to the document variable, which is not set here.
-                xPathExpr = FileInfoElements.sDocumentIDExpr.Clone();
+                // With no category, a group search matches the group's own entries (those with an
+                // empty document ID) on the group ID alone.
+                xPathExpr = DynamicContext.Compile(String.Format(
+                    "/{0}:{1}/{0}:{2}/{0}:{3}[@{4}='' and @{5}=${6}] | /{0}:{2}/{0}:{3}[@{4}='' and @{5}=${6}]",
+                    FileInfoElements.Prefix, FileInfoElements.FilesDataSet, FileInfoElements.Files, FileInfoElements.File,
+                    FileInfoElements.DocumentID, FileInfoElements.GroupID, FileInfoElements.GroupVar));
             }
 
             xPathExpr.SetContext(xpathContext);
