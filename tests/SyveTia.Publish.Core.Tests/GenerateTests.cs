@@ -9,6 +9,7 @@ using SyveTia.Publish.Core.Files;
 using SyveTia.Publish.Core.Format;
 using SyveTia.Publish.Core.Project;
 using SyveTia.Publish.Core.Project.Documents;
+using SyveTia.Publish.Core.Resources;
 using Xunit;
 using CoreProject = SyveTia.Publish.Core.Project.Project;
 
@@ -148,6 +149,13 @@ namespace SyveTia.Publish.Core.Tests
       {
         project.Close();
       }
+    }
+
+    [Fact]
+    public void ReplaceAllInFileFailedMessage_NamesFileSearchReplaceAndStage()
+    {
+      Assert.Equal("Unable to perform search 'a' replace 'b' on file 'in.html' for stage 3.",
+        Messages.ReplaceAllInFileFailedFormat("in.html", "a", "b", 3));
     }
 
     [Fact]

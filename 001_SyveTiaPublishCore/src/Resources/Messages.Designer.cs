@@ -1424,8 +1424,8 @@ namespace SyveTia.Publish.Core.Resources {
         /// <summary>
         ///   Looks up a localized string similar to Unable to perform search &apos;{1}&apos; replace &apos;{2}&apos; on file &apos;{0}&apos; for stage {3}..
         /// </summary>
-        public static string ReplaceAllInFileFailedFormat(object arg0, object arg1) {
-            return string.Format(_resourceCulture, ReplaceAllInFileFailed, arg0, arg1);
+        public static string ReplaceAllInFileFailedFormat(object arg0, object arg1, object arg2, object arg3) {
+            return string.Format(_resourceCulture, ReplaceAllInFileFailed, arg0, arg1, arg2, arg3);
         }
         
         /// <summary>
