@@ -222,7 +222,7 @@ namespace SyveTia.Publish.Core.Project.Xml
 
 			buf.Length = 0;
 			buf.AppendFormat("{0}:{1}",
-				ProjectElements.Prefix, ProjectElements.NodeConfiguration);
+				ProjectElements.Prefix, ProjectElements.NodeConfigurationEntry);
 			sNodeConfigurationEntryRelative = DynamicContext.Compile(buf.ToString());
 		}
 	}
