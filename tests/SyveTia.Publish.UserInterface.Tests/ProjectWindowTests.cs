@@ -393,6 +393,22 @@ namespace SyveTia.Publish.UserInterface.Tests
       Assert.Contains("\"Manual\"", File.ReadAllText(path));
     }
 
+    // Display Preview on a group previews nothing and opens no other window.
+    [Fact]
+    public void DisplayPreview_OnAGroup_OpensNoStyleDesigner()
+    {
+      string group;
+      string[] documents;
+      ProjectWindow window = OpenSampleProject("nopreview", out group, out documents);
+      mFixture.Run(delegate
+      {
+        ((FileManagerTree)window.DocumentSelectionManager).SelectNodes(new Node[] { window.Project.GroupManager.Nodes[0] as Node }, false);
+        window.CommandManager.Commands["Display Preview"].Execute();
+        Application.DoEvents();
+        Assert.DoesNotContain(window.DockManager.DockAreas.Cast<DockAreaPane>(), area => area.Key == "Style Designer");
+      });
+    }
+
     [Fact]
     public void Preview_OpensForTheSelectedDocumentShowingItsPath()
     {

@@ -96,13 +96,6 @@ namespace SyveTia.Publish.UserInterface.Commands
         Document document = nodes[0] as Document;
         Execute(document);
       }
-      // The Style Designer command runs after every preview request, even when nothing was
-      // selected to preview.
-      ICommand styleDesigner = ProjectWindow.CommandManager.Commands["Style Designer"];
-      if (styleDesigner != null)
-      {
-        styleDesigner.Execute();
-      }
     }
 
     public void Execute(Document document)
