@@ -356,6 +356,11 @@ namespace SyveTia.Publish.UserInterface.Tests
         form.Show();
         ReportsGrid grid = AllControls(form).OfType<ReportsGrid>().Single();
         Assert.Equal("http://example.com/one", Assert.Single(grid.SelectedItems).Description);
+        // Detached and attached again, the grid lists the report once more.
+        IReportPresenter presenter = grid.Presenter;
+        grid.Presenter = null;
+        grid.Presenter = presenter;
+        Assert.Equal(1, grid.Rows.Count);
         form.Close();
       });
     }

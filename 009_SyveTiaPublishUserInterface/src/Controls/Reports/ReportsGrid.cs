@@ -94,16 +94,16 @@ namespace SyveTia.Publish.UserInterface.Controls.Reports
             set 
             {
                 // The grid is unbound from the old presenter first. A null presenter clears the
-                // grid but keeps the old presenter reference.
+                // grid and drops the old presenter reference.
                 if (!object.Equals(m_Presenter, value))
                 {
                     if (m_Presenter != null)
                     {
                         SetData(null);
                     }
+                    m_Presenter = value;
                     if (value != null)
                     {
-                        m_Presenter = value;
                         SetData(m_Presenter.Data);
                     }
                 }
