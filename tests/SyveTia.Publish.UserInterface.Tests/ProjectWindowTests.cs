@@ -415,6 +415,12 @@ namespace SyveTia.Publish.UserInterface.Tests
     }
 
     [Fact]
+    public void FormatHelpers_ReturnTheirMessages()
+    {
+      Assert.Equal("Heading.Inherit* (Rule: )", SyveTia.Publish.UserInterface.Resources.Strings.InheritRuleTargetPropertyFormat("Heading"));
+    }
+
+    [Fact]
     public void Preview_OpensForTheSelectedDocumentShowingItsPath()
     {
       string group;

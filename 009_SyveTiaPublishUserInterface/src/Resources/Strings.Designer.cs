@@ -952,7 +952,7 @@ namespace SyveTia.Publish.UserInterface.Resources
         /// <summary>Formats the InheritRuleTargetProperty string with the given value.</summary>
         public static string InheritRuleTargetPropertyFormat(object arg0)
         {
-            return string.Format(_resourceCulture, InheritRuleTargetProperty, arg0);
+            return string.Format(_resourceCulture, InheritRuleTargetProperty, arg0, string.Empty, string.Empty);
         }
         
         /// <summary>A string like "{0}.{1}Inherit* (Rule: {2})"</summary>
