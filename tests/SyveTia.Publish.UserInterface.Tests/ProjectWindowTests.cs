@@ -418,6 +418,7 @@ namespace SyveTia.Publish.UserInterface.Tests
     public void FormatHelpers_ReturnTheirMessages()
     {
       Assert.Equal("Heading.Inherit* (Rule: )", SyveTia.Publish.UserInterface.Resources.Strings.InheritRuleTargetPropertyFormat("Heading"));
+      Assert.Contains("requires 2026 engine version 9.1, but", SyveTia.Publish.UserInterface.Resources.Strings.SafeUpgradeRequiredVersionUnavailableFormat("2026", "9.1"));
     }
 
     [Fact]

@@ -573,7 +573,7 @@ namespace SyveTia.Publish.UserInterface.Dialogs
                else
                {
                   // project is configured to a specific version that isn't available for some reason
-                  SafeFormatVersionDialog safeFormatVersionDialog = new SafeFormatVersionDialog(Project, Strings.SafeUpgradeRequiredVersionUnavailableFormat(Project.FormatVersion), this);
+                  SafeFormatVersionDialog safeFormatVersionDialog = new SafeFormatVersionDialog(Project, Strings.SafeUpgradeRequiredVersionUnavailableFormat(PublisherApplication.Application.VersionDirectoryName, Project.FormatVersion), this);
                   safeFormatVersionDialog.Show(this);
                   ToolbarManager.Enabled = false;
                }

@@ -1451,9 +1451,9 @@ namespace SyveTia.Publish.UserInterface.Resources
             }
         }
 
-        public static string SafeUpgradeRequiredVersionUnavailableFormat(object arg0)
+        public static string SafeUpgradeRequiredVersionUnavailableFormat(object arg0, object arg1)
         {
-            return string.Format(_resourceCulture, SafeUpgradeRequiredVersionUnavailable, string.Empty, arg0);
+            return string.Format(_resourceCulture, SafeUpgradeRequiredVersionUnavailable, arg0, arg1);
         }
         
         /// <summary>
