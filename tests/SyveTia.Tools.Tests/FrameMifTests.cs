@@ -217,6 +217,34 @@ namespace SyveTia.Tools.Tests
       Assert.Equal(Mif, File.ReadAllText(temporaryPath));
     }
 
+    // A unique list refuses a range that holds the same element twice and is left as it was.
+    [Fact]
+    public void UniqueListsRefuseARangeHoldingAnElementTwice()
+    {
+      FrameApplication session = new FrameApplication();
+      Assert.True(session.Start("auto-detect", new Progress()));
+      FrameDocument document = session.GetDocument(WriteMif(mDir));
+      try
+      {
+        FrameDocumentCollection documents = FrameDocumentCollection.Unique(new FrameDocumentCollection());
+        Assert.Throws<NotSupportedException>(() => documents.AddRange(new[] { document, document }));
+        Assert.Throws<NotSupportedException>(() => documents.AddRange(new FrameDocumentCollection(new[] { document, document })));
+        Assert.Equal(0, documents.Count);
+      }
+      finally
+      {
+        document.Close();
+      }
+
+      Variable variable = new Variable("Version", 1, "1.0");
+      VariableCollection variables = VariableCollection.Unique(new VariableCollection());
+      Assert.Throws<NotSupportedException>(() => variables.AddRange(new VariableCollection(new[] { variable, variable })));
+      XRef xref = new XRef("Page", 2, "<$pagenum>");
+      XRefCollection xrefs = XRefCollection.Unique(new XRefCollection());
+      Assert.Throws<NotSupportedException>(() => xrefs.AddRange(new[] { xref, xref }));
+      Assert.Equal(0, variables.Count + xrefs.Count);
+    }
+
     // Without a licence key the adapter refuses the conversion before FrameMaker is reached.
     [Fact]
     public void UnlicensedMifConversionIsRefused()

@@ -1600,17 +1600,26 @@ namespace SyveTia.Tools.FrameMaker
 
 			public override void AddRange(FrameDocumentCollection collection)
 			{
-				// Each incoming element is checked against the current contents before anything is
-				// copied, so a rejected range leaves the collection unchanged.
-				foreach (FrameDocument entity in collection)
-					CheckUnique(entity);
+				// Each incoming element is checked against the current contents and against the
+				// elements before it in the range before anything is copied, so a rejected range
+				// leaves the collection unchanged.
+				for (int i = 0; i < collection.Count; ++i)
+				{
+					CheckUnique(collection[i]);
+					if (collection.IndexOf(collection[i]) != i)
+						throw new System.NotSupportedException("Unique collections cannot contain duplicate elements.");
+				}
 				_collection.AddRange(collection);
 			}
 
 			public override void AddRange(FrameDocument[] array)
 			{
-				foreach (FrameDocument entity in array)
-					CheckUnique(entity);
+				for (int i = 0; i < array.Length; ++i)
+				{
+					CheckUnique(array[i]);
+					if (Array.IndexOf(array, array[i]) != i)
+						throw new System.NotSupportedException("Unique collections cannot contain duplicate elements.");
+				}
 				_collection.AddRange(array);
 			}
 

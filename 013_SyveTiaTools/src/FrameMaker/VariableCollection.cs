@@ -1964,10 +1964,15 @@ namespace SyveTia.Tools.FrameMaker
 			/// <param name="collection">See <see cref="VariableCollection.AddRange(VariableCollection)"/>.</param>
 			public override void AddRange( VariableCollection collection )
 			{
-				// Every value is checked before anything is added, so a duplicate leaves the
-				// collection unchanged; duplicates within the source itself are not detected.
-				foreach ( Variable value in collection )
-					CheckUnique( value );
+				// Every value is checked before anything is added, against the collection and
+				// against the values before it in the source, so a duplicate leaves the
+				// collection unchanged.
+				for ( int i = 0; i < collection.Count; ++i )
+				{
+					CheckUnique( collection[ i ] );
+					if ( collection.IndexOf( collection[ i ] ) != i )
+						throw new NotSupportedException( "Unique collections cannot contain duplicate elements." );
+				}
 
 				_collection.AddRange( collection );
 			}
@@ -1978,8 +1983,12 @@ namespace SyveTia.Tools.FrameMaker
 			/// <param name="array">See <see cref="VariableCollection.AddRange(Variable[])"/>.</param>
 			public override void AddRange( Variable[] array )
 			{
-				foreach ( Variable value in array )
-					CheckUnique( value );
+				for ( int i = 0; i < array.Length; ++i )
+				{
+					CheckUnique( array[ i ] );
+					if ( Array.IndexOf( array, array[ i ] ) != i )
+						throw new NotSupportedException( "Unique collections cannot contain duplicate elements." );
+				}
 
 				_collection.AddRange( array );
 			}

@@ -1375,17 +1375,29 @@ namespace SyveTia.Tools.FrameMaker
 
             public override void AddRange(XRefCollection collection)
             {
-                // Every value is checked before any is added, so a rejected range leaves the list
-                // unchanged.
-                foreach (XRef value in collection)
-                    CheckUnique(value);
+                // Every value is checked before any is added, against the list and against the
+                // values before it in the range, so a rejected range leaves the list unchanged.
+                for (int i = 0; i < collection.Count; ++i)
+                {
+                    CheckUnique(collection[i]);
+                    if (collection.IndexOf(collection[i]) != i)
+                        throw new NotSupportedException(
+                            "Unique collections cannot contain duplicate" +
+                                " elements.");
+                }
                 _collection.AddRange(collection);
             }
 
             public override void AddRange(XRef[] array)
             {
-                foreach (XRef value in array)
-                    CheckUnique(value);
+                for (int i = 0; i < array.Length; ++i)
+                {
+                    CheckUnique(array[i]);
+                    if (Array.IndexOf(array, array[i]) != i)
+                        throw new NotSupportedException(
+                            "Unique collections cannot contain duplicate" +
+                                " elements.");
+                }
                 _collection.AddRange(array);
             }
 
