@@ -68,6 +68,23 @@ namespace SyveTia.Imaging.Tests
       }
     }
 
+    // Writes a two-page PDF: the first page links to the second through an explicit destination
+    // of the given kind, and the second page holds a named destination of that kind.
+    private static void WriteGotoPdf(string path, int destinationType)
+    {
+      Document document = new Document(new Rectangle(300, 200));
+      using (FileStream stream = new FileStream(path, FileMode.Create))
+      {
+        PdfWriter writer = PdfWriter.GetInstance(document, stream);
+        document.Open();
+        document.Add(new Paragraph(new Chunk("to page 2").SetAction(PdfAction.GotoLocalPage(2, new PdfDestination(destinationType), writer))));
+        document.NewPage();
+        document.Add(new Paragraph("Page 2"));
+        writer.DirectContent.LocalDestination("fit", new PdfDestination(destinationType));
+        document.Close();
+      }
+    }
+
     private static List<PdfDictionary> Links(PdfReader reader, int page)
     {
       List<PdfDictionary> links = new List<PdfDictionary>();
@@ -208,6 +225,24 @@ namespace SyveTia.Imaging.Tests
       PdfDictionary link = Assert.Single(Links(reader, 1));
       Assert.Equal(PdfName.Uri, link.GetAsDict(PdfName.A).GetAsName(PdfName.S));
       Assert.Empty(Links(reader, 2));
+    }
+
+    // A link to a fit-page destination and a named fit-page destination survive the merge.
+    [Fact]
+    public void MergeKeepsFitPageDestinations()
+    {
+      string a = Path.Combine(mDir, "a.pdf");
+      WriteGotoPdf(a, PdfDestination.FIT);
+      XPathDocument files = Xml(
+        "<wwimaging:Files xmlns:wwimaging=\"" + ImagingNameSpace + "\">" +
+        "<wwimaging:File path=\"" + a + "\" reference-path=\"" + Path.Combine(mDir, "a.doc") + "\" toclevel=\"1\" />" +
+        "</wwimaging:Files>");
+      XPathDocument linkTable = Xml("<wwimaging:Links xmlns:wwimaging=\"" + ImagingNameSpace + "\" />");
+      string merged = Path.Combine(mDir, "out", "book.pdf");
+
+      Assert.True(new ImagingExtension(EmptyFiles(), false).MergePDFs(files.CreateNavigator(), linkTable.CreateNavigator(), merged));
+
+      Assert.Equal(new[] { 2 }, GotoTargets(new PdfReader(merged), 1));
     }
   }
 }

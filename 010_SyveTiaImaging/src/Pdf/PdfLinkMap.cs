@@ -360,10 +360,10 @@ namespace SyveTia.Imaging.Pdf
         internal static PdfDestination GetPdfDestination(PdfArray destination)
         {
             // Slots 2 to 4 are read as the left, top and zoom values of an XYZ destination; values
-            // that are not numbers default to -1, -1 and 0.
-            PdfNumber destWidth = destination.ArrayList[2] as PdfNumber;
-            PdfNumber destHeight = destination.ArrayList[3] as PdfNumber;
-            PdfNumber destZoom = destination.ArrayList[4] as PdfNumber;
+            // that are missing, as in a shorter Fit array, or not numbers default to -1, -1 and 0.
+            PdfNumber destWidth = destination.Size > 2 ? destination.ArrayList[2] as PdfNumber : null;
+            PdfNumber destHeight = destination.Size > 3 ? destination.ArrayList[3] as PdfNumber : null;
+            PdfNumber destZoom = destination.Size > 4 ? destination.ArrayList[4] as PdfNumber : null;
 
             if (null == destWidth)
             {

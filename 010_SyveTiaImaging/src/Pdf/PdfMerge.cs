@@ -263,8 +263,8 @@ namespace SyveTia.Imaging.Pdf
 												destin = currentPrefix + destin;
 
 												PdfArray destination = dest[1] as PdfArray;
-												PdfNumber x = destination.GetAsNumber(2);
-												PdfNumber y = destination.GetAsNumber(3);
+												PdfNumber x = destination.Size > 2 ? destination.GetAsNumber(2) : null;
+												PdfNumber y = destination.Size > 3 ? destination.GetAsNumber(3) : null;
 
 												if (destin != null && x != null && y != null)
 												{
