@@ -21,7 +21,7 @@ namespace SyveTia.Common.Xml
 
 		public override bool Fallback(char charUnknownHigh, char charUnknownLow, int index)
 		{
-			bool doFall = false;
+			bool doFall = true;
 			long constructedXmlCharacterEntity = (long)((charUnknownHigh - 0xD800) * (0x0400) + (charUnknownLow - 0xDC00) + 0x00010000);
 			mBuffer.Length = 0;
 			mBuffer.AppendFormat("&#{0};", constructedXmlCharacterEntity);
@@ -31,7 +31,7 @@ namespace SyveTia.Common.Xml
 
 		public override bool Fallback(char charUnknown, int index)
 		{
-			bool doFall = false;
+			bool doFall = true;
 			long xmlCharacterEntity = (long)charUnknown;
 			mBuffer.Length = 0;
 			mBuffer.AppendFormat("&#{0};", xmlCharacterEntity);
