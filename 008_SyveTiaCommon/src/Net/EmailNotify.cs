@@ -232,30 +232,30 @@ namespace SyveTia.Common.Net
 					mSubject,							//subject
 					mBody);								//message body
 
-				// Only empty is excluded here; a null Cc or Bcc set through the property reaches
-				// the collection Add call.
-				if (mCc != string.Empty)
-				{
-					email.CC.Add(mCc);
-				}
-				
-				if (mBcc != string.Empty)
-				{
-					email.Bcc.Add(mBcc);
-				}
-
-				if ((mAttachment != null) && (mAttachment != string.Empty))
-				{
-					// A failed attachment does not stop sending; the mail goes out with a note
-					// appended to the body.
-					if (!AddAttachment(email))
-					{
-						email.Body = email.Body + Environment.NewLine + "Unable to attach file.";
-					}
-				}
-
 				try
 				{
+					// A null or empty Cc or Bcc adds no recipient; one that is not a valid address
+					// throws here and is reported as SEND_FAILURE below.
+					if (!string.IsNullOrEmpty(mCc))
+					{
+						email.CC.Add(mCc);
+					}
+					
+					if (!string.IsNullOrEmpty(mBcc))
+					{
+						email.Bcc.Add(mBcc);
+					}
+
+					if ((mAttachment != null) && (mAttachment != string.Empty))
+					{
+						// A failed attachment does not stop sending; the mail goes out with a note
+						// appended to the body.
+						if (!AddAttachment(email))
+						{
+							email.Body = email.Body + Environment.NewLine + "Unable to attach file.";
+						}
+					}
+
 					SmtpClient smtp = new SmtpClient(mServer);
 					smtp.DeliveryMethod = SmtpDeliveryMethod.Network;
 									
