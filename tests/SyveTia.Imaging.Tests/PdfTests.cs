@@ -1,10 +1,12 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using System.Xml.XPath;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
+using SyveTia.Imaging.Pdf;
 using Xunit;
 using ImagingExtension = SyveTia.Imaging.Xsl.Extension.Imaging;
 
@@ -243,6 +245,28 @@ namespace SyveTia.Imaging.Tests
       Assert.True(new ImagingExtension(EmptyFiles(), false).MergePDFs(files.CreateNavigator(), linkTable.CreateNavigator(), merged));
 
       Assert.Equal(new[] { 2 }, GotoTargets(new PdfReader(merged), 1));
+    }
+
+    // A link whose subtype name is stored as an indirect object is still mapped as a link.
+    [Fact]
+    public void LinkMapReadsAnIndirectLinkSubtype()
+    {
+      string plain = Path.Combine(mDir, "plain.pdf"), path = Path.Combine(mDir, "indirect.pdf");
+      WriteGotoPdf(plain, PdfDestination.FIT);
+      PdfReader source = new PdfReader(plain);
+      using (FileStream stream = new FileStream(path, FileMode.Create))
+      {
+        PdfStamper stamper = new PdfStamper(source, stream);
+        Links(source, 1)[0].Put(PdfName.Subtype, stamper.Writer.AddToBody(PdfName.Link).IndirectReference);
+        stamper.Close();
+      }
+
+      PdfReader reader = new PdfReader(path);
+      reader.Appendable = true;
+      PdfLinkMap map = new PdfLinkMap(reader, null);
+
+      ArrayList link = (ArrayList)Assert.Single(map.PagedLinks[0]);
+      Assert.Equal(2, link[2]);
     }
   }
 }

@@ -153,7 +153,7 @@ namespace SyveTia.Imaging.Pdf
                             PdfName subtype = annotation.GetAsName(PdfName.Subtype);
                             // Only Link annotations are rewritten; every other subtype is copied
                             // as it is.
-                            if (subtype != null && subtype == PdfName.Link) // SL2021
+                            if (subtype != null && subtype.Equals(PdfName.Link)) // SL2021
                             {
                                 // These will eventually be indirect PdfReferences pointing to a dictionary.
                                 // We only care about the latter when editing. (Optimally references will be converted probably.)
