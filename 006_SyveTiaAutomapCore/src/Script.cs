@@ -314,6 +314,9 @@ namespace SyveTia.Automap.Core
 			// Output is logged only when a command-line instance is running; otherwise it is read
 			// and dropped, which still keeps the pipes from filling.
 			Logger logger = AutomapApplication.Instance.AutomapCLI != null ? AutomapApplication.Instance.AutomapCLI.Logger : null;
+			// Standard error is read while standard output is, so a script that fills the error
+			// pipe before closing its output cannot block.
+			System.Threading.Tasks.Task<string> error = process.StartInfo.RedirectStandardError ? process.StandardError.ReadToEndAsync() : null;
 
 			if (process.StartInfo.RedirectStandardOutput)
 			{
@@ -324,9 +327,9 @@ namespace SyveTia.Automap.Core
 				}
 			}
 
-			if (process.StartInfo.RedirectStandardError)
+			if (error != null)
 			{
-				output = process.StandardError.ReadToEnd();
+				output = error.Result;
 				if (output != string.Empty && logger != null)
 				{
 					logger.User.Info(output);

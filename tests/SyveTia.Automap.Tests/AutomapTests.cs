@@ -109,6 +109,20 @@ namespace SyveTia.Automap.Tests
       Assert.Contains("Publishing job 'site' finished", File.ReadAllText(Path.Combine(dir, "site-log.txt")));
     }
 
+    // A pre-build script that fills its error pipe before its output ends lets the job run on.
+    [Fact]
+    public void AScriptWithMuchErrorOutputFinishes()
+    {
+      string dir = Sample.NewFolder();
+      Sample.WriteProject(dir, "site", "SyveTia Reverb", "Publish", "Guide");
+      string job = Sample.WriteJob(dir, "site", "<Project path=\"site.wep\" />", "SyveTia Reverb", "Application",
+        " <PreBuild script=\"head -c 100000 /dev/zero | tr '\\0' e &gt;&amp;2; echo pre &gt; pre.txt\" />\n", "Guide");
+      var run = System.Threading.Tasks.Task.Run(() => Sample.Automap(dir, job, "-n", "-f"));
+      Assert.True(run.Wait(120000), "the job did not finish");
+      Assert.True(run.Result.ExitCode == 0, run.Result.ToString());
+      Assert.True(File.Exists(Path.Combine(dir, "pre.txt")));
+    }
+
     // Without a licence the Word adapter refuses the document: the job reports the error and fails.
     [Fact]
     public void AWordDocumentIsRefusedWithoutALicence()
