@@ -343,6 +343,24 @@ namespace AutomapAdmin.Tests
       }
     }
 
+    [Fact]
+    public void FilteredTargetsStayFilteredWhenTheFilterIsSetAgain()
+    {
+      Job job = new Job();
+      job.Targets.Add(new Target("Web", "SyveTia Reverb", SyveTia.Publish.Core.Format.FormatType.Application, true));
+      job.Targets.Add(new Target("Print", "SyveTia Reverb", SyveTia.Publish.Core.Format.FormatType.Application, false));
+      using (Form host = new Form())
+      using (TargetPanel panel = new TargetPanel())
+      {
+        host.Controls.Add(panel);
+        host.Show();
+        panel.FilterRows = true;
+        panel.Job = job;
+        panel.FilterRows = true;
+        Assert.Equal(1, Admin.All(panel).OfType<UltraGrid>().Single().Rows.VisibleRowCount);
+      }
+    }
+
     private static void PressTool(Control editor, string key)
     {
       Admin.All(editor).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())

@@ -75,11 +75,10 @@ namespace AutomapAdmin.UI.Controllers
 
         public void FilterOutTargets(bool filter)
         {
-            // Cleared on every call, so passing the current state again still removes an existing
-            // build filter without re-adding it.
-            mGrid.DisplayLayout.Rows.ColumnFilters.ClearAllFilters();
+            // Passing the current state again leaves the filters as they are.
             if (filter != mFilter)
             {
+                mGrid.DisplayLayout.Rows.ColumnFilters.ClearAllFilters();
                 if (filter)
                 {
 					// Keeps only rows whose build flag is true; filtering all rows in the band
