@@ -361,6 +361,12 @@ namespace AutomapAdmin.Tests
       }
     }
 
+    [Fact]
+    public void TheLocalDestinationTextNamesTheComputerAndTheDestination()
+    {
+      Assert.Equal("Local (host): site", Strings.DestinationLocalFormat("host", "site"));
+    }
+
     private static void PressTool(Control editor, string key)
     {
       Admin.All(editor).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())

@@ -1255,8 +1255,8 @@ namespace AutomapAdmin.Resources
         /// <summary>
         ///   Gets resource message info for the &quot;Local ({0}): {1}&quot; resource.
         /// </summary>
-        public static string DestinationLocalFormat(object arg0) {
-            return string.Format(_resourceCulture, DestinationLocal, arg0);
+        public static string DestinationLocalFormat(object arg0, object arg1) {
+            return string.Format(_resourceCulture, DestinationLocal, arg0, arg1);
         }
         
         /// <summary>
