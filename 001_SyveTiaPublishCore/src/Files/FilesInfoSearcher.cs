@@ -184,10 +184,7 @@ namespace SyveTia.Publish.Core.Files
             {
                 // With no category, a group search matches the group's own entries (those with an
                 // empty document ID) on the group ID alone.
-                xPathExpr = DynamicContext.Compile(String.Format(
-                    "/{0}:{1}/{0}:{2}/{0}:{3}[@{4}='' and @{5}=${6}] | /{0}:{2}/{0}:{3}[@{4}='' and @{5}=${6}]",
-                    FileInfoElements.Prefix, FileInfoElements.FilesDataSet, FileInfoElements.Files, FileInfoElements.File,
-                    FileInfoElements.DocumentID, FileInfoElements.GroupID, FileInfoElements.GroupVar));
+                xPathExpr = FileInfoElements.sGroupIDExpr.Clone();
             }
 
             xPathExpr.SetContext(xpathContext);

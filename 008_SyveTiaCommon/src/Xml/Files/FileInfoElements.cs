@@ -129,6 +129,19 @@ namespace SyveTia.Common.Xml.Files
             sGroupIDAndTypeExpr = DynamicContext.Compile(lTxt.ToString());
             lTxt.Length = 0;
 
+            // /wwfiles:FilesDataSet/wwfiles:Files/wwfiles:File[@documentID='' and @groupID=$groupID] | /wwfiles:Files/wwfiles:File[@documentID='' and @groupID=$groupID]
+            lTxt.AppendFormat("/{0}:{1}/{0}:{2}/{0}:{3}[@{4}='' and @{5}=${6}] | /{0}:{2}/{0}:{3}[@{4}='' and @{5}=${6}]",
+                Prefix,
+                FilesDataSet,
+                Files,
+                File,
+                DocumentID,
+                GroupID,
+                GroupVar
+                );
+            sGroupIDExpr = DynamicContext.Compile(lTxt.ToString());
+            lTxt.Length = 0;
+
 
 
             // /wwfiles:FilesDataSet/wwfiles:Files/wwfiles:File[@deploy='true'] | /wwfiles:Files/wwfiles:File[@deploy='true']
@@ -198,6 +211,7 @@ namespace SyveTia.Common.Xml.Files
         public static System.Xml.XPath.XPathExpression sFilesExpr;
         public static System.Xml.XPath.XPathExpression sDoumentIDAndTypeExpr;
         public static System.Xml.XPath.XPathExpression sGroupIDAndTypeExpr;
+        public static System.Xml.XPath.XPathExpression sGroupIDExpr;
         public static System.Xml.XPath.XPathExpression sDeployExpression;
         public static System.Xml.XPath.XPathExpression sUseAndCategory;
         public static System.Xml.XPath.XPathExpression sEntryPoint;
