@@ -4,6 +4,7 @@ using System.Linq;
 using System.ComponentModel;
 using System.IO;
 using System.Text;
+using System.Threading;
 using System.Xml;
 using SyveTia.Common.Logging;
 using SyveTia.Tools.FrameMaker;
@@ -243,6 +244,32 @@ namespace SyveTia.Tools.Tests
       XRefCollection xrefs = XRefCollection.Unique(new XRefCollection());
       Assert.Throws<NotSupportedException>(() => xrefs.AddRange(new[] { xref, xref }));
       Assert.Equal(0, variables.Count + xrefs.Count);
+    }
+
+    // A call through the synchronized list waits while another thread holds the list's lock.
+    [Fact]
+    public void SynchronizedListWaitsForALockHeldElsewhere()
+    {
+      SlowList inner = new SlowList();
+      FrameAppInfoCollection list = FrameAppInfoCollection.Synchronized(inner);
+      Thread writer = new Thread(() => list.Add(null));
+      writer.Start();
+      inner.Entered.WaitOne();
+      Assert.Equal(1, list.Count);
+      writer.Join();
+    }
+
+    // Keeps a synchronized wrapper's lock held for a moment on each Add.
+    private class SlowList : FrameAppInfoCollection
+    {
+      public readonly ManualResetEvent Entered = new ManualResetEvent(false);
+
+      public override int Add(FrameAppInfo item)
+      {
+        Entered.Set();
+        Thread.Sleep(300);
+        return base.Add(item);
+      }
     }
 
     // Without a licence key the adapter refuses the conversion before FrameMaker is reached.

@@ -662,10 +662,8 @@ namespace SyveTia.Tools.FrameMaker
 		/// </summary>
 		[Serializable()]
 		private class SyncFrameAppInfoCollection : FrameAppInfoCollection, System.Runtime.Serialization.IDeserializationCallback {
-			// A reasonable default.  This is used by Sync methods if they can't lock 
-			// within a certain amount of time.  If we can't lock, it won't execute the 
-			// method.
-			private const int timeout = 0;
+			// Sync methods wait for as long as the lock is held elsewhere.
+			private const int timeout = System.Threading.Timeout.Infinite;
 			/// <summary>
 			/// Every read and write is forwarded here. The wrapper's own base array stays null.
 			/// </summary>
@@ -681,9 +679,8 @@ namespace SyveTia.Tools.FrameMaker
 			/// The <see cref='SyveTia.Tools.FrameMaker.FrameAppInfoCollection'/> to wrap.
 			/// </param>
 			internal SyncFrameAppInfoCollection(FrameAppInfoCollection list) : base(Tag.Default) {
-				// With a timeout of 0, a lock that is held elsewhere makes Acquire throw
-				// ApplicationException at once instead of waiting. The Acquire calls sit outside
-				// each try, so a failed acquire never reaches the matching Release.
+				// With an infinite timeout, a lock that is held elsewhere makes Acquire wait
+				// until it is released.
 				rwLock = new System.Threading.ReaderWriterLock();
 				collection = list;
 			}
