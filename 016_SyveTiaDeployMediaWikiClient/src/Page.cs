@@ -30,15 +30,14 @@ namespace SyveTia.Deploy.MediaWiki.Client
 
 		/// <summary>
 		/// Removes a leading colon, then takes the text after the first colon. For example,
-		/// "Help:Foo" becomes "Foo". Only the second segment is kept, so "A:B:C" becomes "B".
-		/// Throws on an empty name.
+		/// "Help:Foo" becomes "Foo", and "Help:Foo:Bar" becomes "Foo:Bar". Throws on an empty name.
 		/// </summary>
 		private static String StripNamespace(string name) {
 			string stripped = name;
 			if (stripped.Substring(0, 1) == ":")
 				stripped = stripped.Substring(1);
 
-			string[] parsedName = stripped.Split(':');
+			string[] parsedName = stripped.Split(new char[] { ':' }, 2);
 			if (parsedName.Length > 1 && parsedName[1] != string.Empty)
 				stripped = parsedName[1];
 

@@ -153,6 +153,15 @@ namespace SyveTia.Deploy.MediaWiki.Tests
       Assert.Equal(PageText, PageOnWiki("Product Overview"));
     }
 
+    // A title with further colons keeps all of them after its namespace.
+    [Fact]
+    public void PageTitleKeepsColonsAfterTheNamespace()
+    {
+      Uri wiki = new Uri(mWiki + "/");
+      Site site = new Site(wiki, new Uri(wiki, "index.php"), new Uri(wiki, "api.php"), false, false);
+      Assert.Equal("Foo:Bar", ((Page)site.Pages["Help:Foo:Bar"]).PageTitle);
+    }
+
     [Theory]
     [InlineData("clean", "settings.cfg")]
     [InlineData("deploy", "settings.cfg", "wiki-deploy")]
