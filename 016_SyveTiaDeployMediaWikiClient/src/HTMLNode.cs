@@ -36,10 +36,10 @@ namespace SyveTia.Deploy.MediaWiki.Client {
 			string buffer = tagString.Replace("\r", " ").Replace("\n", " ");
 			mNodeType = GetNodeType(buffer);
 			if (mNodeType == HTMLNodeType.Start || mNodeType == HTMLNodeType.Empty || mNodeType == HTMLNodeType.End) {
-				// Removing every "/" also removes slashes inside attribute values, such as paths
-				// in URLs.
-				string[] tagParts = buffer.Replace("/", string.Empty).Replace("<", string.Empty).
-					Replace(">", string.Empty).Split(' ');
+				// Only the tag's own slashes go: the "/" of "</" and of "/>". Slashes inside
+				// attribute values, such as paths in URLs, stay.
+				string[] tagParts = buffer.Replace("<", string.Empty).
+					Replace(">", string.Empty).Trim('/').Split(' ');
 				for(int i = 0; i < tagParts.Length; i++) {
 					string part = tagParts[i];
 					if (part.Length > 0) {

@@ -162,6 +162,15 @@ namespace SyveTia.Deploy.MediaWiki.Tests
       Assert.Equal("Foo:Bar", ((Page)site.Pages["Help:Foo:Bar"]).PageTitle);
     }
 
+    // Reading a form's input drops the slash of "/>" but keeps those in the value.
+    [Fact]
+    public void TagKeepsSlashesInItsAttributeValues()
+    {
+      Type node = typeof(Site).Assembly.GetType("SyveTia.Deploy.MediaWiki.Client.HTMLNode");
+      object input = Activator.CreateInstance(node, "<input name=\"wpEditToken\" value=\"ab/cd+\\\"/>");
+      Assert.Equal("ab/cd+\\", ((Dictionary<string, string>)node.GetProperty("Attributes").GetValue(input, null))["value"]);
+    }
+
     [Theory]
     [InlineData("clean", "settings.cfg")]
     [InlineData("deploy", "settings.cfg", "wiki-deploy")]
