@@ -247,6 +247,25 @@ namespace SyveTia.Imaging.Tests
       Assert.Equal(new[] { 2 }, GotoTargets(new PdfReader(merged), 1));
     }
 
+    // A link to a named destination of the same file, whose action holds its destination as an
+    // indirect object, still jumps to that page after the merge.
+    [Fact]
+    public void MergeKeepsLocalGotoLinks()
+    {
+      string a = Path.Combine(mDir, "a.pdf");
+      WritePdf(a, null, new[] { new Chunk("to 2").SetLocalGoto("sec") }, new[] { new Chunk("Section").SetLocalDestination("sec") });
+      XPathDocument files = Xml(
+        "<wwimaging:Files xmlns:wwimaging=\"" + ImagingNameSpace + "\">" +
+        "<wwimaging:File path=\"" + a + "\" reference-path=\"" + Path.Combine(mDir, "a.doc") + "\" toclevel=\"1\" />" +
+        "</wwimaging:Files>");
+      XPathDocument linkTable = Xml("<wwimaging:Links xmlns:wwimaging=\"" + ImagingNameSpace + "\" />");
+      string merged = Path.Combine(mDir, "out", "book.pdf");
+
+      Assert.True(new ImagingExtension(EmptyFiles(), false).MergePDFs(files.CreateNavigator(), linkTable.CreateNavigator(), merged));
+
+      Assert.Equal(new[] { 2 }, GotoTargets(new PdfReader(merged), 1));
+    }
+
     // A link whose subtype name is stored as an indirect object is still mapped as a link.
     [Fact]
     public void LinkMapReadsAnIndirectLinkSubtype()

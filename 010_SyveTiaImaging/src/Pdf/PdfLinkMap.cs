@@ -255,7 +255,7 @@ namespace SyveTia.Imaging.Pdf
             ArrayList newRemoteLink = new ArrayList();
             PdfDictionary action = annotation.GetDirectObject(PdfName.A) as PdfDictionary;
 
-            PdfObject dest = action.Get(PdfName.D);
+            PdfObject dest = action.GetDirectObject(PdfName.D);
             if (dest != null && dest.IsArray())
             {
                 // A destination array inside the action points at a page in this document, so it
