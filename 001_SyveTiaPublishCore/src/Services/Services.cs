@@ -11,7 +11,7 @@ namespace SyveTia.Publish.Core.Services
 	{
 		bool Ask(string msg);
 		/// <summary>
-		/// Options are passed in and the chosen one comes back. Yes is 0, No 1, Cancel 2, Retry 3.
+		/// Options are passed in and the chosen one comes back. Each option is its own flag, so they combine.
 		/// </summary>
 		MessageOption Ask(string msg, MessageOption options);
 		void ShowError(string msg);
@@ -37,10 +37,10 @@ namespace SyveTia.Publish.Core.Services
 	[Flags]
 	public enum MessageOption
 	{
-		Yes = 0,
-		No = 1,
-		Cancel = 2,
-		Retry = 3
+		Yes = 1,
+		No = 2,
+		Cancel = 4,
+		Retry = 8
 	}
 
 }
