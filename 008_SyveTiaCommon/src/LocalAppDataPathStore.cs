@@ -273,10 +273,11 @@ namespace SyveTia.Common
 		//*****************************************************************************
 		private FileStream CreateSettingsStream()
 		{
-			// The open is repeated while it fails with IOException, for example while another
-			// process holds the file; other exceptions leave this method and are caught in
-			// Serialize.
+			// The open is tried up to ten times, 100 ms apart, while it fails with IOException, for
+			// example while another process holds the file; the last IOException and any other
+			// exception leave this method and are caught in Serialize.
 			FileStream stream = null;
+			int attempts = 0;
 			while (stream == null)
 			{
 				try
@@ -293,6 +294,11 @@ namespace SyveTia.Common
 				}
 				catch (IOException)
 				{
+					if (++attempts >= 10)
+					{
+						throw;
+					}
+					System.Threading.Thread.Sleep(100);
 				}
 			}
 			return stream;

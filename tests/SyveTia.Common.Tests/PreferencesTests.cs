@@ -1,5 +1,7 @@
+using System;
 using System.Drawing;
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace SyveTia.Common.Tests
@@ -61,6 +63,32 @@ namespace SyveTia.Common.Tests
 				Assert.False(again.ContainsProperty("Language"));
 				Assert.Equal("dark", again.GetProperty("Theme", ""));
 				Assert.Equal("list", again.GetUserNode("View").GetProperty("ViewMode", ""));
+			}
+			finally
+			{
+				if (Directory.Exists(directory))
+					Directory.Delete(directory, true);
+			}
+		}
+
+		[Fact]
+		public void FlushGivesUpWhenTheFolderCannotBeCreatedAndSavesOnALaterFlush()
+		{
+			string directory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			string blocker = Path.Combine(directory, "blocker");
+			try
+			{
+				Directory.CreateDirectory(directory);
+				File.WriteAllText(blocker, "");
+				string file = Path.Combine(blocker, "Preferences.xml");
+				Preferences store = new LocalAppDataPathStore(file);
+				store.SetProperty("Language", "de");
+				Task flush = Task.Run(() => store.Flush());
+				Assert.True(flush.Wait(TimeSpan.FromSeconds(20)), "the flush did not finish");
+
+				File.Delete(blocker);
+				store.Flush();
+				Assert.Equal("de", new LocalAppDataPathStore(file).GetProperty("Language", ""));
 			}
 			finally
 			{
