@@ -127,6 +127,19 @@ namespace SyveTia.Imaging.Tests
       return targets;
     }
 
+    // Merges the one PDF at the given path on its own and returns the merged file.
+    private string MergeAlone(string pdf)
+    {
+      XPathDocument files = Xml(
+        "<wwimaging:Files xmlns:wwimaging=\"" + ImagingNameSpace + "\">" +
+        "<wwimaging:File path=\"" + pdf + "\" reference-path=\"" + Path.Combine(mDir, "a.doc") + "\" toclevel=\"1\" />" +
+        "</wwimaging:Files>");
+      XPathDocument linkTable = Xml("<wwimaging:Links xmlns:wwimaging=\"" + ImagingNameSpace + "\" />");
+      string merged = Path.Combine(mDir, "out", "book.pdf");
+      Assert.True(new ImagingExtension(EmptyFiles(), false).MergePDFs(files.CreateNavigator(), linkTable.CreateNavigator(), merged));
+      return merged;
+    }
+
     // Three PDFs that link to one another by file name and named destination are merged in
     // order: the result has all their pages, every link jumps to the merged page of its target,
     // and the second file's bookmarks sit under the first's (its TOC level is 2).
@@ -235,16 +248,8 @@ namespace SyveTia.Imaging.Tests
     {
       string a = Path.Combine(mDir, "a.pdf");
       WriteGotoPdf(a, PdfDestination.FIT);
-      XPathDocument files = Xml(
-        "<wwimaging:Files xmlns:wwimaging=\"" + ImagingNameSpace + "\">" +
-        "<wwimaging:File path=\"" + a + "\" reference-path=\"" + Path.Combine(mDir, "a.doc") + "\" toclevel=\"1\" />" +
-        "</wwimaging:Files>");
-      XPathDocument linkTable = Xml("<wwimaging:Links xmlns:wwimaging=\"" + ImagingNameSpace + "\" />");
-      string merged = Path.Combine(mDir, "out", "book.pdf");
 
-      Assert.True(new ImagingExtension(EmptyFiles(), false).MergePDFs(files.CreateNavigator(), linkTable.CreateNavigator(), merged));
-
-      Assert.Equal(new[] { 2 }, GotoTargets(new PdfReader(merged), 1));
+      Assert.Equal(new[] { 2 }, GotoTargets(new PdfReader(MergeAlone(a)), 1));
     }
 
     // A link to a named destination of the same file, whose action holds its destination as an
@@ -254,16 +259,8 @@ namespace SyveTia.Imaging.Tests
     {
       string a = Path.Combine(mDir, "a.pdf");
       WritePdf(a, null, new[] { new Chunk("to 2").SetLocalGoto("sec") }, new[] { new Chunk("Section").SetLocalDestination("sec") });
-      XPathDocument files = Xml(
-        "<wwimaging:Files xmlns:wwimaging=\"" + ImagingNameSpace + "\">" +
-        "<wwimaging:File path=\"" + a + "\" reference-path=\"" + Path.Combine(mDir, "a.doc") + "\" toclevel=\"1\" />" +
-        "</wwimaging:Files>");
-      XPathDocument linkTable = Xml("<wwimaging:Links xmlns:wwimaging=\"" + ImagingNameSpace + "\" />");
-      string merged = Path.Combine(mDir, "out", "book.pdf");
 
-      Assert.True(new ImagingExtension(EmptyFiles(), false).MergePDFs(files.CreateNavigator(), linkTable.CreateNavigator(), merged));
-
-      Assert.Equal(new[] { 2 }, GotoTargets(new PdfReader(merged), 1));
+      Assert.Equal(new[] { 2 }, GotoTargets(new PdfReader(MergeAlone(a)), 1));
     }
 
     // A link whose subtype name is stored as an indirect object is still mapped as a link.
